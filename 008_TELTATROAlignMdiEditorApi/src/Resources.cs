@@ -1,0 +1,9 @@
+namespace TELTATRO.AlignMdiEditorApi
+{
+	/// <summary>
+	/// This class is kept empty and defines no members.
+	/// </summary>
+	public class Resources
+	{
+	}
+}

@@ -1,0 +1,275 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using TELTATRO;
+using TELTATRO.AppKit;
+using TELTATRO.LingoProjectKit;
+using TELTATRO.CoreKit;
+
+namespace TELTATRO.LingoEditorKit
+{
+    public partial class SyncProgressDialog : TELTATRO.AppKit.Dialog
+    {
+        private IContainer components;
+        private ProgressBar mProgress;
+        private Button mCancel;
+        private ProgressBar mProgress2;
+        private OutputTabControl mOutputBox;
+        private Label mStatusBox;
+        private Label mStatusBox2;
+
+        private string mLeftLanguage;
+        private string mRightLanguage;
+        private string mRemoteDatabase;
+        private IDatabaseWrapper mDatabaseWrapper;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.mProgress = new System.Windows.Forms.ProgressBar();
+            this.mCancel = new System.Windows.Forms.Button();
+            this.mProgress2 = new System.Windows.Forms.ProgressBar();
+            this.mOutputBox = new TELTATRO.AppKit.OutputTabControl();
+            this.mStatusBox = new System.Windows.Forms.Label();
+            this.mStatusBox2 = new System.Windows.Forms.Label();
+            this.SuspendLayout();
+            // 
+            // mProgress
+            // 
+            this.mProgress.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.mProgress.Location = new System.Drawing.Point(192, 12);
+            this.mProgress.Name = "mProgress";
+            this.mProgress.Size = new System.Drawing.Size(335, 13);
+            this.mProgress.TabIndex = 7;
+            // 
+            // mCancel
+            // 
+            this.mCancel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.mCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.mCancel.Location = new System.Drawing.Point(448, 220);
+            this.mCancel.Margin = new System.Windows.Forms.Padding(3, 3, 3, 1);
+            this.mCancel.Name = "mCancel";
+            this.mCancel.Size = new System.Drawing.Size(79, 23);
+            this.mCancel.TabIndex = 9;
+            this.mCancel.Text = "Cancel";
+            // 
+            // mProgress2
+            // 
+            this.mProgress2.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.mProgress2.Location = new System.Drawing.Point(192, 31);
+            this.mProgress2.Name = "mProgress2";
+            this.mProgress2.Size = new System.Drawing.Size(335, 12);
+            this.mProgress2.TabIndex = 15;
+            // 
+            // mOutputBox
+            // 
+            this.mOutputBox.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+            | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right)));
+            this.mOutputBox.Location = new System.Drawing.Point(13, 65);
+            this.mOutputBox.Name = "mOutputBox";
+            this.mOutputBox.SelectedIndex = 0;
+            this.mOutputBox.Size = new System.Drawing.Size(514, 148);
+            this.mOutputBox.TabIndex = 14;
+            // 
+            // mStatusBox
+            // 
+            this.mStatusBox.Location = new System.Drawing.Point(12, 12);
+            this.mStatusBox.Name = "mStatusBox";
+            this.mStatusBox.Size = new System.Drawing.Size(174, 13);
+            this.mStatusBox.TabIndex = 18;
+            this.mStatusBox.Text = "...";
+            // 
+            // mStatusBox2
+            // 
+            this.mStatusBox2.Location = new System.Drawing.Point(12, 31);
+            this.mStatusBox2.Name = "mStatusBox2";
+            this.mStatusBox2.Size = new System.Drawing.Size(174, 13);
+            this.mStatusBox2.TabIndex = 19;
+            this.mStatusBox2.Text = "...";
+            // 
+            // SyncProgressDialog
+            // 
+            this.CancelButton = this.mCancel;
+            this.ClientSize = new System.Drawing.Size(540, 253);
+            this.Controls.Add((Control)this.mStatusBox2);
+            this.Controls.Add((Control)this.mStatusBox);
+            this.Controls.Add((Control)this.mProgress2);
+            this.Controls.Add((Control)this.mOutputBox);
+            this.Controls.Add((Control)this.mCancel);
+            this.Controls.Add((Control)this.mProgress);
+            this.MinimizeBox = false;
+            this.MinimumSize = new System.Drawing.Size(434, 176);
+            this.Name = "SyncProgressDialog";
+            this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Show;
+            this.Text = "Synchronization Progress";
+            this.ResumeLayout(false);
+
+        }
+
+        public IDatabaseWrapper DatabaseWrapper
+        {
+            get { return mDatabaseWrapper; }
+            set { mDatabaseWrapper = value; }
+        }
+
+        public string RemoteDatabase
+        {
+            get { return mRemoteDatabase; }
+            set { mRemoteDatabase = value; }
+        }
+
+        public string LeftLanguage
+        {
+            get { return mLeftLanguage; }
+            set { mLeftLanguage = value; }
+        }
+
+
+        public string RightLanguage
+        {
+            get { return mRightLanguage; }
+            set { mRightLanguage = value; }
+        }
+
+        public override string CopyStatus2MessagesToLog
+        {
+            get { return "standard"; }
+        }
+
+        public override string CopyStatusMessagesToLog
+        {
+            get { return "standard"; }
+        }
+
+        public override Control StatusBox
+        {
+            get { return mStatusBox; }
+        }
+
+        public override Control StatusBox2
+        {
+            get { return mStatusBox2; }
+        }
+
+
+        public override IOutputControl OutputControl
+        {
+            get { return mOutputBox; }
+        }
+
+        public override ProgressBar ProgressBar
+        {
+            get { return mProgress; }
+        }
+
+        public override ProgressBar ProgressBar2
+        {
+            get { return mProgress2; }
+        }
+
+        /// <summary>
+        /// Counts the entries on the error page of the output box. Zero is what counts as a clean
+        /// sync when the task finishes.
+        /// </summary>
+        public int WarningCount
+        {
+            get { return mOutputBox.ErrorPage.EntryCount; }
+        }
+
+        public SyncProgressDialog()
+        {
+            this.InitializeComponent();
+            // Turns on the background thread that OnDoBackgroundThreadTask runs on.
+            this.EnableBackgroundThread = true;
+        }
+
+        /// <summary>
+        /// Runs once the sync task ends. Both bars are reset before the outcome is checked, so the
+        /// dialog ends up in the same state whether the run was aborted, clean or produced
+        /// warnings.
+        /// </summary>
+        protected override void OnBackgroundThreadFinished(EventArgs e)
+        {
+            MakeCancelButtonCloseButton();
+            SetProgress(0, 0);
+            SetProgress2(0, 0);
+
+            // An aborted run writes to the Output page and re-enables the button, and the dialog
+            // stays open.
+            if (Aborted == true)
+            {
+                Log("Output", "Aborted.");
+                EnableCancelButton(true);
+                return;
+            }
+
+            // Closes with OK only when the Errors page is empty. With warnings the dialog is not
+            // closed here.
+            if (WarningCount == 0)
+                CloseDialog(DialogResult.OK);
+            else if (WarningCount > 0)
+            {
+                UA.Format("Database was syncronized but with a set of warnings, listed in the \"Errors\" section");
+                UA.ReportException();
+            }
+        }
+
+        protected override bool OnControlClicked(Control c)
+        {
+            return base.OnControlClicked(c);
+        }
+
+        protected override void OnDialogInit(EventArgs e)
+        {
+            base.OnDialogInit(e);
+        }
+
+
+        protected override void OnDialogVisible(EventArgs e)
+        {
+            base.OnDialogVisible(e);
+        }
+
+        protected override void OnDoBackgroundThreadTask(EventArgs e)
+        {
+            Syncronize();
+        }
+
+        protected override void OnUpdateUI(Control c)
+        {
+            base.OnUpdateUI(c);
+        }
+
+        /// <summary>
+        /// DatabaseWrapper must be set before the task runs, because it is read before the try. The
+        /// wrapper uses this dialog's ExecContext only for the sync. The finally puts back the
+        /// previous one, even when the sync throws.
+        /// </summary>
+        protected void Syncronize()
+        {
+            ExecContext previousExecContext = DatabaseWrapper.ExecContext;
+
+            try
+            {
+                DatabaseWrapper.ExecContext = ExecContext;
+                this.Syncronize1();
+            }
+            finally
+            {
+                DatabaseWrapper.ExecContext = previousExecContext;
+            }
+        }
+    }
+}
