@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using System.Windows.Media.Imaging;
+
+namespace TELTATRO.AppKit {
+    /// <summary>
+    /// A user command: what menus, tool strips, accelerators and the ribbon show for it. The
+    /// editors handle a command by its class in their OnCommand.
+    /// </summary>
+    public abstract class Command {
+        static readonly Dictionary<string, Image> sImages = new Dictionary<string, Image>();
+
+        string mCaption;
+
+        /// <summary>
+        /// The menu text; an ampersand marks the access key, an ellipsis a command that opens a dialog.
+        /// </summary>
+        public virtual string MenuTitle { get { return GetType().Name; } }
+
+        /// <summary>
+        /// The menu text while the command is checked.
+        /// </summary>
+        public virtual string CheckedMenuTitle { get { return MenuTitle; } }
+
+        /// <summary>
+        /// The text shown for this instance; the menu title unless set.
+        /// </summary>
+        public string Caption {
+            get { return mCaption ?? MenuTitle; }
+            set { mCaption = value; }
+        }
+
+        /// <summary>
+        /// The name of the undoable operation the command runs.
+        /// </summary>
+        public virtual string OperationName { get { return PlainTitle(MenuTitle); } }
+
+        public virtual string ToolTipText { get { return PlainTitle(MenuTitle); } }
+
+        /// <summary>
+        /// The text beside a combo box or text box control.
+        /// </summary>
+        public virtual string Label { get { return PlainTitle(Caption); } }
+
+        /// <summary>
+        /// The ribbon key tip; null for none.
+        /// </summary>
+        public virtual string KeyTip { get { return null; } }
+
+        public virtual Keys ShortcutKeys { get { return Keys.None; } }
+
+        public virtual ToolStripItemDisplayStyle DisplayStyle { get { return ToolStripItemDisplayStyle.Image; } }
+
+        public virtual CommandControlType PrimaryControlType { get { return CommandControlType.Button; } }
+
+        /// <summary>
+        /// The width of a combo box or text box control; 0 lets the tool strip size it.
+        /// </summary>
+        public virtual int Width { get { return 0; } }
+
+        /// <summary>
+        /// Shows the wait cursor while the command runs.
+        /// </summary>
+        public virtual bool AutoWaitCursor { get { return false; } }
+
+        /// <summary>
+        /// Shows the checked state by highlighting the tool strip button.
+        /// </summary>
+        public virtual bool HighlightCheckedState { get { return false; } }
+
+        /// <summary>
+        /// The small image of menus and tool strips.
+        /// </summary>
+        public virtual Image Image { get { return null; } }
+
+        /// <summary>
+        /// The large ribbon image.
+        /// </summary>
+        public virtual BitmapSource LargeImage { get { return null; } }
+
+        /// <summary>
+        /// The argument the command runs with when it is invoked without one.
+        /// </summary>
+        public object DefaultArgument { get; set; }
+
+        /// <summary>
+        /// The title without access-key ampersands and without a trailing ellipsis.
+        /// </summary>
+        public static string PlainTitle(string title) {
+            if (title == null)
+                return null;
+            string plain = title.Replace("&&", "\u0001").Replace("&", "").Replace("\u0001", "&");
+            return plain.EndsWith("...") ? plain.Substring(0, plain.Length - 3) : plain;
+        }
+
+        /// <summary>
+        /// Loads a small image embedded, under resourceName, in the assembly of anchor.
+        /// </summary>
+        protected Image LoadImage(Type anchor, string resourceName) {
+            lock (sImages) {
+                Image image;
+                if (!sImages.TryGetValue(resourceName, out image)) {
+                    using (Stream stream = anchor.Assembly.GetManifestResourceStream(resourceName)) {
+                        image = stream == null ? null : new Bitmap(stream);
+                    }
+                    sImages[resourceName] = image;
+                }
+                return image;
+            }
+        }
+
+        /// <summary>
+        /// Loads a large PNG image embedded, under pngPath, in this kit's assembly.
+        /// </summary>
+        protected BitmapSource LoadImage(string pngPath) {
+            using (Stream stream = typeof(Command).Assembly.GetManifestResourceStream(pngPath)) {
+                if (stream == null)
+                    return null;
+                BitmapFrame frame = BitmapFrame.Create(stream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
+                frame.Freeze();
+                return frame;
+            }
+        }
+    }
+}

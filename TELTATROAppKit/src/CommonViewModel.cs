@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using TELTATRO.RibbonKit;
+
+namespace TELTATRO.AppKit {
+    /// <summary>
+    /// Builds the ribbon's view-model entries from command classes, one entry per caption.
+    /// </summary>
+    public static class CommonViewModel {
+        static readonly Dictionary<string, ControlData> sData = new Dictionary<string, ControlData>();
+
+        /// <summary>
+        /// A tab or group header.
+        /// </summary>
+        public static ControlData GetControlData(string caption) {
+            return GetData(caption, () => new ControlData { Label = caption, ShortLabel = caption });
+        }
+
+        public static ControlData GetControlData<TCommand>(string caption) where TCommand : Command, new() {
+            return GetControlData<TCommand, ControlData>(caption, caption);
+        }
+
+        public static ControlData GetControlData<TCommand, TData>(string caption)
+            where TCommand : Command, new()
+            where TData : ControlData, new() {
+            return GetControlData<TCommand, TData>(caption, caption);
+        }
+
+        public static ControlData GetControlData<TCommand, TData>(string caption, string shortCaption)
+            where TCommand : Command, new()
+            where TData : ControlData, new() {
+            return GetData(typeof(TCommand).FullName + "|" + typeof(TData).Name + "|" + caption, () => {
+                TCommand command = new TCommand();
+                return new TData {
+                    Label = caption,
+                    ShortLabel = shortCaption,
+                    ToolTipTitle = Command.PlainTitle(command.MenuTitle),
+                    ToolTipDescription = command.ToolTipText,
+                    KeyTip = command.KeyTip,
+                    LargeImage = command.LargeImage,
+                    CommandType = typeof(TCommand)
+                };
+            });
+        }
+
+        static ControlData GetData(string key, System.Func<ControlData> create) {
+            lock (sData) {
+                ControlData data;
+                if (!sData.TryGetValue(key, out data))
+                    sData[key] = data = create();
+                return data;
+            }
+        }
+    }
+}

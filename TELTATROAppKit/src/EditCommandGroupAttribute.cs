@@ -1,0 +1,7 @@
+namespace TELTATRO.AppKit {
+    public class EditCommandGroupAttribute : CommandGroupAttribute {
+        public EditCommandGroupAttribute()
+            : base("Edit") {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TELTATRO.AppKit {
+    public class FileCommandGroupAttribute : CommandGroupAttribute {
+        public FileCommandGroupAttribute()
+            : base("File") {
+        }
+    }
+}

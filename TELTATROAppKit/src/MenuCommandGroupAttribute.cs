@@ -1,0 +1,7 @@
+namespace TELTATRO.AppKit {
+    public class MenuCommandGroupAttribute : CommandGroupAttribute {
+        public MenuCommandGroupAttribute()
+            : base("Menu") {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TELTATRO.AppKit {
+    public class ToolsCommandGroupAttribute : CommandGroupAttribute {
+        public ToolsCommandGroupAttribute()
+            : base("Tools") {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TELTATRO.AppKit {
+    public class ViewCommandGroupAttribute : CommandGroupAttribute {
+        public ViewCommandGroupAttribute()
+            : base("View") {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TELTATRO.RibbonKit {
+    /// <summary>
+    /// A ribbon button.
+    /// </summary>
+    public class ButtonData : ControlData {
+    }
+}

@@ -1,0 +1,7 @@
+namespace TELTATRO.RibbonKit {
+    /// <summary>
+    /// A ribbon menu item.
+    /// </summary>
+    public class MenuItemData : ControlData {
+    }
+}
