@@ -1,0 +1,91 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+
+namespace TELTATRO.CoreKit {
+    /// <summary>
+    /// What a job reports while it runs: a status text and log lines by channel ("standard",
+    /// "exception", "Output" ...), kept in order, raised through LineLogged and written to Trace.
+    /// Abort and LastException tell the job's runner how it ended.
+    /// </summary>
+    public class ExecContext {
+        public const string StandardChannel = "standard";
+        public const string ExceptionChannel = "exception";
+
+        readonly List<KeyValuePair<string, string>> mLines = new List<KeyValuePair<string, string>>();
+        volatile bool mAbort;
+        int mIndent;
+
+        public ExecContext() {
+        }
+
+        public ExecContext(object owner) {
+            Owner = owner;
+        }
+
+        /// <summary>The object the job runs for (a dialog, a controller).</summary>
+        public object Owner { get; private set; }
+
+        public bool Abort {
+            get { return mAbort; }
+            set { mAbort = value; }
+        }
+
+        public Exception LastException { get; set; }
+
+        public string Status { get; private set; }
+
+        /// <summary>Raised on the logging thread with the channel and the text of each line.</summary>
+        public event Action<string, string> LineLogged;
+
+        /// <summary>Raised on the calling thread with each new status text.</summary>
+        public event Action<string> StatusChanged;
+
+        public void SetStatus(string status) {
+            Status = status;
+            Action<string> handler = StatusChanged;
+            if (handler != null)
+                handler(status);
+        }
+
+        public void LogException(string message) {
+            Write(ExceptionChannel, message);
+        }
+
+        /// <summary>Logs to the standard channel, indented by IndentStandardLog.</summary>
+        public void LogStandard(string format, params object[] args) {
+            Write(StandardChannel, new string(' ', mIndent) + Format(format, args));
+        }
+
+        /// <summary>Moves the indentation of later standard lines by delta spaces.</summary>
+        public void IndentStandardLog(int delta) {
+            mIndent = Math.Max(0, mIndent + delta);
+        }
+
+        public void LogLine(string channel, string format, params object[] args) {
+            Write(channel, Format(format, args));
+        }
+
+        /// <summary>The lines logged so far to a channel (case is ignored).</summary>
+        public IList<string> GetLines(string channel) {
+            lock (mLines) {
+                return mLines.Where(l => string.Equals(l.Key, channel, StringComparison.OrdinalIgnoreCase)).Select(l => l.Value).ToList();
+            }
+        }
+
+        static string Format(string format, object[] args) {
+            return args == null || args.Length == 0 ? format : string.Format(format, args);
+        }
+
+        void Write(string channel, string text) {
+            lock (mLines) {
+                mLines.Add(new KeyValuePair<string, string>(channel, text));
+            }
+            Trace.WriteLine(text, channel);
+            Action<string, string> handler = LineLogged;
+            if (handler != null)
+                handler(channel, text);
+        }
+    }
+}

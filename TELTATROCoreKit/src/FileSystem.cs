@@ -1,0 +1,116 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+
+namespace TELTATRO.CoreKit {
+    /// <summary>
+    /// File operations on locations (IUrl); "resources:" and "app:" locations are read from the
+    /// files they name.
+    /// </summary>
+    public class FileSystem {
+        static readonly FileSystem SharedFileSystem = new FileSystem();
+
+        public static FileSystem Shared { get { return SharedFileSystem; } }
+
+        /// <summary>
+        /// Adds to into the files in folder (sorted by path, ignoring case) whose names match one of the
+        /// ';'-separated wildcard patterns ("*.litdb;*.xml"); null patterns match every file.
+        /// A missing folder adds nothing.
+        /// </summary>
+        public void CollectFiles(IUrl folder, UrlList into, string patterns, FileTreeOperation operation) {
+            string path = folder.ToFileSystemPath();
+            if (!Directory.Exists(path))
+                return;
+            SearchOption depth = operation == FileTreeOperation.AllChildrenOnly ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
+            Regex match = WildcardRegex(patterns);
+            foreach (string file in Directory.GetFiles(path, "*", depth).OrderBy(f => f, StringComparer.OrdinalIgnoreCase))
+                if (match.IsMatch(Path.GetFileName(file)))
+                    into.Add(new Url(file));
+        }
+
+        public UrlList CollectFiles(IUrl folder, string patterns, FileTreeOperation operation) {
+            UrlList files = new UrlList();
+            CollectFiles(folder, files, patterns, operation);
+            return files;
+        }
+
+        /// <summary>Every file of the folder tree part.</summary>
+        public static UrlList CollectFiles(IUrl folder, FileTreeOperation operation) {
+            return Shared.CollectFiles(folder, null, operation);
+        }
+
+        static Regex WildcardRegex(string patterns) {
+            if (string.IsNullOrEmpty(patterns))
+                patterns = "*";
+            string[] alternatives = patterns.Split(';').Select(p => p.Trim()).Where(p => p.Length > 0)
+                .Select(p => Regex.Escape(p).Replace(@"\*", ".*").Replace(@"\?", ".")).ToArray();
+            return new Regex("^(?:" + string.Join("|", alternatives) + ")$", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+        }
+
+        /// <summary>
+        /// Copies a file, creating the destination folder; an existing destination is not
+        /// overwritten (IOException).
+        /// </summary>
+        public void CopyFile(IUrl source, IUrl destination) {
+            string target = destination.ToFileSystemPath();
+            string folder = Path.GetDirectoryName(target);
+            if (!string.IsNullOrEmpty(folder))
+                Directory.CreateDirectory(folder);
+            File.Copy(source.ToFileSystemPath(), target, false);
+        }
+
+        /// <summary>Deletes a file if it exists; force clears its read-only attribute first.</summary>
+        public void DeleteFile(IUrl url, bool force) {
+            string path = url.ToFileSystemPath();
+            if (!File.Exists(path))
+                return;
+            if (force)
+                File.SetAttributes(path, File.GetAttributes(path) & ~FileAttributes.ReadOnly);
+            File.Delete(path);
+        }
+
+        /// <summary>
+        /// Moves a file to the user's trash: the Recycle Bin on Windows, the freedesktop.org
+        /// trash (~/.local/share/Trash) elsewhere. A missing file is ignored.
+        /// </summary>
+        public void Recycle(IUrl url) {
+            string path = url.ToFileSystemPath();
+            if (!File.Exists(path))
+                return;
+            if (Path.DirectorySeparatorChar == '\\')
+                SendToRecycleBin(path);
+            else
+                MoveToTrash(Path.GetFullPath(path));
+        }
+
+        static void SendToRecycleBin(string path) {
+            // Microsoft.VisualBasic ships with .NET Framework; it is reached by reflection so the
+            // kit builds and loads without a reference to it.
+            Type vbFileSystem = Type.GetType("Microsoft.VisualBasic.FileIO.FileSystem, Microsoft.VisualBasic, Version=10.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", true);
+            Assembly vb = vbFileSystem.Assembly;
+            object ui = Enum.Parse(vb.GetType("Microsoft.VisualBasic.FileIO.UIOption", true), "OnlyErrorDialogs");
+            object recycle = Enum.Parse(vb.GetType("Microsoft.VisualBasic.FileIO.RecycleOption", true), "SendToRecycleBin");
+            MethodInfo delete = vbFileSystem.GetMethod("DeleteFile", new[] { typeof(string), ui.GetType(), recycle.GetType() });
+            delete.Invoke(null, new[] { path, ui, recycle });
+        }
+
+        static void MoveToTrash(string path) {
+            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            if (string.IsNullOrEmpty(dataHome))
+                dataHome = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share");
+            string files = Path.Combine(dataHome, "Trash", "files");
+            string info = Path.Combine(dataHome, "Trash", "info");
+            Directory.CreateDirectory(files);
+            Directory.CreateDirectory(info);
+            string name = Path.GetFileName(path);
+            string trashName = name;
+            for (int n = 2; File.Exists(Path.Combine(files, trashName)) || File.Exists(Path.Combine(info, trashName + ".trashinfo")); n++)
+                trashName = Path.GetFileNameWithoutExtension(name) + "." + n + Path.GetExtension(name);
+            File.WriteAllText(Path.Combine(info, trashName + ".trashinfo"),
+                "[Trash Info]\nPath=" + Uri.EscapeUriString(path) + "\nDeletionDate=" + DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss") + "\n");
+            File.Move(path, Path.Combine(files, trashName));
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using System.Reflection;
+
+namespace TELTATRO.CoreKit {
+    /// <summary>
+    /// Program-wide names and values.
+    /// </summary>
+    public static class GlobalVariables {
+        /// <summary>Protected registry key of the current TM connection URL ("none" when none).</summary>
+        public const string TranslationMemoryConnectionKey = "TM/Connection";
+
+        /// <summary>Protected registry key of the list of TM connection URLs used so far.</summary>
+        public const string TranslationMemoryProvidersKey = "TM/Providers";
+
+        /// <summary>Program version as it ends TM database names ("LingoServer_V7").</summary>
+        public const string ProgramVersion = "V7";
+
+        /// <summary>Schema version written to a new TM database's Admin table.</summary>
+        public const int TranslationMemoryVersion = 1;
+
+        static bool? smSqlServerCompactAvailable;
+
+        /// <summary>
+        /// Whether the SQL Server Compact provider (assembly System.Data.SqlServerCe, beside the
+        /// program) can be loaded; termbases need it.
+        /// </summary>
+        public static bool CheckSqlServerCompactAvailable() {
+            if (smSqlServerCompactAvailable == null) {
+                try {
+                    Assembly provider = Assembly.Load("System.Data.SqlServerCe");
+                    smSqlServerCompactAvailable = provider.GetType("System.Data.SqlServerCe.SqlCeConnection") != null;
+                } catch (FileNotFoundException) {
+                    smSqlServerCompactAvailable = false;
+                } catch (FileLoadException) {
+                    smSqlServerCompactAvailable = false;
+                } catch (BadImageFormatException) {
+                    smSqlServerCompactAvailable = false;
+                }
+            }
+            return smSqlServerCompactAvailable.Value;
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Text.RegularExpressions;
+
+namespace TELTATRO.Net3CoreKit {
+    /// <summary>
+    /// Extension methods on strings.
+    /// </summary>
+    public static class StringExtensions {
+        static readonly Regex Whitespace = new Regex(@"\s+");
+
+        /// <summary>Replaces each run of white space with one space.</summary>
+        public static string ShrinkWhitespace(this string text) {
+            return text == null ? null : Whitespace.Replace(text, " ");
+        }
+    }
+}
