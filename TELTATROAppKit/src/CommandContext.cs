@@ -1,0 +1,48 @@
+namespace TELTATRO.AppKit {
+    /// <summary>
+    /// One routing of a command: in an update pass the handler reports Enabled (and may set
+    /// Value), otherwise it runs the command and may mark it Aborted.
+    /// </summary>
+    public class CommandContext {
+        readonly object mArgument;
+
+        public CommandContext(Command command, object sender, object value, bool inUpdate) {
+            Command = command;
+            Sender = sender;
+            Value = value;
+            mArgument = value;
+            InUpdate = inUpdate;
+        }
+
+        public Command Command { get; private set; }
+
+        /// <summary>
+        /// The object that invoked the command.
+        /// </summary>
+        public object Sender { get; private set; }
+
+        /// <summary>
+        /// The value the command was invoked with; an update pass may set the current value.
+        /// </summary>
+        public object Value { get; set; }
+
+        /// <summary>
+        /// The value the command was invoked with, else the command's DefaultArgument.
+        /// </summary>
+        public object Argument {
+            get { return mArgument ?? (Command == null ? null : Command.DefaultArgument); }
+        }
+
+        /// <summary>
+        /// True while only the command's state is asked for.
+        /// </summary>
+        public bool InUpdate { get; private set; }
+
+        public bool Enabled { get; set; }
+
+        /// <summary>
+        /// Set by a handler when the user cancelled or the command could not complete.
+        /// </summary>
+        public bool Aborted { get; set; }
+    }
+}

@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace TELTATRO.AppKit {
+    /// <summary>
+    /// Delivers commands along responder chains.
+    /// </summary>
+    public static class CommandRouter {
+        /// <summary>
+        /// Runs cmd at target when a responder there reports it enabled; true when it ran
+        /// without being aborted.
+        /// </summary>
+        public static bool TryInvoke(object target, object sender, Command cmd) {
+            return TryInvoke(target, sender, cmd, null);
+        }
+
+        public static bool TryInvoke(object target, object sender, Command cmd, object value) {
+            CommandContext update = new CommandContext(cmd, sender, value, true);
+            if (!Route(target, update) || !update.Enabled)
+                return false;
+            CommandContext cc = new CommandContext(cmd, sender, value, false);
+            return Route(target, cc) && !cc.Aborted;
+        }
+
+        /// <summary>
+        /// Offers cc to the responder for target: its first responder, then the next responders,
+        /// each once; true when one handled it.
+        /// </summary>
+        public static bool Route(object target, CommandContext cc) {
+            IResponder start = FindResponder(target);
+            if (start == null)
+                return false;
+            HashSet<IResponder> seen = new HashSet<IResponder>();
+            foreach (IResponder first in new[] { start.GetFirstResponder(), start }) {
+                for (IResponder r = first; r != null && seen.Add(r); r = r.GetNextResponder()) {
+                    if (r.OnCommand(cc))
+                        return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The target itself if it is a responder, else its nearest parent control that is one.
+        /// </summary>
+        public static IResponder FindResponder(object target) {
+            for (object o = target; o != null; ) {
+                IResponder r = o as IResponder;
+                if (r != null)
+                    return r;
+                Control c = o as Control;
+                o = c == null ? null : c.Parent;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The editor that holds caller: caller itself, its parent controls or its next responders.
+        /// </summary>
+        public static Editor FindEditor(object caller) {
+            HashSet<object> seen = new HashSet<object>();
+            for (object o = caller; o != null && seen.Add(o); ) {
+                Editor editor = o as Editor;
+                if (editor != null)
+                    return editor;
+                Control c = o as Control;
+                IResponder r = o as IResponder;
+                if (c != null && c.Parent != null)
+                    o = c.Parent;
+                else
+                    o = r == null ? null : r.GetNextResponder();
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+
+namespace TELTATRO.AppKit {
+    /// <summary>
+    /// Tells the user things in message boxes. Format sets a pending message, which the next
+    /// report or question without a text of its own shows.
+    /// </summary>
+    public class UserAssistent {
+        const string Caption = "Lingo";
+        const string SqlServerExpressDownloadUrl = "https://www.microsoft.com/sql-server/sql-server-downloads";
+
+        readonly IWin32Window mOwner;
+        string mMessage;
+
+        public UserAssistent()
+            : this(null) {
+        }
+
+        /// <summary>
+        /// Message boxes go over owner (a control or window; null for none).
+        /// </summary>
+        public UserAssistent(IWin32Window owner) {
+            mOwner = owner;
+        }
+
+        /// <summary>
+        /// Sets the pending message (string.Format of format and args).
+        /// </summary>
+        public void Format(string format, params object[] args) {
+            mMessage = args == null || args.Length == 0 ? format : string.Format(format, args);
+        }
+
+        /// <summary>
+        /// Shows the pending message as an error.
+        /// </summary>
+        public void ReportException() {
+            Show(TakeMessage("An unexpected error occurred."), MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        public void ReportException(string message) {
+            mMessage = null;
+            Show(message, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        public void ConfirmOK(string message) {
+            mMessage = null;
+            Show(message, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        /// <summary>
+        /// Asks the pending message; true for Yes.
+        /// </summary>
+        public bool ConfirmYesNo() {
+            return Show(TakeMessage(null), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+        }
+
+        /// <summary>
+        /// Says that no SQL Server was found and offers to open the SQL Server Express download page.
+        /// </summary>
+        public void PromptForSQLServerExpressDownload() {
+            Format("Lingo keeps translation memories in Microsoft SQL Server, and no SQL Server or SQL Server Express " +
+                "was found on this computer." + Environment.NewLine + Environment.NewLine +
+                "Do you want to open the SQL Server Express download page?");
+            if (!ConfirmYesNo())
+                return;
+            try {
+                Process.Start(SqlServerExpressDownloadUrl);
+            }
+            catch (Exception e) {
+                ReportException("Could not open " + SqlServerExpressDownloadUrl + Environment.NewLine + Environment.NewLine + e.Message);
+            }
+        }
+
+        string TakeMessage(string fallback) {
+            string message = mMessage ?? fallback;
+            mMessage = null;
+            return message;
+        }
+
+        DialogResult Show(string message, MessageBoxButtons buttons, MessageBoxIcon icon) {
+            IWin32Window owner = Dialog.ResolveOwner(mOwner);
+            if (owner == null)
+                return MessageBox.Show(message, Caption, buttons, icon);
+            return MessageBox.Show(owner, message, Caption, buttons, icon);
+        }
+    }
+}
