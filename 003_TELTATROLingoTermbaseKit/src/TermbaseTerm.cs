@@ -65,6 +65,8 @@ namespace TELTATRO.LingoTermbaseKit
         /// </summary>
         public TermbaseTerm() : this(null, null, null, null, null) { }
 
+        public TermbaseTerm(string lang, string phrase, string context) : this(lang, phrase, context, null, null) { }
+
         public TermbaseTerm(
               string lang
             , string phrase

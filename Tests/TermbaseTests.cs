@@ -1,0 +1,84 @@
+using System.Linq;
+using System.Xml;
+using TELTATRO.AppKit;
+using TELTATRO.LingoTermbaseKit;
+using TELTATRO.XmlKit;
+using Xunit;
+
+namespace Lingo.Tests {
+    [Collection("Termbases")]
+    public class TermbaseTests {
+        static Termbase NewTermbase(TermbaseManager manager, string name) {
+            var existing = manager.Termbases.Cast<Termbase>().FirstOrDefault(t => t.Name == name);
+            if (existing != null)
+                manager.RemoveTermbase(existing);
+            return (Termbase)manager.AddTermbaseWithName(name);
+        }
+
+        [Fact]
+        public void AddingATermPairTwiceReportsItExists() {
+            using (var manager = new TermbaseManager(null)) {
+                Termbase tb = NewTermbase(manager, "Pairs");
+                Assert.True(tb.SourceUrl.DoesFileExist());
+
+                Assert.Equal(UploadStatus.UPLOADED, tb.Add(new TermbaseTerm("en", "bank", null), new TermbaseTerm("de", "Bank", null)));
+                Assert.Equal(UploadStatus.ERROR_ALREADY_EXISTS, tb.Add(new TermbaseTerm("en", "bank", null), new TermbaseTerm("de", "Bank", null)));
+                Assert.Equal(UploadStatus.UPLOADED, tb.Add(new TermbaseTerm("en", "bank", null), new TermbaseTerm("de", "Ufer", null)));
+                Assert.Equal(2, tb.ConceptCount);
+                Assert.Equal(3, tb.TermCount);
+            }
+        }
+
+        [Fact]
+        public void TermsAreFoundInsideASentence() {
+            using (var manager = new TermbaseManager(null, "en", "de")) {
+                Termbase tb = NewTermbase(manager, "Lookup");
+                tb.Add(new TermbaseTerm("en", "savings bank", null), new TermbaseTerm("de", "Sparkasse", null));
+                tb.Add(new TermbaseTerm("en", "river", null), new TermbaseTerm("de", "Fluss", null));
+
+                var found = manager.SearchInTermbases("The  Savings Bank stands by the river.").ToList();
+
+                Assert.Equal(new[] { "river", "savings bank" }, found.Select(f => f.Key).OrderBy(k => k));
+                var entry = found.Single(f => f.Key == "river").Value;
+                Assert.Contains(entry.Terms, t => t.Language == "de" && t.Text == "Fluss");
+                Assert.Empty(manager.SearchInTermbases("nothing to see"));
+            }
+        }
+
+        [Fact]
+        public void AnEditedSearchResultUploadsBack() {
+            using (var manager = new TermbaseManager(null)) {
+                Termbase tb = NewTermbase(manager, "Upload");
+                tb.Add(new TermbaseTerm("en", "mouse", null), new TermbaseTerm("fr", "souris", null));
+                tb.Add(new TermbaseTerm("en", "keyboard", null), new TermbaseTerm("fr", "clavier", null));
+
+                XmlDocument doc = tb.Search("mou*");
+                Assert.Equal(1, tb.LastFullCount);
+                XmlNode french = doc.DocumentElement.LookupDescendantsWithAttribute("langSet", "xml:lang", "fr").Cast<XmlNode>().Single();
+                french.LookupDecendant("tig").SetTbxTermText("souris d'ordinateur");
+                tb.Upload(doc);
+
+                tb.Search("d'ordinateur");
+                Assert.Equal(1, tb.LastFullCount);
+                Assert.Equal(2, tb.ConceptCount);
+                tb.Search("*");
+                Assert.Equal(2, tb.LastFullCount);
+            }
+        }
+
+        [Fact]
+        public void TheActiveTermbasesAreRememberedByTheNextManager() {
+            using (var manager = new TermbaseManager(null)) {
+                NewTermbase(manager, "Kept").IsActive = true;
+                NewTermbase(manager, "Dropped").IsActive = false;
+            }
+            using (var manager = new TermbaseManager(null)) {
+                Termbase kept = manager.Termbases.Cast<Termbase>().Single(t => t.Name == "Kept");
+                Termbase dropped = manager.Termbases.Cast<Termbase>().Single(t => t.Name == "Dropped");
+                Assert.True(kept.IsActive);
+                Assert.False(dropped.IsActive);
+                Assert.Equal("Local", kept.Location);
+            }
+        }
+    }
+}
