@@ -241,7 +241,7 @@ namespace TELTATRO.LingoServerAdminKit
         AddLanguages(dw);
         AddSchemaVersion(dw, GlobalVariables.TranslationMemoryVersion);
       }
-      catch (System.Data.SqlClient.SqlException)
+      catch (System.Data.Common.DbException)
       {
         // ignore; because the tables have been previously setup, but 
         // the information being set is already there
