@@ -17,7 +17,7 @@ namespace TELTATRO.LingoTermbaseKit
         Button mCreate;
         Button mRename;
         Button mRemove;
-        Button mOK;
+        Button mCancel;
         int mLoading;
 
         public ManageTermbasesDialog()
@@ -48,14 +48,13 @@ namespace TELTATRO.LingoTermbaseKit
             var nameRow = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true };
             nameRow.Controls.AddRange(new Control[] { new Label { Text = "Name:", AutoSize = true, Anchor = AnchorStyles.Left }, mName, mCreate, mRename, mRemove });
 
-            mOK = new Button { Name = "mOK", Text = "Close", AutoSize = true };
+            mCancel = new Button { Name = "mCancel", Text = "Close", AutoSize = true };
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft };
-            buttons.Controls.Add(mOK);
+            buttons.Controls.Add(mCancel);
 
             Controls.Add(mTermbases);
             Controls.Add(nameRow);
             Controls.Add(buttons);
-            CancelButton = mOK;
             ClientSize = new System.Drawing.Size(520, 320);
             MinimizeBox = false;
             Text = "Manage Termbases";
