@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Reflection;
 using System.Threading;
@@ -143,6 +142,10 @@ namespace TELTATRO.AppKit {
             mFinished = false;
             mAborted = false;
             mUserAborted = false;
+            mCancel.Enabled = true;
+            mProgress.Value = 0;
+            if (mStatus.Text == CancellingStatus)
+                mStatus.Text = DefaultStatus;
             DialogResult result = base.Run(owner);
             if (mException != null && RethrowExceptions)
                 throw Rethrowable(mException);

@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using TELTATRO.AppKit;
+using TELTATRO.LingoTermbaseKit;
+using TELTATRO.XmlKit;
+using Xunit;
+
+namespace Lingo.Tests {
+    [Collection("Termbases")]
+    public class TermbaseDialogTests {
+        static Termbase FreshTermbase(TermbaseManager manager, string name) {
+            var existing = manager.Termbases.Cast<Termbase>().FirstOrDefault(t => t.Name == name);
+            if (existing != null)
+                manager.RemoveTermbase(existing);
+            return (Termbase)manager.AddTermbaseWithName(name);
+        }
+
+        static void RunFileDialog(Dialog dialog, string file, string button) {
+            Ui.Answering(form => {
+                Ui.Find<TextBox>(form, "mFile").Text = file;
+                Ui.Later(() => { Ui.Click(form, button); Ui.Click(form, "mCancel"); });
+            }, () => dialog.Run(null));
+        }
+
+        [Fact]
+        public void ATermbaseExportedToTbxImportsIntoAnother() {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tbx");
+            using (var manager = new TermbaseManager(null)) {
+                Termbase source = FreshTermbase(manager, "TbxSource");
+                source.Add(new TermbaseTerm("en", "printer", "The printer is out of paper."), new TermbaseTerm("de", "Drucker", null));
+                source.Add(new TermbaseTerm("en", "screen", null), new TermbaseTerm("de", "Bildschirm", null));
+                Termbase target = FreshTermbase(manager, "TbxTarget");
+
+                using (var export = new TBXExportDialog { TermbaseAdminController = manager, TermbaseToExport = source })
+                    RunFileDialog(export, file, "mExport");
+                using (var import = new TBXImportDialog { TermbaseManager = manager, DestinationTermbase = target })
+                    RunFileDialog(import, file, "mImport");
+
+                Assert.Equal(2, target.ConceptCount);
+                XmlDocument exported = target.Search("*");
+                Assert.Equal(2, target.LastFullCount);
+                var printer = target.Lookup("en", "de", "a new printer").Single().Value;
+                Assert.Equal(new[] { "Drucker", "printer" }, printer.Terms.Select(t => t.Text).OrderBy(t => t));
+                Assert.Equal("The printer is out of paper.", printer.Terms.Single(t => t.Language == "en").Context);
+            }
+        }
+
+        [Fact]
+        public void TheLanguageSetDialogWantsALanguageAndContextsHoldingTheirTerms() {
+            using (var manager = new TermbaseManager(null)) {
+                Termbase tb = FreshTermbase(manager, "LanguageSet");
+                tb.Connect();
+                var dialog = new EditLanguageSetDialog { Termbase = tb };
+                int messages = 0;
+                Action<Action> then = step => Ui.Later(() => { step(); Ui.Click(dialog, "mOK"); });
+                DialogResult result = DialogResult.None;
+                Ui.Answering(form => {
+                    if (form == dialog) {
+                        then(() => { });
+                        return;
+                    }
+                    Ui.Press(form, "OK");
+                    if (++messages == 1)
+                        then(() => {
+                            dialog.SetControl(Ui.Find<ComboBox>(dialog, "mLanguages"), "en");
+                            Ui.Find<DataGridView>(dialog, "mTigs").Rows[0].Cells["Phrase"].Value = "bank";
+                            Ui.Find<TextBox>(dialog, "mContext").Text = "They walked along the river.";
+                        });
+                    else
+                        then(() => Ui.Find<TextBox>(dialog, "mContext").Text = "They sat on the river Bank.");
+                }, () => result = dialog.Run(null));
+
+                Assert.Equal(DialogResult.OK, result);
+                Assert.Equal(2, messages);
+                Assert.Equal("en", dialog.Root.GetTbxLanguage().Code);
+                XmlNode tig = dialog.Root.LookupDecendant("tig");
+                Assert.Equal("bank", tig.GetTbxTermText());
+                Assert.Equal("They sat on the river Bank.", tig.GetTbxContext());
+            }
+        }
+    }
+}
