@@ -53,7 +53,7 @@ namespace TELTATRO.LingoControlsKit {
 				// reaches the caller.
 				if (mLazyAssembly != null)
 					return mLazyAssembly;
-				Url t = new Url("app:TELTATRO.LingoTranslationMemoryInterfaceKit.dll");
+				Url t = new Url("app:TELTATRO.Kits.dll");
 				if (!t.DoesFileExist()) {
 					throw new ApplicationException("Could not find LingoTranslationMemoryInterfaceKit.dll");
 				}

@@ -97,6 +97,49 @@ namespace TELTATRO.AppKit {
         }
 
         /// <summary>
+        /// Adds the command's control to strip (a text box for LabeledTextBox, else a button);
+        /// using it routes the command to editor, a text box's text (on Enter) as the value.
+        /// Editor.UpdateUI keeps its state.
+        /// </summary>
+        public void AddTo(Editor editor, ToolStrip strip) {
+            ToolStripItem item;
+            if (PrimaryControlType == CommandControlType.LabeledTextBox) {
+                ToolStripTextBox box = new ToolStripTextBox();
+                if (Width > 0) {
+                    box.Width = Width;
+                    box.TextBox.MinimumSize = new Size(Width, 0);
+                }
+                box.KeyDown += (sender, e) => {
+                    if (e.KeyCode != Keys.Enter)
+                        return;
+                    e.SuppressKeyPress = true;
+                    CommandRouter.TryInvoke(editor, box, this, box.Text);
+                };
+                item = box;
+            }
+            else {
+                ToolStripButton button = new ToolStripButton(PlainTitle(Caption), Image);
+                button.DisplayStyle = Image == null ? ToolStripItemDisplayStyle.Text : DisplayStyle;
+                button.Click += (sender, e) => {
+                    CommandRouter.TryInvoke(editor, button, this);
+                    editor.UpdateUI();
+                };
+                item = button;
+            }
+            item.ToolTipText = ToolTipText;
+            item.Tag = this;
+            strip.Items.Add(item);
+        }
+
+        public static void AddSeparatorTo(ToolStrip strip) {
+            strip.Items.Add(new ToolStripSeparator());
+        }
+
+        public static void AddLabelTo(ToolStrip strip, string text) {
+            strip.Items.Add(new ToolStripLabel(text));
+        }
+
+        /// <summary>
         /// Loads a small image embedded, under resourceName, in the assembly of anchor.
         /// </summary>
         protected Image LoadImage(Type anchor, string resourceName) {

@@ -1,8 +1,12 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using TELTATRO.CoreKit;
 
@@ -71,23 +75,42 @@ namespace TELTATRO.AppKit {
         #region Flow
 
         protected override void OnLoad(EventArgs e) {
+            InitDialog(e);
+            base.OnLoad(e);
+        }
+
+        void InitDialog(EventArgs e) {
             if (!mInitialized) {
                 mInitialized = true;
                 WireButton("mOK", DialogResult.OK);
                 WireButton("mCancel", DialogResult.Cancel);
+                LoadSyncControls(this, true);
                 OnDialogInit(e);
                 HookControls(this);
                 OnUpdateUI(null);
             }
-            base.OnLoad(e);
         }
 
+        /// <summary>
+        /// Starts the background thread (EnableBackgroundThread) and calls OnDialogVisible; a page
+        /// hosted in another dialog gets OnDialogVisible from its host instead.
+        /// </summary>
         protected override void OnShown(EventArgs e) {
-            OnDialogVisible(e);
+            if (TopLevel) {
+                if (EnableBackgroundThread)
+                    StartBackgroundThread();
+                OnDialogVisible(e);
+            }
             base.OnShown(e);
         }
 
         protected override void OnFormClosing(FormClosingEventArgs e) {
+            if (mThreadRunning) {
+                ExecContext.Abort = true;
+                EnableCancelButton(false);
+                e.Cancel = true;
+                return;
+            }
             base.OnFormClosing(e);
             if (e.Cancel || DialogResult != DialogResult.OK)
                 return;
@@ -237,6 +260,8 @@ namespace TELTATRO.AppKit {
                     if (SameValue(ItemValue(combo.Items[i], combo.ValueMember), value))
                         index = i;
                 }
+                if (index < 0 && value != null && true.Equals(GetControlProperty(c, ControlProperties.autoAdd)))
+                    index = combo.Items.Add(new DialogItem(value, value.ToString()));
                 combo.SelectedIndex = index;
                 if (index < 0 && combo.DropDownStyle != ComboBoxStyle.DropDownList)
                     combo.Text = value == null ? string.Empty : Convert.ToString(value, CultureInfo.CurrentCulture);
@@ -398,6 +423,468 @@ namespace TELTATRO.AppKit {
             split.Panel2.Controls.Add(second);
             first.Dock = DockStyle.Fill;
             second.Dock = DockStyle.Fill;
+        }
+
+        #endregion
+
+        #region Pages and bound controls
+
+        const string SyncAttributePrefix = "sync_attribute_";
+        bool mLoadingSyncControls;
+
+        /// <summary>
+        /// Shows the dialog as a page inside parent (no border, filling it).
+        /// </summary>
+        internal void Embed(Control parent) {
+            TopLevel = false;
+            FormBorderStyle = FormBorderStyle.None;
+            Dock = DockStyle.Fill;
+            parent.Controls.Add(this);
+            Show();
+        }
+
+        /// <summary>
+        /// Brings a hosted page up: initialises it once, then OnDialogVisible.
+        /// </summary>
+        internal void ShowAsPage() {
+            InitDialog(EventArgs.Empty);
+            OnDialogVisible(EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Puts newControl where oldControl is (parent, bounds, anchoring, docking, tab and z-order)
+        /// and takes oldControl out.
+        /// </summary>
+        public void ReplaceControl(Control oldControl, Control newControl) {
+            Control parent = oldControl.Parent;
+            int index = parent.Controls.GetChildIndex(oldControl);
+            newControl.Bounds = oldControl.Bounds;
+            newControl.Anchor = oldControl.Anchor;
+            newControl.Dock = oldControl.Dock;
+            newControl.TabIndex = oldControl.TabIndex;
+            parent.Controls.Remove(oldControl);
+            parent.Controls.Add(newControl);
+            parent.Controls.SetChildIndex(newControl, index);
+        }
+
+        /// <summary>
+        /// A control named sync_attribute_X shows the property ("attribute", X) of the editor
+        /// that Caller belongs to; a user's change goes to OnSetPath. Filled before OnDialogInit.
+        /// </summary>
+        void LoadSyncControls(Control parent, bool hook) {
+            Editor editor = CommandRouter.FindEditor(Caller);
+            if (editor == null)
+                return;
+            foreach (Control c in parent.Controls) {
+                if (c is Dialog)
+                    continue;
+                PropertyPath path = SyncPath(c);
+                if (path != null) {
+                    mLoadingSyncControls = true;
+                    try {
+                        SetControl(c, editor.TryGetProperty(path, null));
+                    }
+                    finally {
+                        mLoadingSyncControls = false;
+                    }
+                    if (hook && c is CheckBox)
+                        ((CheckBox)c).CheckedChanged += SyncControlChanged;
+                    else if (hook)
+                        c.TextChanged += SyncControlChanged;
+                }
+                LoadSyncControls(c, hook);
+            }
+        }
+
+        static PropertyPath SyncPath(Control c) {
+            return c.Name != null && c.Name.StartsWith(SyncAttributePrefix, StringComparison.Ordinal)
+                ? new PropertyPath("attribute", c.Name.Substring(SyncAttributePrefix.Length)) : null;
+        }
+
+        void SyncControlChanged(object sender, EventArgs e) {
+            if (!mLoadingSyncControls)
+                OnSetPath(SyncPath((Control)sender), GetControl((Control)sender));
+        }
+
+        /// <summary>
+        /// A bound control was changed to value: by default the editor's property at path is set.
+        /// </summary>
+        protected virtual void OnSetPath(PropertyPath path, object value) {
+            Editor editor = CommandRouter.FindEditor(Caller);
+            if (editor != null)
+                editor.SetProperty(path, value);
+        }
+
+        /// <summary>
+        /// The editor's document changed on disk: by default the bound controls are read again.
+        /// </summary>
+        public virtual void OnFileSystemChangedOutside(System.IO.FileSystemEventArgs e) {
+            LoadSyncControls(this, false);
+        }
+
+        #endregion
+
+        #region Wizard pages and property bags
+
+        readonly Dictionary<Control, Dictionary<string, object>> mControlProperties = new Dictionary<Control, Dictionary<string, object>>();
+
+        /// <summary>
+        /// The wizard that shows this dialog as a page; null outside a wizard.
+        /// </summary>
+        public WizardDialog WizardDialog { get; internal set; }
+
+        /// <summary>
+        /// The dialog at the top: a page's wizard, else this dialog.
+        /// </summary>
+        public Dialog RootDialog {
+            get { return WizardDialog == null ? this : WizardDialog.RootDialog; }
+        }
+
+        /// <summary>
+        /// True when the dialog is not shown as a page of a wizard.
+        /// </summary>
+        public bool PreviewMode {
+            get { return WizardDialog == null; }
+        }
+
+        /// <summary>
+        /// The values a wizard's pages edit, their sync_attribute_X controls as attribute_X (the
+        /// pages use RootDialog's).
+        /// </summary>
+        public PropertyBag PropertyBag { get; set; }
+
+        /// <summary>
+        /// When set, RunOperation puts control values into it as they change.
+        /// </summary>
+        public PropertyBag AcceptPropertyBag { get; set; }
+
+        /// <summary>
+        /// The editor of whoever opened the dialog (for a page, whoever opened its wizard); null for none.
+        /// </summary>
+        public Editor FindCallerEditor() {
+            return CommandRouter.FindEditor(Caller ?? RootDialog.Caller);
+        }
+
+        /// <summary>
+        /// Called each time a wizard makes the page current, after its OnDialogInit and before its
+        /// first OnDialogVisible. Nothing by default.
+        /// </summary>
+        protected virtual void OnDialogActivated(EventArgs e) {
+        }
+
+        /// <summary>
+        /// The value c takes when the property bag has none for it; null (none) by default.
+        /// </summary>
+        public virtual object GetDefaultValue(Control c) {
+            return null;
+        }
+
+        /// <summary>
+        /// Sets a property of how the dialog treats c: "delimiter" joins the row values of a grid,
+        /// "valueColumn" names the column giving a row's value ("rowTag": the row's Tag), "valueList"
+        /// marks a grid whose value is the list of its rows' values, "savevalue" restores c's value
+        /// from the dialog's Registry now and stores it there when the dialog closes with OK, and
+        /// ControlProperties.autoAdd lets SetControl add a combo box item for a value it lacks.
+        /// </summary>
+        public void SetControlProperty(Control c, string name, object value) {
+            Dictionary<string, object> properties;
+            if (!mControlProperties.TryGetValue(c, out properties))
+                mControlProperties[c] = properties = new Dictionary<string, object>();
+            properties[name] = value;
+            if (name == "savevalue" && true.Equals(value)) {
+                string saved = Registry.GetString(c.Name, null);
+                if (saved != null)
+                    SetControl(c, saved);
+                Dialog root = RootDialog;
+                root.FormClosed += delegate {
+                    if (root.DialogResult == DialogResult.OK)
+                        Registry.Set(c.Name, GetControl(c));
+                };
+            }
+        }
+
+        object GetControlProperty(Control c, string name) {
+            Dictionary<string, object> properties;
+            object value = null;
+            if (mControlProperties.TryGetValue(c, out properties))
+                properties.TryGetValue(name, out value);
+            return value;
+        }
+
+        /// <summary>
+        /// Adds an item standing for value, labelled text.
+        /// </summary>
+        public void AddList(ComboBox c, object value, string text) {
+            c.Items.Add(new DialogItem(value, text));
+        }
+
+        /// <summary>
+        /// The values of a grid's rows: their Tags or the cells of the "valueColumn" property
+        /// (the first column when unset).
+        /// </summary>
+        public IEnumerable GetList(DataGridView grid) {
+            string column = GetControlProperty(grid, "valueColumn") as string;
+            foreach (DataGridViewRow row in grid.Rows)
+                yield return column == "rowTag" ? row.Tag : column == null ? row.Cells[0].Value : row.Cells[column].Value;
+        }
+
+        public DataGridViewRow AddRow(DataGridView grid, object[] values) {
+            return grid.Rows[grid.Rows.Add(values)];
+        }
+
+        /// <summary>
+        /// Puts the value of c, a sync_attribute_ control, into the root dialog's AcceptPropertyBag.
+        /// </summary>
+        public void RunOperation(Control c) {
+            StoreControl(c, RootDialog.AcceptPropertyBag);
+        }
+
+        /// <summary>
+        /// Shows in each sync_attribute_X control but grids the value of attribute_X in bag, or its
+        /// default value; a control with neither keeps its value.
+        /// </summary>
+        public void LoadFromPropertyBag(PropertyBag bag) {
+            foreach (Control c in BagControls(this)) {
+                object value = bag[SyncPath(c)] ?? GetDefaultValue(c);
+                if (value != null && !(c is DataGridView))
+                    SetControl(c, value);
+            }
+        }
+
+        /// <summary>
+        /// The sync_attribute_ controls below parent, not those of pages.
+        /// </summary>
+        static IEnumerable<Control> BagControls(Control parent) {
+            foreach (Control c in parent.Controls) {
+                if (SyncPath(c) != null)
+                    yield return c;
+                else if (!(c is Dialog)) {
+                    foreach (Control child in BagControls(c))
+                        yield return child;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Puts c's value into bag: for a grid, its row values joined by its "delimiter" property.
+        /// </summary>
+        void StoreControl(Control c, PropertyBag bag) {
+            DataGridView grid = c as DataGridView;
+            object value = grid == null ? GetControl(c) : string.Join(Convert.ToString(GetControlProperty(grid, "delimiter") ?? ";"), GetList(grid).Cast<object>());
+            bag[SyncPath(c)] = value;
+        }
+
+        internal void ActivatePage() {
+            OnDialogActivated(EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Validates the page its wizard leaves; to accept, it also puts its sync_attribute_ values
+        /// into the root PropertyBag and takes its input (OnAcceptInput). False when the page stays.
+        /// </summary>
+        internal bool LeavePage(bool accept) {
+            CancelEventArgs e = new CancelEventArgs();
+            OnValidateInput(e);
+            if (e.Cancel)
+                return false;
+            if (accept) {
+                foreach (Control c in BagControls(this))
+                    StoreControl(c, RootDialog.PropertyBag);
+                OnAcceptInput(EventArgs.Empty);
+            }
+            return true;
+        }
+
+        #endregion
+
+        #region File dialogs
+
+        /// <summary>
+        /// Opens dlg in the folder stored under key in the dialog's Registry.
+        /// </summary>
+        public void RestoreFileDialog(FileDialog dlg, string key) {
+            string folder = Registry.GetString(key, null);
+            if (folder != null)
+                dlg.InitialDirectory = folder;
+        }
+
+        /// <summary>
+        /// Stores the folder of the file chosen in dlg under key.
+        /// </summary>
+        public void StoreFileDialog(FileDialog dlg, string key) {
+            if (!string.IsNullOrEmpty(dlg.FileName))
+                Registry.Set(key, Path.GetDirectoryName(dlg.FileName));
+        }
+
+        public static void AddFilterAll(FileDialog dlg) {
+            AddFilter(dlg, "All Files (*.*)|*.*");
+        }
+
+        /// <summary>
+        /// Adds a filter for the extensions of a ';'-separated list.
+        /// </summary>
+        public static void AddFilterExtensionList(FileDialog dlg, string description, string extensionList) {
+            string patterns = Url.ExtensionListToPatternList(extensionList);
+            AddFilter(dlg, description + " (" + patterns + ")|" + patterns);
+        }
+
+        static void AddFilter(FileDialog dlg, string filter) {
+            dlg.Filter = string.IsNullOrEmpty(dlg.Filter) ? filter : dlg.Filter + "|" + filter;
+        }
+
+        #endregion
+
+        #region Background thread
+
+        ExecContext mExecContext;
+        volatile bool mThreadRunning;
+
+        /// <summary>
+        /// When set, showing the dialog runs OnDoBackgroundThreadTask on a worker thread;
+        /// OnBackgroundThreadFinished follows on the dialog's thread. Cancel meanwhile aborts.
+        /// </summary>
+        public bool EnableBackgroundThread { get; set; }
+
+        /// <summary>
+        /// What the dialog's work reports: the status goes to StatusBox (and, when
+        /// CopyStatusMessagesToLog names a channel, to the log), log lines to OutputControl.
+        /// </summary>
+        public ExecContext ExecContext {
+            get {
+                if (mExecContext == null) {
+                    mExecContext = new ExecContext(this);
+                    mExecContext.StatusChanged += status => {
+                        OnDialogThread(() => {
+                            if (StatusBox != null)
+                                StatusBox.Text = status;
+                        });
+                        if (CopyStatusMessagesToLog != null)
+                            mExecContext.LogLine(CopyStatusMessagesToLog, "{0}", status);
+                    };
+                    mExecContext.LineLogged += (channel, line) => OnDialogThread(() => {
+                        if (OutputControl != null)
+                            OutputControl.AddLine(channel, line);
+                    });
+                }
+                return mExecContext;
+            }
+        }
+
+        /// <summary>
+        /// True when the background work was cancelled or failed.
+        /// </summary>
+        public bool Aborted { get { return mExecContext != null && mExecContext.Abort; } }
+
+        /// <summary>The log channel status messages are copied to; null for none.</summary>
+        public virtual string CopyStatusMessagesToLog { get { return null; } }
+
+        /// <summary>The log channel second-line status messages are copied to; null for none.</summary>
+        public virtual string CopyStatus2MessagesToLog { get { return null; } }
+
+        /// <summary>The control showing the status; null for none.</summary>
+        public virtual Control StatusBox { get { return null; } }
+
+        /// <summary>The control showing a second status line; null for none.</summary>
+        public virtual Control StatusBox2 { get { return null; } }
+
+        /// <summary>Where log lines show; null for nowhere.</summary>
+        public virtual IOutputControl OutputControl { get { return null; } }
+
+        public virtual ProgressBar ProgressBar { get { return null; } }
+
+        public virtual ProgressBar ProgressBar2 { get { return null; } }
+
+        /// <summary>
+        /// The background work (on a worker thread). Nothing by default.
+        /// </summary>
+        protected virtual void OnDoBackgroundThreadTask(EventArgs e) {
+        }
+
+        /// <summary>
+        /// The background work ended (Aborted tells how); by default the dialog closes with OK,
+        /// or Cancel when aborted.
+        /// </summary>
+        protected virtual void OnBackgroundThreadFinished(EventArgs e) {
+            CloseDialog(Aborted ? DialogResult.Cancel : DialogResult.OK);
+        }
+
+        void StartBackgroundThread() {
+            mThreadRunning = true;
+            Thread thread = new Thread(() => {
+                try {
+                    OnDoBackgroundThreadTask(EventArgs.Empty);
+                }
+                catch (Exception ex) {
+                    ExecContext.LastException = ex;
+                    ExecContext.Abort = true;
+                    if (!(ex is ThreadUserAbortedException))
+                        ExecContext.LogException(ex.Message);
+                }
+                OnDialogThread(() => {
+                    mThreadRunning = false;
+                    OnBackgroundThreadFinished(EventArgs.Empty);
+                });
+            });
+            thread.IsBackground = true;
+            thread.Name = GetType().Name;
+            thread.Start();
+        }
+
+        void OnDialogThread(Action action) {
+            if (InvokeRequired)
+                BeginInvoke(action);
+            else
+                action();
+        }
+
+        public void SetProgress(int value, int maximum) {
+            SetBar(ProgressBar, value, maximum);
+        }
+
+        public void SetProgress2(int value, int maximum) {
+            SetBar(ProgressBar2, value, maximum);
+        }
+
+        void SetBar(ProgressBar bar, int value, int maximum) {
+            if (bar != null)
+                OnDialogThread(() => {
+                    bar.Maximum = Math.Max(0, maximum);
+                    bar.Value = Math.Max(0, Math.Min(value, bar.Maximum));
+                });
+        }
+
+        /// <summary>
+        /// Logs text to channel (through ExecContext, so it shows in OutputControl).
+        /// </summary>
+        public void Log(string channel, string text) {
+            ExecContext.LogLine(channel, "{0}", text);
+        }
+
+        public void EnableCancelButton(bool enable) {
+            Button cancel = FindButton("mCancel");
+            if (cancel != null)
+                OnDialogThread(() => cancel.Enabled = enable);
+        }
+
+        /// <summary>
+        /// Once the work is over, the cancel button just closes the dialog.
+        /// </summary>
+        public void MakeCancelButtonCloseButton() {
+            Button cancel = FindButton("mCancel");
+            if (cancel != null)
+                OnDialogThread(() => cancel.Text = "Close");
+        }
+
+        public void CloseDialog(DialogResult result) {
+            OnDialogThread(() => {
+                DialogResult = result;
+                Close();
+            });
+        }
+
+        Button FindButton(string name) {
+            Control[] found = Controls.Find(name, true);
+            return found.Length == 0 ? null : found[0] as Button;
         }
 
         #endregion

@@ -49,6 +49,35 @@ namespace TELTATRO.AppKit {
             Show(message, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
+        public void ReportException(string message, string title) {
+            mMessage = null;
+            Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        public void ReportWarning(string message) {
+            mMessage = null;
+            Show(message, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+        }
+
+        /// <summary>
+        /// Asks message; true for Yes.
+        /// </summary>
+        public bool ConfirmYesNo(string message) {
+            mMessage = message;
+            return ConfirmYesNo();
+        }
+
+        /// <summary>
+        /// True when the .NET Framework 3.0 libraries (WindowsBase) are there; else tells the user that
+        /// feature needs them.
+        /// </summary>
+        public bool CheckDotNetThree(string feature) {
+            if (Type.GetType("System.IO.Packaging.Package, WindowsBase, Version=3.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35") != null)
+                return true;
+            ReportException(feature + " needs the Microsoft .NET Framework 3.0 or newer.");
+            return false;
+        }
+
         /// <summary>
         /// Asks the pending message; true for Yes.
         /// </summary>
@@ -80,10 +109,14 @@ namespace TELTATRO.AppKit {
         }
 
         DialogResult Show(string message, MessageBoxButtons buttons, MessageBoxIcon icon) {
+            return Show(message, Caption, buttons, icon);
+        }
+
+        DialogResult Show(string message, string title, MessageBoxButtons buttons, MessageBoxIcon icon) {
             IWin32Window owner = Dialog.ResolveOwner(mOwner);
             if (owner == null)
-                return MessageBox.Show(message, Caption, buttons, icon);
-            return MessageBox.Show(owner, message, Caption, buttons, icon);
+                return MessageBox.Show(message, title, buttons, icon);
+            return MessageBox.Show(owner, message, title, buttons, icon);
         }
     }
 }

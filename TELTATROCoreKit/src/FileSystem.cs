@@ -50,6 +50,13 @@ namespace TELTATRO.CoreKit {
         }
 
         /// <summary>
+        /// The file beside file that holds its properties (the properties of a Capture image): file.props.
+        /// </summary>
+        public IUrl GetFilePropertyFile(IUrl file) {
+            return new Url(file.ToFileSystemPath() + ".props");
+        }
+
+        /// <summary>
         /// Copies a file, creating the destination folder; an existing destination is not
         /// overwritten (IOException).
         /// </summary>

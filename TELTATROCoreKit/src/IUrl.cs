@@ -30,6 +30,9 @@ namespace TELTATRO.CoreKit {
 
         bool DoesFileExist();
 
+        /// <summary>True for a zip archive.</summary>
+        bool IsFileArchive { get; }
+
         /// <summary>A copy as a Url, arguments, OpenAs and Tag included.</summary>
         Url ToUrl();
 

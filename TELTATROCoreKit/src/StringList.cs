@@ -5,7 +5,16 @@ namespace TELTATRO.CoreKit {
     /// A list of strings.
     /// </summary>
     public class StringList : List<string> {
+        readonly char mDelimiter = ';';
+
         public StringList() {
+        }
+
+        /// <summary>
+        /// A list that ToString joins with delimiter.
+        /// </summary>
+        public StringList(char delimiter) {
+            mDelimiter = delimiter;
         }
 
         public StringList(IEnumerable<string> items)
@@ -18,6 +27,13 @@ namespace TELTATRO.CoreKit {
         public void AddUnique(string value) {
             if (!Contains(value))
                 Add(value);
+        }
+
+        /// <summary>
+        /// The items joined by the list's delimiter (';' unless given).
+        /// </summary>
+        public override string ToString() {
+            return string.Join(mDelimiter.ToString(), this);
         }
 
         /// <summary>

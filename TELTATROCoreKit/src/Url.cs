@@ -165,6 +165,10 @@ namespace TELTATRO.CoreKit {
             return NamesFile && File.Exists(ToFileSystemPath());
         }
 
+        public bool IsFileArchive {
+            get { return HasExtensionIn("zip"); }
+        }
+
         public Url ToUrl() {
             Url copy = new Url(mScheme, mPlain);
             copy.mArguments.AddRange(mArguments);

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 
 namespace TELTATRO.CoreKit {
@@ -11,6 +12,18 @@ namespace TELTATRO.CoreKit {
         public UrlList(IEnumerable<IUrl> urls) {
             foreach (IUrl url in urls)
                 Add(url);
+        }
+
+        /// <summary>
+        /// The locations among items: each IUrl, and each other item's text.
+        /// </summary>
+        public UrlList(IEnumerable items) {
+            foreach (object item in items)
+                Add(item as IUrl ?? new Url(item.ToString()));
+        }
+
+        public bool Contains(IUrl url) {
+            return Contains(url as Url ?? url.ToUrl());
         }
 
         /// <summary>

@@ -11,6 +11,46 @@ namespace TELTATRO.XmlKit {
         const string UrlElement = "Url";
 
         /// <summary>
+        /// True for an .xml file or a file that starts with an XML declaration.
+        /// </summary>
+        public static bool IsXmlFile(IUrl url) {
+            if (url.HasExtensionIn("xml"))
+                return true;
+            if (!url.DoesFileExist())
+                return false;
+            using (StreamReader reader = new StreamReader(url.ToFileSystemPath(), true)) {
+                char[] start = new char[5];
+                return reader.ReadBlock(start, 0, start.Length) == start.Length && new string(start) == "<?xml";
+            }
+        }
+
+        /// <summary>
+        /// Loads url into document without reading its document type declaration; throws
+        /// XmlException when url is not well-formed XML.
+        /// </summary>
+        public static void LoadWithoutDocType(XmlDocument document, IUrl url) {
+            XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
+            using (XmlReader reader = XmlReader.Create(url.ToFileSystemPath(), settings))
+                document.Load(reader);
+        }
+
+        /// <summary>
+        /// Xml for a well-formed XML document, else Other.
+        /// </summary>
+        public static KnownXmlFileType GetFileType(IUrl url) {
+            try {
+                LoadWithoutDocType(new XmlDocument(), url);
+                return KnownXmlFileType.Xml;
+            }
+            catch (XmlException) {
+                return KnownXmlFileType.Other;
+            }
+            catch (IOException) {
+                return KnownXmlFileType.Other;
+            }
+        }
+
+        /// <summary>
         /// Reads a list of locations written by SaveUrlList: each Url element below the root
         /// holds one location's full text.
         /// </summary>

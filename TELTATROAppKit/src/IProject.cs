@@ -1,0 +1,8 @@
+namespace TELTATRO.AppKit {
+    /// <summary>
+    /// The project an editor has open (see Editor.GetCurrentProject); the Lingo editor's is a
+    /// TELTATRO.LingoProjectKit.LingoProject.
+    /// </summary>
+    public interface IProject {
+    }
+}

@@ -1,0 +1,8 @@
+namespace TELTATRO.CatapultProjectKit {
+    /// <summary>
+    /// A style sheet of a Flare project.
+    /// </summary>
+    public class CatapultCssFile {
+        public const string ExtensionList = "css";
+    }
+}
