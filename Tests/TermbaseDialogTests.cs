@@ -11,13 +11,6 @@ using Xunit;
 namespace Lingo.Tests {
     [Collection("Termbases")]
     public class TermbaseDialogTests {
-        static Termbase FreshTermbase(TermbaseManager manager, string name) {
-            var existing = manager.Termbases.Cast<Termbase>().FirstOrDefault(t => t.Name == name);
-            if (existing != null)
-                manager.RemoveTermbase(existing);
-            return (Termbase)manager.AddTermbaseWithName(name);
-        }
-
         static void RunFileDialog(Dialog dialog, string file, string button) {
             Ui.Answering(form => {
                 Ui.Find<TextBox>(form, "mFile").Text = file;
@@ -29,10 +22,10 @@ namespace Lingo.Tests {
         public void ATermbaseExportedToTbxImportsIntoAnother() {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tbx");
             using (var manager = new TermbaseManager(null)) {
-                Termbase source = FreshTermbase(manager, "TbxSource");
+                Termbase source = TermbaseTests.NewTermbase(manager, "TbxSource");
                 source.Add(new TermbaseTerm("en", "printer", "The printer is out of paper."), new TermbaseTerm("de", "Drucker", null));
                 source.Add(new TermbaseTerm("en", "screen", null), new TermbaseTerm("de", "Bildschirm", null));
-                Termbase target = FreshTermbase(manager, "TbxTarget");
+                Termbase target = TermbaseTests.NewTermbase(manager, "TbxTarget");
 
                 using (var export = new TBXExportDialog { TermbaseAdminController = manager, TermbaseToExport = source })
                     RunFileDialog(export, file, "mExport");
@@ -51,7 +44,7 @@ namespace Lingo.Tests {
         [Fact]
         public void TheLanguageSetDialogWantsALanguageAndContextsHoldingTheirTerms() {
             using (var manager = new TermbaseManager(null)) {
-                Termbase tb = FreshTermbase(manager, "LanguageSet");
+                Termbase tb = TermbaseTests.NewTermbase(manager, "LanguageSet");
                 tb.Connect();
                 var dialog = new EditLanguageSetDialog { Termbase = tb };
                 int messages = 0;

@@ -8,7 +8,10 @@ using Xunit;
 namespace Lingo.Tests {
     [Collection("Termbases")]
     public class TermbaseTests {
-        static Termbase NewTermbase(TermbaseManager manager, string name) {
+        /// <summary>
+        /// A new, empty termbase of that name, replacing one a previous test left.
+        /// </summary>
+        internal static Termbase NewTermbase(TermbaseManager manager, string name) {
             var existing = manager.Termbases.Cast<Termbase>().FirstOrDefault(t => t.Name == name);
             if (existing != null)
                 manager.RemoveTermbase(existing);
@@ -35,6 +38,7 @@ namespace Lingo.Tests {
                 Termbase tb = NewTermbase(manager, "Lookup");
                 tb.Add(new TermbaseTerm("en", "savings bank", null), new TermbaseTerm("de", "Sparkasse", null));
                 tb.Add(new TermbaseTerm("en", "river", null), new TermbaseTerm("de", "Fluss", null));
+                manager.ReferenceTermbases = new ITermbase[] { tb };
 
                 var found = manager.SearchInTermbases("The  Savings Bank stands by the river.").ToList();
 

@@ -127,7 +127,7 @@ namespace TELTATRO.GridViewEditorKit {
         }
 
         protected override bool ProcessDataGridViewKey(KeyEventArgs e) {
-            if (e.KeyCode == Keys.Delete && AllowUserToDeleteRows && Editor.CanDelete && !IsCurrentCellInEditMode) {
+            if (e.KeyCode == Keys.Delete && AllowUserToDeleteRows && Editor != null && Editor.CanDelete && !IsCurrentCellInEditMode) {
                 Delete();
                 return true;
             }
