@@ -4,11 +4,27 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using TELTATRO.AppKit;
+using TELTATRO.CoreKit;
 using TELTATRO.LingoTermbaseKit;
 using TELTATRO.XmlKit;
 using Xunit;
 
 namespace Lingo.Tests {
+    /// <summary>
+    /// Runs the termbase commands through 003's handlers (the commands carry WPF images and
+    /// can't be made under Mono); the shell's root editor is its responder.
+    /// </summary>
+    class Termbases : TermbaseManager {
+        class UserCommand : Command {
+        }
+
+        public Termbases() : base(new Editor(), "en", "de") {
+        }
+
+        public void Manage() { OnToolsManageTermbasesCommand(new CommandContext(new UserCommand(), null, null, false)); }
+        public void QuickAdd() { OnToolsQuickAddTermbaseTermsCommand(new CommandContext(new UserCommand(), null, null, false)); }
+    }
+
     [Collection("Termbases")]
     public class TermbaseDialogTests {
         static void RunFileDialog(Dialog dialog, string file, string button) {
@@ -38,6 +54,62 @@ namespace Lingo.Tests {
                 var printer = target.Lookup("en", "de", "a new printer").Single().Value;
                 Assert.Equal(new[] { "Drucker", "printer" }, printer.Terms.Select(t => t.Text).OrderBy(t => t));
                 Assert.Equal("The printer is out of paper.", printer.Terms.Single(t => t.Language == "en").Context);
+            }
+        }
+
+        [Fact]
+        public void ManagingTermbasesCreatesRenamesAndRemovesThem() {
+            using (var manager = new Termbases()) {
+                Termbase old = TermbaseTests.NewTermbase(manager, "Old");
+                IUrl oldUrl = old.SourceUrl;
+                foreach (var stale in manager.Termbases.Cast<Termbase>().Where(t => t.Name.StartsWith("Glossary")).ToList())
+                    manager.RemoveTermbase(stale);
+                Ui.Answering(form => Ui.Later(() => {
+                    var list = Ui.Find<DataGridView>(form, "mTermbases");
+                    Func<string, DataGridViewRow> row = name => list.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == name);
+                    Ui.Find<TextBox>(form, "mName").Text = "Glossary A";
+                    Ui.Click(form, "mCreate");
+                    row("Glossary A").Cells["Writable"].Value = true;
+                    Ui.Find<TextBox>(form, "mName").Text = "Glossary B";
+                    Ui.Click(form, "mRename");
+                    list.ClearSelection();
+                    row("Old").Selected = true;
+                    Ui.Click(form, "mRemove");
+                    Ui.Click(form, "mCancel");
+                }), manager.Manage);
+
+                var names = manager.Termbases.Cast<Termbase>().Select(t => t.Name).ToList();
+                Assert.Contains("Glossary B", names);
+                Assert.DoesNotContain("Glossary A", names);
+                Assert.DoesNotContain("Old", names);
+                Assert.False(oldUrl.DoesFileExist());
+                Assert.Equal("Glossary B", ((Termbase)manager.WritableTermbase).Name);
+            }
+        }
+
+        [Fact]
+        public void QuickAddPutsAPairIntoTheWritableTermbaseOnce() {
+            using (var manager = new Termbases()) {
+                Termbase tb = TermbaseTests.NewTermbase(manager, "Quick");
+                manager.WritableTermbase = tb;
+                int messages = 0;
+                for (int i = 0; i < 2; i++)
+                    Ui.Answering(form => {
+                        if (form is QuickAddTermsDialog)
+                            Ui.Later(() => {
+                                Ui.Find<TextBox>(form, "mTerm1").Text = "window";
+                                Ui.Find<TextBox>(form, "mTerm2").Text = "Fenster";
+                                Ui.Click(form, "mOK");
+                            });
+                        else {
+                            messages++;
+                            Ui.Press(form, "OK");
+                        }
+                    }, manager.QuickAdd);
+
+                Assert.Equal(1, messages);
+                Assert.Equal(1, tb.ConceptCount);
+                Assert.Equal("Fenster", tb.Lookup("en", "de", "Open the window").Single().Value.Terms.Single(t => t.Language == "de").Text);
             }
         }
 
