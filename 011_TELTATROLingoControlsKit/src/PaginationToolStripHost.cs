@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
+using TELTATRO.LingoMdiEditorApi;
 
 namespace TELTATRO.LingoControlsKit
 {

@@ -102,8 +102,15 @@ namespace TELTATRO.AppKit {
         /// Editor.UpdateUI keeps its state.
         /// </summary>
         public void AddTo(Editor editor, ToolStrip strip) {
-            ToolStripItem item;
-            if (PrimaryControlType == CommandControlType.LabeledTextBox) {
+            ToolStripItem item = CreateToolStripItem(strip);
+            LabeledNumericUpDownToolStripHost host = item as LabeledNumericUpDownToolStripHost;
+            if (host != null) {
+                host.ValueEntered += (sender, e) => CommandRouter.TryInvoke(editor, host, this, host.Value);
+            }
+            else if (item != null) {
+                item.Click += (sender, e) => CommandRouter.TryInvoke(editor, item, this);
+            }
+            else if (PrimaryControlType == CommandControlType.LabeledTextBox) {
                 ToolStripTextBox box = new ToolStripTextBox();
                 if (Width > 0) {
                     box.Width = Width;
@@ -129,6 +136,13 @@ namespace TELTATRO.AppKit {
             item.ToolTipText = ToolTipText;
             item.Tag = this;
             strip.Items.Add(item);
+        }
+
+        /// <summary>
+        /// A control of the command's own for strip; null for the standard button or text box.
+        /// </summary>
+        protected virtual ToolStripItem CreateToolStripItem(ToolStrip menu) {
+            return null;
         }
 
         public static void AddSeparatorTo(ToolStrip strip) {

@@ -44,5 +44,10 @@ namespace TELTATRO.AppKit {
         /// Set by a handler when the user cancelled or the command could not complete.
         /// </summary>
         public bool Aborted { get; set; }
+
+        /// <summary>
+        /// The responder the routing started at.
+        /// </summary>
+        public IResponder FirstResponder { get; set; }
     }
 }

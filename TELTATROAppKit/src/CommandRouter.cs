@@ -31,6 +31,7 @@ namespace TELTATRO.AppKit {
             if (start == null)
                 return false;
             HashSet<IResponder> seen = new HashSet<IResponder>();
+            cc.FirstResponder = start.GetFirstResponder() ?? start;
             foreach (IResponder first in new[] { start.GetFirstResponder(), start }) {
                 for (IResponder r = first; r != null && seen.Add(r); r = r.GetNextResponder()) {
                     if (r.OnCommand(cc))

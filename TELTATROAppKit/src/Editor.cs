@@ -422,7 +422,13 @@ namespace TELTATRO.AppKit {
                 if (command == null)
                     continue;
                 CommandContext cc = new CommandContext(command, item, null, true);
-                item.Enabled = CommandRouter.Route(this, cc) && cc.Enabled;
+                bool handled = CommandRouter.Route(this, cc);
+                LabeledNumericUpDownToolStripHost host = item as LabeledNumericUpDownToolStripHost;
+                if (host != null) {
+                    host.Update(cc);
+                    continue;
+                }
+                item.Enabled = handled && cc.Enabled;
                 if (cc.Value != null && !item.Selected)
                     item.Text = Convert.ToString(cc.Value, CultureInfo.CurrentCulture);
             }
