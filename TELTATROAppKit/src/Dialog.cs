@@ -84,7 +84,7 @@ namespace TELTATRO.AppKit {
                 mInitialized = true;
                 WireButton("mOK", DialogResult.OK);
                 WireButton("mCancel", DialogResult.Cancel);
-                LoadSyncControls(this, true);
+                LoadSyncControls(true);
                 OnDialogInit(e);
                 HookControls(this);
                 OnUpdateUI(null);
@@ -471,28 +471,22 @@ namespace TELTATRO.AppKit {
         /// A control named sync_attribute_X shows the property ("attribute", X) of the editor
         /// that Caller belongs to; a user's change goes to OnSetPath. Filled before OnDialogInit.
         /// </summary>
-        void LoadSyncControls(Control parent, bool hook) {
+        void LoadSyncControls(bool hook) {
             Editor editor = CommandRouter.FindEditor(Caller);
             if (editor == null)
                 return;
-            foreach (Control c in parent.Controls) {
-                if (c is Dialog)
-                    continue;
-                PropertyPath path = SyncPath(c);
-                if (path != null) {
-                    mLoadingSyncControls = true;
-                    try {
-                        SetControl(c, editor.TryGetProperty(path, null));
-                    }
-                    finally {
-                        mLoadingSyncControls = false;
-                    }
-                    if (hook && c is CheckBox)
-                        ((CheckBox)c).CheckedChanged += SyncControlChanged;
-                    else if (hook)
-                        c.TextChanged += SyncControlChanged;
+            foreach (Control c in SyncControls(this)) {
+                mLoadingSyncControls = true;
+                try {
+                    SetControl(c, editor.TryGetProperty(SyncPath(c), null));
                 }
-                LoadSyncControls(c, hook);
+                finally {
+                    mLoadingSyncControls = false;
+                }
+                if (hook && c is CheckBox)
+                    ((CheckBox)c).CheckedChanged += SyncControlChanged;
+                else if (hook)
+                    c.TextChanged += SyncControlChanged;
             }
         }
 
@@ -519,7 +513,7 @@ namespace TELTATRO.AppKit {
         /// The editor's document changed on disk: by default the bound controls are read again.
         /// </summary>
         public virtual void OnFileSystemChangedOutside(System.IO.FileSystemEventArgs e) {
-            LoadSyncControls(this, false);
+            LoadSyncControls(false);
         }
 
         #endregion
@@ -644,7 +638,7 @@ namespace TELTATRO.AppKit {
         /// default value; a control with neither keeps its value.
         /// </summary>
         public void LoadFromPropertyBag(PropertyBag bag) {
-            foreach (Control c in BagControls(this)) {
+            foreach (Control c in SyncControls(this)) {
                 object value = bag[SyncPath(c)] ?? GetDefaultValue(c);
                 if (value != null && !(c is DataGridView))
                     SetControl(c, value);
@@ -654,12 +648,12 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The sync_attribute_ controls below parent, not those of pages.
         /// </summary>
-        static IEnumerable<Control> BagControls(Control parent) {
+        static IEnumerable<Control> SyncControls(Control parent) {
             foreach (Control c in parent.Controls) {
                 if (SyncPath(c) != null)
                     yield return c;
                 else if (!(c is Dialog)) {
-                    foreach (Control child in BagControls(c))
+                    foreach (Control child in SyncControls(c))
                         yield return child;
                 }
             }
@@ -688,7 +682,7 @@ namespace TELTATRO.AppKit {
             if (e.Cancel)
                 return false;
             if (accept) {
-                foreach (Control c in BagControls(this))
+                foreach (Control c in SyncControls(this))
                     StoreControl(c, RootDialog.PropertyBag);
                 OnAcceptInput(EventArgs.Empty);
             }
