@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using TELTATRO.AppKit;
-using TELTATRO.XmlKit;
+using TELTATRO.ControlsKit;
 
 namespace TELTATRO.LingoTermbaseKit
 {
@@ -45,8 +45,8 @@ namespace TELTATRO.LingoTermbaseKit
 
         void InitializeComponent()
         {
-            mLanguage1 = new ComboBox { Name = "mLanguage1", DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Fill };
-            mLanguage2 = new ComboBox { Name = "mLanguage2", DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Fill };
+            mLanguage1 = new LanguageComboBox { Name = "mLanguage1", DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Fill };
+            mLanguage2 = new LanguageComboBox { Name = "mLanguage2", DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Fill };
             mTerm1 = new TextBox { Name = "mTerm1", Dock = DockStyle.Fill };
             mTerm2 = new TextBox { Name = "mTerm2", Dock = DockStyle.Fill };
             mTermbase = new ComboBox { Name = "mTermbase", DropDownStyle = ComboBoxStyle.DropDownList, Dock = DockStyle.Fill };
@@ -81,9 +81,6 @@ namespace TELTATRO.LingoTermbaseKit
         protected override void OnDialogInit(EventArgs e)
         {
             base.OnDialogInit(e);
-            DialogItem[] languages = XmlLanguageManager.Shared.Select(l => new DialogItem(l.Code, l.Language)).ToArray();
-            AddList(mLanguage1, languages, true);
-            AddList(mLanguage2, languages, true);
             SetControl(mLanguage1, Language1);
             SetControl(mLanguage2, Language2);
             List<ITermbase> termbases = TermbaseAdminController != null ? TermbaseAdminController.Termbases.ToList() : new[] { DestinationTermbase }.Where(t => t != null).ToList();
