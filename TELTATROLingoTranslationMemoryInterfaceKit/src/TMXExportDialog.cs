@@ -106,12 +106,9 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             IUrl file = new Url(GetControlString(mFile).Trim());
             if (file.Extension.Length == 0)
                 file = file.ToExtension(LingoTranslationMemoryInterfaceKit.TMXFile.Extension);
-            using (var progress = new TMXThreadProgressDialog()) {
-                progress.Controller = new TMXExportController(mSource, file);
-                if (progress.Run(this) != DialogResult.OK || progress.Aborted || progress.UserAborted) {
-                    e.Cancel = true;
-                    return;
-                }
+            if (!TMXThreadProgressDialog.Complete(new TMXExportController(mSource, file), this)) {
+                e.Cancel = true;
+                return;
             }
             TMXFile = file;
         }

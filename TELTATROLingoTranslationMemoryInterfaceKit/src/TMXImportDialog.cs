@@ -153,12 +153,7 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             }
             ITranslationMemoryController target = Pick(mCurrent, url) ?? Pick(TranslationMemory, url)
                 ?? TranslationMemoryController.Create(url);
-            bool imported;
-            using (var progress = new TMXThreadProgressDialog()) {
-                progress.Controller = new TMXImportController(file, target);
-                imported = progress.Run(this) == DialogResult.OK && !progress.Aborted && !progress.UserAborted;
-            }
-            if (!imported) {
+            if (!TMXThreadProgressDialog.Complete(new TMXImportController(file, target), this)) {
                 if (target != mCurrent && target != TranslationMemory)
                     target.Dispose();
                 e.Cancel = true;

@@ -1,5 +1,7 @@
 using System;
+using System.Windows.Forms;
 using TELTATRO.AppKit;
+using TELTATRO.CoreKit;
 
 namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
     /// <summary>
@@ -13,6 +15,17 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             else if (Controller is TMXExportController)
                 Text = "Exporting TMX File";
             base.OnDialogInit(e);
+        }
+
+        /// <summary>
+        /// Runs job in a progress dialog over owner; true when it completed, neither failed nor
+        /// cancelled.
+        /// </summary>
+        public static bool Complete(Controller job, IWin32Window owner) {
+            using (var progress = new TMXThreadProgressDialog()) {
+                progress.Controller = job;
+                return progress.Run(owner) == DialogResult.OK && !progress.Aborted && !progress.UserAborted;
+            }
         }
     }
 }
