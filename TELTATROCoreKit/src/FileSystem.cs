@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 
 namespace TELTATRO.CoreKit {
@@ -93,14 +92,7 @@ namespace TELTATRO.CoreKit {
         }
 
         static void SendToRecycleBin(string path) {
-            // Microsoft.VisualBasic ships with .NET Framework; it is reached by reflection so the
-            // kit builds and loads without a reference to it.
-            Type vbFileSystem = Type.GetType("Microsoft.VisualBasic.FileIO.FileSystem, Microsoft.VisualBasic, Version=10.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a", true);
-            Assembly vb = vbFileSystem.Assembly;
-            object ui = Enum.Parse(vb.GetType("Microsoft.VisualBasic.FileIO.UIOption", true), "OnlyErrorDialogs");
-            object recycle = Enum.Parse(vb.GetType("Microsoft.VisualBasic.FileIO.RecycleOption", true), "SendToRecycleBin");
-            MethodInfo delete = vbFileSystem.GetMethod("DeleteFile", new[] { typeof(string), ui.GetType(), recycle.GetType() });
-            delete.Invoke(null, new[] { path, ui, recycle });
+            Microsoft.VisualBasic.FileIO.FileSystem.DeleteFile(path, Microsoft.VisualBasic.FileIO.UIOption.OnlyErrorDialogs, Microsoft.VisualBasic.FileIO.RecycleOption.SendToRecycleBin);
         }
 
         static void MoveToTrash(string path) {
