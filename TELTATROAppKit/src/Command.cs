@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Media.Imaging;
 
@@ -143,6 +144,111 @@ namespace TELTATRO.AppKit {
         /// </summary>
         protected virtual ToolStripItem CreateToolStripItem(ToolStrip menu) {
             return null;
+        }
+
+        /// <summary>
+        /// Adds a top menu for the command to menu; its items are brought up to date as it opens.
+        /// </summary>
+        public ToolStripMenuItem AddTo(Editor editor, MenuStrip menu)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(Caption);
+            item.Tag = this;
+            item.DropDownOpening += (sender, e) => UpdateMenuItems(editor, item);
+            menu.Items.Add(item);
+            return item;
+        }
+
+        /// <summary>
+        /// Adds a menu item for the command to menu; choosing it routes the command to editor.
+        /// A command whose handler offers Items shows one item per entry instead.
+        /// </summary>
+        public ToolStripMenuItem AddTo(Editor editor, ToolStripMenuItem menu)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(Caption, Image);
+            item.Tag = this;
+            item.ToolTipText = ToolTipText;
+            if (ShortcutKeys != Keys.None)
+            {
+                item.ShortcutKeyDisplayString = new KeysConverter().ConvertToString(ShortcutKeys);
+            }
+            item.Click += (sender, e) => CommandRouter.TryInvoke(editor, item, this);
+            menu.DropDownItems.Add(item);
+            return item;
+        }
+
+        /// <summary>
+        /// Adds a submenu for the command to menu; its items are brought up to date as it opens.
+        /// </summary>
+        public ToolStripMenuItem AddMenuTo(Editor editor, ToolStripMenuItem menu)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(Caption, Image);
+            item.Tag = this;
+            item.DropDownOpening += (sender, e) => UpdateMenuItems(editor, item);
+            menu.DropDownItems.Add(item);
+            return item;
+        }
+
+        public static void AddSeparatorTo(ToolStripMenuItem menu)
+        {
+            menu.DropDownItems.Add(new ToolStripSeparator());
+        }
+
+        /// <summary>
+        /// Marks the items a command's Items were shown as.
+        /// </summary>
+        sealed class ListedItem
+        {
+        }
+
+        static readonly ListedItem sListedItem = new ListedItem();
+
+        /// <summary>
+        /// Brings the command items of menu up to date through update passes at editor: enabled,
+        /// checked and caption; a command whose handler offers Items is shown as one item per entry.
+        /// </summary>
+        internal static void UpdateMenuItems(Editor editor, ToolStripMenuItem menu)
+        {
+            foreach (ToolStripItem listed in menu.DropDownItems.Cast<ToolStripItem>().Where(i => i.Tag == sListedItem).ToList())
+            {
+                menu.DropDownItems.Remove(listed);
+                listed.Dispose();
+            }
+            foreach (ToolStripMenuItem item in menu.DropDownItems.OfType<ToolStripMenuItem>().ToList())
+            {
+                Command command = item.Tag as Command;
+                if (command == null)
+                {
+                    continue;
+                }
+                CommandContext cc = new CommandContext(command, item, null, true);
+                cc.LoadNewItems = true;
+                bool handled = CommandRouter.Route(editor, cc);
+                item.Enabled = handled && cc.Enabled;
+                item.Checked = handled && cc.Checked;
+                item.Text = cc.Caption ?? command.Caption;
+                if (cc.ToolTipText != null)
+                {
+                    item.ToolTipText = cc.ToolTipText;
+                }
+                item.Visible = cc.Items == null || cc.Items.Count == 0;
+                if (cc.Items == null)
+                {
+                    continue;
+                }
+                if (cc.Items.Count == 0)
+                {
+                    item.Enabled = false;
+                }
+                int index = menu.DropDownItems.IndexOf(item);
+                foreach (DialogItem entry in cc.Items)
+                {
+                    object value = entry.Value;
+                    ToolStripMenuItem entryItem = new ToolStripMenuItem(entry.Label);
+                    entryItem.Tag = sListedItem;
+                    entryItem.Click += (sender, e) => CommandRouter.TryInvoke(editor, entryItem, command, value);
+                    menu.DropDownItems.Insert(++index, entryItem);
+                }
+            }
         }
 
         public static void AddSeparatorTo(ToolStrip strip) {

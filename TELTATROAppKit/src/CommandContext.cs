@@ -46,6 +46,37 @@ namespace TELTATRO.AppKit {
         public bool Aborted { get; set; }
 
         /// <summary>
+        /// Set in an update pass: the command is shown checked.
+        /// </summary>
+        public bool Checked { get; set; }
+
+        /// <summary>
+        /// Set in an update pass: the text the command's menu item shows now; null keeps its own.
+        /// </summary>
+        public string Caption { get; set; }
+
+        /// <summary>
+        /// Set in an update pass: the tool tip the command's control shows now; null keeps its own.
+        /// </summary>
+        public string ToolTipText { get; set; }
+
+        /// <summary>
+        /// Set by a handler when the command ran and did not succeed.
+        /// </summary>
+        public bool Failed { get; set; }
+
+        /// <summary>
+        /// True in an update pass that asks for the command's list of items (Items).
+        /// </summary>
+        public bool LoadNewItems { get; set; }
+
+        /// <summary>
+        /// Set in an update pass with LoadNewItems: the items the command offers, each run with its
+        /// Value as argument.
+        /// </summary>
+        public DialogItemList Items { get; set; }
+
+        /// <summary>
         /// The responder the routing started at.
         /// </summary>
         public IResponder FirstResponder { get; set; }

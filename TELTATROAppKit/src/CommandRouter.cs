@@ -23,6 +23,27 @@ namespace TELTATRO.AppKit {
         }
 
         /// <summary>
+        /// Runs cmd at target with value as TryInvoke does; ok is true when it ran and was neither
+        /// aborted nor failed. True when a responder ran it.
+        /// </summary>
+        public static bool TryInvoke(object target, object sender, Command cmd, object value, out bool ok)
+        {
+            ok = false;
+            CommandContext update = new CommandContext(cmd, sender, value, true);
+            if (!Route(target, update) || !update.Enabled)
+            {
+                return false;
+            }
+            CommandContext cc = new CommandContext(cmd, sender, value, false);
+            if (!Route(target, cc))
+            {
+                return false;
+            }
+            ok = !cc.Aborted && !cc.Failed;
+            return true;
+        }
+
+        /// <summary>
         /// Offers cc to the responder for target: its first responder, then the next responders,
         /// each once; true when one handled it.
         /// </summary>

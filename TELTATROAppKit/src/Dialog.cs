@@ -85,6 +85,7 @@ namespace TELTATRO.AppKit {
                 WireButton("mOK", DialogResult.OK);
                 WireButton("mCancel", DialogResult.Cancel);
                 LoadSyncControls(true);
+                LoadRegistryControls();
                 OnDialogInit(e);
                 HookControls(this);
                 OnUpdateUI(null);
@@ -198,6 +199,8 @@ namespace TELTATRO.AppKit {
                     ((ListBox)c).SelectedIndexChanged += SelectionChanged;
                 else if (c is ListView)
                     ((ListView)c).SelectedIndexChanged += SelectionChanged;
+                else if (c is NumericUpDown)
+                    ((NumericUpDown)c).ValueChanged += ValueChanged;
                 else if (!(c is Dialog))
                     HookControls(c);
             }
@@ -207,6 +210,20 @@ namespace TELTATRO.AppKit {
             Control c = (Control)sender;
             OnControlClicked(c);
             OnUpdateUI(c);
+        }
+
+        void ValueChanged(object sender, EventArgs e)
+        {
+            Control c = (Control)sender;
+            OnValueChanged(c);
+            OnUpdateUI(c);
+        }
+
+        /// <summary>
+        /// The value of a number box changed. Nothing by default.
+        /// </summary>
+        protected virtual void OnValueChanged(Control c)
+        {
         }
 
         void SelectionChanged(object sender, EventArgs e) {
@@ -237,6 +254,11 @@ namespace TELTATRO.AppKit {
             RadioButton radio = c as RadioButton;
             if (radio != null)
                 return radio.Checked;
+            NumericUpDown number = c as NumericUpDown;
+            if (number != null)
+            {
+                return number.Value;
+            }
             return c.Text;
         }
 
@@ -275,6 +297,12 @@ namespace TELTATRO.AppKit {
             RadioButton radio = c as RadioButton;
             if (radio != null) {
                 radio.Checked = value != null && Convert.ToBoolean(value, CultureInfo.InvariantCulture);
+                return;
+            }
+            NumericUpDown number = c as NumericUpDown;
+            if (number != null && value != null)
+            {
+                number.Value = Math.Max(number.Minimum, Math.Min(number.Maximum, Convert.ToDecimal(value, CultureInfo.InvariantCulture)));
                 return;
             }
             c.Text = value == null ? string.Empty : Convert.ToString(value, CultureInfo.CurrentCulture);
@@ -487,6 +515,64 @@ namespace TELTATRO.AppKit {
                     ((CheckBox)c).CheckedChanged += SyncControlChanged;
                 else if (hook)
                     c.TextChanged += SyncControlChanged;
+            }
+        }
+
+        const string SyncRegistryPrefix = "sync_registry_";
+
+        /// <summary>
+        /// A control named sync_registry_A_B shows the setting "A/B" of the caller editor's
+        /// Registry (the dialog's own without an editor), GetDefaultValue while it is unset; the
+        /// top window closing with OK stores the value.
+        /// </summary>
+        void LoadRegistryControls()
+        {
+            List<Control> controls = AllControls(this).Where(c => c.Name != null && c.Name.StartsWith(SyncRegistryPrefix, StringComparison.Ordinal)).ToList();
+            if (controls.Count == 0)
+            {
+                return;
+            }
+            Editor editor = CommandRouter.FindEditor(Caller);
+            Registry registry = editor == null ? Registry : editor.Registry;
+            foreach (Control c in controls)
+            {
+                string key = c.Name.Substring(SyncRegistryPrefix.Length).Replace('_', '/');
+                object value = registry.HasValue(key) ? registry.GetString(key, null) : GetDefaultValue(c);
+                if (value != null)
+                {
+                    SetControl(c, value);
+                }
+            }
+            Form top = this;
+            for (Control parent = Parent; parent != null; parent = parent.Parent)
+            {
+                if (parent is Form)
+                {
+                    top = (Form)parent;
+                }
+            }
+            top.FormClosed += delegate
+            {
+                if (top.DialogResult != DialogResult.OK)
+                {
+                    return;
+                }
+                foreach (Control c in controls)
+                {
+                    registry.Set(c.Name.Substring(SyncRegistryPrefix.Length).Replace('_', '/'), GetControl(c));
+                }
+            };
+        }
+
+        static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control child in AllControls(c))
+                {
+                    yield return child;
+                }
             }
         }
 
@@ -717,6 +803,37 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Adds a filter for the extensions of a ';'-separated list.
         /// </summary>
+        /// <summary>
+        /// Adds the filter "description (*.extension)" to dlg.
+        /// </summary>
+        public static void AddFilterExtension(FileDialog dlg, string description, string extension)
+        {
+            AddFilterExtensionList(dlg, description, extension);
+        }
+
+        /// <summary>
+        /// Opens dlg in the folder stored, for every dialog, under key.
+        /// </summary>
+        public static void RestoreNamedFileDialog(FileDialog dlg, string key)
+        {
+            string folder = Registry.Shared.GetString("Dialogs/FileDialogs/" + key, null);
+            if (folder != null && Directory.Exists(folder))
+            {
+                dlg.InitialDirectory = folder;
+            }
+        }
+
+        /// <summary>
+        /// Stores, for every dialog, the folder of the file chosen in dlg under key.
+        /// </summary>
+        public static void StoreNamedFileDialog(FileDialog dlg, string key)
+        {
+            if (!string.IsNullOrEmpty(dlg.FileName))
+            {
+                Registry.Shared.Set("Dialogs/FileDialogs/" + key, Path.GetDirectoryName(dlg.FileName));
+            }
+        }
+
         public static void AddFilterExtensionList(FileDialog dlg, string description, string extensionList) {
             string patterns = Url.ExtensionListToPatternList(extensionList);
             AddFilter(dlg, description + " (" + patterns + ")|" + patterns);

@@ -41,6 +41,16 @@ namespace TELTATRO.AppKit {
             Done(op);
         }
 
+        public bool CanUndo
+        {
+            get { return mUndo.Count > 0; }
+        }
+
+        public bool CanRedo
+        {
+            get { return mRedo.Count > 0; }
+        }
+
         /// <summary>
         /// Takes back the last operation; false when there is none.
         /// </summary>

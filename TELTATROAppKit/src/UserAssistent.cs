@@ -49,6 +49,32 @@ namespace TELTATRO.AppKit {
             Show(message, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
+        /// <summary>
+        /// Tells message under title.
+        /// </summary>
+        public void ConfirmOK(string message, string title)
+        {
+            mMessage = null;
+            Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        /// <summary>
+        /// Asks message; true for OK.
+        /// </summary>
+        public bool ConfirmOKCancel(string message)
+        {
+            mMessage = message;
+            return ConfirmOKCancel();
+        }
+
+        /// <summary>
+        /// Asks the pending message; true for OK.
+        /// </summary>
+        public bool ConfirmOKCancel()
+        {
+            return Show(TakeMessage(null), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK;
+        }
+
         public void ReportException(string message, string title) {
             mMessage = null;
             Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -40,12 +40,40 @@ namespace TELTATRO.CoreKit {
             return Shared.CollectFiles(folder, null, operation);
         }
 
-        static Regex WildcardRegex(string patterns) {
+        internal static Regex WildcardRegex(string patterns) {
             if (string.IsNullOrEmpty(patterns))
                 patterns = "*";
             string[] alternatives = patterns.Split(';').Select(p => p.Trim()).Where(p => p.Length > 0)
                 .Select(p => Regex.Escape(p).Replace(@"\*", ".*").Replace(@"\?", ".")).ToArray();
             return new Regex("^(?:" + string.Join("|", alternatives) + ")$", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+        }
+
+        /// <summary>
+        /// url itself when nothing exists there, else url with " 2", " 3", ... added to its name
+        /// (before the extension) until nothing exists there.
+        /// </summary>
+        public IUrl GenerateUniqueUrl(IUrl url)
+        {
+            IUrl candidate = url;
+            for (int i = 2; File.Exists(candidate.ToFileSystemPath()) || Directory.Exists(candidate.ToFileSystemPath()); i++)
+            {
+                string name = url.NameWithoutExtension + " " + i + (url.Extension.Length == 0 ? "" : "." + url.Extension);
+                candidate = url.ToFolder().AddFolder(name);
+            }
+            return candidate;
+        }
+
+        public bool IsReadOnly(IUrl url)
+        {
+            string path = url.ToFileSystemPath();
+            return File.Exists(path) && (File.GetAttributes(path) & FileAttributes.ReadOnly) != 0;
+        }
+
+        public void SetReadOnly(IUrl url, bool readOnly)
+        {
+            string path = url.ToFileSystemPath();
+            FileAttributes attributes = File.GetAttributes(path);
+            File.SetAttributes(path, readOnly ? attributes | FileAttributes.ReadOnly : attributes & ~FileAttributes.ReadOnly);
         }
 
         /// <summary>

@@ -38,6 +38,12 @@ namespace TELTATRO.CoreKit {
 
         IUrl AddFolder(string name);
 
+        /// <summary>This location with ".extension" added to its name.</summary>
+        IUrl AddExtension(string extension);
+
+        /// <summary>True when the name matches one of the ';'-separated wildcard patterns.</summary>
+        bool DoesFileNameMatchWildCardPatterns(string patterns);
+
         /// <summary>Adds a file name; characters not allowed in file names become '_'.</summary>
         IUrl AddFileEscaped(string name);
 

@@ -82,6 +82,14 @@ namespace TELTATRO.CoreKit {
             SetValue(key, value == null ? null : value.ToString());
         }
 
+        /// <summary>
+        /// Sets key to value, as Set does.
+        /// </summary>
+        public void SetAttribute(string key, string value)
+        {
+            Set(key, value);
+        }
+
         public void Delete(string key) {
             SetValue(key, null);
         }

@@ -16,7 +16,7 @@ namespace TELTATRO.CoreKit {
         const string InvalidFileNameChars = "\"<>|:*?\\/";
 
         readonly string mScheme;    // lower case; null for a file path
-        readonly string mPlain;     // the text without query arguments
+        string mPlain;     // the text without query arguments
         readonly List<KeyValuePair<string, string>> mArguments = new List<KeyValuePair<string, string>>();
 
         public Url(string text) {
@@ -44,6 +44,18 @@ namespace TELTATRO.CoreKit {
                 string value = equals < 0 ? string.Empty : pair.Substring(equals + 1);
                 SetArgument(Uri.UnescapeDataString(name), Uri.UnescapeDataString(value));
             }
+        }
+
+        /// <summary>
+        /// A copy of url as a Url, arguments, OpenAs and Tag included.
+        /// </summary>
+        public Url(IUrl url)
+            : this(url.ToUrl().mScheme, url.ToUrl().mPlain)
+        {
+            Url copy = url.ToUrl();
+            mArguments.AddRange(copy.mArguments);
+            OpenAs = copy.OpenAs;
+            Tag = copy.Tag;
         }
 
         Url(string scheme, string plain) {
@@ -187,6 +199,41 @@ namespace TELTATRO.CoreKit {
 
         public IUrl AddFolder(string name) {
             return Append(name);
+        }
+
+        /// <summary>
+        /// Makes this location the folder name below it.
+        /// </summary>
+        public void AppendFolder(string name)
+        {
+            mPlain = ((Url)Append(name)).mPlain;
+        }
+
+        /// <summary>
+        /// This location with ".extension" added to its name.
+        /// </summary>
+        public IUrl AddExtension(string extension)
+        {
+            Url url = new Url(mScheme, mPlain.TrimEnd(Separators) + "." + extension.TrimStart('.'));
+            url.mArguments.AddRange(mArguments);
+            return url;
+        }
+
+        /// <summary>
+        /// True when the name matches one of the ';'-separated wildcard patterns; null or empty
+        /// patterns match every name.
+        /// </summary>
+        public bool DoesFileNameMatchWildCardPatterns(string patterns)
+        {
+            return FileSystem.WildcardRegex(patterns).IsMatch(Name);
+        }
+
+        /// <summary>
+        /// The user's documents folder.
+        /// </summary>
+        public static IUrl UserDocumentsPath
+        {
+            get { return new Url(Environment.GetFolderPath(Environment.SpecialFolder.Personal)); }
         }
 
         public IUrl AddFileEscaped(string name) {

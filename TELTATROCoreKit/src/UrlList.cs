@@ -32,5 +32,23 @@ namespace TELTATRO.CoreKit {
         public void Add(IUrl url) {
             base.Add(url as Url ?? url.ToUrl());
         }
+
+        /// <summary>
+        /// A copy of the list (the locations themselves are shared).
+        /// </summary>
+        public UrlList Duplicate()
+        {
+            UrlList copy = new UrlList();
+            copy.AddRange(this);
+            return copy;
+        }
+
+        /// <summary>
+        /// Removes the locations whose extension is in the ';'-separated list.
+        /// </summary>
+        public void RemoveFileWithExtensions(string extensionList)
+        {
+            RemoveAll(url => url.HasExtensionIn(extensionList));
+        }
     }
 }

@@ -284,6 +284,8 @@ namespace TELTATRO.GridViewEditorKit {
                 return true;
             if (cc.Command is ViewSearchFilterCommand && OnViewSearchFilterCommand(cc))
                 return true;
+            if (cc.Command is FileCloseCommand && OnFileCloseCommand(cc))
+                return true;
             if (cc.Command is ViewSearchViewCountCommand) {
                 if (cc.InUpdate) {
                     cc.Enabled = true;

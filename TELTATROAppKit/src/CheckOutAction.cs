@@ -1,0 +1,10 @@
+namespace TELTATRO.AppKit
+{
+    /// <summary>
+    /// Why files are checked out before they change.
+    /// </summary>
+    public enum CheckOutAction
+    {
+        SuggestFile,
+    }
+}
