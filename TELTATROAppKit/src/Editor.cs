@@ -13,7 +13,7 @@ namespace TELTATRO.AppKit {
     /// and commands travel from an editor on to the editor that contains it.
     /// Standalone: new, set its controllers, Init(), Open(url), then place it (Dock Fill) in a form.
     /// </summary>
-    public class Editor : UserControl, IResponder, IOperationOriginator, IPropertyHolder {
+    public class Editor : UserControl, IResponder, IOperationOriginator, IPropertyHolder, IPaneView {
         readonly List<Editor> mContainedEditors = new List<Editor>();
         ITermbaseAdminController mTermbaseAdminController;
         ILingoAdminController mLingoAdminController;
@@ -38,6 +38,17 @@ namespace TELTATRO.AppKit {
         public Editor RootEditor { get { return ParentEditor == null ? this : ParentEditor.RootEditor; } }
 
         public IEnumerable<Editor> ContainedEditors { get { return mContainedEditors; } }
+
+        /// <summary>
+        /// A new editor of the type typeName in the namespace assemblyName (a kit of the program),
+        /// or null when the program has no such type.
+        /// </summary>
+        public static Editor LoadEditorFrom(string assemblyName, string typeName)
+        {
+            string fullName = assemblyName + "." + typeName;
+            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName)).FirstOrDefault(t => t != null);
+            return type == null ? null : (Editor)Activator.CreateInstance(type);
+        }
 
         /// <summary>
         /// The contained editor showing url, or null.

@@ -15,6 +15,14 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The 16x16 image of url's kind of file.
         /// </summary>
+        /// <summary>
+        /// The program's image manager (ApplicationResources.Shared's).
+        /// </summary>
+        public static ExternalImageManager Shared
+        {
+            get { return ApplicationResources.Shared.ExternalImageManager; }
+        }
+
         public Image GetSmallImageForExtension(IUrl url) {
             return GetImage(url, 16);
         }

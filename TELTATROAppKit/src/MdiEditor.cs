@@ -598,7 +598,13 @@ namespace TELTATRO.AppKit
         {
             if (pane.View == null)
             {
-                pane.View = NewPaneView(pane);
+                IPaneView view = NewPaneView(pane);
+                Editor editor = view as Editor;
+                if (editor != null && editor.ParentEditor == null)
+                {
+                    editor.Init(null, this, false);
+                }
+                pane.View = view;
             }
             mPaneDock.ShowTitle(pane);
         }

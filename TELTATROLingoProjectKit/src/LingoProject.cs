@@ -128,6 +128,26 @@ namespace TELTATRO.LingoProjectKit {
             get { return Root.GetAttribute("targetLanguage"); }
         }
 
+        /// <summary>
+        /// Gives the project the languages sourceLanguage and targetLanguage: the project file and
+        /// the XLIFF of each target file are updated and saved.
+        /// </summary>
+        public void ChangeLanguages(string sourceLanguage, string targetLanguage)
+        {
+            foreach (IUrl target in TargetProjectFiles)
+            {
+                XliffFile xliff = XliffFile.GetXliff(target, null, null);
+                if (xliff != null)
+                {
+                    xliff.SetLanguages(sourceLanguage, targetLanguage);
+                    xliff.Save();
+                }
+            }
+            Root.SetAttribute("sourceLanguage", sourceLanguage);
+            Root.SetAttribute("targetLanguage", targetLanguage);
+            Save();
+        }
+
         public int AcceptFuzzyThreshold {
             get { return Root.HasAttribute("acceptFuzzyThreshold") ? int.Parse(Root.GetAttribute("acceptFuzzyThreshold")) : 100; }
         }

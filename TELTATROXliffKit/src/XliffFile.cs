@@ -97,6 +97,15 @@ namespace TELTATRO.XliffKit {
             get { return mFile.GetAttribute("datatype"); }
         }
 
+        /// <summary>
+        /// Sets the languages file/@source-language and file/@target-language (Save writes them).
+        /// </summary>
+        public void SetLanguages(string sourceLanguage, string targetLanguage)
+        {
+            mFile.SetAttribute("source-language", sourceLanguage);
+            mFile.SetAttribute("target-language", targetLanguage);
+        }
+
         /// <summary>The target file this XLIFF translates.</summary>
         public IUrl Original {
             get { return Resolve(mFile.GetAttribute("original")); }

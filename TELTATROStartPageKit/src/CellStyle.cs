@@ -1,0 +1,10 @@
+namespace TELTATRO.StartPageKit
+{
+    /// <summary>
+    /// How a ControlCell is drawn: an entry of a list (image, then text).
+    /// </summary>
+    public enum CellStyle
+    {
+        Item,
+    }
+}

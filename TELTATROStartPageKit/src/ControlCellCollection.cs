@@ -1,0 +1,42 @@
+using System.Collections.ObjectModel;
+
+namespace TELTATRO.StartPageKit
+{
+    /// <summary>
+    /// The cells of a RoundCornerCellControl; adding or removing one shows or takes it out there.
+    /// </summary>
+    public class ControlCellCollection : Collection<ControlCell>
+    {
+        readonly RoundCornerCellControl mOwner;
+
+        internal ControlCellCollection(RoundCornerCellControl owner)
+        {
+            mOwner = owner;
+        }
+
+        protected override void InsertItem(int index, ControlCell item)
+        {
+            base.InsertItem(index, item);
+            mOwner.Controls.Add(item);
+            mOwner.PerformLayout();
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            ControlCell cell = this[index];
+            base.RemoveItem(index);
+            mOwner.Controls.Remove(cell);
+            mOwner.PerformLayout();
+        }
+
+        protected override void ClearItems()
+        {
+            foreach (ControlCell cell in this)
+            {
+                mOwner.Controls.Remove(cell);
+            }
+            base.ClearItems();
+            mOwner.PerformLayout();
+        }
+    }
+}

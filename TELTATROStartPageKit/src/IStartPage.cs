@@ -1,0 +1,10 @@
+namespace TELTATRO.StartPageKit
+{
+    /// <summary>
+    /// The start page editor, as the program fills it.
+    /// </summary>
+    public interface IStartPage
+    {
+        StartPageView StartPageView { get; }
+    }
+}
