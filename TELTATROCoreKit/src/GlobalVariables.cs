@@ -19,6 +19,12 @@ namespace TELTATRO.CoreKit {
         /// <summary>Schema version written to a new TM database's Admin table.</summary>
         public const int TranslationMemoryVersion = 1;
 
+        /// <summary>
+        /// The program runs as a trial (set by the licence check): exported content is scrambled
+        /// (XliffFile.Restore alters its letters at random).
+        /// </summary>
+        public static bool InTrial { get; set; }
+
         static bool? smSqlServerCompactAvailable;
 
         /// <summary>

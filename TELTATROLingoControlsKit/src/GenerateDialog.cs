@@ -167,31 +167,8 @@ namespace TELTATRO.LingoControlsKit {
             }
             XliffFile xliff = XliffFile.Create(source, target, mSourceLanguage, mTargetLanguage);
             if (TranslationMemory != null)
-                ApplyTranslationMemory(xliff);
+                Project.ApplyTranslationMemory(xliff, TranslationMemory);
             Project.AddFile(source);
-        }
-
-        /// <summary>
-        /// Puts the best suggestion of the memory into each segment whose suggestion ranks at
-        /// least its AcceptFuzzyThreshold (when it accepts segments at all): an exact match as
-        /// Exact, a lesser one as NeedsAdaptation; then rewrites the target.
-        /// </summary>
-        void ApplyTranslationMemory(XliffFile xliff) {
-            if (!TranslationMemory.AcceptSegments)
-                return;
-            foreach (TranslationUnit unit in xliff.TranslationUnits) {
-                TranslatableContent target = unit.Target;
-                foreach (Segment segment in target.AtSegmentElements()) {
-                    ITranslationSuggestion best = TranslationMemory.FindSuggestions(mSourceLanguage, segment.TokenizedString, mTargetLanguage).FirstOrDefault();
-                    if (best == null || best.Rank < TranslationMemory.AcceptFuzzyThreshold)
-                        continue;
-                    segment.TokenizedString = best.TargetSegment;
-                    if (target.State != TargetState.NeedsAdaptation)
-                        target.State = best.Rank >= 100 ? TargetState.Exact : TargetState.NeedsAdaptation;
-                }
-            }
-            xliff.Save();
-            xliff.Restore();
         }
     }
 }

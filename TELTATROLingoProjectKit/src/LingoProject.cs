@@ -17,20 +17,20 @@ namespace TELTATRO.LingoProjectKit {
     ///       [acceptFuzzyThreshold="100"] [autoPropagate="true"]&gt;
     ///     &lt;SourceFolder href="Source"/&gt; &lt;TargetFolder href="Target"/&gt;
     ///     &lt;SourceProject href="/the/original/file.htm"/&gt;  (the files the project was made from)
-    ///     &lt;File path="sub/topic.htm" status="untranslated" segments="12" [diff="true"]&gt;
+    ///     &lt;File path="sub/topic.htm" status="untranslated" segments="12" [diff="true"]&gt;  (diff: changed by the last update)
     ///       &lt;Property name="title"&gt;Title&lt;/Property&gt;
     ///     &lt;/File&gt;
     ///     &lt;Property name="..."&gt;default of a file property&lt;/Property&gt;
     ///     &lt;Variable name="General.CompanyName"&gt;ACME&lt;/Variable&gt;
     ///     &lt;ConditionTag name="Default.PrintOnly" backgroundColor="#FFC0C0"/&gt;
-    ///     &lt;TagSet name="Status"/&gt;
+    ///     &lt;TagSet name="Status"&gt;&lt;Tag name="Final"/&gt;&lt;/TagSet&gt;  (a file's tag: its Property "tag:Status")
     ///   &lt;/LingoProject&gt;
     /// Hrefs are relative to the project file's folder (or absolute), File paths to the source
     /// and target folders, with '/' between folders.
     /// For project generators: CreateNew, then per file XliffFile.Create(source, GetTargetUrl(source), ...)
     /// and AddFile(source), then Save.
     /// </summary>
-    public class LingoProject : LingoFile, IProject, IDisposable {
+    public class LingoProject : LingoFile, IProject, IDisposable, IFileTagProvider {
         public const string Extension = "liprj";
         public const string ExtensionList = Extension;
         public const string PackageExtension = "liprjzip";
@@ -304,6 +304,80 @@ namespace TELTATRO.LingoProjectKit {
             foreach (XmlElement entry in Elements("File"))
                 entry.RemoveAttribute("diff");
             Save();
+        }
+
+        /// <summary>Marks a file as new or changed by an update (see ResetDiffs) and saves the project.</summary>
+        internal void MarkDiff(IUrl url)
+        {
+            XmlElement entry = FileEntry(url);
+            if (entry != null)
+            {
+                entry.SetAttribute("diff", "true");
+                Save();
+            }
+        }
+
+        /// <summary>
+        /// Brings a project file of an older format up to this one: files without a segment count
+        /// get theirs; then the project is saved.
+        /// </summary>
+        internal void UpdateFormat()
+        {
+            foreach (XmlElement entry in Elements("File").Where(e => !e.HasAttribute("segments")))
+            {
+                XliffFile xliff = XliffFile.GetXliff(Resolve(TargetFolder, entry.GetAttribute("path")), SourceLanguage, Language);
+                entry.SetAttribute("segments", (xliff == null ? 0 : xliff.TranslationUnits.Sum(tu => tu.Source.AtSegmentElements().Count())).ToString());
+            }
+            Root.SetAttribute("version", FormatVersion.ToString());
+            Save();
+        }
+
+        /// <summary>
+        /// Puts the best suggestion of the memory into each segment of the untranslated units
+        /// whose suggestion ranks at least its AcceptFuzzyThreshold (when it accepts segments at
+        /// all): an exact match as Exact, a lesser one as NeedsAdaptation; then rewrites the
+        /// XLIFF and its target. The number of segments filled.
+        /// </summary>
+        public int ApplyTranslationMemory(XliffFile xliff, ITranslationMemoryController translationMemory)
+        {
+            if (!translationMemory.AcceptSegments)
+                return 0;
+            int filled = 0;
+            foreach (TranslationUnit unit in xliff.TranslationUnits)
+            {
+                TranslatableContent target = unit.Target;
+                if (target.State != TargetState.InitialTranslation)
+                    continue;
+                foreach (Segment segment in target.AtSegmentElements())
+                {
+                    ITranslationSuggestion best = translationMemory.FindSuggestions(SourceLanguage, segment.TokenizedString, Language).FirstOrDefault();
+                    if (best == null || best.Rank < translationMemory.AcceptFuzzyThreshold)
+                        continue;
+                    segment.TokenizedString = best.TargetSegment;
+                    filled++;
+                    if (target.State != TargetState.NeedsAdaptation)
+                        target.State = best.Rank >= 100 ? TargetState.Exact : TargetState.NeedsAdaptation;
+                }
+            }
+            if (filled > 0)
+            {
+                xliff.Save();
+                xliff.Restore();
+            }
+            return filled;
+        }
+
+        /// <summary>The tags of a tag set the project uses.</summary>
+        public IEnumerable<string> GetFileTags(string tagSet)
+        {
+            XmlElement set = Elements("TagSet").FirstOrDefault(e => e.GetAttribute("name") == tagSet);
+            return set == null ? Enumerable.Empty<string>() : set.ChildNodes.OfType<XmlElement>().Where(e => e.Name == "Tag").Select(e => e.GetAttribute("name")).ToList();
+        }
+
+        /// <summary>Gives a file a tag of a tag set and saves the project.</summary>
+        public void SetFileTag(IUrl url, string tagSet, string tag)
+        {
+            SetFileProperty(url, "tag:" + tagSet, tag);
         }
 
         public RootFileSystem RootRfs {

@@ -122,7 +122,8 @@ namespace TELTATRO.XliffKit {
         }
 
         /// <summary>
-        /// Writes Original from the skeleton, each placeholder replaced by its unit's target.
+        /// Writes Original from the skeleton, each placeholder replaced by its unit's target
+        /// (scrambled while GlobalVariables.InTrial, for units translated).
         /// </summary>
         public void Restore() {
             XmlDocument topic = LoadXml(Skeleton);
@@ -134,6 +135,8 @@ namespace TELTATRO.XliffKit {
                 XmlElement holder = topic.CreateElement(parent.Prefix, parent.LocalName, parent.NamespaceURI);
                 parent.InsertBefore(holder, placeholder);
                 holder.InnerXml = unit.Target.OutputContent;
+                if (GlobalVariables.InTrial && unit.Target.State != TargetState.InitialTranslation)
+                    Scramble(holder);
                 foreach (XmlElement e in holder.SelectNodes(".//*").Cast<XmlElement>())
                     foreach (XmlAttribute a in e.Attributes.Cast<XmlAttribute>().ToList())
                         if (a.Prefix == "xmlns" && parent.GetNamespaceOfPrefix(a.LocalName) == a.Value)
@@ -144,6 +147,26 @@ namespace TELTATRO.XliffKit {
                 parent.RemoveChild(placeholder);
             }
             topic.Save(Original.ToFileSystemPath());
+        }
+
+        static readonly Random smScrambler = new Random();
+
+        /// <summary>
+        /// The trial limitation: about one letter in three of the text below node becomes
+        /// another letter of the same case.
+        /// </summary>
+        static void Scramble(XmlNode node)
+        {
+            foreach (XmlText text in node.SelectNodes(".//text()").OfType<XmlText>())
+            {
+                char[] letters = text.Value.ToCharArray();
+                for (int i = 0; i < letters.Length; i++)
+                {
+                    if (char.IsLetter(letters[i]) && smScrambler.Next(3) == 0)
+                        letters[i] = (char) ((char.IsUpper(letters[i]) ? 'A' : 'a') + (letters[i] - (char.IsUpper(letters[i]) ? 'A' : 'a') + 1 + smScrambler.Next(25)) % 26);
+                }
+                text.Value = new string(letters);
+            }
         }
 
         void CheckLanguage(string attribute, string expected) {
