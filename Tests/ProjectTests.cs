@@ -17,8 +17,8 @@ namespace Lingo.Tests {
     public class ProjectTests {
         readonly string mFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ProjectTests-" + Guid.NewGuid())).FullName;
 
-        string Topic(string name, string title, string body) {
-            string path = Path.Combine(mFolder, name);
+        internal static string Topic(string folder, string name, string title, string body) {
+            string path = Path.Combine(folder, name);
             File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<html xmlns=\"http://www.w3.org/1999/xhtml\" xml:lang=\"en\">" +
                 "<head><title>" + title + "</title></head><body>" + body + "</body></html>");
             return path;
@@ -28,7 +28,7 @@ namespace Lingo.Tests {
         /// Runs job, answering message boxes with OK and other windows (not a wizard's pages) with
         /// other; the messages.
         /// </summary>
-        static List<string> Messages(Action<Form> other, Action job) {
+        internal static List<string> Messages(Action<Form> other, Action job) {
             var messages = new List<string>();
             Ui.Answering(form => {
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
@@ -54,8 +54,8 @@ namespace Lingo.Tests {
 
         [Fact]
         public void ANewProjectIsMadeFromTwoTopicsAndTranslated() {
-            string first = Topic("first.htm", "First", "<h1>Welcome</h1><p>This is the first topic. It has two sentences.</p>");
-            string second = Topic("second.htm", "Second", "<p>One <b>bold</b> word.</p>");
+            string first = Topic(mFolder, "first.htm", "First", "<h1>Welcome</h1><p>This is the first topic. It has two sentences.</p>");
+            string second = Topic(mFolder, "second.htm", "Second", "<p>One <b>bold</b> word.</p>");
             string projects = Directory.CreateDirectory(Path.Combine(mFolder, "Projects")).FullName;
             NewProjectWizardDialog wizard = Wizard();
             DialogResult result = DialogResult.None;

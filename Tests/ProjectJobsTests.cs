@@ -1,0 +1,262 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using TELTATRO.AppKit;
+using TELTATRO.CoreKit;
+using TELTATRO.LingoControlsKit;
+using TELTATRO.LingoProjectKit;
+using TELTATRO.TextUtilitiesKit;
+using TELTATRO.XliffKit;
+using Xunit;
+
+namespace Lingo.Tests
+{
+    /// <summary>
+    /// The jobs of an open project, through the dialogs as the MDI editor runs them: export,
+    /// save for review, update from a newer source, apply the TM, merge a bundle.
+    /// </summary>
+    public class ProjectJobsTests
+    {
+        readonly string mFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ProjectJobsTests-" + Guid.NewGuid())).FullName;
+
+        /// <summary>A project generated from topics (name, body) as the New Project wizard has it made.</summary>
+        LingoProject NewProject(params string[] topics)
+        {
+            var files = new UrlList();
+            for (int i = 0; i < topics.Length; i += 2)
+                files.Add(new Url(ProjectTests.Topic(mFolder, topics[i], "Title", topics[i + 1])));
+            using (var generate = new GenerateDialog("en", "de", files, mFolder, "Jobs", null))
+            {
+                Assert.Equal(DialogResult.OK, generate.Run(null));
+                return LingoProject.Create(generate.NewProjectUrl);
+            }
+        }
+
+        static IUrl Target(LingoProject project, string name)
+        {
+            return project.TargetProjectFiles.Single(u => u.Name == name);
+        }
+
+        /// <summary>Translates the paragraph's segments, as the segment editor marks them, and writes the topic.</summary>
+        static void Translate(LingoProject project, string name, params string[] translations)
+        {
+            XliffFile xliff = XliffFile.GetXliff(Target(project, name), "en", "de");
+            Translate(xliff, translations);
+            xliff.Restore();
+        }
+
+        static void Translate(XliffFile xliff, params string[] translations)
+        {
+            TranslationUnit unit = xliff.TranslationUnits.First(u => u.Restype == "x-html-p");
+            Segment[] segments = unit.Target.AtSegmentElements().ToArray();
+            for (int i = 0; i < translations.Length; i++)
+                segments[i].TokenizedString = new TokenizedString(translations[i]);
+            unit.Target.State = TargetState.Translated;
+            xliff.Save();
+        }
+
+        /// <summary>The text of the file's paragraph, its white space runs as single spaces.</summary>
+        static string Paragraph(string file)
+        {
+            return Regex.Replace(Regex.Match(File.ReadAllText(file), "<p>(.*?)</p>").Groups[1].Value, @"\s+", " ");
+        }
+
+        string Export(LingoProject project, string folder)
+        {
+            string output = Path.Combine(mFolder, folder);
+            DialogResult result = DialogResult.None;
+            List<string> messages = ProjectTests.Messages(form =>
+            {
+                if (form is ExportProjectDialog)
+                    Ui.Later(() =>
+                    {
+                        Ui.Find<TextBox>(form, "mFolder").Text = output;
+                        Ui.Click(form, "mOK");
+                    });
+            }, () =>
+            {
+                using (var dialog = new ExportProjectDialog())
+                {
+                    dialog.Project = project;
+                    result = dialog.Run(null);
+                }
+            });
+            Assert.Empty(messages);
+            Assert.Equal(DialogResult.OK, result);
+            return Path.Combine(output, "first.htm");
+        }
+
+        [Fact]
+        public void ExportWritesTheTranslatedTopicScrambledInTrial()
+        {
+            using (LingoProject project = NewProject("first.htm", "<p>Good morning, dear friends.</p>"))
+            {
+                Translate(project, "first.htm", "Guten Morgen, liebe Freunde.");
+
+                string exported = Export(project, "Out");
+                Assert.Equal("Guten Morgen, liebe Freunde.", Paragraph(exported));
+                Assert.False(File.Exists(exported + ".xlf"));
+
+                GlobalVariables.InTrial = true;
+                try
+                {
+                    exported = Export(project, "Trial");
+                }
+                finally
+                {
+                    GlobalVariables.InTrial = false;
+                }
+                string scrambled = Paragraph(exported);
+                Assert.NotEqual("Guten Morgen, liebe Freunde.", scrambled);
+                Assert.Equal(Regex.Replace("Guten Morgen, liebe Freunde.", @"\p{L}", "x"), Regex.Replace(scrambled, @"\p{L}", "x"));
+                Assert.Contains("<title>Title</title>", File.ReadAllText(exported));
+            }
+        }
+
+        [Fact]
+        public void TheExportWarningIsNotShownAgainOnceDeclined()
+        {
+            Registry.SharedMadCap.Delete(ExportProjectWarningDialog.ShowOnceKey);
+            DialogResult result = DialogResult.None;
+            ProjectTests.Messages(form => Ui.Later(() =>
+            {
+                Ui.Find<CheckBox>(form, "mDontShowAgain").Checked = true;
+                Ui.Click(form, "mOK");
+            }), () =>
+            {
+                using (var warning = new ExportProjectWarningDialog())
+                    result = warning.Run(null);
+            });
+            Assert.Equal(DialogResult.OK, result);
+            Assert.False(Registry.SharedMadCap.GetBool(ExportProjectWarningDialog.ShowOnceKey, true));
+            Registry.SharedMadCap.Delete(ExportProjectWarningDialog.ShowOnceKey);
+        }
+
+        [Fact]
+        public void SaveForReviewWritesAWordTableOfSourceAndTranslation()
+        {
+            using (LingoProject project = NewProject("first.htm", "<p>Good morning.</p>", "second.htm", "<p>Good night.</p>"))
+            {
+                Translate(project, "first.htm", "Guten Morgen.");
+                string folder = Path.Combine(mFolder, "Review");
+                DialogResult result = DialogResult.None;
+                List<string> messages = ProjectTests.Messages(form => Ui.Later(() =>
+                {
+                    var files = Ui.Find<CheckedListBox>(form, "mFiles");
+                    files.SetItemChecked(files.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == "second.htm"), false);
+                    Ui.Click(form, "mNext");
+                    Ui.Find<TextBox>(form, "mFolder").Text = folder;
+                    Ui.Click(form, "mFinish");
+                }), () =>
+                {
+                    using (var wizard = new SaveFilesForReviewWizardDialog(project))
+                    {
+                        wizard.ProjectFiles = FileSystem.Shared.CollectFiles(project.TargetFolder, "*.htm", FileTreeOperation.AllChildrenOnly);
+                        result = wizard.Run(null);
+                    }
+                });
+
+                Assert.Empty(messages);
+                Assert.Equal(DialogResult.OK, result);
+                Assert.Equal(new[] { "first.htm.docx" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+                using (ZipArchive docx = ZipFile.OpenRead(Path.Combine(folder, "first.htm.docx")))
+                using (var reader = new StreamReader(docx.GetEntry("word/document.xml").Open()))
+                {
+                    string document = reader.ReadToEnd();
+                    Assert.Contains("<w:tc><w:p><w:r><w:t xml:space=\"preserve\">Good morning.</w:t></w:r></w:p></w:tc><w:tc><w:p><w:r><w:t xml:space=\"preserve\">Guten Morgen.</w:t></w:r></w:p></w:tc>", document);
+                }
+            }
+        }
+
+        [Fact]
+        public void UpdateFromANewerSourceAddsTheNewTopicKeepsTranslationsAndCounts()
+        {
+            IUrl url;
+            using (LingoProject project = NewProject("first.htm", "<p>Open the box. Take out the cable.</p>", "second.htm", "<p>Good night.</p>"))
+            {
+                Translate(project, "first.htm", "Öffnen Sie die Schachtel. ", "Nehmen Sie das Kabel heraus.");
+                url = project.SourceUrl;
+            }
+            string newer = Directory.CreateDirectory(Path.Combine(mFolder, "Newer")).FullName;
+            ProjectTests.Topic(newer, "first.htm", "Title", "<p>Open the box. Take out the cord.</p>");
+            File.Copy(Path.Combine(mFolder, "second.htm"), Path.Combine(newer, "second.htm"));
+            File.WriteAllText(Path.Combine(newer, "third.htm"), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<html xmlns=\"http://www.w3.org/1999/xhtml\" xmlns:k=\"urn:keywords\">" +
+                "<head><title>Third</title><k:keyword term=\"box;cable\"/><k:concept term=\"Setup\"/></head><body><p>Plug in the cord.</p></body></html>");
+
+            using (LingoProject project = LingoProject.Create(url))
+            {
+                project.ResetDiffs();
+                using (var dlg = new ProjectDiffProgressDialog(project, new Url(Path.Combine(newer, "first.htm")), null))
+                {
+                    Assert.Equal(DialogResult.OK, dlg.Run(null));
+                    Assert.Equal(new[] { 1, 1, 2, 1 }, new[] { dlg.NewFiles, dlg.DiffFiles, dlg.NewIndexEntries, dlg.NewConceptEntries });
+                }
+            }
+
+            using (LingoProject project = LingoProject.Create(url))
+            {
+                Assert.Equal(new[] { "first.htm", "second.htm", "third.htm" }, project.TargetProjectFiles.Select(u => u.Name));
+                Assert.Equal("Öffnen Sie die Schachtel. Take out the cord.", Paragraph(Target(project, "first.htm").ToFileSystemPath()));
+                Assert.Equal("Plug in the cord.", Paragraph(Target(project, "third.htm").ToFileSystemPath()));
+                Assert.True(project.SupportsKeywords);
+            }
+        }
+
+        [Fact]
+        public void ApplyTmFillsTheUntranslatedSegment()
+        {
+            TranslationMemoryTests.AssureServer();
+            using (ITranslationMemoryController tm = TranslationMemoryTests.NewTm(TranslationMemoryTests.UniqueName("ApplyTm")))
+            using (LingoProject project = NewProject("first.htm", "<p>Stir well.</p>", "second.htm", "<p>Serve hot.</p>"))
+            {
+                TranslationMemoryTests.Upload(tm, "Stir well.", "Gut umrühren.", "Serve hot.", "Heiß servieren.");
+                Translate(project, "second.htm", "Warm servieren.");
+
+                using (var dlg = new SuggestProjectProgressDialog(project))
+                {
+                    dlg.TranslationMemory = tm;
+                    Assert.Equal(DialogResult.OK, dlg.Run(null));
+                }
+
+                Assert.Equal("Gut umrühren.", Paragraph(Target(project, "first.htm").ToFileSystemPath()));
+                Assert.Equal("Warm servieren.", Paragraph(Target(project, "second.htm").ToFileSystemPath()));
+                XliffFile xliff = XliffFile.GetXliff(Target(project, "first.htm"), "en", "de");
+                Assert.Equal(TargetState.Exact, xliff.TranslationUnits.Single(u => u.Restype == "x-html-p").Target.State);
+            }
+        }
+
+        [Fact]
+        public void ABundleTranslatedOutsideIsMergedBack()
+        {
+            using (LingoProject project = NewProject("first.htm", "<p>Good morning.</p>"))
+            {
+                new BundleCreatorController(project, null).Process();
+                string bundle = project.NewBundleUrl.ToFileSystemPath();
+
+                // The translator's side: the bundled XLIFF translated and put back.
+                string translator = Directory.CreateDirectory(Path.Combine(mFolder, "Translator")).FullName;
+                using (ZipArchive zip = ZipFile.Open(bundle, ZipArchiveMode.Update))
+                {
+                    ZipArchiveEntry entry = zip.GetEntry("Target/first.htm.xlf");
+                    string copy = Path.Combine(translator, "first.htm");
+                    entry.ExtractToFile(copy + ".xlf");
+                    Translate(XliffFile.GetXliff(new Url(copy), "en", "de"), "Guten Morgen.");
+                    entry.Delete();
+                    zip.CreateEntryFromFile(copy + ".xlf", "Target/first.htm.xlf");
+                }
+                Assert.Equal("Good morning.", Paragraph(Target(project, "first.htm").ToFileSystemPath()));
+
+                using (var dlg = new BundleMergeProgressDialog(project, new Url(bundle)))
+                {
+                    Assert.Equal(DialogResult.OK, dlg.Run(null));
+                    Assert.Equal(new[] { Target(project, "first.htm") }, dlg.MergedFiles.Cast<IUrl>());
+                }
+                Assert.Equal("Guten Morgen.", Paragraph(Target(project, "first.htm").ToFileSystemPath()));
+            }
+        }
+    }
+}
