@@ -118,6 +118,52 @@ namespace Lingo.Tests
         }
 
         [Fact]
+        public void TheTagOfTheExportGoesToTheCompletedFiles()
+        {
+            IUrl url;
+            using (LingoProject project = NewProject("first.htm", "<p>Good morning.</p>", "second.htm", "<p>Good night.</p>"))
+            {
+                XliffFile xliff = XliffFile.GetXliff(Target(project, "first.htm"), "en", "de");
+                foreach (TranslationUnit unit in xliff.TranslationUnits)
+                    unit.Target.State = TargetState.Translated;
+                xliff.Save();
+                url = project.SourceUrl;
+            }
+            string text = File.ReadAllText(url.ToFileSystemPath());
+            File.WriteAllText(url.ToFileSystemPath(), text.Replace("</LingoProject>", "<TagSet name=\"Status\"><Tag name=\"Draft\"/><Tag name=\"Final\"/></TagSet></LingoProject>"));
+
+            using (LingoProject project = LingoProject.Create(url))
+            {
+                DialogResult result = DialogResult.None;
+                ProjectTests.Messages(form =>
+                {
+                    if (form is PostExportFileTagDialog)
+                        Ui.Later(() =>
+                        {
+                            var dialog = (Dialog)form;
+                            dialog.SetControl(Ui.Find<ComboBox>(form, "mTag_Status"), "Final");
+                            dialog.SetControl(Ui.Find<ComboBox>(form, "mFiles"), FilesToTag.AllCompleted);
+                            Ui.Click(form, "mOK");
+                        });
+                }, () =>
+                {
+                    using (var dialog = new PostExportFileTagDialog(project))
+                    {
+                        Assert.Equal(DialogResult.OK, dialog.Run(null));
+                        using (var progress = new ThreadProgressDialog())
+                        {
+                            progress.Controller = new FileTagUpdaterController(project as IFileTagProvider, dialog.NewTagSettings);
+                            result = progress.Run(null);
+                        }
+                    }
+                });
+
+                Assert.Equal(DialogResult.OK, result);
+                Assert.Equal(new object[] { "Final", null }, project.TargetProjectFiles.Select(f => project.LookupInheritedFileProperty(f, "tag:Status")));
+            }
+        }
+
+        [Fact]
         public void TheExportWarningIsNotShownAgainOnceDeclined()
         {
             Registry.SharedMadCap.Delete(ExportProjectWarningDialog.ShowOnceKey);
