@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
@@ -24,25 +23,6 @@ namespace Lingo.Tests {
             return path;
         }
 
-        /// <summary>
-        /// Runs job, answering message boxes with OK and other windows (not a wizard's pages) with
-        /// other; the messages.
-        /// </summary>
-        static List<string> Messages(Action<Form> other, Action job) {
-            var messages = new List<string>();
-            Ui.Answering(form => {
-                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                if (text == null) {
-                    if (form.TopLevel)
-                        other(form);
-                    return;
-                }
-                messages.Add((string)text.GetValue(form));
-                Ui.Press(form, "OK");
-            }, job);
-            return messages;
-        }
-
         static NewProjectWizardDialog Wizard() {
             return new NewProjectWizardDialog { Caller = new Editor { LingoAdminController = new LingoAdminController() } };
         }
@@ -59,7 +39,7 @@ namespace Lingo.Tests {
             string projects = Directory.CreateDirectory(Path.Combine(mFolder, "Projects")).FullName;
             NewProjectWizardDialog wizard = Wizard();
             DialogResult result = DialogResult.None;
-            List<string> messages = Messages(form => Ui.Later(() => {
+            List<string> messages = Ui.Messages(form => Ui.Later(() => {
                 AddFile(wizard, first);
                 AddFile(wizard, second);
                 Ui.Click(wizard, "mNext");
@@ -110,7 +90,7 @@ namespace Lingo.Tests {
             File.WriteAllText(project, "<LingoProject/>");
             NewProjectWizardDialog wizard = Wizard();
             var subheadings = new List<string>();
-            List<string> messages = Messages(form => Ui.Later(() => {
+            List<string> messages = Ui.Messages(form => Ui.Later(() => {
                 Ui.Click(wizard, "mNext");
                 AddFile(wizard, missing);
                 Ui.Click(wizard, "mNext");
@@ -134,7 +114,7 @@ namespace Lingo.Tests {
             string docx = Path.Combine(mFolder, "letter.docx");
             File.WriteAllText(docx, string.Empty);
             var lacking = new List<bool>();
-            List<string> messages = Messages(null, () => {
+            List<string> messages = Ui.Messages(null, () => {
                 using (var dialog = new Dialog()) {
                     foreach (bool dontUseWord in new[] { true, false }) {
                         Registry.Shared.Set("Office/DontUseWord", dontUseWord);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using TELTATRO.CoreKit;
@@ -34,32 +33,23 @@ namespace Lingo.Tests {
             return project;
         }
 
-        /// <summary>Runs job, answering message boxes with OK; the messages.</summary>
-        static List<string> Messages(Action job) {
-            var messages = new List<string>();
-            Ui.Answering(form => {
-                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                if (text == null)
-                    return;
-                messages.Add((string)text.GetValue(form));
-                Ui.Press(form, "OK");
-            }, job);
-            return messages;
-        }
-
         [Fact]
         public void StatisticsCountSegmentsWordsAndStatesPerFileAndInTotal() {
             using (LingoProject project = Project()) {
                 XmlDocument report = null;
                 DialogResult result = DialogResult.None;
-                List<string> messages = Messages(() => {
+                int progressMaximum = 0;
+                List<string> messages = Ui.Messages(null, () => {
                     using (var dlg = new GatherStatisticsProgressDialog(project, null)) {
                         result = dlg.Run(null);
                         report = dlg.Report;
+                        progressMaximum = dlg.ExecContext.ProgressMaximum;
                     }
                 });
 
                 Assert.Equal(DialogResult.OK, result);
+                // The progress the dialog shows is the one the statistics controller reports.
+                Assert.Equal(2, progressMaximum);
                 Assert.Equal(new[] { "Finished calculating statistics." }, messages);
                 var ns = new XmlNamespaceManager(report.NameTable);
                 ns.AddNamespace("h", "http://www.w3.org/1999/xhtml");
@@ -79,7 +69,7 @@ namespace Lingo.Tests {
         public void ABundleHoldsTheProjectFileAndWhatATranslatorNeeds() {
             using (LingoProject project = Project()) {
                 DialogResult result = DialogResult.None;
-                List<string> messages = Messages(() => {
+                List<string> messages = Ui.Messages(null, () => {
                     using (var dlg = new BundleCreatorProgressDialog(project, null))
                         result = dlg.Run(null);
                 });

@@ -15,9 +15,6 @@ namespace Lingo.Tests {
     /// can't be made under Mono); the shell's root editor is its responder.
     /// </summary>
     class Termbases : TermbaseManager {
-        class UserCommand : Command {
-        }
-
         public Termbases() : base(new Editor(), "en", "de") {
         }
 
@@ -49,7 +46,7 @@ namespace Lingo.Tests {
                     RunFileDialog(import, file, "mImport");
 
                 Assert.Equal(2, target.ConceptCount);
-                XmlDocument exported = target.Search("*");
+                target.Search("*");
                 Assert.Equal(2, target.LastFullCount);
                 var printer = target.Lookup("en", "de", "a new printer").Single().Value;
                 Assert.Equal(new[] { "Drucker", "printer" }, printer.Terms.Select(t => t.Text).OrderBy(t => t));

@@ -18,9 +18,6 @@ namespace Lingo.Tests {
     /// WPF images and can't be made under Mono, so a user's command stands in for them).
     /// </summary>
     class Admin : LingoAdminController {
-        class UserCommand : Command {
-        }
-
         bool Invoke(Func<CommandContext, bool> handler, object value = null) {
             var update = new CommandContext(new UserCommand(), null, value, true);
             handler(update);
@@ -68,10 +65,6 @@ namespace Lingo.Tests {
             return tm.FindSuggestions("en", new TokenizedString(source), "de");
         }
 
-        static bool IsMessageBox(Form form) {
-            return form.GetType().Name == "MessageBoxForm";
-        }
-
         [Fact]
         public void InstallingATmCreatesTheDatabaseAndRemembersIt() {
             string name = UniqueName("Install");
@@ -81,7 +74,7 @@ namespace Lingo.Tests {
                 if (form is NewDatabaseDialog) {
                     Ui.Find<TextBox>(form, "mDatabase").Text = name;
                     Ui.Later(() => Ui.Click(form, "mOK"));
-                } else if (IsMessageBox(form)) {
+                } else if (Ui.MessageText(form) != null) {
                     confirmations++;
                     Ui.Press(form, "OK");
                 }
@@ -90,11 +83,12 @@ namespace Lingo.Tests {
             var tm = Assert.IsType<LingoTranslationMemoryController>(admin.TranslationMemory);
             Assert.Equal(1, confirmations);
             Assert.Equal(name, tm.DatabaseName);
-            Assert.Equal(GlobalVariables.TranslationMemoryVersion, tm.SchemaVersion);
             using (var db = new DatabaseWrapper(Server, name)) {
                 db.ConnectIfNeeded();
                 using (DbCommand count = db.CreateCommand("SELECT COUNT(*) FROM [Languages] WHERE [Code] = 'de-DE'"))
                     Assert.Equal(1L, Convert.ToInt64(count.ExecuteScalar()));
+                using (DbCommand version = db.CreateCommand("SELECT MAX([SchemaVersion]) FROM [Admin]"))
+                    Assert.Equal(GlobalVariables.TranslationMemoryVersion, Convert.ToInt32(version.ExecuteScalar()));
             }
 
             string url = tm.ConnectionUrl.ToString();

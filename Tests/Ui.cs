@@ -1,12 +1,22 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using TELTATRO.AppKit;
 
 // Windows Forms runs on one thread at a time here, so the tests run one after another.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Lingo.Tests {
+    /// <summary>
+    /// A user's command, standing in for the commands that carry WPF images and can't be made
+    /// under Mono; the handlers take it as the command they run.
+    /// </summary>
+    class UserCommand : Command
+    {
+    }
+
     /// <summary>
     /// Answers the modal windows a job opens, as a user would: each window that shows is handed
     /// once to the answer, which fills it in and presses a button.
@@ -51,6 +61,37 @@ namespace Lingo.Tests {
         public static void Press(Form messageBox, string buttonText) {
             Button button = messageBox.Controls.OfType<Button>().Single(b => b.Text.Replace("&", "") == buttonText);
             messageBox.DialogResult = (DialogResult)Enum.Parse(typeof(DialogResult), button.Text.Replace("&", ""));
+        }
+
+        /// <summary>
+        /// The text of a message box; null for any other window.
+        /// </summary>
+        public static string MessageText(Form form)
+        {
+            FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            return text == null ? null : (string)text.GetValue(form);
+        }
+
+        /// <summary>
+        /// Runs job, answering message boxes with OK and other top-level windows with other (when
+        /// given); the messages.
+        /// </summary>
+        public static List<string> Messages(Action<Form> other, Action job)
+        {
+            var messages = new List<string>();
+            Answering(form =>
+            {
+                string text = MessageText(form);
+                if (text == null)
+                {
+                    if (other != null && form.TopLevel)
+                        other(form);
+                    return;
+                }
+                messages.Add(text);
+                Press(form, "OK");
+            }, job);
+            return messages;
         }
     }
 }

@@ -234,7 +234,7 @@ namespace TELTATRO.LingoServerAdminKit
     /// <param name="dw">Database to which default data will be written</param>
     private void AddDefaultData(DatabaseWrapper dw)
     {
-      // Languages go in before the schema version; if a language insert fails with a SqlException,
+      // Languages go in before the schema version; if a language insert fails with a DbException,
       // the schema version step is skipped as well.
       try
       {

@@ -55,7 +55,7 @@ namespace TELTATRO.LingoControlsKit {
 					return mLazyAssembly;
 				Url t = new Url("app:TELTATRO.Kits.dll");
 				if (!t.DoesFileExist()) {
-					throw new ApplicationException("Could not find LingoTranslationMemoryInterfaceKit.dll");
+					throw new ApplicationException("Could not find TELTATRO.Kits.dll");
 				}
 				mLazyAssembly = Assembly.LoadFile (t.ToFileSystemPath ());
 				return mLazyAssembly;

@@ -745,22 +745,25 @@ namespace TELTATRO.AppKit {
         /// </summary>
         public ExecContext ExecContext {
             get {
-                if (mExecContext == null) {
-                    mExecContext = new ExecContext(this);
-                    mExecContext.StatusChanged += status => {
-                        OnDialogThread(() => {
-                            if (StatusBox != null)
-                                StatusBox.Text = status;
-                        });
-                        if (CopyStatusMessagesToLog != null)
-                            mExecContext.LogLine(CopyStatusMessagesToLog, "{0}", status);
-                    };
-                    mExecContext.LineLogged += (channel, line) => OnDialogThread(() => {
-                        if (OutputControl != null)
-                            OutputControl.AddLine(channel, line);
-                    });
-                }
+                if (mExecContext == null)
+                    ExecContext = new ExecContext(this);
                 return mExecContext;
+            }
+            set
+            {
+                mExecContext = value;
+                value.StatusChanged += status => {
+                    OnDialogThread(() => {
+                        if (StatusBox != null)
+                            StatusBox.Text = status;
+                    });
+                    if (CopyStatusMessagesToLog != null)
+                        value.LogLine(CopyStatusMessagesToLog, "{0}", status);
+                };
+                value.LineLogged += (channel, line) => OnDialogThread(() => {
+                    if (OutputControl != null)
+                        OutputControl.AddLine(channel, line);
+                });
             }
         }
 

@@ -8,9 +8,10 @@ using TELTATRO.CoreKit;
 namespace TELTATRO.AppKit {
     /// <summary>
     /// Runs a job on a worker thread while it shows its status, a progress bar and Cancel. The job
-    /// is the Controller's DoThreadedJob, or else the BackgroundJob event. Run shows the dialog
+    /// is the Controller's DoThreadedJob, or else the BackgroundJob event; the dialog shares the
+    /// Controller's ExecContext, whose status and progress it shows. Run shows the dialog
     /// modally and closes it when the job ends: OK when it completed, Cancel when it failed, was
-    /// aborted or the user cancelled.
+    /// aborted (Aborted) or the user cancelled.
     /// </summary>
     public class ThreadProgressDialog : Dialog {
         const string DefaultTitle = "Please Wait";
@@ -26,9 +27,7 @@ namespace TELTATRO.AppKit {
         Thread mThread;
         Exception mException;
         bool mFinished;
-        bool mAborted;
         volatile bool mUserAborted;
-        int mUpdatePending;
 
         public ThreadProgressDialog() {
             EnableWhileBackgroundThreadRunningTimer = true;
@@ -92,8 +91,7 @@ namespace TELTATRO.AppKit {
         public bool AbortBackgroundThreadOnCancel { get; set; }
 
         /// <summary>
-        /// A timer polls the Controller's progress and status while the job runs (true by default);
-        /// when false, each ProgressChanged of the Controller updates the dialog.
+        /// A timer polls the Controller's progress and status while the job runs (true by default).
         /// </summary>
         public bool EnableWhileBackgroundThreadRunningTimer { get; set; }
 
@@ -107,13 +105,6 @@ namespace TELTATRO.AppKit {
         /// the job's own exception (and its stack trace) as InnerException.
         /// </summary>
         public bool RethrowExceptions { get; set; }
-
-        /// <summary>
-        /// The job did not complete: it threw, stopped at ThrowOnAborted or its thread was aborted.
-        /// </summary>
-        public bool Aborted {
-            get { return mAborted; }
-        }
 
         /// <summary>
         /// The user cancelled. A BackgroundJob may read it from its sender to stop early.
@@ -140,7 +131,7 @@ namespace TELTATRO.AppKit {
         public new DialogResult Run(IWin32Window owner) {
             mException = null;
             mFinished = false;
-            mAborted = false;
+            ExecContext.Abort = false;
             mUserAborted = false;
             mCancel.Enabled = true;
             mProgress.Value = 0;
@@ -164,11 +155,10 @@ namespace TELTATRO.AppKit {
                 mProgress.Style = ProgressBarStyle.Marquee;
             }
             else {
+                ExecContext = controller.ExecContext;
                 controller.UserAborted = false;
                 if (EnableWhileBackgroundThreadRunningTimer)
                     mTimer.Start();
-                else
-                    controller.ProgressChanged += OnControllerProgressChanged;
             }
             mThread = new Thread(Work);
             mThread.IsBackground = true;
@@ -205,8 +195,8 @@ namespace TELTATRO.AppKit {
 
         void Work(object state) {
             Controller controller = (Controller)state;
-            ExecContext context = controller == null ? null : controller.ExecContext;
-            Exception earlier = context == null ? null : context.LastException;
+            ExecContext context = ExecContext;
+            Exception earlier = context.LastException;
             Exception error = null;
             bool aborted = false;
             try {
@@ -222,7 +212,7 @@ namespace TELTATRO.AppKit {
             catch (ThreadUserAbortedException) {
                 aborted = true;
                 // A job that failed records its exception in the ExecContext before it aborts.
-                if (context != null && context.LastException != earlier)
+                if (context.LastException != earlier)
                     error = context.LastException;
             }
             catch (ThreadAbortException) {
@@ -241,28 +231,16 @@ namespace TELTATRO.AppKit {
             }
         }
 
-        void OnControllerProgressChanged(object sender, EventArgs e) {
-            if (Interlocked.Exchange(ref mUpdatePending, 1) != 0)
-                return;
-            try {
-                BeginInvoke((MethodInvoker)UpdateProgress);
-            }
-            catch (InvalidOperationException) {
-                // The dialog has closed; nothing left to show.
-            }
-        }
-
         void UpdateProgress() {
-            Interlocked.Exchange(ref mUpdatePending, 0);
-            Controller controller = Controller;
-            if (mFinished || controller == null)
+            if (mFinished)
                 return;
-            int maximum = controller.ProgressMaximum;
+            ExecContext context = ExecContext;
+            int maximum = context.ProgressMaximum;
             if (maximum > 0) {
                 mProgress.Maximum = maximum;
-                mProgress.Value = Math.Max(0, Math.Min(maximum, controller.Progress));
+                mProgress.Value = Math.Max(0, Math.Min(maximum, context.Progress));
             }
-            string status = controller.ExecContext == null ? null : controller.ExecContext.Status;
+            string status = context.Status;
             if (!mUserAborted && !string.IsNullOrEmpty(status))
                 mStatus.Text = status;
         }
@@ -272,9 +250,7 @@ namespace TELTATRO.AppKit {
                 return;
             mFinished = true;
             mTimer.Stop();
-            if (Controller != null)
-                Controller.ProgressChanged -= OnControllerProgressChanged;
-            mAborted = aborted;
+            ExecContext.Abort = aborted;
             mException = error;
             if (error != null && ReportBackgroundThreadExceptions)
                 UA.ReportException(error.Message);

@@ -1,20 +1,21 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
-using System.Linq;
+using System.Threading;
 
 namespace TELTATRO.CoreKit {
     /// <summary>
     /// What a job reports while it runs: a status text and log lines by channel ("standard",
-    /// "exception", "Output" ...), kept in order, raised through LineLogged and written to Trace.
-    /// Abort and LastException tell the job's runner how it ended.
+    /// "exception", "Output" ...), raised through LineLogged and written to Trace.
+    /// Progress is the job's progress as its Controller sets it. Abort and LastException tell the
+    /// job's runner how it ended.
     /// </summary>
     public class ExecContext {
         public const string StandardChannel = "standard";
         public const string ExceptionChannel = "exception";
 
-        readonly List<KeyValuePair<string, string>> mLines = new List<KeyValuePair<string, string>>();
         volatile bool mAbort;
+        int mProgress;
+        int mProgressMaximum;
         int mIndent;
 
         public ExecContext() {
@@ -35,6 +36,21 @@ namespace TELTATRO.CoreKit {
         public Exception LastException { get; set; }
 
         public string Status { get; private set; }
+
+        public int Progress { get { return mProgress; } }
+
+        public int ProgressMaximum { get { return mProgressMaximum; } }
+
+        public void SetProgress(int value, int maximum)
+        {
+            mProgressMaximum = maximum;
+            mProgress = value;
+        }
+
+        public void IncProgress(int step)
+        {
+            Interlocked.Add(ref mProgress, step);
+        }
 
         /// <summary>Raised on the logging thread with the channel and the text of each line.</summary>
         public event Action<string, string> LineLogged;
@@ -67,21 +83,11 @@ namespace TELTATRO.CoreKit {
             Write(channel, Format(format, args));
         }
 
-        /// <summary>The lines logged so far to a channel (case is ignored).</summary>
-        public IList<string> GetLines(string channel) {
-            lock (mLines) {
-                return mLines.Where(l => string.Equals(l.Key, channel, StringComparison.OrdinalIgnoreCase)).Select(l => l.Value).ToList();
-            }
-        }
-
         static string Format(string format, object[] args) {
             return args == null || args.Length == 0 ? format : string.Format(format, args);
         }
 
         void Write(string channel, string text) {
-            lock (mLines) {
-                mLines.Add(new KeyValuePair<string, string>(channel, text));
-            }
             Trace.WriteLine(text, channel);
             Action<string, string> handler = LineLogged;
             if (handler != null)

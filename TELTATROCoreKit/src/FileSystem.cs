@@ -78,38 +78,13 @@ namespace TELTATRO.CoreKit {
         }
 
         /// <summary>
-        /// Moves a file to the user's trash: the Recycle Bin on Windows, the freedesktop.org
-        /// trash (~/.local/share/Trash) elsewhere. A missing file is ignored.
+        /// Moves a file to the Recycle Bin. A missing file is ignored.
         /// </summary>
-        public void Recycle(IUrl url) {
+        public void Recycle(IUrl url)
+        {
             string path = url.ToFileSystemPath();
-            if (!File.Exists(path))
-                return;
-            if (Path.DirectorySeparatorChar == '\\')
-                SendToRecycleBin(path);
-            else
-                MoveToTrash(Path.GetFullPath(path));
-        }
-
-        static void SendToRecycleBin(string path) {
-            Microsoft.VisualBasic.FileIO.FileSystem.DeleteFile(path, Microsoft.VisualBasic.FileIO.UIOption.OnlyErrorDialogs, Microsoft.VisualBasic.FileIO.RecycleOption.SendToRecycleBin);
-        }
-
-        static void MoveToTrash(string path) {
-            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            if (string.IsNullOrEmpty(dataHome))
-                dataHome = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share");
-            string files = Path.Combine(dataHome, "Trash", "files");
-            string info = Path.Combine(dataHome, "Trash", "info");
-            Directory.CreateDirectory(files);
-            Directory.CreateDirectory(info);
-            string name = Path.GetFileName(path);
-            string trashName = name;
-            for (int n = 2; File.Exists(Path.Combine(files, trashName)) || File.Exists(Path.Combine(info, trashName + ".trashinfo")); n++)
-                trashName = Path.GetFileNameWithoutExtension(name) + "." + n + Path.GetExtension(name);
-            File.WriteAllText(Path.Combine(info, trashName + ".trashinfo"),
-                "[Trash Info]\nPath=" + Uri.EscapeUriString(path) + "\nDeletionDate=" + DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss") + "\n");
-            File.Move(path, Path.Combine(files, trashName));
+            if (File.Exists(path))
+                Microsoft.VisualBasic.FileIO.FileSystem.DeleteFile(path, Microsoft.VisualBasic.FileIO.UIOption.OnlyErrorDialogs, Microsoft.VisualBasic.FileIO.RecycleOption.SendToRecycleBin);
         }
     }
 }

@@ -32,8 +32,6 @@ namespace TELTATRO.CoreKit {
             mKeyPath = parent.mKeyPath + "\\" + subKey.Replace('/', '\\');
         }
 
-        public string KeyPath { get { return mKeyPath; } }
-
         void Split(string key, out string subKey, out string name) {
             int slash = key.LastIndexOf('/');
             subKey = slash < 0 ? mKeyPath : mKeyPath + "\\" + key.Substring(0, slash).Replace('/', '\\');

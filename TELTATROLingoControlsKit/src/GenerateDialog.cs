@@ -31,7 +31,6 @@ namespace TELTATRO.LingoControlsKit {
         public GenerateDialog() {
             mJob = new Job(this);
             Controller = mJob;
-            ExecContext = new ExecContext(this);
         }
 
         /// <summary>
@@ -56,7 +55,7 @@ namespace TELTATRO.LingoControlsKit {
 
             public override object DoThreadedJob(object arg) {
                 mDialog.Do();
-                ExecContext.LogStandard(mDialog.LogDescription);
+                mDialog.ExecContext.LogStandard(mDialog.LogDescription);
                 return null;
             }
 
@@ -69,14 +68,6 @@ namespace TELTATRO.LingoControlsKit {
         public LingoProject Project { get; set; }
 
         public ITranslationMemoryController TranslationMemory { get; set; }
-
-        /// <summary>
-        /// Where Do reports; the dialog shows its status.
-        /// </summary>
-        public ExecContext ExecContext {
-            get { return mJob.ExecContext; }
-            set { mJob.ExecContext = value; }
-        }
 
         /// <summary>
         /// Flare sources: put the values of their variables in the text (see FlareTargetFile). Not

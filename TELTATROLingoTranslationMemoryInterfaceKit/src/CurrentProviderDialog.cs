@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
@@ -85,7 +84,7 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             if (!string.IsNullOrEmpty(stored) && stored != "none") {
                 ITranslationMemoryController memory = TranslationMemoryController.Create(new Url(stored));
                 if (memory != null) {
-                    if (CheckSchema(memory, ua, owner) != null)
+                    if (CheckSchema(memory, ua) != null)
                         return memory;
                     memory.Dispose();
                 }
@@ -96,52 +95,29 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         }
 
         /// <summary>
-        /// memory when this Lingo can use its database; otherwise tells the user why and returns
-        /// null. A database of an older schema is offered the update (ToolsUpdateDatabaseCommand,
-        /// routed from owner), which switches the program to an updated copy.
+        /// memory when its database can be read; otherwise tells the user why and returns null.
         /// </summary>
-        public static ITranslationMemoryController CheckSchema(ITranslationMemoryController memory, IWin32Window owner) {
-            return CheckSchema(memory, new UserAssistent(owner), owner);
+        public static ITranslationMemoryController CheckSchema(ITranslationMemoryController memory, IWin32Window owner)
+        {
+            return CheckSchema(memory, new UserAssistent(owner));
         }
 
-        static ITranslationMemoryController CheckSchema(ITranslationMemoryController memory, UserAssistent ua, object owner) {
+        static ITranslationMemoryController CheckSchema(ITranslationMemoryController memory, UserAssistent ua)
+        {
             var lingo = memory as LingoTranslationMemoryController;
             if (lingo == null)
                 return memory;
-            string name = TranslationMemoryController.DisplayString(lingo.ConnectionUrl);
-            int version;
-            try {
-                version = lingo.SchemaVersion;
-            } catch (Exception e) {
-                ua.ReportException(string.Format("Lingo could not open the translation memory {0}.{1}{1}{2}", name, Environment.NewLine, e.Message));
-                return null;
-            }
-            if (version == GlobalVariables.TranslationMemoryVersion)
+            try
+            {
+                lingo.GetLanguagePairs();
                 return memory;
-            if (version > GlobalVariables.TranslationMemoryVersion) {
-                ua.ReportException(string.Format("The translation memory {0} was made by a newer version of Lingo and cannot be used.", name));
+            }
+            catch (Exception e)
+            {
+                ua.ReportException(string.Format("Lingo could not open the translation memory {0}.{1}{1}{2}",
+                    TranslationMemoryController.DisplayString(lingo.ConnectionUrl), Environment.NewLine, e.Message));
                 return null;
             }
-            ua.Format("The translation memory {0} has an older format that this version of Lingo cannot use." + Environment.NewLine +
-                "Do you want to update it now? Lingo copies its contents into a new, updated database and switches to it.", name);
-            if (!ua.ConfirmYesNo())
-                return null;
-            try {
-                if (RunUpdateCommand(memory, owner))
-                    ua.ConfirmOK(string.Format("The translation memory {0} was updated; Lingo now uses the updated copy.", name));
-            } catch (Exception e) {
-                ua.ReportException(string.Format("Lingo could not update the translation memory {0}.{1}{1}{2}", name, Environment.NewLine, e.Message));
-            }
-            // The memory given stays outdated; the updated copy is the program's current memory now.
-            return null;
-        }
-
-        /// <summary>
-        /// Kept apart: the command's type names WPF types, so it fails to load where WPF is missing.
-        /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        static bool RunUpdateCommand(ITranslationMemoryController memory, object owner) {
-            return CommandRouter.TryInvoke(owner, owner, new ToolsUpdateDatabaseCommand(), memory);
         }
 
         protected override void OnDialogInit(EventArgs e) {
@@ -229,7 +205,7 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             }
             bool browsed = mBrowsed != null && url.Equals(mBrowsed.ConnectionUrl);
             ITranslationMemoryController memory = browsed ? mBrowsed : TranslationMemoryController.Create(url);
-            if (CheckSchema(memory, UA, Caller ?? this) == null) {
+            if (CheckSchema(memory, UA) == null) {
                 if (!browsed)
                     memory.Dispose();
                 e.Cancel = true;

@@ -38,13 +38,6 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         }
 
         /// <summary>
-        /// The schema version the installer wrote into the database; 0 when it wrote none.
-        /// </summary>
-        public int SchemaVersion {
-            get { return Run(store => store.ReadSchemaVersion()); }
-        }
-
-        /// <summary>
         /// The language pairs of the stored segment pairs.
         /// </summary>
         public IEnumerable<LanguagePair> GetLanguagePairs() {
@@ -78,8 +71,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             }
             try {
                 LastException = null;
-                // Reading the schema version shows that the database is there and holds the tables.
-                int version = SchemaVersion;
+                // Reading the language pairs shows that the database is there and holds the tables.
+                GetLanguagePairs();
             } catch (Exception e) {
                 LastException = e;
                 return DialogResult.Abort;

@@ -187,16 +187,6 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         }
 
         /// <summary>
-        /// The highest version in [Admin]; 0 when none was written.
-        /// </summary>
-        internal int ReadSchemaVersion() {
-            using (DbCommand command = CreateCommand("SELECT MAX([SchemaVersion]) FROM [Admin]")) {
-                object version = command.ExecuteScalar();
-                return version == null || version is DBNull ? 0 : Convert.ToInt32(version);
-            }
-        }
-
-        /// <summary>
         /// Stores a new pair; returns its Id.
         /// </summary>
         internal int Insert(StoredUnit unit) {

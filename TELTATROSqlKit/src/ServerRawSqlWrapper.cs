@@ -52,18 +52,11 @@ namespace TELTATRO.SqlKit {
         }
 
         /// <summary>
-        /// Creates an empty database; its data file goes in location when one is given (the folder is
-        /// created first, an IOException telling why it could not be), else in the server's default folder.
+        /// Creates an empty database in the server's default folder (location is not used).
         /// </summary>
-        public void CreateDatabase(string databaseName, IUrl location) {
-            string sql = "CREATE DATABASE " + QuoteName(databaseName);
-            if (location != null) {
-                string folder = location.ToFileSystemPath();
-                Directory.CreateDirectory(folder);
-                sql += string.Format(" ON PRIMARY (NAME = {0}, FILENAME = {1})",
-                    QuoteText(databaseName), QuoteText(Path.Combine(folder, databaseName + ".mdf")));
-            }
-            Execute(sql, null, "create database {0} on {1}", databaseName, mServerName);
+        public void CreateDatabase(string databaseName, IUrl location)
+        {
+            Execute("CREATE DATABASE " + QuoteName(databaseName), null, "create database {0} on {1}", databaseName, mServerName);
         }
 
         /// <summary>
@@ -160,13 +153,6 @@ namespace TELTATRO.SqlKit {
         /// </summary>
         static string QuoteName(string name) {
             return "[" + name.Replace("]", "]]") + "]";
-        }
-
-        /// <summary>
-        /// Text as a T-SQL N'literal', for the file clause of CREATE DATABASE, which takes no parameters.
-        /// </summary>
-        static string QuoteText(string text) {
-            return "N'" + text.Replace("'", "''") + "'";
         }
     }
 }

@@ -15,7 +15,7 @@ namespace SqlServerStandIn {
     public sealed class StandInCommand : DbCommand {
         const string Name = @"(?<name>\[(?:[^\]]|\]\])+\]|[A-Za-z_][\w@$#]*)";
         const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.CultureInvariant;
-        static readonly Regex CreateDatabase = new Regex(@"^\s*CREATE\s+DATABASE\s+" + Name + @"(?<on>\s+ON\b.*)?\s*;?\s*$", Options);
+        static readonly Regex CreateDatabase = new Regex(@"^\s*CREATE\s+DATABASE\s+" + Name + @"\s*;?\s*$", Options);
         static readonly Regex DropDatabase = new Regex(@"^\s*DROP\s+DATABASE\s+" + Name + @"\s*;?\s*$", Options);
         static readonly Regex CountDatabases = new Regex(@"^\s*SELECT\s+COUNT\s*\(\s*\*\s*\)\s+FROM\s+(?:master\.)?sys\.databases\s+WHERE\s+name\s*=\s*(?<param>@\w+)\s*;?\s*$", Options);
         static readonly Regex DetachDatabase = new Regex(@"^\s*EXEC(?:UTE)?\s+(?:master\.dbo\.)?sp_detach_db\s+(?:@dbname\s*=\s*)?(?<param>@\w+)\s*;?\s*$", Options);
@@ -94,15 +94,6 @@ namespace SqlServerStandIn {
         }
 
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) {
-            object result;
-            if (RunServerStatement(out result)) {
-                var table = new DataTable();
-                if (result != null) {
-                    table.Columns.Add(string.Empty, result.GetType());
-                    table.Rows.Add(result);
-                }
-                return table.CreateDataReader();
-            }
             return Prepared().ExecuteReader(behavior);
         }
 
@@ -129,8 +120,6 @@ namespace SqlServerStandIn {
             result = null;
             Match match;
             if ((match = CreateDatabase.Match(mCommandText)).Success) {
-                if (match.Groups["on"].Success)
-                    throw new StandInException("The SQL Server stand-in keeps each database in its data folder: CREATE DATABASE ... ON (file placement) is not supported.");
                 StandInDataFolder.CreateDatabase(OpenConnection().InstanceFolder, Unquote(match.Groups["name"].Value));
             } else if ((match = DropDatabase.Match(mCommandText)).Success) {
                 string database = Unquote(match.Groups["name"].Value);

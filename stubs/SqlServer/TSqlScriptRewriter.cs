@@ -7,16 +7,14 @@ using SqlRewriting;
 namespace SqlServerStandIn {
     /// <summary>
     /// Rewrites <c>INT IDENTITY(1,1) ... PRIMARY KEY</c> columns to <c>INTEGER ... PRIMARY KEY AUTOINCREMENT</c>,
-    /// <c>NVARCHAR(MAX)</c>, <c>VARCHAR(MAX)</c>, <c>VARBINARY(MAX)</c> to the bare type name, <c>GETDATE()</c>
-    /// to the local time and <c>SCOPE_IDENTITY()</c> to <c>last_insert_rowid()</c>. Quoted text and [names]
+    /// <c>NVARCHAR(MAX)</c> to the bare type name and <c>SCOPE_IDENTITY()</c> to <c>last_insert_rowid()</c>. Quoted text and [names]
     /// are left alone. NVARCHAR(n), DATETIME, BIT and the like are SQLite type names already.
     /// </summary>
     internal static class TSqlScriptRewriter {
         static readonly Regex Forms = new Regex(
             @"(?<quoted>'(?:[^']|'')*'|\[(?:[^\]]|\]\])*\]|""(?:[^""]|"""")*"")" +
-            @"|\b(?:BIG|SMALL|TINY)?INT(?:EGER)?\s+IDENTITY(?:\s*\(\s*-?\d+\s*,\s*-?\d+\s*\))?(?<constraints>(?:[^,()'\[]|\[(?:[^\]]|\]\])*\])*)" +
-            @"|\b(?<type>N?VARCHAR|VARBINARY)\s*\(\s*MAX\s*\)" +
-            @"|\b(?<getdate>GETDATE)\s*\(\s*\)" +
+            @"|\bINT\s+IDENTITY(?:\s*\(\s*-?\d+\s*,\s*-?\d+\s*\))?(?<constraints>(?:[^,()'\[]|\[(?:[^\]]|\]\])*\])*)" +
+            @"|\b(?<type>NVARCHAR)\s*\(\s*MAX\s*\)" +
             @"|\b(?<scope>SCOPE_IDENTITY)\s*\(\s*\)",
             RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
         static readonly Regex PrimaryKey = new Regex(@"\bPRIMARY\s+KEY\b", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
@@ -35,8 +33,6 @@ namespace SqlServerStandIn {
                 return match.Value;
             if (match.Groups["type"].Success)
                 return match.Groups["type"].Value;
-            if (match.Groups["getdate"].Success)
-                return "(datetime('now', 'localtime'))";
             if (match.Groups["scope"].Success)
                 return "last_insert_rowid()";
             // An identity column: SQLite numbers an INTEGER PRIMARY KEY AUTOINCREMENT column the same way.
