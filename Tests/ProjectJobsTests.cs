@@ -69,7 +69,7 @@ namespace Lingo.Tests
         {
             string output = Path.Combine(mFolder, folder);
             DialogResult result = DialogResult.None;
-            List<string> messages = ProjectTests.Messages(form =>
+            List<string> messages = Ui.Messages(form =>
             {
                 if (form is ExportProjectDialog)
                     Ui.Later(() =>
@@ -135,7 +135,7 @@ namespace Lingo.Tests
             using (LingoProject project = LingoProject.Create(url))
             {
                 DialogResult result = DialogResult.None;
-                ProjectTests.Messages(form =>
+                Ui.Messages(form =>
                 {
                     if (form is PostExportFileTagDialog)
                         Ui.Later(() =>
@@ -168,7 +168,7 @@ namespace Lingo.Tests
         {
             Registry.SharedMadCap.Delete(ExportProjectWarningDialog.ShowOnceKey);
             DialogResult result = DialogResult.None;
-            ProjectTests.Messages(form => Ui.Later(() =>
+            Ui.Messages(form => Ui.Later(() =>
             {
                 Ui.Find<CheckBox>(form, "mDontShowAgain").Checked = true;
                 Ui.Click(form, "mOK");
@@ -190,7 +190,7 @@ namespace Lingo.Tests
                 Translate(project, "first.htm", "Guten Morgen.");
                 string folder = Path.Combine(mFolder, "Review");
                 DialogResult result = DialogResult.None;
-                List<string> messages = ProjectTests.Messages(form => Ui.Later(() =>
+                List<string> messages = Ui.Messages(form => Ui.Later(() =>
                 {
                     var files = Ui.Find<CheckedListBox>(form, "mFiles");
                     files.SetItemChecked(files.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == "second.htm"), false);
