@@ -253,6 +253,59 @@ namespace Lingo.Tests
         }
 
         [Fact]
+        public void UpdateTopicsPutsTheTranslatedKeywordsIntoTheTopics()
+        {
+            using (LingoProject project = NewProject("first.htm", "<p>Open the box.</p>"))
+            {
+                IUrl source = project.GetSourceUrl(Target(project, "first.htm"));
+                File.WriteAllText(source.ToFileSystemPath(), File.ReadAllText(source.ToFileSystemPath()).Replace("<body>", "<body><k:keyword xmlns:k=\"urn:keywords\" term=\"box;cable\"/>"));
+                XliffFile.Create(source, Target(project, "first.htm"), "en", "de");
+                Directory.CreateDirectory(Path.GetDirectoryName(project.IndexMapUrl.ToFileSystemPath()));
+                File.WriteAllText(project.IndexMapUrl.ToFileSystemPath(), "<TermMap><Term source=\"box\" translation=\"Schachtel\"/><Term source=\"cable\" translation=\"\"/></TermMap>");
+
+                DialogResult result = DialogResult.None;
+                List<string> messages = Ui.Messages(null, () =>
+                {
+                    using (var dlg = new UpdateLinksProgressDialog())
+                    {
+                        dlg.ShowConfirmation = true;
+                        dlg.Project = project;
+                        result = dlg.Run(null);
+                    }
+                });
+
+                Assert.Equal(DialogResult.OK, result);
+                Assert.Equal(new[] { "Updated keywords and concepts in 1 of 1 topics." }, messages);
+                Assert.Contains("term=\"Schachtel;cable\"", File.ReadAllText(Target(project, "first.htm").ToFileSystemPath()));
+            }
+        }
+
+        [Fact]
+        public void AProjectOfAnOlderFormatIsUpgraded()
+        {
+            IUrl url;
+            using (LingoProject project = NewProject("first.htm", "<p>Open the box. Take out the cable.</p>"))
+                url = project.SourceUrl;
+            string text = File.ReadAllText(url.ToFileSystemPath());
+            File.WriteAllText(url.ToFileSystemPath(), Regex.Replace(text, " (version|segments)=\"\\d+\"", string.Empty));
+
+            using (LingoProject project = LingoProject.Create(url))
+            {
+                Assert.True(project.NeedsFormatUpdate);
+                using (var dlg = new UpgradeProjectFormatDialog(null))
+                {
+                    dlg.Project = project;
+                    Assert.Equal(DialogResult.OK, dlg.Run(null));
+                }
+            }
+            using (LingoProject project = LingoProject.Create(url))
+            {
+                Assert.False(project.NeedsFormatUpdate);
+                Assert.Equal(3, project.LookupSegmentCount(Target(project, "first.htm")));
+            }
+        }
+
+        [Fact]
         public void ApplyTmFillsTheUntranslatedSegment()
         {
             TranslationMemoryTests.AssureServer();

@@ -12,8 +12,9 @@ namespace TELTATRO.LingoProjectKit
 {
     /// <summary>
     /// Updates a project from a newer version of the files it was made from: the files of the
-    /// newer source's folder (a Flare project's whole folder tree) that the project's source
-    /// folder lacks are added, as a project generator adds them; those whose content differs
+    /// newer source's folder (a Flare project's whole folder tree; else its topics and the files
+    /// the project has) that the project's source folder lacks are added, as a project
+    /// generator adds them; those whose content differs
     /// replace the project's source, and a topic's XLIFF is made again, keeping the translation
     /// of each segment whose source is unchanged. New and changed topics are marked (diff) and
     /// get suggestions from the translation memory; their index keywords and concepts not yet in
@@ -60,7 +61,8 @@ namespace TELTATRO.LingoProjectKit
             Dictionary<string, string> concepts = TermMap.Load(mProject.ConceptMapUrl);
             IUrl folder = mNewSource.ToFolder();
             string root = folder.ToFileSystemPath().TrimEnd('/', '\\');
-            FileTreeOperation depth = mNewSource.HasExtensionIn(CatapultProject.FlareExtensionList) ? FileTreeOperation.AllChildrenOnly : FileTreeOperation.FolderOnly;
+            bool flare = mNewSource.HasExtensionIn(CatapultProject.FlareExtensionList);
+            FileTreeOperation depth = flare ? FileTreeOperation.AllChildrenOnly : FileTreeOperation.FolderOnly;
             List<Url> files = FileSystem.CollectFiles(folder, depth).Where(f => !f.HasExtensionIn(LingoProject.ExtensionList)).ToList();
             for (int i = 0; i < files.Count; i++)
             {
@@ -68,6 +70,8 @@ namespace TELTATRO.LingoProjectKit
                 job.Step(i, files.Count, "Comparing " + path);
                 IUrl source = new Url(Path.Combine(mProject.SourceFolder.ToFileSystemPath(), path));
                 bool isNew = !source.DoesFileExist();
+                if (isNew && !flare && !source.HasExtensionIn(TopicExtensions))
+                    continue;
                 if (!isNew && File.ReadAllBytes(source.ToFileSystemPath()).SequenceEqual(File.ReadAllBytes(files[i].ToFileSystemPath())))
                     continue;
                 if (isNew)
