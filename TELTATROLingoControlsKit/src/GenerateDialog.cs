@@ -31,7 +31,6 @@ namespace TELTATRO.LingoControlsKit {
         public GenerateDialog() {
             mJob = new Job(this);
             Controller = mJob;
-            ExecContext = new ExecContext(this);
         }
 
         /// <summary>
@@ -56,7 +55,7 @@ namespace TELTATRO.LingoControlsKit {
 
             public override object DoThreadedJob(object arg) {
                 mDialog.Do();
-                ExecContext.LogStandard(mDialog.LogDescription);
+                mDialog.ExecContext.LogStandard(mDialog.LogDescription);
                 return null;
             }
 
@@ -69,14 +68,6 @@ namespace TELTATRO.LingoControlsKit {
         public LingoProject Project { get; set; }
 
         public ITranslationMemoryController TranslationMemory { get; set; }
-
-        /// <summary>
-        /// Where Do reports; the dialog shows its status.
-        /// </summary>
-        public ExecContext ExecContext {
-            get { return mJob.ExecContext; }
-            set { mJob.ExecContext = value; }
-        }
 
         /// <summary>
         /// Flare sources: put the values of their variables in the text (see FlareTargetFile). Not
@@ -167,31 +158,8 @@ namespace TELTATRO.LingoControlsKit {
             }
             XliffFile xliff = XliffFile.Create(source, target, mSourceLanguage, mTargetLanguage);
             if (TranslationMemory != null)
-                ApplyTranslationMemory(xliff);
+                Project.ApplyTranslationMemory(xliff, TranslationMemory);
             Project.AddFile(source);
-        }
-
-        /// <summary>
-        /// Puts the best suggestion of the memory into each segment whose suggestion ranks at
-        /// least its AcceptFuzzyThreshold (when it accepts segments at all): an exact match as
-        /// Exact, a lesser one as NeedsAdaptation; then rewrites the target.
-        /// </summary>
-        void ApplyTranslationMemory(XliffFile xliff) {
-            if (!TranslationMemory.AcceptSegments)
-                return;
-            foreach (TranslationUnit unit in xliff.TranslationUnits) {
-                TranslatableContent target = unit.Target;
-                foreach (Segment segment in target.AtSegmentElements()) {
-                    ITranslationSuggestion best = TranslationMemory.FindSuggestions(mSourceLanguage, segment.TokenizedString, mTargetLanguage).FirstOrDefault();
-                    if (best == null || best.Rank < TranslationMemory.AcceptFuzzyThreshold)
-                        continue;
-                    segment.TokenizedString = best.TargetSegment;
-                    if (target.State != TargetState.NeedsAdaptation)
-                        target.State = best.Rank >= 100 ? TargetState.Exact : TargetState.NeedsAdaptation;
-                }
-            }
-            xliff.Save();
-            xliff.Restore();
         }
     }
 }
