@@ -183,8 +183,8 @@ namespace TELTATRO.LingoMdiEditorKit
 					{
 						foreach ( Url url in copy )
 						{
-							// The check runs before Add, so up to seven entries are kept, not six.
-							if (mru6.Count > 6)
+							// The check runs before Add, so up to six entries are kept.
+							if (mru6.Count >= 6)
 							{
 								break;
 							}

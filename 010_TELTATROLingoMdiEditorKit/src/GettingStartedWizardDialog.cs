@@ -93,8 +93,6 @@ namespace TELTATRO.LingoMdiEditorKit
             this.PropertyBag["attribute_Action"] = action;
             this.PropertyBag["attribute_Name"] = uniqueName;
 
-            this.PropertyBag = new PropertyBag(DialogPropertyPath.Delimiter);
-
             base.AcceptPropertyBag = this.PropertyBag;
 
             // When no value has been stored, the wizard shows at launch by default.

@@ -924,6 +924,7 @@ namespace TELTATRO.LingoMdiEditorKit {
           return false;
         }
 
+        CloseProject();
         CloseAllContainedEditors();
 
         try {
@@ -1266,7 +1267,8 @@ namespace TELTATRO.LingoMdiEditorKit {
         return true;
       }
 
-      throw new NotImplementedException();
+      using (var dlg = new ChangeProjectLanguagesDialog(Project)) cc.Aborted = dlg.Run(this) != DialogResult.OK;
+      return true;
     }
 
     protected virtual bool OnToolsComputeStatisticsCommand(CommandContext cc) {
@@ -1289,7 +1291,7 @@ namespace TELTATRO.LingoMdiEditorKit {
         XmlDocument report;
         using (GatherStatisticsProgressDialog dlg = new GatherStatisticsProgressDialog(Project, TranslationMemory)) {
 
-          dlg.Name = "Gathering Statistics...";
+          dlg.Text = "Gathering Statistics...";
           DialogResult rslt = dlg.Run(this);
           // Cancelling or aborting returns true with no report written.
           if (rslt == DialogResult.Cancel || dlg.Aborted) { 

@@ -37,12 +37,13 @@ namespace TELTATRO.AppKit
         readonly Dictionary<Keys, Command> mAccelerators = new Dictionary<Keys, Command>();
         readonly List<ResponderController> mResponderControllers = new List<ResponderController>();
         UserAssistent mUA;
-        IUrl mLockedUrl;
+        readonly List<IUrl> mLockedUrls = new List<IUrl>();
         bool mLaunched;
 
         public MdiEditor()
         {
             CanUseToolStrips = false;
+            CanReload = false;
             mDocuments.Dock = DockStyle.Fill;
             Controls.Add(mDocuments);
             mPaneDock = new MdiPaneDock(this, mDocuments);
@@ -244,6 +245,10 @@ namespace TELTATRO.AppKit
             System.Windows.Forms.Application.Idle -= OnIdle;
             SaveSettings();
             CloseProject();
+            foreach (IUrl locked in mLockedUrls.ToList())
+            {
+                ReleaseLock(locked);
+            }
             foreach (IDisposable controller in ResponderControllers.OfType<IDisposable>())
             {
                 controller.Dispose();
@@ -966,8 +971,8 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// Stores the open documents (GetOpenDocumentsRegistry), closes them and releases the
-        /// project lock.
+        /// Stores the open documents (GetOpenDocumentsRegistry), closes them and releases the lock
+        /// of the current project.
         /// </summary>
         protected virtual void CloseProject()
         {
@@ -977,7 +982,8 @@ namespace TELTATRO.AppKit
                 documents.Set("Documents", string.Join(ListSeparator, ContainedEditors.Where(e => e.CurrentUrl != null && !(e.CurrentUrl.Tag is IProject)).Select(e => e.CurrentUrl.ToString())));
             }
             CloseAllContainedEditors();
-            ReleaseLock();
+            IProject project = GetCurrentProject();
+            ReleaseLock(project == null ? null : project.SourceUrl);
         }
 
         /// <summary>
@@ -1001,24 +1007,26 @@ namespace TELTATRO.AppKit
 
         /// <summary>
         /// Locks url for this program (a file url.lock naming this process); false when another
-        /// running program holds it. A lock held before is released.
+        /// running program holds it. CloseProject releases the lock of the project it closes.
         /// </summary>
         public bool LockProject(IUrl url)
         {
             string lockFile = url.ToFileSystemPath() + ".lock";
-            string me = Environment.MachineName + " " + Process.GetCurrentProcess().Id;
+            int me = Process.GetCurrentProcess().Id;
             if (File.Exists(lockFile))
             {
                 string[] holder = File.ReadAllText(lockFile).Split(' ');
                 int pid;
-                if (holder.Length == 2 && holder[0] == Environment.MachineName && int.TryParse(holder[1], out pid) && pid != Process.GetCurrentProcess().Id && IsRunning(pid))
+                if (holder.Length == 2 && holder[0] == Environment.MachineName && int.TryParse(holder[1], out pid) && pid != me && IsRunning(pid))
                 {
                     return false;
                 }
             }
-            ReleaseLock();
-            File.WriteAllText(lockFile, me);
-            mLockedUrl = url;
+            File.WriteAllText(lockFile, Environment.MachineName + " " + me);
+            if (!mLockedUrls.Any(u => u.EqualsPlainNoCase(url)))
+            {
+                mLockedUrls.Add(url);
+            }
             return true;
         }
 
@@ -1034,12 +1042,13 @@ namespace TELTATRO.AppKit
             }
         }
 
-        void ReleaseLock()
+        void ReleaseLock(IUrl url)
         {
-            if (mLockedUrl != null)
+            IUrl locked = url == null ? null : mLockedUrls.FirstOrDefault(u => u.EqualsPlainNoCase(url));
+            if (locked != null)
             {
-                File.Delete(mLockedUrl.ToFileSystemPath() + ".lock");
-                mLockedUrl = null;
+                File.Delete(locked.ToFileSystemPath() + ".lock");
+                mLockedUrls.Remove(locked);
             }
         }
 
@@ -1118,6 +1127,48 @@ namespace TELTATRO.AppKit
         protected virtual UrlList GetStartPageUrls()
         {
             return GetRecentFiles();
+        }
+
+        /// <summary>
+        /// A file changed on disk, not through this program: the document showing it is read again
+        /// unless it has changes of its own.
+        /// </summary>
+        protected virtual void OnFileSystemChangedOutside(FileSystemEventArgs e)
+        {
+            if (DisableFileSystemEvents > 0 || IsDisposed)
+            {
+                return;
+            }
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<FileSystemEventArgs>(OnFileSystemChangedOutside), e);
+                return;
+            }
+            Editor editor = FindContainedEditor(new Url(e.FullPath));
+            if (editor != null && editor.CanAutoReload && !editor.HasChangesToSave() && File.Exists(e.FullPath))
+            {
+                CommandRouter.TryInvoke(editor, this, new FileReloadCommand());
+            }
+        }
+
+        /// <summary>
+        /// Files were added to or taken from the project's folders: the panes read their lists again.
+        /// </summary>
+        protected virtual void OnFileSetEvent1(FileSystemEventArgs e)
+        {
+            if (DisableFileSystemEvents > 0 || IsDisposed)
+            {
+                return;
+            }
+            if (InvokeRequired)
+            {
+                BeginInvoke(new Action<FileSystemEventArgs>(OnFileSetEvent1), e);
+                return;
+            }
+            foreach (Pane pane in mPaneDock.Panes)
+            {
+                CommandRouter.TryInvoke(pane, this, new FileReloadCommand());
+            }
         }
 
         #endregion

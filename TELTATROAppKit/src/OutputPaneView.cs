@@ -7,7 +7,7 @@ using TELTATRO.CoreKit;
 namespace TELTATRO.AppKit
 {
     /// <summary>
-    /// The Output pane: the lines the editor's jobs log (its ExecContext), errors on a page of
+    /// The Output pane: the lines the editor's jobs log (its ExecContext) while it is open, errors on a page of
     /// their own. Double-clicking a line that names an existing file opens it
     /// (ViewOpenSelectionCommand).
     /// </summary>
@@ -26,13 +26,6 @@ namespace TELTATRO.AppKit
                 foreach (ListBox list in page.Controls.OfType<ListBox>())
                 {
                     list.DoubleClick += OnLineDoubleClick;
-                }
-            }
-            foreach (string channel in new[] { ExecContext.StandardChannel, ExecContext.ExceptionChannel })
-            {
-                foreach (string line in editor.ExecContext.GetLines(channel))
-                {
-                    mOutput.AddLine(channel, line);
                 }
             }
             editor.ExecContext.LineLogged += OnLineLogged;

@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using TELTATRO.AppKit;
 
 namespace TELTATRO.StartPageKit
 {

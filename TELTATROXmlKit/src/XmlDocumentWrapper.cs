@@ -83,5 +83,25 @@ namespace TELTATRO.XmlKit {
                 Directory.CreateDirectory(folder);
             doc.Save(path);
         }
+
+        /// <summary>
+        /// Writes an XHTML document to url (UTF-8, indented, without a byte order mark, so
+        /// browsers read it as HTML), making the folder when needed.
+        /// </summary>
+        public static void SaveAsXhtml(XmlDocument document, IUrl url)
+        {
+            string path = url.ToFileSystemPath();
+            string folder = Path.GetDirectoryName(path);
+            if (!string.IsNullOrEmpty(folder))
+            {
+                Directory.CreateDirectory(folder);
+            }
+            XmlWriterSettings settings = new XmlWriterSettings { Indent = true, Encoding = new System.Text.UTF8Encoding(false), OmitXmlDeclaration = true };
+            using (XmlWriter writer = XmlWriter.Create(path, settings))
+            {
+                writer.WriteDocType("html", "-//W3C//DTD XHTML 1.0 Strict//EN", "http://www.w3.org/TR/xhtml1/DTD/xhtml1-strict.dtd", null);
+                document.DocumentElement.WriteTo(writer);
+            }
+        }
     }
 }

@@ -1,4 +1,6 @@
-namespace TELTATRO.StartPageKit
+using TELTATRO.StartPageKit;
+
+namespace TELTATRO.AppKit
 {
     /// <summary>
     /// The start page editor, as the program fills it.

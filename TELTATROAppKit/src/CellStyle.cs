@@ -1,4 +1,4 @@
-namespace TELTATRO.StartPageKit
+namespace TELTATRO.AppKit
 {
     /// <summary>
     /// How a ControlCell is drawn: an entry of a list (image, then text).
