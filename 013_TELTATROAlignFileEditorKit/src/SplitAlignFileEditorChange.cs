@@ -107,6 +107,7 @@ namespace TELTATRO.AlignFileEditorKit
 			ITokenizedString s2 = CellData[mNewCell] as ITokenizedString;
 
 			ITokenizedString s = s1.Append(s2);
+			CellData[mOriginalCell] = s;
 
 			SetCell(mOriginalCell, s);
 			SetCell(mNewCell, string.Empty);

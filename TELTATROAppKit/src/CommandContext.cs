@@ -41,6 +41,14 @@ namespace TELTATRO.AppKit {
         public bool Enabled { get; set; }
 
         /// <summary>
+        /// The name of the undoable operation the command starts.
+        /// </summary>
+        public string OperationName
+        {
+            get { return Command.OperationName; }
+        }
+
+        /// <summary>
         /// Set by a handler when the user cancelled or the command could not complete.
         /// </summary>
         public bool Aborted { get; set; }

@@ -56,6 +56,16 @@ namespace TELTATRO.AppKit {
         }
 
         /// <summary>
+        /// Brings the tool strip of the editor that holds caller up to date.
+        /// </summary>
+        public static void UpdateUI(object caller)
+        {
+            Editor editor = FindEditor(caller);
+            if (editor != null)
+                editor.UpdateUI();
+        }
+
+        /// <summary>
         /// The editor that holds caller: caller itself, its parent controls or its next responders.
         /// </summary>
         public static Editor FindEditor(object caller) {

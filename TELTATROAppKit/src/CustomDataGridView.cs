@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
@@ -8,6 +9,8 @@ namespace TELTATRO.AppKit {
     /// click, removal of rows by the Delete key.
     /// </summary>
     public class CustomDataGridView : DataGridView {
+        readonly HashSet<DataGridViewColumn> mSearchable = new HashSet<DataGridViewColumn>();
+
         /// <summary>Keeps multi-word column headers on one line.</summary>
         public bool AutoPatchHeaderCellsWithNonBreakingSpaces { get; set; }
 
@@ -61,6 +64,37 @@ namespace TELTATRO.AppKit {
             AddStandardColumn(column, name, header, readonlyFlag);
             column.SortMode = sortable ? DataGridViewColumnSortMode.Automatic : DataGridViewColumnSortMode.NotSortable;
             return column;
+        }
+
+        public DataGridViewColumn AddStandardIntColumn(string name, string header, bool readonlyFlag = true)
+        {
+            DataGridViewColumn column = AddStandardTextColumn(name, header, readonlyFlag);
+            column.ValueType = typeof(int);
+            return column;
+        }
+
+        /// <summary>
+        /// Whether a search of the grid's text looks into column.
+        /// </summary>
+        public void SetSearchable(DataGridViewColumn column, bool searchable)
+        {
+            if (searchable)
+                mSearchable.Add(column);
+            else
+                mSearchable.Remove(column);
+        }
+
+        /// <summary>
+        /// The rows that hold a selected cell, each once, from the bottom up (so a change made
+        /// at one of them leaves the places of those still to come as they were).
+        /// </summary>
+        public IEnumerable<DataGridViewRow> SelectedCellRows
+        {
+            get
+            {
+                return SelectedCells.Cast<DataGridViewCell>().Select(c => c.OwningRow).Distinct()
+                    .OrderByDescending(r => r.Index).ToList();
+            }
         }
 
         /// <summary>

@@ -5,5 +5,10 @@ namespace TELTATRO.AppKit {
     /// </summary>
     public class DialogPropertyPath : PropertyPath {
         public const char Delimiter = '_';
+
+        public DialogPropertyPath(params object[] parts)
+            : base(parts)
+        {
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace TELTATRO.AppKit {
@@ -33,6 +34,23 @@ namespace TELTATRO.AppKit {
         /// </summary>
         public void Run() {
             mManager.Run(this);
+        }
+
+        /// <summary>
+        /// Runs the operation; a failure is shown to the user instead of passed on. False when it failed.
+        /// </summary>
+        public bool TryRunWithUI()
+        {
+            try
+            {
+                Run();
+                return true;
+            }
+            catch (Exception e)
+            {
+                new UserAssistent(Editor).ReportException(e.Message);
+                return false;
+            }
         }
 
         /// <summary>

@@ -14,6 +14,14 @@ namespace TELTATRO.AppKit {
         readonly char mDelimiter;
         readonly Dictionary<string, object> mValues = new Dictionary<string, object>();
 
+        /// <summary>
+        /// A bag whose paths are joined by DialogPropertyPath.Delimiter.
+        /// </summary>
+        public PropertyBag()
+            : this(DialogPropertyPath.Delimiter)
+        {
+        }
+
         public PropertyBag(char delimiter) {
             mDelimiter = delimiter;
         }

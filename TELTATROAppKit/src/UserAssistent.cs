@@ -49,6 +49,14 @@ namespace TELTATRO.AppKit {
             Show(message, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
+        /// <summary>
+        /// Shows the pending message.
+        /// </summary>
+        public void ConfirmOK()
+        {
+            Show(TakeMessage(null), MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
         public void ReportException(string message, string title) {
             mMessage = null;
             Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -11,8 +11,6 @@ namespace TELTATRO.GridViewEditorKit {
     /// undoable operation of the editor.
     /// </summary>
     public class GridViewPaneView : CustomDataGridView, IResponder {
-        readonly HashSet<DataGridViewColumn> mSearchable = new HashSet<DataGridViewColumn>();
-
         public GridViewEditor Editor { get; set; }
 
         /// <summary>
@@ -33,22 +31,6 @@ namespace TELTATRO.GridViewEditorKit {
         public virtual object ProvideData(string format) {
             return string.Join(Environment.NewLine, SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index)
                 .Select(r => string.Join("\t", r.Cells.Cast<DataGridViewCell>().Where(c => c.Visible).Select(c => c.FormattedValue))));
-        }
-
-        public DataGridViewColumn AddStandardIntColumn(string name, string header, bool readonlyFlag) {
-            DataGridViewColumn column = AddStandardTextColumn(name, header, readonlyFlag);
-            column.ValueType = typeof(int);
-            return column;
-        }
-
-        /// <summary>
-        /// Whether a search of the grid's text looks into column.
-        /// </summary>
-        public void SetSearchable(DataGridViewColumn column, bool searchable) {
-            if (searchable)
-                mSearchable.Add(column);
-            else
-                mSearchable.Remove(column);
         }
 
         /// <summary>
