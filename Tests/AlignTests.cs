@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using TELTATRO.AlignFileEditorKit;
+using TELTATRO.AlignMdiEditorApi;
+using TELTATRO.AlignProjectKit;
+using TELTATRO.AppKit;
+using TELTATRO.CoreKit;
+using TELTATRO.LingoMdiEditorApi;
+using TELTATRO.LingoServerAdminKit;
+using TELTATRO.LingoTranslationMemoryInterfaceKit;
+using TELTATRO.TextUtilitiesKit;
+using Xunit;
+
+namespace Lingo.Tests {
+    public class AlignTests : IDisposable {
+        static readonly string Server = Environment.MachineName + @"\SQLEXPRESS";
+        readonly string mFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "align" + Guid.NewGuid().ToString("N"))).FullName;
+        readonly Form mForm = new Form();
+
+        public AlignTests() {
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", Environment.MachineName, "SQLEXPRESS"));
+        }
+
+        public void Dispose() {
+            mForm.Dispose();
+            Directory.Delete(mFolder, true);
+        }
+
+        string Write(string name, params string[] lines) {
+            string path = Path.Combine(mFolder, name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllLines(path, lines);
+            return path;
+        }
+
+        IUrl NewProject(string source, string target) {
+            IUrl url = new Url(Path.Combine(mFolder, "Demo", "Demo.alp"));
+            AlignProject.Create(url, "en", "de", new Url(source), new Url(target));
+            return url;
+        }
+
+        AlignFileEditor Open(IUrl url) {
+            // The tool strip holds commands with WPF images, which Mono cannot load.
+            var editor = new AlignFileEditor { Dock = DockStyle.Fill, CanUseToolStrips = false };
+            mForm.Controls.Add(editor);
+            editor.Init(url, null, false);
+            editor.Run();
+            mForm.Show();
+            return editor;
+        }
+
+        static string[] Rows(AlignFileEditor editor) {
+            return editor.AlignPaneView.GridView.Rows.Cast<DataGridViewRow>()
+                .Select(r => r.Cells["Source"].Value + "|" + r.Cells["Target"].Value).ToArray();
+        }
+
+        static void Select(AlignFileEditor editor, params string[] cells) {
+            DataGridView grid = editor.AlignPaneView.GridView;
+            grid.ClearSelection();
+            foreach (string cell in cells)
+                grid[cell.Substring(1) == "S" ? "Source" : "Target", cell[0] - '0'].Selected = true;
+        }
+
+        static bool Run(AlignFileEditor editor, Command cmd) {
+            return CommandRouter.TryInvoke(editor, null, cmd);
+        }
+
+        /// <summary>
+        /// Runs cmd on the selection and checks the grid it leaves, then that undo brings the
+        /// grid back and redo the changed one.
+        /// </summary>
+        static void Edit(AlignFileEditor editor, Command cmd, params string[] expected) {
+            string[] before = Rows(editor);
+            Assert.True(Run(editor, cmd), cmd.GetType().Name);
+            Assert.Equal(expected, Rows(editor));
+            Assert.True(editor.OperationManager.Undo());
+            Assert.Equal(before, Rows(editor));
+            Assert.True(editor.OperationManager.Redo());
+            Assert.Equal(expected, Rows(editor));
+        }
+
+        static List<string> Messages(Action job) {
+            var messages = new List<string>();
+            Ui.Answering(form => {
+                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (text == null)
+                    return;
+                messages.Add((string)text.GetValue(form));
+                Ui.Press(form, "OK");
+            }, job);
+            return messages;
+        }
+
+        static LingoTranslationMemoryController NewTm() {
+            using (var installer = new DatabaseInstaller { ServerName = Server, DatabaseName = "Align" + Guid.NewGuid().ToString("N").Substring(0, 8), TrustedAuthentication = true }) {
+                installer.SetupDatabase();
+                return (LingoTranslationMemoryController)TranslationMemoryController.Create(installer.ConnectionUrl);
+            }
+        }
+
+        static string Suggest(ITranslationMemoryController tm, string source) {
+            return tm.FindSuggestions("en", new TokenizedString(source), "de").Select(s => s.TargetSegment.DisplayString).FirstOrDefault();
+        }
+
+        [Fact]
+        public void AnAlignProjectOfTwoFilesOpensSideBySide() {
+            IUrl url = NewProject(Write("en.txt", "One.", "", "Two."), Write("de.txt", "Eins.", "Zwei.", "Drei."));
+            AlignFileEditor editor = Open(url);
+
+            Assert.Equal(new[] { "One.|Eins.", "Two.|Zwei.", "|Drei." }, Rows(editor));
+            DataGridView grid = editor.AlignPaneView.GridView;
+            Assert.Equal(new[] { "English", "German", "Status" }, new[] { "Source", "Target", "Status" }.Select(c => grid.Columns[c].HeaderText));
+            Assert.Equal(new object[] { 1, 2, 3 }, grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["SortOrder"].Value));
+            Assert.Equal("en", editor.SourceFile.Language);
+        }
+
+        [Fact]
+        public void AlignEditsUndoAndRedo() {
+            IUrl url = NewProject(Write("en.txt", "A1. A2.", "B.", "C."), Write("de.txt", "X.", "Y.", "Z."));
+            AlignFileEditor editor = Open(url);
+
+            // Add: a blank row below each row with a selected cell.
+            Select(editor, "0S", "1T");
+            Edit(editor, new EditAddCellCommand(), "A1. A2.|X.", "|", "B.|Y.", "|", "C.|Z.");
+
+            // Remove: only blank cells; the cells below move up and the blank rows at the end go.
+            Select(editor, "2S");
+            Assert.False(Run(editor, new EditRemoveCellCommand()));
+            Select(editor, "3T");
+            Edit(editor, new EditRemoveCellCommand(), "A1. A2.|X.", "|", "B.|Y.", "|Z.", "C.|");
+            editor.OperationManager.Undo();
+            editor.OperationManager.Undo();
+            Assert.Equal(new[] { "A1. A2.|X.", "B.|Y.", "C.|Z." }, Rows(editor));
+
+            // Shift down and up, swap.
+            Select(editor, "0T");
+            Edit(editor, new EditAlignShiftDownCommand(), "A1. A2.|Y.", "B.|X.", "C.|Z.");
+            Assert.True(editor.AlignPaneView.GridView["Target", 1].Selected);
+            Select(editor, "2S");
+            Edit(editor, new EditAlignShiftUpCommand(), "A1. A2.|Y.", "C.|X.", "B.|Z.");
+            Select(editor, "0S");
+            Assert.False(Run(editor, new EditAlignShiftUpCommand()));
+            Select(editor, "0T", "2T");
+            Edit(editor, new EditAlignSwapCellsCommand(), "A1. A2.|Z.", "C.|X.", "B.|Y.");
+            editor.OperationManager.Undo();
+            editor.OperationManager.Undo();
+            editor.OperationManager.Undo();
+
+            // Split at the caret of the opened cell: a row comes in below for the second half.
+            DataGridView grid = editor.AlignPaneView.GridView;
+            Select(editor, "0S");
+            grid.CurrentCell = grid["Source", 0];
+            // Mono's BeginEdit refuses a cell of a read-only column even once the double-click
+            // handler made the cell itself editable, as .NET allows.
+            grid.Columns["Source"].ReadOnly = false;
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { EventArgs.Empty });
+            ((TextBox)grid.EditingControl).SelectionStart = 4;
+            Edit(editor, new EditSplitSegmentCommand(), "A1. |X.", "A2.|", "B.|Y.", "C.|Z.");
+
+            editor.OperationManager.Undo();
+            grid.EndEdit();
+
+            // Join: the cells below the joined one move up.
+            Select(editor, "1S", "2S");
+            Edit(editor, new EditJoinSegmentsCommand(), "A1. A2.|X.", "B. C.|Y.", "|Z.");
+
+            Assert.True(editor.Save());
+            AlignProject project = new AlignProject(url);
+            KeyValuePair<IUrl, IUrl> pair = project.FilePairs().Single();
+            Assert.Equal(new[] { "A1. A2.", "B. C.", "" }, Enumerable.Range(0, 3).Select(i => new AlignSegmentFile(pair.Key)[i].DisplayString));
+            Assert.Equal(3, new AlignSegmentFile(pair.Value).Count);
+        }
+    }
+}
