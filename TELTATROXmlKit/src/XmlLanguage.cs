@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 
 namespace TELTATRO.XmlKit {
@@ -9,6 +10,7 @@ namespace TELTATRO.XmlKit {
         readonly string mCode;
         readonly string mLanguage;
         readonly bool mIsRightToLeft;
+        IList<XmlLanguageDictionary> mSSCEDictionaries;
 
         internal XmlLanguage(string code, string language, bool isRightToLeft) {
             mCode = code;
@@ -34,5 +36,35 @@ namespace TELTATRO.XmlKit {
         /// True for languages written right to left (Arabic, Hebrew ...).
         /// </summary>
         public bool IsRightToLeft { get { return mIsRightToLeft; } }
+
+        /// <summary>
+        /// The spelling dictionaries of the language, found as it is first asked for; the list may
+        /// be added to.
+        /// </summary>
+        public IList<XmlLanguageDictionary> SSCEDictionaries
+        {
+            get
+            {
+                if (mSSCEDictionaries == null)
+                {
+                    mSSCEDictionaries = XmlLanguageDictionary.Find(mCode);
+                }
+                return mSSCEDictionaries;
+            }
+        }
+
+        /// <summary>
+        /// The dictionaries of the neutral parent ("pt" for "pt-BR"); null for a language without
+        /// a region.
+        /// </summary>
+        public IList<XmlLanguageDictionary> NeutralParentDictionaries
+        {
+            get
+            {
+                int dash = mCode.IndexOf('-');
+                XmlLanguage parent = dash < 0 ? null : XmlLanguageManager.Shared[mCode.Substring(0, dash)];
+                return parent == null ? null : parent.SSCEDictionaries;
+            }
+        }
     }
 }
