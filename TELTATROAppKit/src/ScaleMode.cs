@@ -1,0 +1,10 @@
+namespace TELTATRO.AppKit
+{
+    /// <summary>
+    /// How a view scales what it shows.
+    /// </summary>
+    public enum ScaleMode
+    {
+        Normal
+    }
+}

@@ -1,0 +1,10 @@
+namespace TELTATRO.CoreKit
+{
+    /// <summary>
+    /// A unit of length.
+    /// </summary>
+    public enum Unit
+    {
+        Centimeter
+    }
+}

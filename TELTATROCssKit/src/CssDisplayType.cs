@@ -1,0 +1,10 @@
+namespace TELTATRO.CssKit
+{
+    /// <summary>
+    /// A CSS display value.
+    /// </summary>
+    public enum CssDisplayType
+    {
+        None
+    }
+}

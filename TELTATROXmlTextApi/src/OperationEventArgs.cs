@@ -1,0 +1,17 @@
+using System;
+
+namespace TELTATRO.XmlTextApi
+{
+    /// <summary>
+    /// Tells of an operation done, undone or redone in a box view.
+    /// </summary>
+    public class OperationEventArgs : EventArgs
+    {
+        public OperationEventArgs(string operationName)
+        {
+            OperationName = operationName;
+        }
+
+        public string OperationName { get; private set; }
+    }
+}
