@@ -13,7 +13,6 @@ using TELTATRO.LingoTranslationMemoryInterfaceKit;
 using TELTATRO.LingoDatabaseEditorKit;
 using TELTATRO.SqlKit;
 using TELTATRO.XmlKit;
-using TELTATRO.AppKit.ApplicationResources;
 using TELTATRO.GridViewEditorKit;
 using TELTATRO.XmlTextKit;
 using System.Reflection;

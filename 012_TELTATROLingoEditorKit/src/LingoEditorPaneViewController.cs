@@ -2,7 +2,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using TELTATRO;
 using TELTATRO.AppKit;
-using TELTATRO.AppKit.Properties;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoControlsKit;
 using TELTATRO.LingoProjectKit;

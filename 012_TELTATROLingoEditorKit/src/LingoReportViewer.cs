@@ -6,7 +6,6 @@ namespace TELTATRO.LingoEditorKit
 	using TELTATRO;
 	using TELTATRO.AppKit;
 	using TELTATRO.CatapultProjectKit;
-	using TELTATRO.CatapultProjectKit.Reporting;
 	using TELTATRO.CoreKit;
 	using TELTATRO.CssKit;
 	using TELTATRO.LingoProjectKit;

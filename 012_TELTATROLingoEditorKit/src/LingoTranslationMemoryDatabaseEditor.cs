@@ -597,6 +597,10 @@ namespace TELTATRO.LingoEditorKit
             return string.Format(@"<tu srclang=""{0}""><tuv xml:lang=""{0}""><seg>New Source</seg></tuv><tuv xml:lang=""{1}""><seg>New Target</seg></tuv></tu>", srcLang, trgLang);
         }
 
+        protected override void LoadNodes() { LoadData(); }
+
+        public override IEnumerable<ITranslationSuggestion> Translations { get { return Enumerable.Range(0, SourceSegmentTable.RowCount).Select(i => (ITranslationSuggestion)new TranslationSuggestion((ITokenizedString)GetRowColumn(i, "Source"), (ITokenizedString)GetRowColumn(i, "Translation"), 100)); } }
+
         /// <summary>
         /// Process OnSave event to normally persist any 'new' data in model
         /// </summary>

@@ -181,5 +181,52 @@ namespace TELTATRO.AppKit {
                 return frame;
             }
         }
+
+        /// <summary>
+        /// A context menu whose commands route to responder.
+        /// </summary>
+        public static ContextMenuStrip NewContextMenuStrip(IResponder responder)
+        {
+            ContextMenuStrip menu = new ContextMenuStrip();
+            menu.Tag = responder;
+            return menu;
+        }
+
+        /// <summary>
+        /// The place in items of the first item of a command of type commandType; -1 for none.
+        /// </summary>
+        public static int IndexOfCommand(Type commandType, ToolStripItemCollection items)
+        {
+            for (int i = 0; i < items.Count; i++)
+            {
+                if (items[i].Tag != null && commandType.IsInstanceOfType(items[i].Tag))
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// Takes the items of commands of type commandType out of items.
+        /// </summary>
+        public static void RemoveCommand(Type commandType, ToolStripItemCollection items)
+        {
+            for (int i = IndexOfCommand(commandType, items); i >= 0; i = IndexOfCommand(commandType, items))
+            {
+                items.RemoveAt(i);
+            }
+        }
+
+        /// <summary>
+        /// Puts at index of items a menu item titled title that runs this command with argument on responder.
+        /// </summary>
+        public void InsertAt(int index, IResponder responder, ToolStripItemCollection items, object argument, string title)
+        {
+            ToolStripMenuItem item = new ToolStripMenuItem(title, Image);
+            item.Tag = this;
+            item.Click += (sender, e) => CommandRouter.TryInvoke(responder, item, this, argument);
+            items.Insert(Math.Min(index, items.Count), item);
+        }
     }
 }

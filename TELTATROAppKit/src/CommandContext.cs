@@ -54,6 +54,25 @@ namespace TELTATRO.AppKit {
         public bool Aborted { get; set; }
 
         /// <summary>
+        /// Set by a handler whose run could not do what was asked (a value out of range).
+        /// </summary>
+        public bool Failed { get; set; }
+
+        /// <summary>
+        /// In an update pass: whether the command's control shows checked, and its text.
+        /// </summary>
+        public bool Checked { get; set; }
+
+        public string Caption { get; set; }
+
+        /// <summary>
+        /// In an update pass of a drop-down: the handler is to fill Items with its choices.
+        /// </summary>
+        public bool LoadNewItems { get; set; }
+
+        public DialogItemList Items { get; set; }
+
+        /// <summary>
         /// The responder the routing started at.
         /// </summary>
         public IResponder FirstResponder { get; set; }

@@ -155,5 +155,13 @@ namespace TELTATRO.AppKit {
                     e.Graphics.DrawRectangle(pen, 0, 0, Width - 1, Height - 1);
             }
         }
+
+        /// <summary>
+        /// Whether a search of the grid's text looks into column.
+        /// </summary>
+        protected bool IsSearchable(DataGridViewColumn column)
+        {
+            return mSearchable.Contains(column);
+        }
     }
 }

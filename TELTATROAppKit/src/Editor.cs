@@ -23,7 +23,12 @@ namespace TELTATRO.AppKit {
         ExecContext mExecContext;
         int mModified;
         object mInitArg;
-        ToolStrip mToolStrip;
+        readonly Dictionary<string, CustomToolStrip> mToolStrips = new Dictionary<string, CustomToolStrip>();
+        readonly Dictionary<Keys, Command> mAccelerators = new Dictionary<Keys, Command>();
+        readonly List<System.ComponentModel.BackgroundWorker> mBackgroundWorkers = new List<System.ComponentModel.BackgroundWorker>();
+        Control mEditorBody;
+        UserAssistent mUA;
+        StatusStrip mStatusBar;
 
         /// <summary>
         /// The document the editor shows.
@@ -61,6 +66,7 @@ namespace TELTATRO.AppKit {
         public virtual void Close() {
             foreach (Editor contained in mContainedEditors.ToList())
                 contained.Close();
+            OnClosed(EventArgs.Empty);
             if (ParentEditor != null)
                 ParentEditor.mContainedEditors.Remove(this);
             ParentEditor = null;
@@ -222,21 +228,22 @@ namespace TELTATRO.AppKit {
         /// </summary>
         public virtual void Init() {
             PostInitCapabilities();
-            if (EnableInfoBar) {
-                InfoBar = new InfoBar();
-                InitInfoBar();
-                InfoBar.Visible = Registry.GetBool("ShowInfoBar", true);
-                Controls.Add(InfoBar);
-                InfoBar.SendToBack();
+            BuildDocks();
+            BuildInfoBar();
+            BuildStatusBar();
+            BuildToolStrips();
+            BuildMenu();
+            BuildAcceleratorTable();
+            if (!SkipLoadSettings)
+            {
+                LoadSettings();
+                LoadSizeSettings();
             }
-            if (CanUseToolStrips) {
-                mToolStrip = new ToolStrip();
-                mToolStrip.Dock = DockStyle.Top;
-                BuildStandardToolStripItems(mToolStrip);
-                Controls.Add(mToolStrip);
-                mToolStrip.SendToBack();
-                Application.Idle += OnIdle;
+            if (CanUseNotifyIcon && !Modal && TopLevel)
+            {
+                BuildNotifyIcon();
             }
+            ReloadToolStrips();
         }
 
         /// <summary>
@@ -320,8 +327,21 @@ namespace TELTATRO.AppKit {
         public virtual bool SaveTo(IUrl url) {
             if (Document == null)
                 return false;
-            Document.Save(url.ToFileSystemPath());
+            using (System.IO.MemoryStream stream = SaveToMemory(url))
+            {
+                System.IO.File.WriteAllBytes(url.ToFileSystemPath(), stream.ToArray());
+            }
             return true;
+        }
+
+        /// <summary>
+        /// The document as the bytes SaveTo writes to url.
+        /// </summary>
+        public virtual System.IO.MemoryStream SaveToMemory(IUrl url)
+        {
+            System.IO.MemoryStream stream = new System.IO.MemoryStream();
+            Document.Save(stream);
+            return stream;
         }
 
         /// <summary>
@@ -338,12 +358,20 @@ namespace TELTATRO.AppKit {
         public virtual string ComputeTitle() {
             if (CurrentUrl == null)
                 return TypeLabel;
-            return (HideExtension ? CurrentUrl.NameWithoutExtension : CurrentUrl.Name) + (Modified != 0 ? "*" : "");
+            return ComputeTitleFile() + (Modified != 0 ? "*" : "");
+        }
+
+        /// <summary>
+        /// The document's name in the title: the file name, without extension when HideExtension.
+        /// </summary>
+        public virtual string ComputeTitleFile()
+        {
+            return HideExtension ? CurrentUrl.NameWithoutExtension : CurrentUrl.Name;
         }
 
         protected override void Dispose(bool disposing) {
             if (disposing)
-                Application.Idle -= OnIdle;
+                System.Windows.Forms.Application.Idle -= OnIdle;
             base.Dispose(disposing);
         }
 
@@ -415,14 +443,29 @@ namespace TELTATRO.AppKit {
         /// command; a value the update reports becomes the item's text.
         /// </summary>
         public void UpdateUI() {
-            if (mToolStrip == null)
+            if (DisableUIUpdates > 0)
                 return;
-            foreach (ToolStripItem item in mToolStrip.Items) {
+            foreach (ToolStripItem item in ToolStrips.Values.SelectMany(strip => strip.Items.Cast<ToolStripItem>()).ToList()) {
                 Command command = item.Tag as Command;
                 if (command == null)
                     continue;
                 CommandContext cc = new CommandContext(command, item, null, true);
+                cc.LoadNewItems = item is ToolStripDropDownItem;
                 bool handled = CommandRouter.Route(this, cc);
+                ToolStripButton button = item as ToolStripButton;
+                if (button != null)
+                    button.Checked = cc.Checked;
+                if (cc.Caption != null)
+                    item.Text = cc.Caption;
+                ToolStripDropDownItem dropDown = item as ToolStripDropDownItem;
+                if (dropDown != null && cc.Items != null) {
+                    dropDown.DropDownItems.Clear();
+                    foreach (DialogItem choice in cc.Items) {
+                        ToolStripMenuItem menuItem = new ToolStripMenuItem(choice.Label);
+                        menuItem.Click += (sender, e) => CommandRouter.TryInvoke(this, menuItem, command, choice.Value);
+                        dropDown.DropDownItems.Add(menuItem);
+                    }
+                }
                 LabeledNumericUpDownToolStripHost host = item as LabeledNumericUpDownToolStripHost;
                 if (host != null) {
                     host.Update(cc);
@@ -444,15 +487,8 @@ namespace TELTATRO.AppKit {
         /// (ViewToggleShowInfoBarCommand); commands the editor cannot serve go on.
         /// </summary>
         public virtual bool OnCommand(CommandContext cc) {
-            if (cc.Command is FileReloadCommand) {
-                if (!CanReload || CurrentUrl == null)
-                    return false;
-                if (cc.InUpdate)
-                    cc.Enabled = true;
-                else
-                    Open(CurrentUrl);
-                return true;
-            }
+            if (cc.Command is FileReloadCommand)
+                return OnFileReloadCommand(cc);
             if (cc.Command is ViewToggleShowInfoBarCommand) {
                 if (InfoBar == null)
                     return false;
@@ -468,6 +504,26 @@ namespace TELTATRO.AppKit {
         }
 
         /// <summary>
+        /// Reads the document again; false when the editor can't.
+        /// </summary>
+        protected virtual bool OnFileReloadCommand(CommandContext cc)
+        {
+            if (!CanReload || CurrentUrl == null)
+            {
+                return false;
+            }
+            if (cc.InUpdate)
+            {
+                cc.Enabled = true;
+            }
+            else
+            {
+                Open(CurrentUrl);
+            }
+            return true;
+        }
+
+        /// <summary>
         /// Where commands routed to this editor start; the editor itself by default.
         /// </summary>
         public virtual IResponder GetFirstResponder() {
@@ -476,6 +532,489 @@ namespace TELTATRO.AppKit {
 
         public IResponder GetNextResponder() {
             return ParentEditor;
+        }
+
+        #endregion
+
+        #region Frame: body, bars, accelerators, settings
+
+        /// <summary>
+        /// The control the document's views go into, below the bars.
+        /// </summary>
+        public Control EditorBody
+        {
+            get
+            {
+                if (mEditorBody == null)
+                {
+                    mEditorBody = new Panel { Dock = DockStyle.Fill };
+                    Controls.Add(mEditorBody);
+                    mEditorBody.BringToFront();
+                }
+                return mEditorBody;
+            }
+        }
+
+        /// <summary>
+        /// Message boxes owned by the editor.
+        /// </summary>
+        public UserAssistent UA
+        {
+            get { return mUA ?? (mUA = new UserAssistent(this)); }
+        }
+
+        /// <summary>
+        /// The editor's tool strips by name ("Standard" holds BuildStandardToolStripItems).
+        /// </summary>
+        public Dictionary<string, CustomToolStrip> ToolStrips
+        {
+            get { return mToolStrips; }
+        }
+
+        /// <summary>
+        /// A worker editor only reads and writes documents: no bars, no settings.
+        /// </summary>
+        public bool IsWorker { get; set; }
+
+        public bool SkipLoadSettings { get; set; }
+
+        public bool CanUseNotifyIcon { get; set; }
+
+        /// <summary>
+        /// The editor runs in a modal dialog.
+        /// </summary>
+        public bool Modal { get; set; }
+
+        /// <summary>
+        /// The editor is the program's main window rather than part of another.
+        /// </summary>
+        public bool TopLevel
+        {
+            get { return ParentEditor == null && Parent is Form && ((Form)Parent).TopLevel; }
+        }
+
+        /// <summary>
+        /// Raised while UpdateUI must leave the bars as they are.
+        /// </summary>
+        public int DisableUIUpdates { get; set; }
+
+        public bool SupportsTranslationMemory { get; set; }
+
+        public bool SupportsTermbase { get; set; }
+
+        public bool SupportsHyphenation { get; set; }
+
+        /// <summary>
+        /// The editor's own panes need a pane dock; the editor holding this one offers its own.
+        /// </summary>
+        protected virtual void BuildDocks()
+        {
+            if (CanUsePanes && !(RootEditor is IPaneDock))
+            {
+                CanUsePanes = false;
+            }
+        }
+
+        /// <summary>
+        /// Shows an info bar (InfoBar) above the document when EnableInfoBar.
+        /// </summary>
+        protected virtual void BuildInfoBar()
+        {
+            if (!EnableInfoBar || InfoBar != null)
+            {
+                return;
+            }
+            InfoBar = new InfoBar();
+            InitInfoBar();
+            InfoBar.Visible = Registry.GetBool("ShowInfoBar", true);
+            Controls.Add(InfoBar);
+            InfoBar.SendToBack();
+        }
+
+        /// <summary>
+        /// A status bar for SetStatus along the bottom of a top-level editor.
+        /// </summary>
+        protected virtual void BuildStatusBar()
+        {
+            if (ParentEditor != null || mStatusBar != null)
+            {
+                return;
+            }
+            mStatusBar = new StatusStrip { Dock = DockStyle.Bottom };
+            mStatusBar.Items.Add(new ToolStripStatusLabel { Spring = true, TextAlign = ContentAlignment.MiddleLeft });
+            Controls.Add(mStatusBar);
+        }
+
+        /// <summary>
+        /// The "Standard" tool strip with BuildStandardToolStripItems; UpdateUI keeps it up to date on idle.
+        /// </summary>
+        protected virtual void BuildToolStrips()
+        {
+            if (!CanUseToolStrips || mToolStrips.ContainsKey("Standard"))
+            {
+                return;
+            }
+            CustomToolStrip strip = new CustomToolStrip { Name = "Standard", Dock = DockStyle.Top };
+            BuildStandardToolStripItems(strip);
+            mToolStrips.Add(strip.Name, strip);
+            Controls.Add(strip);
+            strip.SendToBack();
+            System.Windows.Forms.Application.Idle += OnIdle;
+        }
+
+        /// <summary>
+        /// A menu strip with the editor's commands when CanUseMenuStrip.
+        /// </summary>
+        protected virtual void BuildMenu()
+        {
+            if (!CanUseMenuStrip || MainMenuStrip != null)
+            {
+                return;
+            }
+            MenuStrip menu = new MenuStrip { Dock = DockStyle.Top };
+            ToolStripMenuItem edit = new ToolStripMenuItem("&Edit");
+            BuildContextMenu(edit.DropDown);
+            menu.Items.Add(edit);
+            Controls.Add(menu);
+            menu.SendToBack();
+        }
+
+        MenuStrip MainMenuStrip
+        {
+            get { return Controls.OfType<MenuStrip>().FirstOrDefault(); }
+        }
+
+        /// <summary>
+        /// The commands of the editor's context menu.
+        /// </summary>
+        protected virtual void BuildContextMenu(ToolStrip strip)
+        {
+            if (CanRunProperties)
+            {
+                new EditPropertiesCommand().AddTo(this, strip);
+            }
+        }
+
+        /// <summary>
+        /// The keys of the commands that have shortcut keys among the tool strips'.
+        /// </summary>
+        protected virtual void BuildAcceleratorTable()
+        {
+            foreach (Command command in mToolStrips.Values.SelectMany(strip => strip.Items.Cast<ToolStripItem>()).Select(item => item.Tag as Command))
+            {
+                if (command != null && command.ShortcutKeys != Keys.None)
+                {
+                    AddAccelerator(command);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A notify icon in the task bar tray showing the editor's title.
+        /// </summary>
+        protected virtual void BuildNotifyIcon()
+        {
+            NotifyIcon icon = new NotifyIcon { Text = ComputeTitle() ?? string.Empty, Icon = SystemIcons.Application, Visible = true };
+            Disposed += (sender, e) => icon.Dispose();
+        }
+
+        /// <summary>
+        /// Shows each tool strip as its "ToolStrip.Name" setting says.
+        /// </summary>
+        protected virtual void ReloadToolStrips()
+        {
+            foreach (CustomToolStrip strip in mToolStrips.Values)
+            {
+                strip.Visible = Registry.GetBool("ToolStrip." + strip.Name, true);
+            }
+        }
+
+        public void AddAccelerator(Command command)
+        {
+            AddAccelerator(command, command.ShortcutKeys);
+        }
+
+        public void AddAccelerator(Command command, Keys keys)
+        {
+            mAccelerators[keys] = command;
+        }
+
+        /// <summary>
+        /// The command bound to keys, or null.
+        /// </summary>
+        public Command LookupAccelerator(Keys keys)
+        {
+            Command command;
+            return mAccelerators.TryGetValue(keys, out command) ? command : null;
+        }
+
+        /// <summary>
+        /// Runs the command bound to keyData, for keys a view leaves; true when one ran.
+        /// </summary>
+        public virtual bool PostProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            Command command = LookupAccelerator(keyData);
+            return command != null && CommandRouter.TryInvoke(this, this, command);
+        }
+
+        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
+        {
+            return base.ProcessCmdKey(ref msg, keyData) || PostProcessCmdKey(ref msg, keyData);
+        }
+
+        /// <summary>
+        /// The editor's window size from its settings.
+        /// </summary>
+        protected virtual void LoadSizeSettings()
+        {
+            int width = Registry.GetInt("Width", 0);
+            int height = Registry.GetInt("Height", 0);
+            if (width > 0 && height > 0 && ParentEditor == null)
+            {
+                Size = new Size(width, height);
+            }
+        }
+
+        /// <summary>
+        /// The editor's settings: whether the info bar shows.
+        /// </summary>
+        protected virtual void LoadSettings()
+        {
+            if (InfoBar != null)
+            {
+                InfoBar.Visible = Registry.GetBool("ShowInfoBar", true);
+            }
+        }
+
+        /// <summary>
+        /// Takes the translation memory of the program's translation memory administration.
+        /// </summary>
+        protected virtual void LoadLingoAdminController()
+        {
+            if (mTranslationMemory == null && LingoAdminController != null)
+            {
+                mTranslationMemory = LingoAdminController.TranslationMemory;
+            }
+        }
+
+        /// <summary>
+        /// Takes the termbases of the editor holding this one as its own.
+        /// </summary>
+        protected virtual void LoadTermbaseAdminController()
+        {
+            mTermbaseAdminController = TermbaseAdminController;
+        }
+
+        /// <summary>
+        /// No hyphenation rules ship with the program: the editor does without.
+        /// </summary>
+        protected virtual void LoadHyphenationController()
+        {
+            SupportsHyphenation = false;
+        }
+
+        /// <summary>
+        /// The translation memory to use, the program's when the editor has none of its own;
+        /// null when none is open.
+        /// </summary>
+        public ITranslationMemoryController AssureTranslationMemoryProvider()
+        {
+            LoadLingoAdminController();
+            return TranslationMemory;
+        }
+
+        /// <summary>
+        /// Shows a message in the root editor's status bar.
+        /// </summary>
+        public void SetStatus(string format, params object[] args)
+        {
+            Editor root = RootEditor;
+            if (root.mStatusBar != null && root.mStatusBar.Items.Count > 0)
+            {
+                root.mStatusBar.Items[0].Text = args.Length == 0 ? format : string.Format(format, args);
+            }
+        }
+
+        /// <summary>
+        /// The project open in the program; null without one.
+        /// </summary>
+        public virtual IProject GetCurrentProject()
+        {
+            return ParentEditor == null ? null : ParentEditor.GetCurrentProject();
+        }
+
+        /// <summary>
+        /// Clears the status bar's message.
+        /// </summary>
+        public void ClearUI()
+        {
+            SetStatus(string.Empty);
+        }
+
+        /// <summary>
+        /// When the document was last written as the editor read it.
+        /// </summary>
+        public DateTime? OpenTime { get; set; }
+
+        /// <summary>
+        /// Gives the focus to the editor's main view.
+        /// </summary>
+        public virtual void SelectPrimary()
+        {
+            IResponder first = GetFirstResponder();
+            Control control = first as Control;
+            (control ?? this).Focus();
+        }
+
+        /// <summary>
+        /// The contained editor that holds the focus; null for none.
+        /// </summary>
+        public Editor FindActiveContainedEditor()
+        {
+            return ContainedEditors.FirstOrDefault(editor => editor.ContainsFocus);
+        }
+
+        /// <summary>
+        /// Opens url in a contained editor of the root editor (one already showing it, else a new
+        /// one of the kind the root picks) and shows the place the url names.
+        /// </summary>
+        public Editor OpenEditorForUrl(IUrl url)
+        {
+            Editor root = RootEditor;
+            Editor editor = root.FindContainedEditor(url) ?? root.NewContainedEditor(url);
+            if (editor != null)
+            {
+                editor.SelectFromUrl(url);
+            }
+            return editor;
+        }
+
+        /// <summary>
+        /// A new editor for url, contained in this one and opened; null when the editor has none for url.
+        /// </summary>
+        protected virtual Editor NewContainedEditor(IUrl url)
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Fills pane with its view (NewPaneView).
+        /// </summary>
+        public void LoadPaneView(Pane pane)
+        {
+            pane.View = NewPaneView(pane);
+        }
+
+        #endregion
+
+        #region Background workers
+
+        /// <summary>
+        /// Runs worker, kept until it completes or AbortBackgroundWorkers.
+        /// </summary>
+        public void StartBackgroundWorker(System.ComponentModel.BackgroundWorker worker)
+        {
+            mBackgroundWorkers.Add(worker);
+            worker.RunWorkerCompleted += (sender, e) => mBackgroundWorkers.Remove(worker);
+            worker.RunWorkerAsync();
+        }
+
+        /// <summary>
+        /// Asks the running workers to stop; their completion handlers see Cancelled.
+        /// </summary>
+        public void AbortBackgroundWorkers()
+        {
+            foreach (System.ComponentModel.BackgroundWorker worker in mBackgroundWorkers.ToList())
+            {
+                if (worker.WorkerSupportsCancellation)
+                {
+                    worker.CancelAsync();
+                }
+                mBackgroundWorkers.Remove(worker);
+            }
+        }
+
+        #endregion
+
+        #region Panes, find, selection
+
+        /// <summary>
+        /// The view for a pane of this editor; null when it has none of that name.
+        /// </summary>
+        protected virtual IPaneView NewPaneView(Pane pane)
+        {
+            IPaneView view = ContainedEditors.Select(editor => editor.NewPaneView(pane)).FirstOrDefault(v => v != null);
+            if (view == null)
+            {
+                foreach (ResponderController controller in ResponderControllers)
+                {
+                    IPaneLoader loader = controller as IPaneLoader;
+                    view = loader == null ? null : loader.NewPaneView(pane);
+                    if (view != null)
+                    {
+                        break;
+                    }
+                }
+            }
+            return view;
+        }
+
+        /// <summary>
+        /// The controllers that handle commands with the editor.
+        /// </summary>
+        public List<ResponderController> ResponderControllers { get; } = new List<ResponderController>();
+
+        /// <summary>
+        /// Called when the editor closes.
+        /// </summary>
+        protected virtual void OnClosed(EventArgs e)
+        {
+            AbortBackgroundWorkers();
+        }
+
+        /// <summary>
+        /// What the find and replace pane searches in this editor; the editor itself when it can be searched.
+        /// </summary>
+        public virtual IFindAndReplaceable GetFindAndReplaceable()
+        {
+            return this as IFindAndReplaceable;
+        }
+
+        /// <summary>
+        /// Opens url in this editor and searches it for context's phrase.
+        /// </summary>
+        public virtual void FindInFile(Url url, FindAndReplaceContext context)
+        {
+            Open(url);
+            IFindAndReplaceable findable = GetFindAndReplaceable();
+            if (findable != null)
+            {
+                findable.Find(context);
+            }
+        }
+
+        /// <summary>
+        /// Shows the place url names (its Tag or fragment); by default the editor takes the focus.
+        /// </summary>
+        protected virtual void SelectFromUrl(IUrl url)
+        {
+            Focus();
+        }
+
+        /// <summary>
+        /// Whether the editor opens documents of the kind openAs names (its TypeLabel).
+        /// </summary>
+        public virtual bool Opens(string openAs)
+        {
+            return string.Equals(openAs, TypeLabel, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// File properties: without a dialog of its own the editor leaves the command.
+        /// </summary>
+        protected virtual bool OnFilePropertiesCommand(CommandContext cc)
+        {
+            return false;
         }
 
         #endregion

@@ -13,6 +13,23 @@ namespace TELTATRO.AppKit {
         readonly Dictionary<string, Image> mImages = new Dictionary<string, Image>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
+        /// The program's manager (ApplicationResources').
+        /// </summary>
+        public static ExternalImageManager Shared
+        {
+            get { return ApplicationResources.Shared.ExternalImageManager; }
+        }
+
+        /// <summary>
+        /// The image in the file at url; null when there is none.
+        /// </summary>
+        public Image GetImage(IUrl url)
+        {
+            string path = url.ToFileSystemPath();
+            return File.Exists(path) ? Image.FromFile(path) : null;
+        }
+
+        /// <summary>
         /// The 16x16 image of url's kind of file.
         /// </summary>
         public Image GetSmallImageForExtension(IUrl url) {

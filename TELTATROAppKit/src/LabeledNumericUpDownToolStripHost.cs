@@ -7,7 +7,7 @@ namespace TELTATRO.AppKit {
     /// A tool strip control of a label and a number box. The command it belongs to runs with the
     /// number when the user enters one; the editor's UI updates hand it the command's state.
     /// </summary>
-    public class LabeledNumericUpDownToolStripHost : ToolStripControlHost {
+    public class LabeledNumericUpDownToolStripHost : ToolStripControlHost, INumericUpDown {
         readonly NumericUpDown mNumber;
 
         public LabeledNumericUpDownToolStripHost(string text)
@@ -32,6 +32,15 @@ namespace TELTATRO.AppKit {
         /// Raised when the user enters a number.
         /// </summary>
         public event EventHandler ValueEntered;
+
+        public decimal Minimum {
+            get { return mNumber.Minimum; }
+            set {
+                if (value > mNumber.Maximum)
+                    mNumber.Maximum = value;
+                mNumber.Minimum = value;
+            }
+        }
 
         public decimal Maximum {
             get { return mNumber.Maximum; }

@@ -36,6 +36,18 @@ namespace TELTATRO.AppKit {
         public ExecContext ExecContext { get; private set; }
 
         /// <summary>
+        /// Where the editor's panes dock: its root editor, when that is a pane dock.
+        /// </summary>
+        public IPaneDock PaneDock
+        {
+            get
+            {
+                Editor editor = Editor;
+                return editor == null ? null : editor.RootEditor as IPaneDock;
+            }
+        }
+
+        /// <summary>
         /// Messages to the user, over the responder's window.
         /// </summary>
         public UserAssistent UA {

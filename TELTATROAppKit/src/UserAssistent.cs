@@ -110,6 +110,20 @@ namespace TELTATRO.AppKit {
             }
         }
 
+        /// <summary>
+        /// Asks the pending message; Yes, No or Cancel.
+        /// </summary>
+        public DialogResult ConfirmYesNoCancel()
+        {
+            return Show(TakeMessage(null), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+        }
+
+        public DialogResult ConfirmYesNoCancel(string message)
+        {
+            Format(message);
+            return ConfirmYesNoCancel();
+        }
+
         string TakeMessage(string fallback) {
             string message = mMessage ?? fallback;
             mMessage = null;

@@ -4,5 +4,7 @@ namespace TELTATRO.CatapultProjectKit {
     /// </summary>
     public class CatapultTopicFile {
         public const string HtmlExtensionList = "htm;html;xhtml";
+
+        public const string ExtensionList = HtmlExtensionList;
     }
 }

@@ -34,6 +34,11 @@ namespace TELTATRO.CoreKit {
 
         public Exception LastException { get; set; }
 
+        /// <summary>
+        /// A console that shows the lines logged; null for none.
+        /// </summary>
+        public object IConsole { get; set; }
+
         public string Status { get; private set; }
 
         /// <summary>Raised on the logging thread with the channel and the text of each line.</summary>

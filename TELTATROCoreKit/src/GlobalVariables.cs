@@ -16,6 +16,11 @@ namespace TELTATRO.CoreKit {
         /// <summary>Program version as it ends TM database names ("LingoServer_V7").</summary>
         public const string ProgramVersion = "V7";
 
+        /// <summary>
+        /// The program runs as a trial (no licence): true until the licence check says otherwise.
+        /// </summary>
+        public static bool InTrial { get; set; } = true;
+
         /// <summary>Schema version written to a new TM database's Admin table.</summary>
         public const int TranslationMemoryVersion = 1;
 

@@ -1,3 +1,4 @@
+using System;
 namespace TELTATRO.CoreKit {
     /// <summary>
     /// A location: a file path, "resources:X" (Resources/X beside TELTATRO.Kits.dll), "app:X"
@@ -7,6 +8,18 @@ namespace TELTATRO.CoreKit {
     public interface IUrl {
         /// <summary>Editor kind to open this location with; null lets the extension decide.</summary>
         string OpenAs { get; set; }
+
+        /// <summary>The location with ".extension" added to its name.</summary>
+        IUrl AddExtension(string extension);
+
+        /// <summary>The location with the last extension taken off its name.</summary>
+        IUrl RemoveExtension();
+
+        /// <summary>The part after '#', unescaped; empty without one.</summary>
+        string PlainFragment { get; }
+
+        /// <summary>When the file was last written; null when it doesn't exist.</summary>
+        DateTime? TryGetLastWriteTime();
 
         /// <summary>Any object a caller attaches to the location.</summary>
         object Tag { get; set; }

@@ -78,6 +78,11 @@ namespace TELTATRO.CoreKit {
             return bool.TryParse(GetString(key, null), out result) ? result : defaultValue;
         }
 
+        public void SetAttribute(string key, object value)
+        {
+            Set(key, value);
+        }
+
         public void Set(string key, object value) {
             SetValue(key, value == null ? null : value.ToString());
         }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace TELTATRO.CoreKit {
@@ -13,6 +14,22 @@ namespace TELTATRO.CoreKit {
         /// <summary>
         /// A list that ToString joins with delimiter.
         /// </summary>
+        /// <summary>
+        /// The items of text, split at delimiter.
+        /// </summary>
+        public StringList(string text, char delimiter)
+            : this(text.Split(new[] { delimiter }, StringSplitOptions.RemoveEmptyEntries))
+        {
+        }
+
+        /// <summary>
+        /// A list holding text as its one item.
+        /// </summary>
+        public StringList(string text)
+            : this(new[] { text })
+        {
+        }
+
         public StringList(char delimiter) {
             mDelimiter = delimiter;
         }

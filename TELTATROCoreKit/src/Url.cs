@@ -204,6 +204,31 @@ namespace TELTATRO.CoreKit {
             return new Url(mScheme, trimmed.Substring(0, trimmed.Length - Name.Length) + name);
         }
 
+        public IUrl AddExtension(string extension)
+        {
+            return new Url(mScheme, mPlain + "." + extension.TrimStart('.'));
+        }
+
+        public IUrl RemoveExtension()
+        {
+            return new Url(mScheme, mPlain.Substring(0, mPlain.Length - Name.Length) + NameWithoutExtension);
+        }
+
+        public string PlainFragment
+        {
+            get
+            {
+                int hash = mPlain.IndexOf('#');
+                return hash < 0 ? string.Empty : Uri.UnescapeDataString(mPlain.Substring(hash + 1));
+            }
+        }
+
+        public DateTime? TryGetLastWriteTime()
+        {
+            string path = ToFileSystemPath();
+            return File.Exists(path) ? File.GetLastWriteTime(path) : (DateTime?)null;
+        }
+
         public IUrl ToFolder() {
             string trimmed = mPlain.TrimEnd(Separators);
             int cut = trimmed.Length - Name.Length;

@@ -35,7 +35,7 @@ namespace TELTATRO.GridViewEditorKit {
                 mNext = node.NextSibling;
                 node.RemoveNode();
             }
-            mEditor.GridView.Rows.Remove(mRow);
+            mEditor.RemoveRow(mDisplayIndex);
         }
 
         public override void Undo() {

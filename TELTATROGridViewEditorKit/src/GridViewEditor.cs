@@ -15,7 +15,7 @@ namespace TELTATRO.GridViewEditorKit {
     /// </summary>
     public abstract class GridViewEditor : Editor {
         static readonly ConditionalWeakTable<XmlDocumentFragment, GridViewEditor> sParsed = new ConditionalWeakTable<XmlDocumentFragment, GridViewEditor>();
-        readonly List<XmlNode> mRows = new List<XmlNode>();
+        readonly List<object> mRows = new List<object>();
         Label mEmptyNote;
 
         public IDatabaseWrapper DatabaseWrapper { get; set; }
@@ -43,11 +43,12 @@ namespace TELTATRO.GridViewEditorKit {
         public int Loading { get; set; }
 
         /// <summary>
-        /// The row nodes in load order; a row's source index is its place here.
+        /// The rows' items (nodes, or what an editor keeps per row) in load order; a row's source
+        /// index is its place here.
         /// </summary>
-        public List<XmlNode> Rows { get { return mRows; } }
+        public List<object> Rows { get { return mRows; } }
 
-        public GridViewPaneView GridView { get; private set; }
+        public GridViewPaneView GridView { get; protected set; }
 
         /// <summary>
         /// The element whose child elements are the rows: the root of DatabaseDocument, else of Document.
@@ -72,7 +73,10 @@ namespace TELTATRO.GridViewEditorKit {
             Controls.Add(GridView);
             GridView.BringToFront();
             LoadColumns(GridView);
+            mColumnsLoaded = true;
         }
+
+        bool mColumnsLoaded;
 
         protected virtual GridViewPaneView CreateGridView() {
             return new GridViewPaneView();
@@ -92,8 +96,25 @@ namespace TELTATRO.GridViewEditorKit {
         }
 
         protected override void OnOpened() {
+            if (!mColumnsLoaded && GridView != null)
+            {
+                LoadColumns(GridView);
+                mColumnsLoaded = true;
+            }
             SearchAndLoad();
+            SortOnOpened();
             base.OnOpened();
+        }
+
+        /// <summary>
+        /// Sorts the rows once the document is loaded; by default they stay in load order.
+        /// </summary>
+        protected virtual void SortOnOpened()
+        {
+            if (GridView.SortedColumn != null)
+            {
+                GridView.Sort(GridView.SortedColumn, GridView.SortOrder == SortOrder.Descending ? System.ComponentModel.ListSortDirection.Descending : System.ComponentModel.ListSortDirection.Ascending);
+            }
         }
 
         #region Search and load
@@ -101,6 +122,46 @@ namespace TELTATRO.GridViewEditorKit {
         protected void SearchAndLoad() {
             Search();
             LoadData();
+            LoadRowStyles();
+        }
+
+        /// <summary>
+        /// Styles the rows of GridView: a row marked deleted shows grayed out.
+        /// </summary>
+        protected virtual void LoadRowStyles()
+        {
+            foreach (DataGridViewRow row in GridView.Rows)
+            {
+                XmlNode node = row.Tag as XmlNode;
+                if (node != null && node.GetAttributeString("Deleted", null) != null)
+                {
+                    row.DefaultCellStyle.ForeColor = SystemColors.GrayText;
+                }
+            }
+        }
+
+        /// <summary>
+        /// A new row of GridView, added at its end.
+        /// </summary>
+        protected virtual DataGridViewRow SpawnNewRow()
+        {
+            return GridView.Rows[GridView.Rows.Add()];
+        }
+
+        /// <summary>
+        /// Takes the row at displayIndex out of the grid.
+        /// </summary>
+        public virtual void RemoveRow(int displayIndex)
+        {
+            GridView.Rows.RemoveAt(displayIndex);
+        }
+
+        /// <summary>
+        /// The grid column that shows the document property attribute: the column of that name.
+        /// </summary>
+        public virtual string MapPropertyToColumn(string attribute)
+        {
+            return attribute;
         }
 
         /// <summary>
@@ -139,7 +200,7 @@ namespace TELTATRO.GridViewEditorKit {
         /// Appends node to Rows and a grid row for it, filled by LoadNode.
         /// </summary>
         public virtual void AddRow(XmlNode node) {
-            DataGridViewRow row = GridView.Rows[GridView.Rows.Add()];
+            DataGridViewRow row = SpawnNewRow();
             row.Tag = node;
             mRows.Add(node);
             LoadNode(node, row);
@@ -154,7 +215,7 @@ namespace TELTATRO.GridViewEditorKit {
         }
 
         public XmlNode GetNodeAt(int srcIndex) {
-            return mRows[srcIndex];
+            return mRows[srcIndex] as XmlNode;
         }
 
         /// <summary>
@@ -168,6 +229,14 @@ namespace TELTATRO.GridViewEditorKit {
             mEmptyNote.Text = note;
             mEmptyNote.Location = new Point(8, GridView.ColumnHeadersHeight + 8);
             mEmptyNote.Visible = true;
+        }
+
+        /// <summary>
+        /// The empty note shows.
+        /// </summary>
+        public bool HasEmptyNote
+        {
+            get { return mEmptyNote != null && mEmptyNote.Visible; }
         }
 
         public void ResetEmptyNote() {
@@ -222,6 +291,22 @@ namespace TELTATRO.GridViewEditorKit {
             XmlNode node = GetNodeAt(index);
             SetColumn(node, attribute, value as string);
             return GetDisplayColumn(node, attribute);
+        }
+
+        /// <summary>
+        /// The value of attribute in the row at source index.
+        /// </summary>
+        public object GetRowColumn(int index, string attribute)
+        {
+            return GetRowValue(index, attribute);
+        }
+
+        /// <summary>
+        /// Sets attribute in the row at source index; returns what the cell is to show.
+        /// </summary>
+        public object SetRowColumn(int index, string attribute, object value)
+        {
+            return SetRowColumn(index, attribute, new PropertyPath("row", index), value);
         }
 
         internal object GetRowValue(int index, string attribute) {

@@ -1,11 +1,14 @@
 namespace TELTATRO.XmlKit {
     /// <summary>
-    /// What XmlDocumentWrapper.GetFileType finds a file to be.
+    /// What an XML file holds, as XmlDocumentWrapper.GetFileType reads it off the root element.
     /// </summary>
     public enum KnownXmlFileType {
-        /// <summary>No XML document Lingo can read.</summary>
         Other,
-        /// <summary>A well-formed XML document, its text translatable.</summary>
-        Xml
+        Xml,
+        Undefined,
+        XhtmlFile,
+        HtmlFile,
+        OfficeDocumentMHtml,
+        OfficeDocumentXml
     }
 }

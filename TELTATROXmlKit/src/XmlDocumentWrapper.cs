@@ -39,7 +39,12 @@ namespace TELTATRO.XmlKit {
         /// </summary>
         public static KnownXmlFileType GetFileType(IUrl url) {
             try {
-                LoadWithoutDocType(new XmlDocument(), url);
+                XmlDocument document = new XmlDocument();
+                LoadWithoutDocType(document, url);
+                if (document.DocumentElement != null && document.DocumentElement.LocalName == "html")
+                    return document.DocumentElement.NamespaceURI == "http://www.w3.org/1999/xhtml" ? KnownXmlFileType.XhtmlFile : KnownXmlFileType.HtmlFile;
+                if (document.SelectSingleNode("/processing-instruction('mso-application')") != null)
+                    return KnownXmlFileType.OfficeDocumentXml;
                 return KnownXmlFileType.Xml;
             }
             catch (XmlException) {
@@ -82,6 +87,28 @@ namespace TELTATRO.XmlKit {
             if (!string.IsNullOrEmpty(folder))
                 Directory.CreateDirectory(folder);
             doc.Save(path);
+        }
+
+        /// <summary>
+        /// The namespace of the program's own attributes in the documents it writes.
+        /// </summary>
+        public const string TorbeTraURI = "http://www.torbetra.com/schemas/lingo";
+
+        /// <summary>
+        /// Fills document with xml, the content read from url.
+        /// </summary>
+        public static void Load(XmlDocument document, IUrl url, string xml)
+        {
+            document.LoadXml(xml);
+        }
+
+        /// <summary>
+        /// The element at position (counted from 0 in document order); null past the last.
+        /// </summary>
+        public static XmlNode GetElementAt(XmlDocument document, int position)
+        {
+            XmlNodeList elements = document.SelectNodes("//*");
+            return position < elements.Count ? elements[position] : null;
         }
     }
 }

@@ -57,6 +57,11 @@ namespace TELTATRO.XmlKit {
             return language == null ? code : language.Language;
         }
 
+        public string GetName(string code)
+        {
+            return GetFullName(code);
+        }
+
         public IEnumerator<XmlLanguage> GetEnumerator() {
             return mLanguages.GetEnumerator();
         }

@@ -176,5 +176,33 @@ namespace TELTATRO.XmlKit {
             XmlAttribute a = e.Attributes[attr];
             return a != null && (value == null || a.Value == value);
         }
+
+        /// <summary>
+        /// The program's own attribute name (in XmlDocumentWrapper.TorbeTraURI) of node; defValue when absent.
+        /// </summary>
+        public static string GetTorbeTraAttributeString(XmlNode node, string name, string defValue)
+        {
+            XmlElement element = node as XmlElement;
+            if (element == null || !element.HasAttribute(name, XmlDocumentWrapper.TorbeTraURI))
+                return defValue;
+            return element.GetAttribute(name, XmlDocumentWrapper.TorbeTraURI);
+        }
+
+        public static void SetTorbeTraAttributeString(XmlNode node, string name, string value)
+        {
+            XmlElement element = (XmlElement)node;
+            XmlAttribute attribute = element.OwnerDocument.CreateAttribute("TorbeTra", name, XmlDocumentWrapper.TorbeTraURI);
+            attribute.Value = value;
+            element.SetAttributeNode(attribute);
+        }
+
+        /// <summary>
+        /// How node differs from the document it was compared with: its TorbeTra "diff" attribute.
+        /// </summary>
+        public static XmlDiffStatus GetDiffStatus(XmlNode node)
+        {
+            XmlDiffStatus status;
+            return Enum.TryParse(GetTorbeTraAttributeString(node, "diff", string.Empty), true, out status) ? status : XmlDiffStatus.None;
+        }
     }
 }

@@ -93,6 +93,14 @@ namespace TELTATRO.XmlTextKit
             Select(p => node != null && (IsWithin(node, p.Element) || IsWithin(p.Element, node)));
         }
 
+        /// <summary>
+        /// Selects the paragraphs holding the phrase found and scrolls to the first.
+        /// </summary>
+        public void SelectText(TELTATRO.AppKit.FindSelection selection)
+        {
+            Select(p => !string.IsNullOrEmpty(selection.Phrase) && p.Text != null && p.Text.IndexOf(selection.Phrase, StringComparison.OrdinalIgnoreCase) >= 0);
+        }
+
         void Select(Predicate<Paragraph> selects)
         {
             mSelected.Clear();

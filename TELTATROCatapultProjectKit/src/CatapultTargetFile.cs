@@ -1,0 +1,10 @@
+namespace TELTATRO.CatapultProjectKit
+{
+    /// <summary>
+    /// A file of a Flare project, known by its extension.
+    /// </summary>
+    public static class CatapultTargetFile
+    {
+        public const string Extension = "fltar";
+    }
+}
