@@ -335,6 +335,9 @@ namespace TELTATRO.LingoEditorKit
             if (cc.Command is EditMoveDownCommand) return this.OnEditMoveDownCommand(cc);
             if (cc.Command is EditCopySourceCommand) return this.OnEditCopySourceCommand(cc);
             if (cc.Command is EditRetrieveSuggestionCommand) return this.OnEditRetrieveSuggestionCommand(cc);
+            if (cc.Command is EditRetrieveTermbaseTermCommand) return this.OnEditRetrieveTermbaseTermCommand(cc);
+            if (cc.Command is EditInsertTranslationMoveDownCommand || cc.Command is EditInsertTranslationMoveNextCommand) return this.OnEditInsertTranslationCommand(cc) && (cc.InUpdate || cc.Aborted || this.OnEditMoveDownCommand(cc));
+            if (cc.Command is EditInsertTranslationMoveUpCommand) return this.OnEditInsertTranslationCommand(cc) && (cc.InUpdate || cc.Aborted || this.OnEditMoveUpCommand(cc));
             if (cc.Command is EditRetrieveTagCommand) return this.OnEditRetrieveTagCommand(cc);
             if (cc.Command is MenuAvailableTagsCommand) return this.OnMenuAvailableTagsCommand(cc);
 
@@ -756,6 +759,23 @@ namespace TELTATRO.LingoEditorKit
         }
         protected virtual bool OnEditRetrieveSuggestionCommand(CommandContext cc)
         {
+            IList<ITranslationSuggestion> l;
+            int n = Value.GetIntValue(cc.Argument, 0);
+            bool found = this.Editor.TranslationCache.TryGetValue(this.Original, out l) && n < l.Count;
+            if (cc.InUpdate) { cc.Enabled = found; return true; }
+            if (!found) { cc.Aborted = true; return true; }
+            Operation op = this.OperationOriginator.StartOperation(cc.OperationName);
+            this.WorkingTokenizedString = l[n].TargetSegment;
+            op.Run();
+            return true;
+        }
+        protected virtual bool OnEditRetrieveTermbaseTermCommand(CommandContext cc)
+        {
+            ITermbaseAdminController tc = this.Editor.TermbaseAdminController;
+            string term = tc == null ? null : tc.Termbases.Where(t => t.IsActive).SelectMany(t => t.Lookup(this.SourceLanguage, this.TargetLanguage, this.Original.DisplayString)).SelectMany(e => e.Value.Terms).Where(t => t.Language == this.TargetLanguage).Select(t => t.Text).Skip(Value.GetIntValue(cc.Argument, 0)).FirstOrDefault();
+            if (cc.InUpdate) { cc.Enabled = term != null; return true; }
+            if (term == null) { cc.Aborted = true; return true; }
+            this.CurrentWord = term;
             return true;
         }
         protected virtual bool OnEditSpellingReplaceWithThisTextCommand(CommandContext cc)

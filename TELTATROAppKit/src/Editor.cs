@@ -745,7 +745,9 @@ namespace TELTATRO.AppKit {
         public Command LookupAccelerator(Keys keys)
         {
             Command command;
-            return mAccelerators.TryGetValue(keys, out command) ? command : null;
+            if (mAccelerators.TryGetValue(keys, out command))
+                return command;
+            return ParentEditor == null ? null : ParentEditor.LookupAccelerator(keys);
         }
 
         /// <summary>
