@@ -847,7 +847,7 @@ namespace TELTATRO.LingoEditorKit
                 return true;
             }
 
-            // Each source tag is inserted into the translation at that tag's own location, as a
+            // Each source tag (only tag N when the argument names one) is inserted into the translation at that tag's own location, as a
             // cloned token. Insert returns a new string, so the result is assigned back once at
             // the end.
             try
@@ -855,7 +855,7 @@ namespace TELTATRO.LingoEditorKit
                 TargetSegmentEditor.TextBox.IsModifying = true;
                 var translation = this.NewTranslation;
 
-                foreach (ITagToken tag in this.Original.Tags)
+                foreach (ITagToken tag in this.Original.Tags.Where(g => Value.GetIntValue(cc.Argument, -1) < 0 || (g.ID == 10 ? 0 : g.ID) == Value.GetIntValue(cc.Argument, -1)))
                 {
                     translation = translation.Insert(tag.Location, new TokenizedString(tag.Marker, (tag.Clone() as ITagToken).ToEnumerable()));
                 }
