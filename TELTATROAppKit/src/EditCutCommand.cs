@@ -1,26 +1,10 @@
-using System.Windows.Forms;
-
-namespace TELTATRO.AppKit
-{
+namespace TELTATRO.AppKit {
     /// <summary>
-    /// Cut the selection to the clipboard.
+    /// The command to cut the selection.
     /// </summary>
     [EditCommandGroup]
-    public class EditCutCommand : Command
-    {
-        public override string MenuTitle
-        {
-            get { return "Cu&t"; }
-        }
-
-        public override string ToolTipText
-        {
-            get { return "Cut the selection to the clipboard"; }
-        }
-
-        public override Keys ShortcutKeys
-        {
-            get { return Keys.Control | Keys.X; }
-        }
+    public class EditCutCommand : Command {
+        public override string MenuTitle { get { return "Cu&t"; } }
+        public override string ToolTipText { get { return "Cut the selection"; } }
     }
 }

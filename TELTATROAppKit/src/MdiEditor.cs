@@ -23,35 +23,25 @@ namespace TELTATRO.AppKit
     /// Commands start at the active document's editor and come on to this editor, then to its
     /// ResponderControllers.
     /// </summary>
-    public class MdiEditor : Editor
+    public class MdiEditor : Editor, IPaneDock
     {
         const int RecentListSize = 10;
         const string ListSeparator = "\n";
 
         readonly MenuStrip mMainMenu = new MenuStrip();
-        readonly StatusStrip mStatusBar = new StatusStrip();
-        readonly ToolStripStatusLabel mStatusLabel = new ToolStripStatusLabel();
         readonly TabControl mDocuments = new TabControl();
         readonly MdiPaneDock mPaneDock;
-        readonly List<ToolStrip> mToolStrips = new List<ToolStrip>();
-        readonly Dictionary<Keys, Command> mAccelerators = new Dictionary<Keys, Command>();
-        readonly List<ResponderController> mResponderControllers = new List<ResponderController>();
-        UserAssistent mUA;
         readonly List<IUrl> mLockedUrls = new List<IUrl>();
         bool mLaunched;
 
         public MdiEditor()
         {
-            CanUseToolStrips = false;
             CanReload = false;
             mDocuments.Dock = DockStyle.Fill;
             Controls.Add(mDocuments);
             mPaneDock = new MdiPaneDock(this, mDocuments);
-            mStatusBar.Items.Add(mStatusLabel);
-            mStatusBar.Dock = DockStyle.Bottom;
-            Controls.Add(mStatusBar);
             mMainMenu.Dock = DockStyle.Top;
-            ExecContext.StatusChanged += SetStatus;
+            ExecContext.StatusChanged += OnStatusChanged;
         }
 
         #region Identity and capabilities
@@ -70,12 +60,6 @@ namespace TELTATRO.AppKit
         /// The host may show a ribbon bound to the same commands instead of the menu.
         /// </summary>
         public bool CanUseRibbons { get; set; }
-
-        public bool SupportsTranslationMemory { get; set; }
-
-        public bool SupportsTermbase { get; set; }
-
-        public bool SupportsHyphenation { get; set; }
 
         public bool SupportsPackaging { get; set; }
 
@@ -118,24 +102,21 @@ namespace TELTATRO.AppKit
         public HelpSystem HelpViewer { get; set; }
 
         /// <summary>
-        /// Controllers that handle commands this editor leaves (translation memory, termbases, panes).
-        /// </summary>
-        public List<ResponderController> ResponderControllers
-        {
-            get { return mResponderControllers; }
-        }
-
-        /// <summary>
-        /// Where the panes dock.
+        /// Where the panes dock: this editor.
         /// </summary>
         public IPaneDock PaneDock
         {
-            get { return mPaneDock; }
+            get { return this; }
         }
 
-        public UserAssistent UA
+        public Pane FindPane(string name)
         {
-            get { return mUA ?? (mUA = new UserAssistent(this)); }
+            return mPaneDock.FindPane(name);
+        }
+
+        public Pane InstallPane(Pane pane)
+        {
+            return mPaneDock.InstallPane(pane);
         }
 
         /// <summary>
@@ -154,41 +135,54 @@ namespace TELTATRO.AppKit
             get { return null; }
         }
 
-        /// <summary>
-        /// The project open now; null for none.
-        /// </summary>
-        public virtual IProject GetCurrentProject()
-        {
-            return null;
-        }
-
         #endregion
 
         #region Init and launch
 
         /// <summary>
-        /// Loads the controllers, the default panes, tool strips, menu, accelerators and settings.
+        /// Loads the controllers (translation memory, termbases), then the frame: tool strips,
+        /// menu, accelerators, settings, and the default panes.
         /// </summary>
         public override void Init()
         {
+            LoadLingoAdminController();
+            LoadTermbaseAdminController();
             base.Init();
+            AddDefaultPanes(PaneDock);
+            foreach (Pane pane in mPaneDock.Panes.Where(p => p.View == null))
+            {
+                LoadPaneView(pane);
+            }
+            mDocuments.SelectedIndexChanged += delegate { UpdateUI(); };
+        }
+
+        /// <summary>
+        /// The program's translation memory administration (made once, the translation memory
+        /// chosen last opened with it).
+        /// </summary>
+        protected override void LoadLingoAdminController()
+        {
             if (SupportsTranslationMemory && LingoAdminController == null)
             {
                 LingoAdminController = (ILingoAdminController)LoadController("TELTATRO.LingoServerAdminKit.LingoAdminController");
+                string stored = Registry.SharedMadCap.GetProtectedString(GlobalVariables.TranslationMemoryConnectionKey, null);
+                if (LingoAdminController != null && !string.IsNullOrEmpty(stored) && stored != "none")
+                {
+                    LingoAdminController.SelectTranslationMemoryProvider();
+                }
             }
+            SyncTranslationMemory();
+        }
+
+        /// <summary>
+        /// The program's termbases (made once).
+        /// </summary>
+        protected override void LoadTermbaseAdminController()
+        {
             if (SupportsTermbase && TermbaseAdminController == null)
             {
                 TermbaseAdminController = (ITermbaseAdminController)LoadController("TELTATRO.LingoTermbaseKit.TermbaseManager");
             }
-            AddDefaultPanes(PaneDock);
-            BuildToolStrips1();
-            BuildMainMenu(mMainMenu);
-            Controls.Add(mMainMenu);
-            BuildAcceleratorTable();
-            LoadSettings();
-            SyncTranslationMemory();
-            mDocuments.SelectedIndexChanged += delegate { UpdateToolStrips(); };
-            System.Windows.Forms.Application.Idle += OnIdle;
         }
 
         /// <summary>
@@ -242,7 +236,6 @@ namespace TELTATRO.AppKit
         /// </summary>
         public override void Close()
         {
-            System.Windows.Forms.Application.Idle -= OnIdle;
             SaveSettings();
             CloseProject();
             foreach (IUrl locked in mLockedUrls.ToList())
@@ -261,15 +254,17 @@ namespace TELTATRO.AppKit
         #region Settings
 
         /// <summary>
-        /// Reads the settings: whether the status bar and each tool strip show.
+        /// Reads the settings: whether the info bar and the status bar show.
         /// </summary>
-        protected virtual void LoadSettings()
+        protected override void LoadSettings()
         {
-            mStatusBar.Visible = Registry.GetBool("UI/ShowStatusBar", true);
-            foreach (ToolStrip strip in mToolStrips)
-            {
-                strip.Visible = Registry.GetBool("ToolStrips/" + strip.Name + "/Visible", true);
-            }
+            base.LoadSettings();
+            StatusBar.Visible = Registry.GetBool("UI/ShowStatusBar", true);
+        }
+
+        StatusStrip StatusBar
+        {
+            get { return Controls.OfType<StatusStrip>().First(); }
         }
 
         /// <summary>
@@ -277,10 +272,10 @@ namespace TELTATRO.AppKit
         /// </summary>
         protected virtual void SaveSettings()
         {
-            Registry.Set("UI/ShowStatusBar", mStatusBar.Visible);
-            foreach (ToolStrip strip in mToolStrips)
+            Registry.Set("UI/ShowStatusBar", StatusBar.Visible);
+            foreach (CustomToolStrip strip in ToolStrips.Values)
             {
-                Registry.Set("ToolStrips/" + strip.Name + "/Visible", strip.Visible);
+                Registry.Set("ToolStrip." + strip.Name, strip.Visible);
             }
         }
 
@@ -295,6 +290,16 @@ namespace TELTATRO.AppKit
         #endregion
 
         #region Menus, tool strips, accelerators
+
+        /// <summary>
+        /// The main menu (BuildMainMenu), above the tool strips.
+        /// </summary>
+        protected override void BuildMenu()
+        {
+            BuildMainMenu(mMainMenu);
+            Controls.Add(mMainMenu);
+            mMainMenu.SendToBack();
+        }
 
         protected virtual void BuildMainMenu(MenuStrip menu)
         {
@@ -424,7 +429,7 @@ namespace TELTATRO.AppKit
             toolbars.DropDownOpening += delegate
             {
                 toolbars.DropDownItems.Clear();
-                foreach (ToolStrip strip in mToolStrips)
+                foreach (CustomToolStrip strip in ToolStrips.Values)
                 {
                     ViewOpenToolStripCommand command = new ViewOpenToolStripCommand();
                     command.DefaultArgument = strip.Name;
@@ -465,18 +470,17 @@ namespace TELTATRO.AppKit
             menu.DropDownItems.Add(tests);
         }
 
+        protected override void BuildToolStrips()
+        {
+            BuildToolStrips1();
+        }
+
         /// <summary>
-        /// Builds the standard tool strip (BuildStandardToolStripItems).
+        /// Builds the tool strips: the standard one (BuildStandardToolStripItems).
         /// </summary>
         protected virtual void BuildToolStrips1()
         {
-            ToolStrip strip = new ToolStrip();
-            strip.Name = "Standard";
-            strip.Text = "Standard";
-            strip.Dock = DockStyle.Top;
-            BuildStandardToolStripItems(strip);
-            mToolStrips.Add(strip);
-            Controls.Add(strip);
+            base.BuildToolStrips();
         }
 
         protected override void BuildStandardToolStripItems(ToolStrip strip)
@@ -486,88 +490,19 @@ namespace TELTATRO.AppKit
             new FileSaveAllCommand().AddTo(this, strip);
         }
 
-        void OnIdle(object sender, EventArgs e)
-        {
-            if (Visible && !IsDisposed)
-            {
-                UpdateToolStrips();
-            }
-        }
-
-        /// <summary>
-        /// Brings the tool strip buttons up to date: enabled when a responder enables their command.
-        /// </summary>
-        void UpdateToolStrips()
-        {
-            foreach (ToolStrip strip in mToolStrips.Where(s => s.Visible))
-            {
-                foreach (ToolStripItem item in strip.Items)
-                {
-                    Command command = item.Tag as Command;
-                    if (command == null)
-                    {
-                        continue;
-                    }
-                    CommandContext cc = new CommandContext(command, item, null, true);
-                    item.Enabled = CommandRouter.Route(this, cc) && cc.Enabled;
-                    if (cc.ToolTipText != null)
-                    {
-                        item.ToolTipText = cc.ToolTipText;
-                    }
-                }
-            }
-        }
-
         /// <summary>
         /// Adds the framework's accelerators: open, save, save all, help.
         /// </summary>
-        protected virtual void BuildAcceleratorTable()
+        protected override void BuildAcceleratorTable()
         {
+            base.BuildAcceleratorTable();
             AddAccelerator(new FileOpenCommand());
             AddAccelerator(new FileSaveCommand());
             AddAccelerator(new FileSaveAllCommand());
             AddAccelerator(new HelpContentsCommand());
         }
 
-        /// <summary>
-        /// Runs command on its ShortcutKeys.
-        /// </summary>
-        public void AddAccelerator(Command command)
-        {
-            AddAccelerator(command, command.ShortcutKeys);
-        }
-
-        /// <summary>
-        /// Runs command on keys; a later command for the same keys replaces it.
-        /// </summary>
-        public void AddAccelerator(Command command, Keys keys)
-        {
-            if (keys != Keys.None)
-            {
-                mAccelerators[keys] = command;
-            }
-        }
-
-        /// <summary>
-        /// The command an accelerator runs on keys; null for none.
-        /// </summary>
-        public Command LookupAccelerator(Keys keys)
-        {
-            Command command;
-            return mAccelerators.TryGetValue(keys, out command) ? command : null;
-        }
-
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
-        {
-            Command command = LookupAccelerator(keyData);
-            if (command != null && CommandRouter.TryInvoke(this, this, command))
-            {
-                return true;
-            }
-            return base.ProcessCmdKey(ref msg, keyData);
-        }
-
-        void SetStatus(string status)
+        void OnStatusChanged(string status)
         {
             if (IsDisposed)
             {
@@ -575,10 +510,10 @@ namespace TELTATRO.AppKit
             }
             if (InvokeRequired)
             {
-                BeginInvoke(new Action<string>(SetStatus), status);
+                BeginInvoke(new Action<string>(OnStatusChanged), status);
                 return;
             }
-            mStatusLabel.Text = status;
+            SetStatus(status);
         }
 
         #endregion
@@ -586,20 +521,17 @@ namespace TELTATRO.AppKit
         #region Panes
 
         /// <summary>
-        /// Installs the panes every session starts with: none in the framework.
+        /// Installs the panes every session starts with: the output at the bottom.
         /// </summary>
         protected virtual void AddDefaultPanes(IPaneDock dock)
         {
-            foreach (Pane pane in mPaneDock.Panes)
-            {
-                LoadPaneView(pane);
-            }
+            dock.InstallPane(new Pane { Name = "Output", Dock = DockStyle.Bottom, Height = 150 });
         }
 
         /// <summary>
         /// Gives pane its view (NewPaneView) and shows its title.
         /// </summary>
-        public virtual void LoadPaneView(Pane pane)
+        public override void LoadPaneView(Pane pane)
         {
             if (pane.View == null)
             {
@@ -616,9 +548,9 @@ namespace TELTATRO.AppKit
 
         /// <summary>
         /// The view of a pane by its name: the start page, the output, the backups folder, else
-        /// the view a responder controller that loads panes makes.
+        /// the view a contained editor or a responder controller that loads panes makes.
         /// </summary>
-        protected virtual IPaneView NewPaneView(Pane pane)
+        protected override IPaneView NewPaneView(Pane pane)
         {
             switch (pane.Name)
             {
@@ -631,15 +563,7 @@ namespace TELTATRO.AppKit
                     pane.Title = "Backups";
                     return new FileListPaneView(this, BackupsFolder);
             }
-            foreach (IPaneLoader loader in ResponderControllers.OfType<IPaneLoader>())
-            {
-                IPaneView view = loader.NewPaneView(pane);
-                if (view != null)
-                {
-                    return view;
-                }
-            }
-            return null;
+            return base.NewPaneView(pane);
         }
 
         /// <summary>
@@ -744,11 +668,6 @@ namespace TELTATRO.AppKit
             OpenContainedEditor(url);
         }
 
-        public void OpenEditorForUrl(IUrl url)
-        {
-            OpenContainedEditor(url);
-        }
-
         /// <summary>
         /// The location to open instead of url; null when url was dealt with otherwise.
         /// </summary>
@@ -760,7 +679,7 @@ namespace TELTATRO.AppKit
         /// <summary>
         /// The editor for url: a text editor for text and markup files, else null.
         /// </summary>
-        protected virtual Editor NewContainedEditor(IUrl url)
+        protected override Editor NewContainedEditor(IUrl url)
         {
             if (url.OpenAs == "text" || url.HasExtensionIn("txt;xml;xsl;xslt;htm;html;xhtml;css;js;log;ini;config;csv;xlf;xliff;tmx;tbx;skl"))
             {
@@ -1287,18 +1206,6 @@ namespace TELTATRO.AppKit
             }
         }
 
-        /// <summary>
-        /// The translation memory, chosen now (asking the user) when none is; null when none.
-        /// </summary>
-        public ITranslationMemoryController AssureTranslationMemoryProvider()
-        {
-            if (LingoAdminController != null && LingoAdminController.SelectTranslationMemoryProvider())
-            {
-                SyncTranslationMemory();
-            }
-            return TranslationMemory;
-        }
-
         bool OnFrameworkCommand(CommandContext cc)
         {
             Command c = cc.Command;
@@ -1626,11 +1533,11 @@ namespace TELTATRO.AppKit
             if (cc.InUpdate)
             {
                 cc.Enabled = true;
-                cc.Checked = mStatusBar.Visible;
+                cc.Checked = StatusBar.Visible;
                 return true;
             }
-            mStatusBar.Visible = !mStatusBar.Visible;
-            Registry.Set("UI/ShowStatusBar", mStatusBar.Visible);
+            StatusBar.Visible = !StatusBar.Visible;
+            Registry.Set("UI/ShowStatusBar", StatusBar.Visible);
             return true;
         }
 
@@ -1639,7 +1546,7 @@ namespace TELTATRO.AppKit
         /// </summary>
         protected bool OnViewOpenToolStripCommand(CommandContext cc)
         {
-            ToolStrip strip = mToolStrips.FirstOrDefault(s => s.Name == cc.Argument as string);
+            CustomToolStrip strip = ToolStrips.Values.FirstOrDefault(s => s.Name == cc.Argument as string);
             if (cc.InUpdate)
             {
                 cc.Enabled = strip != null;
@@ -1647,7 +1554,7 @@ namespace TELTATRO.AppKit
                 return true;
             }
             strip.Visible = !strip.Visible;
-            Registry.Set("ToolStrips/" + strip.Name + "/Visible", strip.Visible);
+            Registry.Set("ToolStrip." + strip.Name, strip.Visible);
             return true;
         }
 

@@ -75,6 +75,14 @@ namespace TELTATRO.AppKit {
             return Show(TakeMessage(null), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK;
         }
 
+        /// <summary>
+        /// Shows the pending message.
+        /// </summary>
+        public void ConfirmOK()
+        {
+            Show(TakeMessage(null), MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
         public void ReportException(string message, string title) {
             mMessage = null;
             Show(message, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -126,6 +134,20 @@ namespace TELTATRO.AppKit {
             catch (Exception e) {
                 ReportException("Could not open " + SqlServerExpressDownloadUrl + Environment.NewLine + Environment.NewLine + e.Message);
             }
+        }
+
+        /// <summary>
+        /// Asks the pending message; Yes, No or Cancel.
+        /// </summary>
+        public DialogResult ConfirmYesNoCancel()
+        {
+            return Show(TakeMessage(null), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+        }
+
+        public DialogResult ConfirmYesNoCancel(string message)
+        {
+            Format(message);
+            return ConfirmYesNoCancel();
         }
 
         string TakeMessage(string fallback) {

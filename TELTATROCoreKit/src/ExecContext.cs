@@ -35,6 +35,11 @@ namespace TELTATRO.CoreKit {
 
         public Exception LastException { get; set; }
 
+        /// <summary>
+        /// A console that shows the lines logged; null for none.
+        /// </summary>
+        public object IConsole { get; set; }
+
         public string Status { get; private set; }
 
         public int Progress { get { return mProgress; } }

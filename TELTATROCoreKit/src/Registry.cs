@@ -76,16 +76,13 @@ namespace TELTATRO.CoreKit {
             return bool.TryParse(GetString(key, null), out result) ? result : defaultValue;
         }
 
-        public void Set(string key, object value) {
-            SetValue(key, value == null ? null : value.ToString());
-        }
-
-        /// <summary>
-        /// Sets key to value, as Set does.
-        /// </summary>
-        public void SetAttribute(string key, string value)
+        public void SetAttribute(string key, object value)
         {
             Set(key, value);
+        }
+
+        public void Set(string key, object value) {
+            SetValue(key, value == null ? null : value.ToString());
         }
 
         public void Delete(string key) {

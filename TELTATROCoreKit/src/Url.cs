@@ -210,16 +210,6 @@ namespace TELTATRO.CoreKit {
         }
 
         /// <summary>
-        /// This location with ".extension" added to its name.
-        /// </summary>
-        public IUrl AddExtension(string extension)
-        {
-            Url url = new Url(mScheme, mPlain.TrimEnd(Separators) + "." + extension.TrimStart('.'));
-            url.mArguments.AddRange(mArguments);
-            return url;
-        }
-
-        /// <summary>
         /// True when the name matches one of the ';'-separated wildcard patterns; null or empty
         /// patterns match every name.
         /// </summary>
@@ -249,6 +239,31 @@ namespace TELTATRO.CoreKit {
             string trimmed = mPlain.TrimEnd(Separators);
             string name = NameWithoutExtension + (extension.Length == 0 ? string.Empty : "." + extension);
             return new Url(mScheme, trimmed.Substring(0, trimmed.Length - Name.Length) + name);
+        }
+
+        public IUrl AddExtension(string extension)
+        {
+            return new Url(mScheme, mPlain + "." + extension.TrimStart('.'));
+        }
+
+        public IUrl RemoveExtension()
+        {
+            return new Url(mScheme, mPlain.Substring(0, mPlain.Length - Name.Length) + NameWithoutExtension);
+        }
+
+        public string PlainFragment
+        {
+            get
+            {
+                int hash = mPlain.IndexOf('#');
+                return hash < 0 ? string.Empty : Uri.UnescapeDataString(mPlain.Substring(hash + 1));
+            }
+        }
+
+        public DateTime? TryGetLastWriteTime()
+        {
+            string path = ToFileSystemPath();
+            return File.Exists(path) ? File.GetLastWriteTime(path) : (DateTime?)null;
         }
 
         public IUrl ToFolder() {
