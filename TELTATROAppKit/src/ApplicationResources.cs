@@ -1,3 +1,7 @@
+using System;
+using System.Drawing;
+using System.IO;
+
 namespace TELTATRO.AppKit {
     /// <summary>
     /// Resources the whole program shares.
@@ -13,5 +17,16 @@ namespace TELTATRO.AppKit {
         public static ApplicationResources Shared { get { return SharedResources; } }
 
         public ExternalImageManager ExternalImageManager { get { return mExternalImageManager; } }
+
+        /// <summary>
+        /// The icon embedded under name in anchor's assembly; null when there is none.
+        /// </summary>
+        public Icon GetSharedIcon(Type anchor, string name)
+        {
+            using (Stream stream = anchor.Assembly.GetManifestResourceStream(name))
+            {
+                return stream == null ? null : new Icon(stream);
+            }
+        }
     }
 }

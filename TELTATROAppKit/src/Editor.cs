@@ -235,7 +235,7 @@ namespace TELTATRO.AppKit {
                 BuildStandardToolStripItems(mToolStrip);
                 Controls.Add(mToolStrip);
                 mToolStrip.SendToBack();
-                Application.Idle += OnIdle;
+                System.Windows.Forms.Application.Idle += OnIdle;
             }
         }
 
@@ -343,7 +343,7 @@ namespace TELTATRO.AppKit {
 
         protected override void Dispose(bool disposing) {
             if (disposing)
-                Application.Idle -= OnIdle;
+                System.Windows.Forms.Application.Idle -= OnIdle;
             base.Dispose(disposing);
         }
 

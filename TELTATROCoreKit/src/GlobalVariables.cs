@@ -25,6 +25,21 @@ namespace TELTATRO.CoreKit {
         /// </summary>
         public static bool InTrial { get; set; }
 
+        /// <summary>The program's title as the application gives it at start-up.</summary>
+        public static string ProgramTitle { get; set; }
+
+        /// <summary>The application's release status, taken from it at start-up.</summary>
+        public static ReleaseStatus ReleaseStatus { get; set; }
+
+        /// <summary>The day this version was released; updates released later are offered.</summary>
+        public static DateTime ApplicationReleaseDate { get; set; }
+
+        /// <summary>Hides the debugging aids whatever the release status.</summary>
+        public static bool DisableDebugUI { get; set; }
+
+        /// <summary>Whether DITA projects may be edited.</summary>
+        public static bool IsDitaEditingSupported { get; set; }
+
         static bool? smSqlServerCompactAvailable;
 
         /// <summary>

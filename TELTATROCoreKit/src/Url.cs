@@ -88,6 +88,19 @@ namespace TELTATRO.CoreKit {
 
         public string OpenAs { get; set; }
 
+        /// <summary>
+        /// The name shown for the location in menus; null for none.
+        /// </summary>
+        public string Title { get; set; }
+
+        /// <summary>
+        /// A location that menus show under title.
+        /// </summary>
+        public static Url CreateWithTitle(string text, string title)
+        {
+            return new Url(text) { Title = title };
+        }
+
         public object Tag { get; set; }
 
         public string Name {

@@ -1,0 +1,10 @@
+namespace TELTATRO.AppKit
+{
+    /// <summary>
+    /// The product an application is branded as.
+    /// </summary>
+    public enum Brand
+    {
+        LingoV7
+    }
+}

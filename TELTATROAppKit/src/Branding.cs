@@ -1,0 +1,10 @@
+namespace TELTATRO.AppKit
+{
+    /// <summary>
+    /// The brand an application shows.
+    /// </summary>
+    public class Branding
+    {
+        public Brand Name { get; set; }
+    }
+}
