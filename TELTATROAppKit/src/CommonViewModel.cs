@@ -1,4 +1,7 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using TELTATRO.CoreKit;
 using TELTATRO.RibbonKit;
 
 namespace TELTATRO.AppKit {
@@ -40,6 +43,37 @@ namespace TELTATRO.AppKit {
                     CommandType = typeof(TCommand)
                 };
             });
+        }
+
+        static readonly ObservableCollection<Url> smRecentProjects = new ObservableCollection<Url>();
+
+        /// <summary>
+        /// The editor the ribbon serves; null before the main window has set it.
+        /// </summary>
+        internal static MdiEditor Editor { get; set; }
+
+        /// <summary>
+        /// The editor's recent projects, the latest first, as UpdateRecentProjects last read them.
+        /// </summary>
+        public static ObservableCollection<Url> RecentProjects
+        {
+            get { return smRecentProjects; }
+        }
+
+        /// <summary>
+        /// Reads the editor's recent projects into RecentProjects.
+        /// </summary>
+        public static void UpdateRecentProjects()
+        {
+            smRecentProjects.Clear();
+            if (Editor == null)
+            {
+                return;
+            }
+            foreach (Url url in Enumerable.Reverse(Editor.GetRecentProjects()))
+            {
+                smRecentProjects.Add(url);
+            }
         }
 
         static ControlData GetData(string key, System.Func<ControlData> create) {

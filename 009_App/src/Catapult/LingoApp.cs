@@ -2,13 +2,12 @@ using System;
 using System.Windows;
 using System.Text;
 
-using B3.CoreKit;
-using B3.AppKit;
-using B3.Reflection;
+using TELTATRO.CoreKit;
+using TELTATRO.AppKit;
 using TELTATRO.LingoMdiEditorKit;
-using B3.InstallLingoKit;
-using B3.LicensingKit;
-using B3.CheckForUpdatesKit;
+using TELTATRO.InstallLingoKit;
+using TELTATRO.LicensingKit;
+using TELTATRO.CheckForUpdatesKit;
 using TELTATRO.LingoMdiEditorApi;
 
 namespace App.Catapult
@@ -30,7 +29,7 @@ namespace App.Lingo
 	/// Application settings for Lingo: title, images, release status, licensing, update checks and
 	/// help links, applied when StartUpShared runs.
 	/// </summary>
-	public class LingoApplication : B3.AppKit.Application
+	public class LingoApplication : TELTATRO.AppKit.Application
 	{
 		public override string RegistryRoot
 		{
@@ -110,13 +109,13 @@ namespace App.Lingo
 		{
 			base.InitShared();
 
-			var publicKey = new B3.CoreKit.Url("resources:License/License/Public.xml");
-			var registrationPublicKey = new B3.CoreKit.Url( "resources:License/Registration/Public.xml" );
-			var subscriptionPublicKey = new B3.CoreKit.Url( "resources:License/LingoSubscription/Public.xml" );
+			var publicKey = new TELTATRO.CoreKit.Url("resources:License/License/Public.xml");
+			var registrationPublicKey = new TELTATRO.CoreKit.Url( "resources:License/Registration/Public.xml" );
+			var subscriptionPublicKey = new TELTATRO.CoreKit.Url( "resources:License/LingoSubscription/Public.xml" );
 
-			WizardIcon = new B3.CoreKit.Url("resources:Images/LingoWizard.ico");
+			WizardIcon = new TELTATRO.CoreKit.Url("resources:Images/LingoWizard.ico");
 
-			B3.LicensingKit.LicenseController licenseController;
+			TELTATRO.LicensingKit.LicenseController licenseController;
 
 			licenseController = new LicenseController
 				{
@@ -153,24 +152,24 @@ namespace App.Lingo
 
 			// The update checker is keyed by the same RegistryRoot value, "Lingo", that the
 			// application uses for its own registry settings.
-			CheckForUpdatesController = new B3.CheckForUpdatesKit.CheckForUpdatesController(RegistryRoot);
+			CheckForUpdatesController = new TELTATRO.CheckForUpdatesKit.CheckForUpdatesController(RegistryRoot);
 
 			// The bug report and start page URLs follow the release status in pairs, Beta or RTM,
 			// so both switch together.
 			if( ReleaseStatus != ReleaseStatus.Released )
 			{
-				DebugReportUrl = new B3.CoreKit.Url("http://www.vendor.example/bugs/submit.aspx?p=Lingo&v=7.0%20Beta");
-				StartPageUrl = new B3.CoreKit.Url("http://register.vendor.example/StartPage/Lingo/Beta_7.0/TorbeTraLingo.xml");
+				DebugReportUrl = new TELTATRO.CoreKit.Url("http://www.vendor.example/bugs/submit.aspx?p=Lingo&v=7.0%20Beta");
+				StartPageUrl = new TELTATRO.CoreKit.Url("http://register.vendor.example/StartPage/Lingo/Beta_7.0/TorbeTraLingo.xml");
 			}
 			else
 			{
-				DebugReportUrl = new B3.CoreKit.Url("http://www.vendor.example/bugs/submit.aspx?p=Lingo&v=7.0%20RTM");
-				StartPageUrl = new B3.CoreKit.Url("http://register.vendor.example/StartPage/Lingo/RTM_7.0/TorbeTraLingo.xml");
+				DebugReportUrl = new TELTATRO.CoreKit.Url("http://www.vendor.example/bugs/submit.aspx?p=Lingo&v=7.0%20RTM");
+				StartPageUrl = new TELTATRO.CoreKit.Url("http://register.vendor.example/StartPage/Lingo/RTM_7.0/TorbeTraLingo.xml");
 			}
-			GettingStartedGuideUrl = new B3.CoreKit.Url("resources:Lingo.mchelpf/Content/PDF_Guides/LingoGettingStartedGuide.pdf");
-			HelpGuidesUrl = new B3.CoreKit.Url("resources:Lingo.mchelpf/Content/PDF_Guides/PDF_Guides.htm");
-			VideoTutorialsUrl = new B3.CoreKit.Url("resources:Lingo.mchelpf/Content/Videos/Videos_Lingo.htm");
-			UserForumsUrl = new B3.CoreKit.Url("http://forums.vendor.example/");
+			GettingStartedGuideUrl = new TELTATRO.CoreKit.Url("resources:Lingo.mchelpf/Content/PDF_Guides/LingoGettingStartedGuide.pdf");
+			HelpGuidesUrl = new TELTATRO.CoreKit.Url("resources:Lingo.mchelpf/Content/PDF_Guides/PDF_Guides.htm");
+			VideoTutorialsUrl = new TELTATRO.CoreKit.Url("resources:Lingo.mchelpf/Content/Videos/Videos_Lingo.htm");
+			UserForumsUrl = new TELTATRO.CoreKit.Url("http://forums.vendor.example/");
 			// Guides are listed in the order they are added here.
 			HelpGuides.Add( Url.CreateWithTitle( "resources:Lingo.mchelpf/Content/PDF_Guides/LingoQuickGuide.pdf", "Quick Guide" ) );
 			HelpGuides.Add( Url.CreateWithTitle( "resources:Lingo.mchelpf/Content/PDF_Guides/LingoGettingStartedGuide.pdf", "Getting Started Guide" ) );
@@ -179,13 +178,13 @@ namespace App.Lingo
 			HelpGuides.Add( Url.CreateWithTitle( "resources:Lingo.mchelpf/Content/PDF_Guides/LingoShortcuts.pdf", "Shortcuts" ) );
 
 			LicenseController.WizardColorTheme = "#FFf6861f";
-			LicenseController.WizardThemePath = new B3.CoreKit.Url("resources:LicenseUI/");
+			LicenseController.WizardThemePath = new TELTATRO.CoreKit.Url("resources:LicenseUI/");
 		}
 	}
 
 
 	/** This class implements the main window host for the LingoMdiEditor. */
-	public partial class MainWindow : B3.AppKit.CustomRibbonWindow
+	public partial class MainWindow : TELTATRO.AppKit.CustomRibbonWindow
 	{
 		public MainWindow()
 		{
@@ -198,9 +197,9 @@ namespace App.Lingo
 
 			// Application.Shared is read here, so the StartUpShared call above has to run first;
 			// the XAML named elements exist only after InitializeComponent.
-			Initialize<LingoMdiEditor>(B3.AppKit.Application.Shared, this.mRibbon, this.mFormsHost);
+			Initialize<LingoMdiEditor>(TELTATRO.AppKit.Application.Shared, this.mRibbon, this.mFormsHost);
 
-			B3.AppKit.CommonViewModel.UpdateRecentProjects();
+			TELTATRO.AppKit.CommonViewModel.UpdateRecentProjects();
 		}
 	}
 }
