@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
@@ -63,6 +64,7 @@ namespace Lingo.Tests
                     KeyVersion = "7",
                     WizardColorTheme = "#FFf6861f"
                 };
+                GlobalVariables.ApplicationReleaseDate = new DateTime(2013, 2, 15);
                 CheckForUpdatesController = new CheckForUpdatesController(RegistryRoot);
             }
         }
@@ -70,6 +72,8 @@ namespace Lingo.Tests
         public StartUpTests()
         {
             Win32.Registry.CurrentUser.DeleteSubKeyTree(LicenseKey, false);
+            Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\TorbeTra\Lingo\CheckForUpdates", false);
+            File.Delete("Updates.xml");
             GlobalVariables.InTrial = false;
         }
 
@@ -158,6 +162,20 @@ namespace Lingo.Tests
             Assert.Equal(new[] { "This license key is not valid for this version." }, mMessages);
             Assert.True(GlobalVariables.InTrial);
             Assert.False(new Registry("Lingo/License").HasValue("Key"));
+        }
+
+        [Fact]
+        public void ANewerVersionIsOfferedOnce()
+        {
+            File.WriteAllText("Updates.xml", "<Updates>" +
+                "<Update Product=\"Lingo\" Version=\"7.0\" ReleaseDate=\"2013-02-15\" Url=\"http://vendor.example/7.0\"/>" +
+                "<Update Product=\"Lingo\" Version=\"7.2\" ReleaseDate=\"2013-09-01\" Url=\"http://vendor.example/7.2\"/>" +
+                "<Update Product=\"Lingo\" Version=\"7.1\" ReleaseDate=\"2013-05-01\" Url=\"http://vendor.example/7.1\"/>" +
+                "<Update Product=\"Align\" Version=\"8.0\" ReleaseDate=\"2014-01-01\" Url=\"http://vendor.example/align\"/></Updates>");
+            StartUp(dialog => Ui.Click(dialog, "ContinueTrial"));
+            StartUp(dialog => Ui.Click(dialog, "ContinueTrial"));
+
+            Assert.Equal(new[] { "TorbeTra Lingo V7 7.2 is available." + Environment.NewLine + Environment.NewLine + "You can get it at http://vendor.example/7.2" }, mMessages);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Windows.Forms;
@@ -12,7 +13,7 @@ namespace TELTATRO.CheckForUpdatesKit
 {
     /// <summary>
     /// Looks for a newer version of the program. The list of versions is read from the address the
-    /// setting TELTATRO.CheckForUpdatesKit.Url names (no check without it):
+    /// setting TELTATRO.CheckForUpdatesKit.Url names (a web address or a file; no check without it):
     /// &lt;Updates&gt;&lt;Update Product="Lingo" Version="7.1" ReleaseDate="2013-06-01" Url="..."/&gt;&lt;/Updates&gt;.
     /// The newest update of the product released after GlobalVariables.ApplicationReleaseDate is
     /// offered once; the last one offered is kept under the product's settings.
@@ -44,9 +45,14 @@ namespace TELTATRO.CheckForUpdatesKit
             XDocument updates;
             try
             {
+                Uri uri;
+                if (!Uri.TryCreate(address, UriKind.Absolute, out uri))
+                {
+                    uri = new Uri(Path.GetFullPath(address));
+                }
                 using (WebClient client = new WebClient())
                 {
-                    updates = XDocument.Parse(client.DownloadString(address));
+                    updates = XDocument.Parse(client.DownloadString(uri));
                 }
             }
             catch (Exception e) when (e is WebException || e is XmlException)
