@@ -219,7 +219,7 @@ namespace TELTATRO.AppKit
         #endregion
 
         /// <summary>
-        /// Runs editor in a window of its own beside the main one.
+        /// Runs editor (Init, then Run) in a window of its own beside the main one.
         /// </summary>
         public void RunEditor(Editor editor)
         {
@@ -234,6 +234,7 @@ namespace TELTATRO.AppKit
             editor.TextChanged += delegate { window.Text = editor.Text + " - " + Title; };
             window.Controls.Add(editor);
             editor.Init();
+            editor.Run();
             window.Show();
         }
     }
