@@ -20,7 +20,7 @@ namespace Lingo.Tests
     /// before the MDI editor (010) compiles, so TestLingoApplication sets the application up as
     /// LingoApplication does.
     /// </summary>
-    public class StartUpTests
+    public class StartUpTests : IDisposable
     {
         const string LicenseKey = @"Software\TorbeTra\Lingo\License";
 
@@ -74,6 +74,14 @@ namespace Lingo.Tests
             Win32.Registry.CurrentUser.DeleteSubKeyTree(LicenseKey, false);
             Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\TorbeTra\Lingo\CheckForUpdates", false);
             File.Delete("Updates.xml");
+            GlobalVariables.InTrial = false;
+        }
+
+        /// <summary>
+        /// The tests after these run outside a trial.
+        /// </summary>
+        public void Dispose()
+        {
             GlobalVariables.InTrial = false;
         }
 

@@ -19,7 +19,7 @@ namespace TELTATRO.AppKit {
         public ExternalImageManager ExternalImageManager { get { return mExternalImageManager; } }
 
         /// <summary>
-        /// The icon embedded under name in anchor's assembly; null when there is none.
+        /// The icon embedded under name in the assembly of anchor; null when there is none.
         /// </summary>
         public Icon GetSharedIcon(Type anchor, string name)
         {
