@@ -26,7 +26,7 @@ namespace Lingo.Tests {
             var seen = new HashSet<Form>();
             using (var timer = new Timer { Interval = 50 }) {
                 timer.Tick += (s, e) => {
-                    foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Visible && seen.Add(f)).ToList())
+                    foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Visible && seen.Add(f)).ToList())
                         answer(form);
                 };
                 timer.Start();
