@@ -1232,6 +1232,10 @@ namespace TELTATRO.AppKit
             if (c is EditUndoCommand || c is EditRedoCommand) return OnEditUndoRedoCommand(cc, c is EditUndoCommand);
             if (c is EditCutCommand || c is EditCopyCommand || c is EditPasteCommand) return OnEditClipboardCommand(cc);
             if (c is HelpContentsCommand || c is HelpSearchCommand) return OnHelpViewerCommand(cc, c is HelpSearchCommand);
+            if (c is HelpBrowseVideoTutorialsCommand) return OnOpenLinkCommand(cc, Application.Shared == null ? null : Application.Shared.VideoTutorialsUrl);
+            if (c is HelpGotoUserForumsCommand) return OnOpenLinkCommand(cc, Application.Shared == null ? null : Application.Shared.UserForumsUrl);
+            if (c is MenuPdfGuidesCommand) return OnMenuPdfGuidesCommand(cc);
+            if (c is DebugReportBugCommand) return OnDebugReportBugCommand(cc);
             if (c is DebugFocusCommand) return OnDebugFocusCommand(cc);
             if (c is ToolsOptionsCommand) return OnToolsOptionsCommand(cc);
             if (c is ToolsHyphenateEditRulesCommand) return OnToolsHyphenateEditRulesCommand(cc);
@@ -1647,6 +1651,78 @@ namespace TELTATRO.AppKit
                 return true;
             }
             HelpViewer.Show(this, search);
+            return true;
+        }
+
+        /// <summary>
+        /// Opens the argument (a location), else link, in the program the system has for it: a
+        /// page of the help files, a web address.
+        /// </summary>
+        bool OnOpenLinkCommand(CommandContext cc, IUrl link)
+        {
+            IUrl url = cc.Argument as IUrl ?? link;
+            if (cc.InUpdate)
+            {
+                cc.Enabled = url != null;
+                return true;
+            }
+            OpenInSystem(url.ToString().Contains("://") ? url.ToString() : url.ToFileSystemPath());
+            return true;
+        }
+
+        void OpenInSystem(string target)
+        {
+            try
+            {
+                if (!target.Contains("://") && !File.Exists(target))
+                {
+                    throw new FileNotFoundException("The file does not exist.", target);
+                }
+                Process.Start(target);
+            }
+            catch (Exception e)
+            {
+                UA.ReportException(string.Format("Could not open {0}.\n\n{1}", target, e.Message));
+            }
+        }
+
+        /// <summary>
+        /// The program's PDF guides as the command's items; run with one, opens it (without one,
+        /// the page listing them).
+        /// </summary>
+        protected bool OnMenuPdfGuidesCommand(CommandContext cc)
+        {
+            Application application = Application.Shared;
+            if (cc.InUpdate && cc.LoadNewItems && application != null && application.HelpGuides.Count > 0)
+            {
+                DialogItemList items = new DialogItemList();
+                foreach (Url guide in application.HelpGuides)
+                {
+                    items.Add(new DialogItem(guide, guide.Title ?? guide.NameWithoutExtension));
+                }
+                cc.Items = items;
+            }
+            return OnOpenLinkCommand(cc, application == null ? null : application.HelpGuidesUrl);
+        }
+
+        /// <summary>
+        /// Opens the program's bug report page, naming the file the bug concerns (the argument).
+        /// </summary>
+        protected bool OnDebugReportBugCommand(CommandContext cc)
+        {
+            IUrl page = Application.Shared == null ? null : Application.Shared.DebugReportUrl;
+            if (cc.InUpdate)
+            {
+                cc.Enabled = page != null;
+                return true;
+            }
+            string address = page.ToString();
+            IUrl file = cc.Argument as IUrl;
+            if (file != null)
+            {
+                address += (address.Contains("?") ? "&" : "?") + "file=" + Uri.EscapeDataString(file.ToUIString());
+            }
+            OpenInSystem(address);
             return true;
         }
 
