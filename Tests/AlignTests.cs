@@ -174,5 +174,70 @@ namespace Lingo.Tests {
             Assert.Equal(new[] { "A1. A2.", "B. C.", "" }, Enumerable.Range(0, 3).Select(i => new AlignSegmentFile(pair.Key)[i].DisplayString));
             Assert.Equal(3, new AlignSegmentFile(pair.Value).Count);
         }
+        static string[] Statuses(AlignFileEditor editor) {
+            return editor.AlignPaneView.GridView.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Status"].Value as string).ToArray();
+        }
+
+        [Fact]
+        public void UploadingSelectedThenAllRowsMarksThemUploaded() {
+            IUrl url = NewProject(Write("en.txt", "Red.", "Green.", "Blue."), Write("de.txt", "Rot.", "Grün.", "Blau."));
+            using (var tm = NewTm()) {
+                AlignFileEditor editor = Open(url);
+                editor.TranslationMemory = tm;
+
+                Select(editor, "1S", "1T");
+                List<string> messages = Messages(() => Assert.True(Run(editor, new ToolsUploadStringsCommand())));
+                Assert.Equal(new[] { "Uploaded 1 new segments, updated 0 segments.  Left 0 unchanged. 0 corrected from translation memory." }, messages);
+                Assert.Equal(new[] { null, "Uploaded", null }, Statuses(editor));
+                Assert.Equal("Grün.", Suggest(tm, "Green."));
+                Assert.Null(Suggest(tm, "Red."));
+                Assert.False(Run(editor, new ToolsUploadStringsCommand()));
+
+                messages = Messages(() => Assert.True(Run(editor, new ToolsUploadAllStringsCommand())));
+                Assert.Equal(new[] { "Uploaded 2 new segments, updated 0 segments.  Left 1 unchanged. 0 corrected from translation memory." }, messages);
+                Assert.Equal(new[] { "Uploaded", "Uploaded", "Uploaded" }, Statuses(editor));
+                Assert.Equal("Blau.", Suggest(tm, "Blue."));
+                Assert.False(Run(editor, new ToolsUploadAllStringsCommand()));
+
+                // The marks are one operation.
+                Assert.True(editor.OperationManager.Undo());
+                Assert.Equal(new[] { null, "Uploaded", null }, Statuses(editor));
+            }
+        }
+
+        [Fact]
+        public void UploadingWithoutATranslationMemorySaysSo() {
+            AlignFileEditor editor = Open(NewProject(Write("en.txt", "Red."), Write("de.txt", "Rot.")));
+            Select(editor, "0S");
+            List<string> messages = Messages(() => Assert.False(Run(editor, new ToolsUploadStringsCommand())));
+            Assert.Equal(new[] { "Lingo needs a Translation Memory to upload to." + Environment.NewLine + "Please choose or install one from the Translation menu." }, messages);
+            Assert.Equal(new string[] { null }, Statuses(editor));
+        }
+
+        [Fact]
+        public void UploadingTheProjectUploadsTheAlignedPairsAndDropsThem() {
+            string en = Directory.CreateDirectory(Path.Combine(mFolder, "en")).FullName;
+            string de = Directory.CreateDirectory(Path.Combine(mFolder, "de")).FullName;
+            Write("en/a.txt", "Sun.", "Moon.");
+            Write("de/a.txt", "Sonne.", "Mond.");
+            Write("en/b.txt", "Star.", "Sky.");
+            Write("de/b.txt", "Stern und Himmel.");
+            Write("en/c.txt", "Cloud.");
+            IUrl url = NewProject(en, de);
+            Assert.Equal(3, new AlignProject(url).FilePairs().Count());
+
+            using (var tm = NewTm()) {
+                AlignFileEditor editor = Open(url);
+                editor.TranslationMemory = tm;
+                List<string> messages = Messages(() => Assert.True(Run(editor, new ToolsUploadProjectStringsCommand())));
+
+                Assert.Equal(new[] { "Uploaded 2 new segments." }, messages);
+                Assert.Equal("Mond.", Suggest(tm, "Moon."));
+                Assert.Null(Suggest(tm, "Star."));
+                AlignProject project = new AlignProject(url);
+                Assert.Equal(new[] { "b.txt", "c.txt" }, project.FilePairs().Select(p => project.GetDisplayName(p.Key)));
+                Assert.Equal(new[] { "Star.|Stern und Himmel.", "Sky.|" }, Rows(editor));
+            }
+        }
     }
 }
