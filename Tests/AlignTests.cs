@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using TELTATRO.AlignControlsKit;
 using TELTATRO.AlignFileEditorKit;
 using TELTATRO.AlignMdiEditorApi;
 using TELTATRO.AlignProjectKit;
@@ -238,6 +239,128 @@ namespace Lingo.Tests {
                 Assert.Equal(new[] { "b.txt", "c.txt" }, project.FilePairs().Select(p => project.GetDisplayName(p.Key)));
                 Assert.Equal(new[] { "Star.|Stern und Himmel.", "Sky.|" }, Rows(editor));
             }
+        }
+        class Align : AlignController {
+            class UserCommand : Command {
+            }
+
+            public Align()
+                : base(null) {
+            }
+
+            public AlignFileEditor Opened { get; private set; }
+
+            protected override AlignFileEditor NewAlignFileEditor() {
+                return Opened = new AlignFileEditor { CanUseToolStrips = false };
+            }
+
+            // FileAlignProjectCommand carries a WPF image, so a user's command stands in for it.
+            public bool NewProject() {
+                var cc = new CommandContext(new UserCommand(), null, null, false);
+                return OnFileAlignProjectCommand(cc) && !cc.Aborted;
+            }
+        }
+
+        class MapEditor : AlignFileEditor {
+            class UserCommand : Command {
+            }
+
+            // ViewOpenFileMapCommand carries a WPF image, so a user's command stands in for it.
+            public bool OpenFileMap() {
+                var cc = new CommandContext(new UserCommand(), null, null, false);
+                return OnViewOpenFileMapCommand(cc) && !cc.Aborted;
+            }
+        }
+
+        string Topic(string name, string lang, string body) {
+            return Write(name, "<?xml version=\"1.0\" encoding=\"utf-8\"?>", "<html xmlns=\"http://www.w3.org/1999/xhtml\" xml:lang=\"" + lang + "\"><head><title>T</title></head><body>" + body + "</body></html>");
+        }
+
+        [Fact]
+        public void TheNewAlignProjectWizardMakesAProjectAndOpensIt() {
+            string source = Topic("en/topic.htm", "en", "<p>Good morning. How are you?</p>");
+            string target = Topic("de/topic.htm", "de", "<p>Guten Morgen. Wie geht es?</p>");
+            var align = new Align();
+            string[] proposed = null;
+            var messages = new List<string>();
+            Ui.Answering(form => {
+                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (text != null) {
+                    messages.Add((string)text.GetValue(form));
+                    Ui.Press(form, "OK");
+                }
+                else if (form is NewAlignProjectWizardDialog)
+                    Ui.Later(() => {
+                        Ui.Find<TextBox>(form, "sync_attribute_SourceFiles").Text = source;
+                        Ui.Find<TextBox>(form, "sync_attribute_TargetProject").Text = Path.Combine(mFolder, "missing.htm");
+                        Ui.Click(form, "mNext");
+                        Ui.Find<TextBox>(form, "sync_attribute_TargetProject").Text = target;
+                        Ui.Click(form, "mNext");
+                        proposed = new[] { "sync_attribute_SourceLanguage", "sync_attribute_TargetLanguage" }.Select(n => (string)((Dialog)Ui.Find<ComboBox>(form, n).FindForm()).GetControl(Ui.Find<ComboBox>(form, n))).ToArray();
+                        Ui.Click(form, "mNext");
+                        Ui.Find<TextBox>(form, "sync_attribute_Name").Text = "Greetings";
+                        Ui.Find<TextBox>(form, "sync_attribute_Folder").Text = mFolder;
+                        Ui.Click(form, "mFinish");
+                    });
+            }, () => Assert.True(align.NewProject()));
+
+            Assert.Equal(new[] { Path.Combine(mFolder, "missing.htm") + " does not exist." }, messages);
+            Assert.Equal(new[] { "en", "de" }, proposed);
+            AlignFileEditor editor = align.Opened;
+            Assert.Equal(Path.Combine(mFolder, "Greetings", "Greetings.alp"), editor.CurrentUrl.ToFileSystemPath());
+            Assert.Equal(new[] { "en", "de" }, new[] { editor.SourceLanguage, editor.TargetLanguage });
+            Assert.Equal(new[] { "T|T", "Good morning. |Guten Morgen. ", "How are you?|Wie geht es?" }, Rows(editor));
+            editor.FindForm().Close();
+        }
+
+        [Fact]
+        public void LaunchAlignOpensAProjectWhoseFilesTheFilterAndTheFileMapChoose() {
+            Topic("en/a.htm", "en", "<p>Page.</p>");
+            Topic("de/a.htm", "de", "<p>Seite.</p>");
+            Write("en/b.txt", "Bee.", "Wasp.");
+            Write("de/b.txt", "Wespe.", "Biene.");
+            Write("en/c.txt", "Cat.");
+            Write("de/c.txt", "Katze.");
+            IUrl url = NewProject(Path.Combine(mFolder, "en"), Path.Combine(mFolder, "de"));
+
+            var align = new Align();
+            Assert.True(CommandRouter.TryInvoke(align, null, new ToolsLaunchAlignCommand(), url));
+            AlignFileEditor launched = align.Opened;
+            Assert.Equal(new[] { "T|T", "Page.|Seite." }, Rows(launched));
+            Assert.Equal(new[] { AlignFileEditor.AllFileTypes, "htm", "txt" }, launched.FileTypes);
+            launched.FindForm().Close();
+
+            var editor = new MapEditor { Dock = DockStyle.Fill, CanUseToolStrips = false };
+            mForm.Controls.Add(editor);
+            editor.Init(url, null, false);
+            editor.Run();
+            mForm.Show();
+            Assert.True(CommandRouter.TryInvoke(editor, null, new ViewFilterFilesCommand(), "txt"));
+            Assert.Equal(new[] { "Bee.|Wespe.", "Wasp.|Biene." }, Rows(editor));
+
+            Select(editor, "0T", "1T");
+            Assert.True(Run(editor, new EditAlignSwapCellsCommand()));
+            var asked = new List<string>();
+            Ui.Answering(form => {
+                FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                if (text != null) {
+                    asked.Add((string)text.GetValue(form));
+                    Ui.Press(form, "Yes");
+                }
+                else if (form is AlignFileMapDialog)
+                    Ui.Later(() => {
+                        ListView pairs = Ui.Find<ListView>(form, "mPairs");
+                        Assert.Equal(new[] { "b.txt", "c.txt" }, pairs.Items.Cast<ListViewItem>().Select(i => i.Text));
+                        pairs.Items[1].Selected = true;
+                        Ui.Click(form, "mOK");
+                    });
+            }, () => Assert.True(editor.OpenFileMap()));
+
+            Assert.Equal(new[] { "Save the changes to b.txt?" }, asked);
+            Assert.Equal(new[] { "Cat.|Katze." }, Rows(editor));
+            AlignProject project = new AlignProject(url);
+            IUrl saved = project.FilePairs().Single(p => project.GetDisplayName(p.Value) == "b.txt").Value;
+            Assert.Equal("Biene.", new AlignSegmentFile(saved)[0].DisplayString);
         }
     }
 }
