@@ -16,35 +16,42 @@ using TELTATRO.LingoTranslationMemoryInterfaceKit;
 using TELTATRO.TextUtilitiesKit;
 using Xunit;
 
-namespace Lingo.Tests {
-    public class AlignTests : IDisposable {
+namespace Lingo.Tests
+{
+    public class AlignTests : IDisposable
+    {
         static readonly string Server = Environment.MachineName + @"\SQLEXPRESS";
         readonly string mFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "align" + Guid.NewGuid().ToString("N"))).FullName;
         readonly Form mForm = new Form();
 
-        public AlignTests() {
+        public AlignTests()
+        {
             Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", Environment.MachineName, "SQLEXPRESS"));
         }
 
-        public void Dispose() {
+        public void Dispose()
+        {
             mForm.Dispose();
             Directory.Delete(mFolder, true);
         }
 
-        string Write(string name, params string[] lines) {
+        string Write(string name, params string[] lines)
+        {
             string path = Path.Combine(mFolder, name);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllLines(path, lines);
             return path;
         }
 
-        IUrl NewProject(string source, string target) {
+        IUrl NewProject(string source, string target)
+        {
             IUrl url = new Url(Path.Combine(mFolder, "Demo", "Demo.alp"));
             AlignProject.Create(url, "en", "de", new Url(source), new Url(target));
             return url;
         }
 
-        AlignFileEditor Open(IUrl url) {
+        AlignFileEditor Open(IUrl url)
+        {
             // The tool strip holds commands with WPF images, which Mono cannot load.
             var editor = new AlignFileEditor { Dock = DockStyle.Fill, CanUseToolStrips = false };
             mForm.Controls.Add(editor);
@@ -54,19 +61,22 @@ namespace Lingo.Tests {
             return editor;
         }
 
-        static string[] Rows(AlignFileEditor editor) {
+        static string[] Rows(AlignFileEditor editor)
+        {
             return editor.AlignPaneView.GridView.Rows.Cast<DataGridViewRow>()
                 .Select(r => r.Cells["Source"].Value + "|" + r.Cells["Target"].Value).ToArray();
         }
 
-        static void Select(AlignFileEditor editor, params string[] cells) {
+        static void Select(AlignFileEditor editor, params string[] cells)
+        {
             DataGridView grid = editor.AlignPaneView.GridView;
             grid.ClearSelection();
             foreach (string cell in cells)
                 grid[cell.Substring(1) == "S" ? "Source" : "Target", cell[0] - '0'].Selected = true;
         }
 
-        static bool Run(AlignFileEditor editor, Command cmd) {
+        static bool Run(AlignFileEditor editor, Command cmd)
+        {
             return CommandRouter.TryInvoke(editor, null, cmd);
         }
 
@@ -74,7 +84,8 @@ namespace Lingo.Tests {
         /// Runs cmd on the selection and checks the grid it leaves, then that undo brings the
         /// grid back and redo the changed one.
         /// </summary>
-        static void Edit(AlignFileEditor editor, Command cmd, params string[] expected) {
+        static void Edit(AlignFileEditor editor, Command cmd, params string[] expected)
+        {
             string[] before = Rows(editor);
             Assert.True(Run(editor, cmd), cmd.GetType().Name);
             Assert.Equal(expected, Rows(editor));
@@ -84,9 +95,11 @@ namespace Lingo.Tests {
             Assert.Equal(expected, Rows(editor));
         }
 
-        static List<string> Messages(Action job) {
+        static List<string> Messages(Action job)
+        {
             var messages = new List<string>();
-            Ui.Answering(form => {
+            Ui.Answering(form =>
+            {
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                 if (text == null)
                     return;
@@ -96,19 +109,23 @@ namespace Lingo.Tests {
             return messages;
         }
 
-        static LingoTranslationMemoryController NewTm() {
-            using (var installer = new DatabaseInstaller { ServerName = Server, DatabaseName = "Align" + Guid.NewGuid().ToString("N").Substring(0, 8), TrustedAuthentication = true }) {
+        static LingoTranslationMemoryController NewTm()
+        {
+            using (var installer = new DatabaseInstaller { ServerName = Server, DatabaseName = "Align" + Guid.NewGuid().ToString("N").Substring(0, 8), TrustedAuthentication = true })
+            {
                 installer.SetupDatabase();
                 return (LingoTranslationMemoryController)TranslationMemoryController.Create(installer.ConnectionUrl);
             }
         }
 
-        static string Suggest(ITranslationMemoryController tm, string source) {
+        static string Suggest(ITranslationMemoryController tm, string source)
+        {
             return tm.FindSuggestions("en", new TokenizedString(source), "de").Select(s => s.TargetSegment.DisplayString).FirstOrDefault();
         }
 
         [Fact]
-        public void AnAlignProjectOfTwoFilesOpensSideBySide() {
+        public void AnAlignProjectOfTwoFilesOpensSideBySide()
+        {
             IUrl url = NewProject(Write("en.txt", "One.", "", "Two."), Write("de.txt", "Eins.", "Zwei.", "Drei."));
             AlignFileEditor editor = Open(url);
 
@@ -120,7 +137,8 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void AlignEditsUndoAndRedo() {
+        public void AlignEditsUndoAndRedo()
+        {
             IUrl url = NewProject(Write("en.txt", "A1. A2.", "B.", "C."), Write("de.txt", "X.", "Y.", "Z."));
             AlignFileEditor editor = Open(url);
 
@@ -175,14 +193,17 @@ namespace Lingo.Tests {
             Assert.Equal(new[] { "A1. A2.", "B. C.", "" }, Enumerable.Range(0, 3).Select(i => new AlignSegmentFile(pair.Key)[i].DisplayString));
             Assert.Equal(3, new AlignSegmentFile(pair.Value).Count);
         }
-        static string[] Statuses(AlignFileEditor editor) {
+        static string[] Statuses(AlignFileEditor editor)
+        {
             return editor.AlignPaneView.GridView.Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Status"].Value as string).ToArray();
         }
 
         [Fact]
-        public void UploadingSelectedThenAllRowsMarksThemUploaded() {
+        public void UploadingSelectedThenAllRowsMarksThemUploaded()
+        {
             IUrl url = NewProject(Write("en.txt", "Red.", "Green.", "Blue."), Write("de.txt", "Rot.", "Grün.", "Blau."));
-            using (var tm = NewTm()) {
+            using (var tm = NewTm())
+            {
                 AlignFileEditor editor = Open(url);
                 editor.TranslationMemory = tm;
 
@@ -207,7 +228,8 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void UploadingWithoutATranslationMemorySaysSo() {
+        public void UploadingWithoutATranslationMemorySaysSo()
+        {
             AlignFileEditor editor = Open(NewProject(Write("en.txt", "Red."), Write("de.txt", "Rot.")));
             Select(editor, "0S");
             List<string> messages = Messages(() => Assert.False(Run(editor, new ToolsUploadStringsCommand())));
@@ -216,7 +238,8 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void UploadingTheProjectUploadsTheAlignedPairsAndDropsThem() {
+        public void UploadingTheProjectUploadsTheAlignedPairsAndDropsThem()
+        {
             string en = Directory.CreateDirectory(Path.Combine(mFolder, "en")).FullName;
             string de = Directory.CreateDirectory(Path.Combine(mFolder, "de")).FullName;
             Write("en/a.txt", "Sun.", "Moon.");
@@ -227,7 +250,8 @@ namespace Lingo.Tests {
             IUrl url = NewProject(en, de);
             Assert.Equal(3, new AlignProject(url).FilePairs().Count());
 
-            using (var tm = NewTm()) {
+            using (var tm = NewTm())
+            {
                 AlignFileEditor editor = Open(url);
                 editor.TranslationMemory = tm;
                 List<string> messages = Messages(() => Assert.True(Run(editor, new ToolsUploadProjectStringsCommand())));
@@ -240,57 +264,70 @@ namespace Lingo.Tests {
                 Assert.Equal(new[] { "Star.|Stern und Himmel.", "Sky.|" }, Rows(editor));
             }
         }
-        class Align : AlignController {
-            class UserCommand : Command {
+        class Align : AlignController
+        {
+            class UserCommand : Command
+            {
             }
 
             public Align()
-                : base(null) {
+                : base(null)
+                {
             }
 
             public AlignFileEditor Opened { get; private set; }
 
-            protected override AlignFileEditor NewAlignFileEditor() {
+            protected override AlignFileEditor NewAlignFileEditor()
+            {
                 return Opened = new AlignFileEditor { CanUseToolStrips = false };
             }
 
             // FileAlignProjectCommand carries a WPF image, so a user's command stands in for it.
-            public bool NewProject() {
+            public bool NewProject()
+            {
                 var cc = new CommandContext(new UserCommand(), null, null, false);
                 return OnFileAlignProjectCommand(cc) && !cc.Aborted;
             }
         }
 
-        class MapEditor : AlignFileEditor {
-            class UserCommand : Command {
+        class MapEditor : AlignFileEditor
+        {
+            class UserCommand : Command
+            {
             }
 
             // ViewOpenFileMapCommand carries a WPF image, so a user's command stands in for it.
-            public bool OpenFileMap() {
+            public bool OpenFileMap()
+            {
                 var cc = new CommandContext(new UserCommand(), null, null, false);
                 return OnViewOpenFileMapCommand(cc) && !cc.Aborted;
             }
         }
 
-        string Topic(string name, string lang, string body) {
+        string Topic(string name, string lang, string body)
+        {
             return Write(name, "<?xml version=\"1.0\" encoding=\"utf-8\"?>", "<html xmlns=\"http://www.w3.org/1999/xhtml\" xml:lang=\"" + lang + "\"><head><title>T</title></head><body>" + body + "</body></html>");
         }
 
         [Fact]
-        public void TheNewAlignProjectWizardMakesAProjectAndOpensIt() {
+        public void TheNewAlignProjectWizardMakesAProjectAndOpensIt()
+        {
             string source = Topic("en/topic.htm", "en", "<p>Good morning. How are you?</p>");
             string target = Topic("de/topic.htm", "de", "<p>Guten Morgen. Wie geht es?</p>");
             var align = new Align();
             string[] proposed = null;
             var messages = new List<string>();
-            Ui.Answering(form => {
+            Ui.Answering(form =>
+            {
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                if (text != null) {
+                if (text != null)
+                {
                     messages.Add((string)text.GetValue(form));
                     Ui.Press(form, "OK");
                 }
                 else if (form is NewAlignProjectWizardDialog)
-                    Ui.Later(() => {
+                    Ui.Later(() =>
+                    {
                         Ui.Find<TextBox>(form, "sync_attribute_SourceFiles").Text = source;
                         Ui.Find<TextBox>(form, "sync_attribute_TargetProject").Text = Path.Combine(mFolder, "missing.htm");
                         Ui.Click(form, "mNext");
@@ -314,7 +351,8 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void LaunchAlignOpensAProjectWhoseFilesTheFilterAndTheFileMapChoose() {
+        public void LaunchAlignOpensAProjectWhoseFilesTheFilterAndTheFileMapChoose()
+        {
             Topic("en/a.htm", "en", "<p>Page.</p>");
             Topic("de/a.htm", "de", "<p>Seite.</p>");
             Write("en/b.txt", "Bee.", "Wasp.");
@@ -341,14 +379,17 @@ namespace Lingo.Tests {
             Select(editor, "0T", "1T");
             Assert.True(Run(editor, new EditAlignSwapCellsCommand()));
             var asked = new List<string>();
-            Ui.Answering(form => {
+            Ui.Answering(form =>
+            {
                 FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-                if (text != null) {
+                if (text != null)
+                {
                     asked.Add((string)text.GetValue(form));
                     Ui.Press(form, "Yes");
                 }
                 else if (form is AlignFileMapDialog)
-                    Ui.Later(() => {
+                    Ui.Later(() =>
+                    {
                         ListView pairs = Ui.Find<ListView>(form, "mPairs");
                         Assert.Equal(new[] { "b.txt", "c.txt" }, pairs.Items.Cast<ListViewItem>().Select(i => i.Text));
                         pairs.Items[1].Selected = true;
@@ -364,3 +405,4 @@ namespace Lingo.Tests {
         }
     }
 }
+
