@@ -13,7 +13,7 @@ namespace TELTATRO.AppKit {
     /// and commands travel from an editor on to the editor that contains it.
     /// Standalone: new, set its controllers, Init(), Open(url), then place it (Dock Fill) in a form.
     /// </summary>
-    public class Editor : UserControl, IResponder, IOperationOriginator, IPropertyHolder {
+    public class Editor : UserControl, IResponder, IOperationOriginator, IPropertyHolder, IPaneView {
         readonly List<Editor> mContainedEditors = new List<Editor>();
         ITermbaseAdminController mTermbaseAdminController;
         ILingoAdminController mLingoAdminController;
