@@ -244,6 +244,7 @@ namespace TELTATRO.AlignFileEditorKit
         protected override void BuildStandardToolStripItems(ToolStrip strip)
         {
             base.BuildStandardToolStripItems(strip);
+            new FileAlignProjectCommand().AddTo(this, strip);
             ViewFilterFilesCommand filter = new ViewFilterFilesCommand();
             Command.AddLabelTo(strip, filter.MenuTitle);
             mFilterBox = new ToolStripComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = filter.Width, ToolTipText = filter.ToolTipText, Tag = filter };
