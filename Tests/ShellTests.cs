@@ -7,7 +7,9 @@ using TELTATRO.AppKit;
 using TELTATRO.CodeEditorKit;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoControlsKit;
+using TELTATRO.LingoMdiEditorKit;
 using TELTATRO.LingoProjectKit;
+using TELTATRO.LingoServerAdminKit;
 using TELTATRO.XliffKit;
 using Xunit;
 
@@ -22,43 +24,45 @@ namespace Lingo.Tests
         readonly string mFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ShellTests-" + Guid.NewGuid())).FullName;
 
         /// <summary>
-        /// An MDI editor whose options show a TM threshold page; it reads the threshold back as
-        /// the Lingo editor does (LoadSettings).
+        /// The Lingo editor, its protected steps in reach. Commands are not routed to it here: its
+        /// command handler names commands with WPF ribbon images, which do not load under Mono.
         /// </summary>
-        class ShellEditor : MdiEditor
+        class Lingo : LingoMdiEditor
         {
-            public int SuggestionThreshold = -1;
-
-            public override string RegistryRoot
+            public Lingo()
             {
-                get { return "ShellTests"; }
+                LingoAdminController = new LingoAdminController();
             }
 
-            protected override void LoadOptionsDialog(PropertiesDialog dialog)
+            public LingoProject OpenProject
             {
-                base.LoadOptionsDialog(dialog);
-                dialog.AddPage(new ThresholdPage(), "Suggestions");
+                set { Project = value; }
             }
 
-            protected override void LoadSettings()
+            public void Options(PropertiesDialog dialog)
             {
-                base.LoadSettings();
-                SuggestionThreshold = Registry.GetInt("TM/SuggestionThreshold", SuggestionThreshold);
+                LoadOptionsDialog(dialog);
+            }
+
+            public void Load()
+            {
+                LoadSettings();
+            }
+
+            public bool ChangeLanguages(CommandContext cc)
+            {
+                return OnProjectChangeLanguagesCommand(cc);
             }
         }
 
-        class ThresholdPage : Dialog
+        /// <summary>
+        /// A plain MDI editor with a settings root of its own.
+        /// </summary>
+        class ShellEditor : MdiEditor
         {
-            readonly NumericUpDown sync_registry_TM_SuggestionThreshold = new NumericUpDown { Name = "sync_registry_TM_SuggestionThreshold", Maximum = 100 };
-
-            public ThresholdPage()
+            public override string RegistryRoot
             {
-                Controls.Add(sync_registry_TM_SuggestionThreshold);
-            }
-
-            public override object GetDefaultValue(Control c)
-            {
-                return c == sync_registry_TM_SuggestionThreshold ? (object)55 : base.GetDefaultValue(c);
+                get { return "ShellTests"; }
             }
         }
 
@@ -73,42 +77,77 @@ namespace Lingo.Tests
             return result;
         }
 
-        [Fact]
-        public void TheOptionsDialogShowsAndStoresTheSettingsOfItsPages()
+        /// <summary>The Suggestions page of Lingo's options: the threshold shown, then set to value.</summary>
+        static decimal SetThreshold(Lingo lingo, decimal value, string button)
         {
-            using (var form = new Form())
+            decimal shown = 0;
+            using (var dialog = new PropertiesDialog { Caller = lingo })
             {
-                var editor = new ShellEditor { Dock = DockStyle.Fill };
-                form.Controls.Add(editor);
-                editor.Registry.Delete("TM/SuggestionThreshold");
-                editor.Init();
-                decimal shown = 0;
-                bool ok = Run(() => CommandRouter.TryInvoke(editor, null, new ToolsOptionsCommand()), dialog =>
+                dialog.Controls.Add(new Button { Name = "mOK", DialogResult = DialogResult.OK });
+                dialog.Controls.Add(new Button { Name = "mCancel", DialogResult = DialogResult.Cancel });
+                lingo.Options(dialog);
+                Run(() => dialog.Run(null), form =>
                 {
-                    ((PropertiesDialog)dialog).ShowPage("Suggestions");
-                    NumericUpDown threshold = Ui.Find<NumericUpDown>(dialog, "sync_registry_TM_SuggestionThreshold");
+                    dialog.ShowPage("Suggestions");
+                    NumericUpDown threshold = Ui.Find<NumericUpDown>(form, "sync_registry_TM_SuggestionThreshold");
                     shown = threshold.Value;
-                    threshold.Value = 70;
-                    Ui.Click(dialog, "mOK");
+                    threshold.Value = value;
+                    Ui.Click(form, button);
                 });
-                Assert.True(ok);
-                Assert.Equal(55, shown);
-                Assert.Equal(70, editor.Registry.GetInt("TM/SuggestionThreshold", 0));
-                Assert.Equal(70, editor.SuggestionThreshold);
-
-                ok = Run(() => CommandRouter.TryInvoke(editor, null, new ToolsOptionsCommand()), dialog =>
-                {
-                    ((PropertiesDialog)dialog).ShowPage("Suggestions");
-                    NumericUpDown threshold = Ui.Find<NumericUpDown>(dialog, "sync_registry_TM_SuggestionThreshold");
-                    shown = threshold.Value;
-                    threshold.Value = 20;
-                    Ui.Click(dialog, "mCancel");
-                });
-                Assert.False(ok);
-                Assert.Equal(70, shown);
-                Assert.Equal(70, editor.Registry.GetInt("TM/SuggestionThreshold", 0));
-                editor.Close();
             }
+            return shown;
+        }
+
+        [Fact]
+        public void TheSuggestionThresholdOfTheOptionsIsStoredAndLoaded()
+        {
+            var lingo = new Lingo();
+            lingo.Registry.Delete("TM/SuggestionThreshold");
+            Assert.Equal(55, SetThreshold(lingo, 70, "mOK"));
+            Assert.Equal(70, lingo.Registry.GetInt("TM/SuggestionThreshold", 0));
+            lingo.Load();
+            Assert.Equal(70, lingo.LingoAdminController.SuggestionThreshold);
+
+            Assert.Equal(70, SetThreshold(lingo, 20, "mCancel"));
+            Assert.Equal(70, lingo.Registry.GetInt("TM/SuggestionThreshold", 0));
+        }
+
+        [Fact]
+        public void TheGettingStartedWizardListsTheSixNewestProjectsAndKeepsItsShowOnLaunchSetting()
+        {
+            const string key = "UI/ShowOnce/StartUp/DisplayWizard";
+            Registry.SharedMadCap.Delete(key);
+            var recent = new UrlList();
+            for (int i = 0; i < 8; i++)
+                recent.Add(new Url(Path.Combine(mFolder, "p" + i + ".liprj")));
+            string[] cells = null;
+            bool shownChecked = false;
+            using (var wizard = new GettingStartedWizardDialog(recent))
+            {
+                Run(() => wizard.Run(null), form =>
+                {
+                    var list = FindControl<TELTATRO.StartPageKit.RoundCornerCellControl>(form);
+                    cells = list.Cells.Select(c => c.Text).ToArray();
+                    shownChecked = wizard.ShowCheckBox.Checked;
+                    wizard.ShowCheckBox.Checked = false;
+                    Ui.Click(form, "mCancel");
+                });
+            }
+            Assert.Equal(new[] { "p7", "p6", "p5", "p4", "p3", "p2" }, cells.Select(Path.GetFileNameWithoutExtension));
+            Assert.True(shownChecked);
+            Assert.False(Registry.SharedMadCap.GetBool(key, true));
+            Assert.Equal("SampleProject", new Registry(Registry.Shared, "Dialogs/GettingStartedWizardDialog").GetString("Name", null));
+        }
+
+        static T FindControl<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                T found = c as T ?? FindControl<T>(c);
+                if (found != null)
+                    return found;
+            }
+            return null;
         }
 
         [Fact]
@@ -155,16 +194,6 @@ namespace Lingo.Tests
                 editor.GetRecentProjects().Select(u => u.NameWithoutExtension));
         }
 
-        [Fact]
-        public void TheGettingStartedShowOnLaunchSettingIsReadFromTheStoreItIsWrittenTo()
-        {
-            const string key = "UI/ShowOnce/StartUp/DisplayWizard";
-            Registry.SharedTorbeTra.SetAttribute(key, false.ToString());
-            Assert.False(Registry.SharedMadCap.GetBool(key, true));
-            Registry.SharedTorbeTra.SetAttribute(key, true.ToString());
-            Assert.True(Registry.SharedMadCap.GetBool(key, false));
-        }
-
         LingoProject NewProject()
         {
             var files = new UrlList();
@@ -186,9 +215,10 @@ namespace Lingo.Tests
         {
             LingoProject project = NewProject();
             IUrl target = project.TargetProjectFiles.Single();
-            var dialog = new ChangeProjectLanguagesDialog(project);
+            var lingo = new Lingo { OpenProject = project };
             string[] shown = null;
-            DialogResult result = DialogResult.None;
+            var cc = new CommandContext(null, null, null, false);
+            bool handled = false;
             List<string> messages = Ui.Messages(form => Ui.Later(() =>
             {
                 shown = new[] { "mSourceLanguage", "mTargetLanguage" }.Select(n => (string)((Dialog)form).GetControl(Ui.Find<ComboBox>(form, n))).ToArray();
@@ -199,11 +229,12 @@ namespace Lingo.Tests
                     Choose(form, "mTargetLanguage", "fr");
                     Ui.Click(form, "mOK");
                 });
-            }), () => result = dialog.Run(null));
+            }), () => handled = lingo.ChangeLanguages(cc));
 
             Assert.Equal(new[] { "en", "de" }, shown);
             Assert.Equal(new[] { "The source and target languages must differ." }, messages);
-            Assert.Equal(DialogResult.OK, result);
+            Assert.True(handled);
+            Assert.False(cc.Aborted);
             using (LingoProject reopened = LingoProject.Create(project.SourceUrl))
             {
                 Assert.Equal("en", reopened.SourceLanguage);

@@ -140,13 +140,14 @@ namespace TELTATRO.AppKit
         #region Init and launch
 
         /// <summary>
-        /// Loads the controllers (translation memory, termbases), then the frame: tool strips,
-        /// menu, accelerators, settings, and the default panes.
+        /// Loads the controllers (translation memory, termbases, align), then the frame: tool
+        /// strips, menu, accelerators, settings, and the default panes.
         /// </summary>
         public override void Init()
         {
             LoadLingoAdminController();
             LoadTermbaseAdminController();
+            LoadController("TELTATRO.AlignFileEditorKit.AlignController");
             base.Init();
             AddDefaultPanes(PaneDock);
             foreach (Pane pane in mPaneDock.Panes.Where(p => p.View == null))
@@ -259,12 +260,18 @@ namespace TELTATRO.AppKit
         protected override void LoadSettings()
         {
             base.LoadSettings();
-            StatusBar.Visible = Registry.GetBool("UI/ShowStatusBar", true);
+            if (StatusBar != null)
+            {
+                StatusBar.Visible = Registry.GetBool("UI/ShowStatusBar", true);
+            }
         }
 
+        /// <summary>
+        /// The status bar the frame built; null before Init.
+        /// </summary>
         StatusStrip StatusBar
         {
-            get { return Controls.OfType<StatusStrip>().First(); }
+            get { return Controls.OfType<StatusStrip>().FirstOrDefault(); }
         }
 
         /// <summary>
@@ -272,7 +279,10 @@ namespace TELTATRO.AppKit
         /// </summary>
         protected virtual void SaveSettings()
         {
-            Registry.Set("UI/ShowStatusBar", StatusBar.Visible);
+            if (StatusBar != null)
+            {
+                Registry.Set("UI/ShowStatusBar", StatusBar.Visible);
+            }
             foreach (CustomToolStrip strip in ToolStrips.Values)
             {
                 Registry.Set("ToolStrip." + strip.Name, strip.Visible);
@@ -1536,8 +1546,8 @@ namespace TELTATRO.AppKit
         {
             if (cc.InUpdate)
             {
-                cc.Enabled = true;
-                cc.Checked = StatusBar.Visible;
+                cc.Enabled = StatusBar != null;
+                cc.Checked = cc.Enabled && StatusBar.Visible;
                 return true;
             }
             StatusBar.Visible = !StatusBar.Visible;
