@@ -27,6 +27,15 @@ namespace Lingo.Tests {
             return new NewProjectWizardDialog { Caller = new Editor { LingoAdminController = new LingoAdminController() } };
         }
 
+        /// <summary>
+        /// Answers an open-file dialog with the file, as a user types its name and presses Open.
+        /// </summary>
+        static void ChooseFile(Form fileDialog, string file)
+        {
+            fileDialog.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+            fileDialog.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
+        }
+
         static void AddFile(Form wizard, string file) {
             DataGridView grid = Ui.Find<DataGridView>(wizard, "sync_attribute_SourceFiles");
             ((Dialog)grid.FindForm()).AddRow(grid, new object[] { file }).Tag = new Url(file);
@@ -39,17 +48,24 @@ namespace Lingo.Tests {
             string projects = Directory.CreateDirectory(Path.Combine(mFolder, "Projects")).FullName;
             NewProjectWizardDialog wizard = Wizard();
             DialogResult result = DialogResult.None;
-            List<string> messages = Ui.Messages(form => Ui.Later(() => {
-                AddFile(wizard, first);
-                AddFile(wizard, second);
-                Ui.Click(wizard, "mNext");
-                ComboBox target = Ui.Find<ComboBox>(wizard, "sync_attribute_TargetLanguage");
-                ((Dialog)target.FindForm()).SetControl(target, "de");
-                Ui.Click(wizard, "mNext");
-                Ui.Find<TextBox>(wizard, "sync_attribute_Name").Text = "Demo";
-                Ui.Find<TextBox>(wizard, "sync_attribute_Folder").Text = projects;
-                Ui.Click(wizard, "mFinish");
-            }), () => result = wizard.Run(null));
+            var chosen = new Queue<string>(new[] { first, second });
+            List<string> messages = Ui.Messages(form => {
+                if (form != wizard) {
+                    ChooseFile(form, chosen.Dequeue());
+                    return;
+                }
+                Ui.Later(() => {
+                    Ui.Click(wizard, "mAdd");
+                    Ui.Click(wizard, "mAdd");
+                    Ui.Click(wizard, "mNext");
+                    ComboBox target = Ui.Find<ComboBox>(wizard, "sync_attribute_TargetLanguage");
+                    ((Dialog)target.FindForm()).SetControl(target, "de");
+                    Ui.Click(wizard, "mNext");
+                    Ui.Find<TextBox>(wizard, "sync_attribute_Name").Text = "Demo";
+                    Ui.Find<TextBox>(wizard, "sync_attribute_Folder").Text = projects;
+                    Ui.Click(wizard, "mFinish");
+                });
+            }, () => result = wizard.Run(null));
 
             Assert.Empty(messages);
             Assert.Equal(DialogResult.OK, result);
@@ -75,11 +91,13 @@ namespace Lingo.Tests {
 
                 XliffFile xliff = XliffFile.GetXliff(targets[0], "en", "de");
                 Assert.Equal(new[] { "First", "Welcome", "This is the first topic.", "It has two sentences." },
-                    xliff.TranslationUnits.SelectMany(u => u.Source.AtSegmentElements()).Select(s => s.DisplayString.Trim()));
-                xliff.TranslationUnits.Single(u => u.Restype == "x-html-p").Target.AtSegmentElements().First().TokenizedString = new TokenizedString("Dies ist das erste Thema. ");
+                    xliff.TranslationUnits.SelectMany(u => u.Source.AtSegmentElements()).Select(s => s.DisplayString));
+                xliff.TranslationUnits.Single(u => u.Restype == "x-html-p").Target.AtSegmentElements().First().TokenizedString = new TokenizedString("Dies ist das erste Thema.");
                 xliff.Save();
                 xliff.Restore();
-                Assert.Contains("<p>Dies ist das erste Thema. It has two sentences.</p>", File.ReadAllText(targets[0].ToFileSystemPath()));
+                string restored = File.ReadAllText(targets[0].ToFileSystemPath());
+                Assert.Contains("<p>Dies ist das erste Thema. It has two sentences.</p>", restored);
+                Assert.Contains("xml:lang=\"de\"", restored);
             }
         }
 

@@ -73,7 +73,11 @@ namespace Lingo.Tests {
         [Fact]
         public void TheActiveTermbasesAreRememberedByTheNextManager() {
             using (var manager = new TermbaseManager(null)) {
-                NewTermbase(manager, "Kept").IsActive = true;
+                Termbase written = NewTermbase(manager, "Kept");
+                written.IsActive = true;
+                written.Add(new TermbaseTerm("en", "printer", null), new TermbaseTerm("de", "Drucker", null));
+                written.Add(new TermbaseTerm("en", "screen", null), new TermbaseTerm("de", "Bildschirm", null));
+                written.Close();
                 NewTermbase(manager, "Dropped").IsActive = false;
             }
             using (var manager = new TermbaseManager(null)) {
@@ -82,6 +86,11 @@ namespace Lingo.Tests {
                 Assert.True(kept.IsActive);
                 Assert.False(dropped.IsActive);
                 Assert.Equal("Local", kept.Location);
+                // The rows written in the earlier run are read over a new connection.
+                kept.Connect();
+                XmlDocument found = kept.Search("*");
+                Assert.Equal(2, kept.LastFullCount);
+                Assert.Equal(2, found.DocumentElement.LookupDescendantsWithAttribute("langSet", "xml:lang", "de").Count);
             }
         }
     }

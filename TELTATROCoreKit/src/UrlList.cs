@@ -23,7 +23,7 @@ namespace TELTATRO.CoreKit {
         }
 
         public bool Contains(IUrl url) {
-            return Contains(url as Url ?? url.ToUrl());
+            return base.Contains(url as Url ?? url.ToUrl());
         }
 
         /// <summary>

@@ -77,7 +77,11 @@ namespace TELTATRO.XliffKit {
                 tu.SetAttribute("restype", unit.Restype);
                 StringBuilder segments = new StringBuilder();
                 for (int i = 0; i < unit.Segments.Count; i++)
-                    segments.AppendFormat("<mrk mtype=\"seg\" mid=\"{0}\">{1}</mrk>", i + 1, unit.Segments[i]);
+                {
+                    // The white space after a sentence stands between the segments, in no segment.
+                    string segment = unit.Segments[i].TrimEnd();
+                    segments.AppendFormat("<mrk mtype=\"seg\" mid=\"{0}\">{1}</mrk>{2}", i + 1, segment, unit.Segments[i].Substring(segment.Length));
+                }
                 Append(tu, "source").InnerXml = segments.ToString();
                 XmlElement t = Append(tu, "target");
                 t.InnerXml = segments.ToString();
@@ -122,7 +126,8 @@ namespace TELTATRO.XliffKit {
         }
 
         /// <summary>
-        /// Writes Original from the skeleton, each placeholder replaced by its unit's target.
+        /// Writes Original from the skeleton, each placeholder replaced by its unit's target, its
+        /// root's xml:lang the target language.
         /// </summary>
         public void Restore() {
             XmlDocument topic = LoadXml(Skeleton);
@@ -143,6 +148,10 @@ namespace TELTATRO.XliffKit {
                 parent.RemoveChild(holder);
                 parent.RemoveChild(placeholder);
             }
+            // The restored topic is in the target language.
+            XmlAttribute language = topic.DocumentElement.GetAttributeNode("xml:lang");
+            if (language != null)
+                language.Value = mFile.GetAttribute("target-language");
             topic.Save(Original.ToFileSystemPath());
         }
 

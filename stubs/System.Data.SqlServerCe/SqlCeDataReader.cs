@@ -1,4 +1,6 @@
-// A plain stand-in for SQL Server Compact's SqlCeDataReader: reads an SQLite result.
+// A plain stand-in for SQL Server Compact's SqlCeDataReader: reads an SQLite result. SQLite keeps
+// every whole number as a 64-bit INTEGER; the termbase schema's columns are SQL Server Compact's
+// int, so whole-number columns are typed Int32, as SQL Server Compact types them.
 // LINQ to SQL in its SQL CE mode looks this type up in SqlCeConnection's assembly and casts
 // the readers of SqlCeCommand to it.
 using System.Collections;
@@ -57,8 +59,13 @@ namespace System.Data.SqlServerCe {
             mInner.Close();
         }
 
-        public override DataTable GetSchemaTable() {
-            return mInner.GetSchemaTable();
+        public override DataTable GetSchemaTable()
+        {
+            DataTable schema = mInner.GetSchemaTable();
+            foreach (DataRow column in schema.Rows)
+                if (column["DataType"] as Type == typeof(long))
+                    column["DataType"] = typeof(int);
+            return schema;
         }
 
         public override IEnumerator GetEnumerator() {
@@ -78,7 +85,8 @@ namespace System.Data.SqlServerCe {
         }
 
         public override Type GetFieldType(int ordinal) {
-            return mInner.GetFieldType(ordinal);
+            Type type = mInner.GetFieldType(ordinal);
+            return type == typeof(long) ? typeof(int) : type;
         }
 
         public override bool IsDBNull(int ordinal) {
