@@ -338,7 +338,7 @@ namespace TELTATRO.LingoProjectKit {
         /// all): an exact match as Exact, a lesser one as NeedsAdaptation; then rewrites the
         /// XLIFF and its target. The number of segments filled.
         /// </summary>
-        public int ApplyTranslationMemory(XliffFile xliff, ITranslationMemoryController translationMemory)
+        internal int ApplyTranslationMemory(XliffFile xliff, ITranslationMemoryController translationMemory)
         {
             if (!translationMemory.AcceptSegments)
                 return 0;
