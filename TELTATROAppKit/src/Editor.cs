@@ -40,6 +40,17 @@ namespace TELTATRO.AppKit {
         public IEnumerable<Editor> ContainedEditors { get { return mContainedEditors; } }
 
         /// <summary>
+        /// A new editor of the type typeName in the namespace assemblyName (a kit of the program),
+        /// or null when the program has no such type.
+        /// </summary>
+        public static Editor LoadEditorFrom(string assemblyName, string typeName)
+        {
+            string fullName = assemblyName + "." + typeName;
+            Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(fullName)).FirstOrDefault(t => t != null);
+            return type == null ? null : (Editor)Activator.CreateInstance(type);
+        }
+
+        /// <summary>
         /// The contained editor showing url, or null.
         /// </summary>
         public Editor FindContainedEditor(IUrl url) {
@@ -235,7 +246,7 @@ namespace TELTATRO.AppKit {
                 BuildStandardToolStripItems(mToolStrip);
                 Controls.Add(mToolStrip);
                 mToolStrip.SendToBack();
-                Application.Idle += OnIdle;
+                System.Windows.Forms.Application.Idle += OnIdle;
             }
         }
 
@@ -343,7 +354,7 @@ namespace TELTATRO.AppKit {
 
         protected override void Dispose(bool disposing) {
             if (disposing)
-                Application.Idle -= OnIdle;
+                System.Windows.Forms.Application.Idle -= OnIdle;
             base.Dispose(disposing);
         }
 
