@@ -113,25 +113,34 @@ namespace Lingo.Tests
         }
 
         [Fact]
-        public void TheGettingStartedWizardListsTheSixNewestProjectsAndKeepsItsShowOnLaunchSetting()
+        public void TheGettingStartedWizardListsTheSixNewestAndOpensOneKeepingItsShowOnLaunchSetting()
         {
             const string key = "UI/ShowOnce/StartUp/DisplayWizard";
             Registry.SharedMadCap.Delete(key);
             var recent = new UrlList();
             for (int i = 0; i < 8; i++)
-                recent.Add(new Url(Path.Combine(mFolder, "p" + i + ".liprj")));
+            {
+                File.WriteAllText(Path.Combine(mFolder, "p" + i + ".txt"), "text " + i);
+                recent.Add(new Url(Path.Combine(mFolder, "p" + i + ".txt")));
+            }
             string[] cells = null;
             bool shownChecked = false;
+            using (var form = new Form())
             using (var wizard = new GettingStartedWizardDialog(recent))
             {
-                Run(() => wizard.Run(null), form =>
+                var editor = new ShellEditor { Dock = DockStyle.Fill };
+                form.Controls.Add(editor);
+                editor.Init();
+                Run(() => wizard.Run(editor), dialog =>
                 {
-                    var list = FindControl<TELTATRO.StartPageKit.RoundCornerCellControl>(form);
+                    var list = FindControl<TELTATRO.StartPageKit.RoundCornerCellControl>(dialog);
                     cells = list.Cells.Select(c => c.Text).ToArray();
                     shownChecked = wizard.ShowCheckBox.Checked;
                     wizard.ShowCheckBox.Checked = false;
-                    Ui.Click(form, "mCancel");
+                    list.Cells[0].PerformCellClick();
                 });
+                Assert.Equal("text 7", ((CodeEditor)editor.ContainedEditors.Single()).TextContent);
+                editor.Close();
             }
             Assert.Equal(new[] { "p7", "p6", "p5", "p4", "p3", "p2" }, cells.Select(Path.GetFileNameWithoutExtension));
             Assert.True(shownChecked);

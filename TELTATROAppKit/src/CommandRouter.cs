@@ -63,7 +63,8 @@ namespace TELTATRO.AppKit {
         }
 
         /// <summary>
-        /// The target itself if it is a responder, else its nearest parent control that is one.
+        /// The target itself if it is a responder, else its nearest parent control that is one; a
+        /// dialog goes on to the caller it was run for.
         /// </summary>
         public static IResponder FindResponder(object target) {
             for (object o = target; o != null; ) {
@@ -71,7 +72,8 @@ namespace TELTATRO.AppKit {
                 if (r != null)
                     return r;
                 Control c = o as Control;
-                o = c == null ? null : c.Parent;
+                Dialog dialog = o as Dialog;
+                o = c == null ? null : c.Parent ?? (dialog == null ? null : dialog.Caller);
             }
             return null;
         }
