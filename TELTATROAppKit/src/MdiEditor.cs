@@ -410,6 +410,11 @@ namespace TELTATRO.AppKit
             new EditCutCommand().AddTo(this, menu);
             new EditCopyCommand().AddTo(this, menu);
             new EditPasteCommand().AddTo(this, menu);
+            if (SupportsFindInFiles)
+            {
+                Command.AddSeparatorTo(menu);
+                new EditFindInFilesCommand().AddTo(this, menu);
+            }
         }
 
         protected virtual void BuildViewMenuItems(ToolStripMenuItem menu)
@@ -510,6 +515,7 @@ namespace TELTATRO.AppKit
             AddAccelerator(new FileSaveCommand());
             AddAccelerator(new FileSaveAllCommand());
             AddAccelerator(new HelpContentsCommand());
+            AddAccelerator(new EditFindInFilesCommand());
         }
 
         void OnStatusChanged(string status)
@@ -699,7 +705,8 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// An editor for url that shows nothing, for a job such as searching it; dispose of it after.
+        /// An editor for url that shows nothing, for a job such as searching it (which opens url);
+        /// dispose of it after.
         /// </summary>
         public Editor CreateWorkerEditor(IUrl url)
         {
@@ -708,8 +715,8 @@ namespace TELTATRO.AppKit
             {
                 throw new InvalidOperationException(string.Format("There is no editor for {0}.", url.ToUIString()));
             }
+            editor.IsWorker = true;
             editor.Init(url, this, false);
-            editor.Run();
             return editor;
         }
 
@@ -1157,6 +1164,59 @@ namespace TELTATRO.AppKit
             dlg.AddList(patterns, "all", "All Files");
         }
 
+        /// <summary>
+        /// Searches url in a worker editor (CreateWorkerEditor), not among the documents.
+        /// </summary>
+        public override void FindInFile(Url url, FindAndReplaceContext context)
+        {
+            using (Editor editor = CreateWorkerEditor(url))
+            {
+                editor.FindInFile(url, context);
+            }
+        }
+
+        /// <summary>
+        /// Searches the files the filter filterKey names (IFileSearchProvider.CollectSearchFiles,
+        /// each through FindInFile) for context's phrase; the hits are in context's Results and the
+        /// files with hits are listed in the output.
+        /// </summary>
+        public void FindInFiles(FindAndReplaceContext context, string filterKey)
+        {
+            IFileSearchProvider provider = this as IFileSearchProvider;
+            context.FindingInFiles = true;
+            UrlList files = provider == null || provider.GetSearchRoot() == null ? new UrlList()
+                : provider.CollectSearchFiles(GetFindFilePatterns(filterKey), null, FileTreeOperation.AllChildrenOnly);
+            foreach (Url file in files)
+            {
+                FindInFile(file, context);
+            }
+            ExecContext.LogStandard("Find in Files: \"{0}\", {1} hits in {2} files searched.", context.Phrase, context.Results.Count, files.Count);
+            foreach (IGrouping<string, IUrl> hits in context.Results.GroupBy(u => u.ToFileSystemPath()))
+            {
+                ExecContext.LogStandard("{0}\t{1} hits", hits.Key, hits.Count());
+            }
+        }
+
+        protected bool OnEditFindInFilesCommand(CommandContext cc)
+        {
+            if (cc.InUpdate)
+            {
+                cc.Enabled = SupportsFindInFiles && this is IFileSearchProvider && ((IFileSearchProvider)this).GetSearchRoot() != null;
+                return true;
+            }
+            using (FindInFilesDialog dialog = new FindInFilesDialog())
+            {
+                if (dialog.Run(this) != DialogResult.OK)
+                {
+                    cc.Aborted = true;
+                    return true;
+                }
+                OpenPane("Output", DockStyle.Bottom);
+                FindInFiles(new FindAndReplaceContext { Phrase = dialog.Phrase, MatchCase = dialog.MatchCase }, dialog.FilterKey);
+            }
+            return true;
+        }
+
         #endregion
 
         #region Log entries
@@ -1248,6 +1308,7 @@ namespace TELTATRO.AppKit
             if (c is DebugReportBugCommand) return OnDebugReportBugCommand(cc);
             if (c is DebugFocusCommand) return OnDebugFocusCommand(cc);
             if (c is ToolsOptionsCommand) return OnToolsOptionsCommand(cc);
+            if (c is EditFindInFilesCommand) return OnEditFindInFilesCommand(cc);
             if (c is ToolsHyphenateEditRulesCommand) return OnToolsHyphenateEditRulesCommand(cc);
             if (c is ToolsHyphenatePaneCommand) return OnToolsHyphenateEditRulesCommand(cc);
             return false;
