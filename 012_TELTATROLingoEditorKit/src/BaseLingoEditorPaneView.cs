@@ -300,7 +300,7 @@ namespace TELTATRO.LingoEditorKit
             }
             set
             {
-                this.NewTranslation.ReplaceText(this.NewTranslation.DisplayString, value);
+                this.NewTranslation = this.NewTranslation.ReplaceText(this.NewTranslation.DisplayString, value);
             }
         }
 
@@ -932,6 +932,7 @@ namespace TELTATRO.LingoEditorKit
                         int cmdIndex = Command.IndexOfCommand(dropDownType, button.DropDownItems);
                         if (cmdIndex >= 0)
                             Command.RemoveCommand(dropDownType, button.DropDownItems);
+                        else cmdIndex = button.DropDownItems.Count;
                         foreach (ITagToken u in this.UniqueById(t.Tags))
                         {
                             TagToken tt = (TagToken)u;
@@ -956,8 +957,7 @@ namespace TELTATRO.LingoEditorKit
         }
 
         /// <summary>
-        /// Yields a tag only when its ID differs from the previously yielded one, so only
-        /// consecutive duplicates are dropped.
+        /// Yields the tags sorted by ID, one per ID.
         /// </summary>
         private IEnumerable<ITagToken> UniqueById(IEnumerable<ITagToken> iList)
         {
@@ -966,7 +966,7 @@ namespace TELTATRO.LingoEditorKit
                 List<ITagToken> sortedTags = new List<ITagToken>(iList);
                 sortedTags.Sort();
                 int id = -1;
-                foreach (ITagToken t in iList)
+                foreach (ITagToken t in sortedTags)
                 {
                     var subTok = t as ISubTagToken;
                     if (subTok.ID == id)
@@ -1148,6 +1148,7 @@ namespace TELTATRO.LingoEditorKit
         protected IEnumerable<KeyValuePair<int, SegmentStatus>> InsertTranslation(bool propagate)
         {
             Dictionary<int, SegmentStatus> matches = Editor.InsertTranslation(propagate);
+            Editor.AcceptTranslation(matches);
             return matches;
         }
         /// <summary>

@@ -299,7 +299,7 @@ namespace TELTATRO.LingoEditorKit
 				column2.DefaultCellStyle = originalTargetTextBoxCellStyle;
 				column2.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 			}
-			var targetlangcolumn = this.SourceSegmentTable.Columns["TargetLanguage"];
+			var targetlangcolumn = this.TargetSegmentTable.Columns["TargetLanguage"];
 			if (targetlangcolumn == null)
 			{
 				DataGridViewTextBoxColumn column3;
@@ -309,7 +309,7 @@ namespace TELTATRO.LingoEditorKit
 				this.TargetSegmentTable.SetSearchable(column3, searchable: false);
 			}
 
-			var translationcolumn = this.SourceSegmentTable.Columns["Translation"];
+			var translationcolumn = this.TargetSegmentTable.Columns["Translation"];
 			if (translationcolumn == null)
 			{
 				DataGridViewTextBoxColumn column4;

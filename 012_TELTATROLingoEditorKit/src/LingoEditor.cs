@@ -201,8 +201,8 @@ namespace TELTATRO.LingoEditorKit
             // If the saved selected index lies beyond the new page's row count, it is pulled back
             // to the last row. This keeps ReportTagProblem and the refused-selection restore
             // within range.
-            if (SourceSegmentTable.RowCount < SourceSegmentTable.PreviouslySelectedIndex ||
-                TargetSegmentTable.RowCount < TargetSegmentTable.PreviouslySelectedIndex)
+            if (SourceSegmentTable.RowCount <= SourceSegmentTable.PreviouslySelectedIndex ||
+                TargetSegmentTable.RowCount <= TargetSegmentTable.PreviouslySelectedIndex)
             {
                 // This is -1 when the page is empty, and ReportTagProblem treats -1 as no problem.
                 int initial = SourceSegmentTable.RowCount - 1;
@@ -690,7 +690,6 @@ namespace TELTATRO.LingoEditorKit
                 Command.AddSeparatorTo(strip);
             }
             new MenuTranslationStatusCommand().AddTo(this, strip);
-            new ToolsUploadTermbaseTermCommand().AddTo(this, strip);
             Command.AddSeparatorTo(strip);
             new NavigateFirstPageCommand().AddTo(this, strip);
             new NavigatePreviousPageCommand().AddTo(this, strip);

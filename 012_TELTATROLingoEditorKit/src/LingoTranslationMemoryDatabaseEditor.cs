@@ -119,10 +119,10 @@ namespace TELTATRO.LingoEditorKit
             TranslationMemoryController controller = TranslationMemoryController.Create(this.CurrentUrl);
 
             // A missing controller or database wrapper is turned into an exception naming the
-            // connection URL.
+            // URL that failed.
             if (controller == null || controller.DatabaseWrapper == null)
             {
-                throw new ApplicationException(string.Format("Failed to connect to the Translation Memory {0}", this.TranslationMemory.ConnectionUrl));
+                throw new ApplicationException(string.Format("Failed to connect to the Translation Memory {0}", this.CurrentUrl));
             }
 
             return controller.DatabaseWrapper;
@@ -321,7 +321,7 @@ namespace TELTATRO.LingoEditorKit
             targetrow.Cells["TargetLanguage"].Value = XmlLanguageManager.Shared.GetName(tu[1].Language);
             targetrow.Cells["TargetLanguage"].Tag = tu[1].Root;
 
-            this.SourceSegmentTable.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
+            this.TargetSegmentTable.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells;
             targetrow.Cells["Translation"].Value = tu[1].TokenizedString.DisplayString;
             targetrow.Cells["Translation"].Tag = tu[1].TokenizedString;
 
@@ -559,7 +559,7 @@ namespace TELTATRO.LingoEditorKit
         {
             // The filter is saved in the registry before the reload so SearchAndLoad can use the
             // new search criteria.
-            this.Registry.SetAttribute("filter", updatedSearch);
+            this.Registry.SetAttribute("Filter", updatedSearch);
             this.SearchAndLoad();
             this.SelectTargetCellByText(updatedSearch);
         }

@@ -220,6 +220,7 @@ namespace TELTATRO.AppKit {
             ParentEditor = parent;
             if (parent != null && contained)
                 parent.mContainedEditors.Add(this);
+            SettleCapabilities();
             Init();
         }
 
@@ -227,7 +228,7 @@ namespace TELTATRO.AppKit {
         /// Settles the capabilities and builds the info bar and tool strip.
         /// </summary>
         public virtual void Init() {
-            PostInitCapabilities();
+            SettleCapabilities();
             BuildDocks();
             BuildInfoBar();
             BuildStatusBar();
@@ -244,6 +245,21 @@ namespace TELTATRO.AppKit {
                 BuildNotifyIcon();
             }
             ReloadToolStrips();
+        }
+
+        bool mCapabilitiesSettled;
+
+        /// <summary>
+        /// Runs PostInitCapabilities once, before the editor builds its views (an editor whose
+        /// Init doesn't call the base one has it from Init(arg, parent, contained)).
+        /// </summary>
+        void SettleCapabilities()
+        {
+            if (!mCapabilitiesSettled)
+            {
+                mCapabilitiesSettled = true;
+                PostInitCapabilities();
+            }
         }
 
         /// <summary>
