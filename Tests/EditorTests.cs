@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Windows.Forms;
+using System.Xml;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoEditorKit;
@@ -41,6 +43,30 @@ namespace Lingo.Tests
             Assert.IsType<LingoIndexEditor>(LingoEditor.CreateEditor(new Url(Write("d.lindex", "")), project));
             Assert.IsType<LingoConceptEditor>(LingoEditor.CreateEditor(new Url(Write("e.lconcept", "")), project));
             Assert.Null(LingoEditor.CreateEditor(new Url(Write("f.txt", "")) { OpenAs = "text" }, project));
+        }
+    
+        [Fact]
+        public void ThePreviewShowsTheSourceAndTranslatedTopicsWithTheirTitles()
+        {
+            LingoProject project = LingoProject.CreateNew(new Url(Path.Combine(mFolder, "Demo.liprj")), "en", "de", new IUrl[0]);
+            IUrl source = project.SourceFolder.AddFolder("first.htm");
+            IUrl target = project.GetTargetUrl(source);
+            foreach (var topic in new[] { new[] { source.ToFileSystemPath(), "Welcome", "Hello" }, new[] { target.ToFileSystemPath(), "Willkommen", "Hallo" } })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(topic[0]));
+                File.WriteAllText(topic[0], "<?xml version=\"1.0\"?><html xmlns=\"http://www.w3.org/1999/xhtml\"><head><title>" + topic[1] + "</title></head><body><p>" + topic[2] + "</p></body></html>");
+            }
+            var editor = new LingoTopicEditor(project) { CurrentUrl = target };
+            editor.Document = new XmlDocument();
+            editor.Document.Load(target.ToFileSystemPath());
+
+            var preview = new PreviewPaneView();
+            preview.Init(editor);
+            preview.Open(source, target);
+            preview.UpdateUI();
+
+            Assert.Equal("Source Title: Welcome", Ui.Find<TextBox>(preview, "mSourceTitle").Text);
+            Assert.Equal("Translated Title: Willkommen", Ui.Find<TextBox>(preview, "mTitle").Text);
         }
     }
 }

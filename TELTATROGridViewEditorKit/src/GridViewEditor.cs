@@ -48,7 +48,26 @@ namespace TELTATRO.GridViewEditorKit {
         /// </summary>
         public List<object> Rows { get { return mRows; } }
 
-        public GridViewPaneView GridView { get; protected set; }
+        /// <summary>
+        /// The grid the rows show in; a grid set here belongs to the editor.
+        /// </summary>
+        public GridViewPaneView GridView
+        {
+            get
+            {
+                return mGridView;
+            }
+            protected set
+            {
+                mGridView = value;
+                if (value != null)
+                {
+                    value.Editor = this;
+                }
+            }
+        }
+
+        GridViewPaneView mGridView;
 
         /// <summary>
         /// The element whose child elements are the rows: the root of DatabaseDocument, else of Document.

@@ -12,7 +12,16 @@ namespace TELTATRO.GridViewEditorKit {
     /// undoable operation of the editor.
     /// </summary>
     public class GridViewPaneView : CustomDataGridView, IResponder {
-        public GridViewEditor Editor { get; set; }
+        GridViewEditor mEditor;
+
+        /// <summary>
+        /// The editor of the grid: the one set, else the grid editor it sits in.
+        /// </summary>
+        public GridViewEditor Editor
+        {
+            get { return mEditor ?? CommandRouter.FindEditor(this) as GridViewEditor; }
+            set { mEditor = value; }
+        }
 
         /// <summary>
         /// The editor the grid's operations belong to.
