@@ -453,7 +453,7 @@ namespace TELTATRO.LingoEditorKit
 
 		/// <summary>
 		/// The project's source and current languages are read through reflection on the
-		/// LingoProject type in the TELTATRO.LingoProjectKit assembly found in the application
+		/// TELTATRO.LingoProjectKit.LingoProject type in the TELTATRO.Kits assembly found in the application
 		/// folder. ApplicationException is thrown when that file does not exist.
 		/// </summary>
 		private LanguagePair GetLanguagesFromProject(IProject proj)
@@ -463,7 +463,7 @@ namespace TELTATRO.LingoEditorKit
 			string curlangprop = "Language";
 			string sourcelangprop = "SourceLanguage";
 
-			Url url = new Url(string.Format("app:{0}.dll", assemblyname));
+			Url url = new Url("app:TELTATRO.Kits.dll");
 			if (!url.DoesFileExist())
 				throw new ApplicationException();
 			Assembly assem = Assembly.LoadFile(url.ToFileSystemPath());

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using TELTATRO.SpellCheckKit;
 using WeCantSpell.Hunspell;
 
@@ -16,6 +18,15 @@ namespace TELTATRO.LingoEditorKit
         {
             WordList dictionary = DictionaryController.GetInstance().GetDictionary(languageCode);
             return dictionary != null && !dictionary.Check(word) && (ignoredWords == null || !ignoredWords.Contains(word));
+        }
+
+        /// <summary>
+        /// The dictionary's suggestions for word, best first; none without a dictionary.
+        /// </summary>
+        public static IEnumerable<string> Suggest(string languageCode, string word)
+        {
+            WordList dictionary = DictionaryController.GetInstance().GetDictionary(languageCode);
+            return dictionary == null ? Enumerable.Empty<string>() : dictionary.Suggest(word);
         }
     }
 }

@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using TELTATRO.AppKit;
+using TELTATRO.LexiconKit;
 using TELTATRO.SpellCheckKit;
 using TELTATRO.TextUtilitiesKit;
 using TELTATRO.XmlTextApi;
@@ -47,6 +48,11 @@ namespace TELTATRO.LingoEditorKit
         /// Words the spell check lets pass.
         /// </summary>
         public IgnoredWordsDictionary IgnoredWords { get; set; }
+
+        /// <summary>
+        /// Where the spelling commands of the box's context menu go (the pane view it edits for).
+        /// </summary>
+        public IResponder Responder { get; set; }
 
         /// <summary>
         /// The language whose dictionary the spell check uses.
@@ -198,6 +204,51 @@ namespace TELTATRO.LingoEditorKit
                 TextDecoration underline = new TextDecoration { Location = TextDecorationLocation.Underline, Pen = new Pen(Brushes.Red, 1) };
                 return new TextDecorationCollection { underline };
             }
+        }
+
+        /// <summary>
+        /// Over a misspelled word the context menu offers the dictionary's suggestions (each
+        /// EditSpellingReplaceWithThisTextCommand with a SpellSuggestion) and Ignore All
+        /// (ToolsSpellCheckIgnoreAllCommand with an IgnoredWordsCandidate); elsewhere the
+        /// standard menu shows.
+        /// </summary>
+        protected override void OnContextMenuOpening(ContextMenuEventArgs e)
+        {
+            ContextMenu = null;
+            TextPointer position = GetPositionFromPoint(new Point(e.CursorLeft, e.CursorTop), true);
+            Run run = position == null ? null : position.Parent as Run;
+            if (SpellCheckEnabled && LanguageCode != null && Responder != null && run != null)
+            {
+                int offset = run.ContentStart.GetOffsetToPosition(position);
+                Match word = Regex.Matches(run.Text, @"\w+").Cast<Match>().FirstOrDefault(m => m.Index <= offset && offset <= m.Index + m.Length);
+                if (word != null && SpellChecker.IsMisspelled(LanguageCode, word.Value, IgnoredWords))
+                {
+                    TextRange range = new TextRange(run.ContentStart.GetPositionAtOffset(word.Index), run.ContentStart.GetPositionAtOffset(word.Index + word.Length));
+                    ContextMenu menu = new ContextMenu();
+                    foreach (string suggestion in SpellChecker.Suggest(LanguageCode, word.Value).Take(5))
+                    {
+                        AddMenuItem(menu, suggestion, new EditSpellingReplaceWithThisTextCommand(), new SpellSuggestion(range, suggestion));
+                    }
+                    if (IgnoredWords != null)
+                    {
+                        menu.Items.Add(new Separator());
+                        AddMenuItem(menu, "Ignore All", new ToolsSpellCheckIgnoreAllCommand(), new IgnoredWordsCandidate(IgnoredWords, word.Value));
+                    }
+                    ContextMenu = menu;
+                }
+            }
+            base.OnContextMenuOpening(e);
+        }
+
+        void AddMenuItem(ContextMenu menu, string header, Command command, object argument)
+        {
+            MenuItem item = new MenuItem { Header = header };
+            item.Click += (sender, args) =>
+            {
+                CommandRouter.TryInvoke(Responder, this, command, argument);
+                MarkMisspelledWords();
+            };
+            menu.Items.Add(item);
         }
 
         /// <summary>

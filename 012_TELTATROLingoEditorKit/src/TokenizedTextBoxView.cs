@@ -13,7 +13,7 @@ namespace TELTATRO.LingoEditorKit
         public TokenizedTextBoxView(string language, BaseLingoEditorPaneView owner)
         {
             Owner = owner;
-            TextBox = new TokenizedTextBox { LanguageCode = language };
+            TextBox = new TokenizedTextBox { LanguageCode = language, Responder = owner };
             if (!string.IsNullOrEmpty(language))
             {
                 Language = System.Windows.Markup.XmlLanguage.GetLanguage(language);
