@@ -7,6 +7,7 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
     /// <summary>
     /// Looks up the suggestions for one row's source segment on a worker thread. Results may be
     /// filled before the start; the look-up adds the memory's suggestions and sorts them best first.
+    /// Cancelling it (Editor.AbortBackgroundWorkers) keeps its results from being reported.
     /// </summary>
     public class SuggestionBackgroundWorker : BackgroundWorker {
         readonly ITranslationMemoryController mTranslationMemory;
@@ -20,6 +21,7 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             Segment = segment;
             mTargetLanguage = targetLanguage;
             Results = new List<ITranslationSuggestion>();
+            WorkerSupportsCancellation = true;
         }
 
         public int RowIndex { get; private set; }
@@ -30,10 +32,21 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
 
         protected override void OnDoWork(DoWorkEventArgs e) {
             base.OnDoWork(e);
-            if (mTranslationMemory == null)
+            if (mTranslationMemory == null || CancellationPending)
                 return;
             List<ITranslationSuggestion> found = mTranslationMemory.FindSuggestions(mSourceLanguage, Segment, mTargetLanguage);
             Results = Results.Union(found).OrderByDescending(s => s.Rank).ToList();
+        }
+
+        /// <summary>
+        /// A worker aborted (CancelAsync) reports nothing: its row may belong to a page no longer shown.
+        /// </summary>
+        protected override void OnRunWorkerCompleted(RunWorkerCompletedEventArgs e)
+        {
+            if (!CancellationPending)
+            {
+                base.OnRunWorkerCompleted(e);
+            }
         }
     }
 }
