@@ -225,7 +225,8 @@ namespace TELTATRO.AppKit {
         }
 
         /// <summary>
-        /// Settles the capabilities and builds the info bar and tool strip.
+        /// Settles the capabilities, builds the docks, bars, menu and accelerators, and loads the
+        /// editor's settings.
         /// </summary>
         public virtual void Init() {
             SettleCapabilities();
@@ -614,11 +615,31 @@ namespace TELTATRO.AppKit {
         /// </summary>
         public int DisableUIUpdates { get; set; }
 
-        public bool SupportsTranslationMemory { get; set; }
+        bool? mSupportsTranslationMemory;
+        bool? mSupportsTermbase;
+        bool? mSupportsHyphenation;
 
-        public bool SupportsTermbase { get; set; }
+        /// <summary>
+        /// The program works with translation memories, termbases, hyphenation; an editor not told
+        /// does as the editor holding it.
+        /// </summary>
+        public bool SupportsTranslationMemory
+        {
+            get { return mSupportsTranslationMemory ?? (ParentEditor != null && ParentEditor.SupportsTranslationMemory); }
+            set { mSupportsTranslationMemory = value; }
+        }
 
-        public bool SupportsHyphenation { get; set; }
+        public bool SupportsTermbase
+        {
+            get { return mSupportsTermbase ?? (ParentEditor != null && ParentEditor.SupportsTermbase); }
+            set { mSupportsTermbase = value; }
+        }
+
+        public bool SupportsHyphenation
+        {
+            get { return mSupportsHyphenation ?? (ParentEditor != null && ParentEditor.SupportsHyphenation); }
+            set { mSupportsHyphenation = value; }
+        }
 
         /// <summary>
         /// The editor's own panes need a pane dock; the editor holding this one offers its own.
@@ -918,7 +939,7 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Fills pane with its view (NewPaneView).
         /// </summary>
-        public void LoadPaneView(Pane pane)
+        public virtual void LoadPaneView(Pane pane)
         {
             pane.View = NewPaneView(pane);
         }
