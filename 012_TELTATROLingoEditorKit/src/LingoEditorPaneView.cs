@@ -32,6 +32,8 @@ namespace TELTATRO.LingoEditorKit
             {
                 SourceSegmentEditor = new TokenizedTextBoxView(SourceLanguage, this);
                 TargetSegmentEditor = new TokenizedTextBoxView(TargetLanguage, this);
+                SourceSegmentEditor.TextBox.IsReadOnly = true;
+                TargetSegmentEditor.SpellCheckEnabled = ed.TorbeTraSpellCheckEnabled;
                 TargetSegmentEditor.TextBox.TokenizedStringChange += TargetSegmentEditor_TokenizedStringChanged;
                 SourceSegmentTable.Editor = ed;
                 TargetSegmentTable.Editor = ed;
@@ -55,7 +57,8 @@ namespace TELTATRO.LingoEditorKit
         }
 
         /// <summary>
-        /// The user's edit of the translation becomes the row's new translation.
+        /// The user's edit of the translation (typed, or replaced by find and replace) goes into
+        /// the row at once, as in the database editor's pane.
         /// </summary>
         void TargetSegmentEditor_TokenizedStringChanged(object sender, TokenizedStringChangedArgs e)
         {
@@ -63,7 +66,8 @@ namespace TELTATRO.LingoEditorKit
             {
                 return;
             }
-            NewTranslation = e.NewValue;
+            mTranslation = e.NewValue;
+            InsertTranslation(false);
             e.Handled = true;
         }
 
