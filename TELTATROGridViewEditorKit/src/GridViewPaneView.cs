@@ -242,8 +242,11 @@ namespace TELTATRO.GridViewEditorKit {
             return this;
         }
 
+        /// <summary>
+        /// The nearest responder holding the grid (the view it is part of, else its editor).
+        /// </summary>
         public IResponder GetNextResponder() {
-            return Editor;
+            return (Parent == null ? null : CommandRouter.FindResponder(Parent)) ?? Editor;
         }
 
         /// <summary>
