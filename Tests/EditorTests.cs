@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoEditorKit;
 using TELTATRO.LingoProjectKit;
+using TELTATRO.LingoTranslationMemoryInterfaceKit;
+using TELTATRO.TextUtilitiesKit;
 using Xunit;
 
 namespace Lingo.Tests
@@ -67,6 +70,39 @@ namespace Lingo.Tests
 
             Assert.Equal("Source Title: Welcome", Ui.Find<TextBox>(preview, "mSourceTitle").Text);
             Assert.Equal("Translated Title: Willkommen", Ui.Find<TextBox>(preview, "mTitle").Text);
+        }
+    
+        /// <summary>
+        /// The translation memory editor (LingoTranslationMemoryDatabaseEditor) searches the
+        /// memory's editor wrapper by language pair, a page (Offset, RowsPerPage) at a time, and
+        /// saves its edited page back through Upload.
+        /// </summary>
+        [Fact]
+        public void TheMemoryEditorSearchesOneLanguagePairAPageAtATimeAndSavesAnEdit()
+        {
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", Environment.MachineName, "SQLEXPRESS"));
+            LingoTranslationMemoryController tm = TranslationMemoryTests.NewTm("EditorTm" + Guid.NewGuid().ToString("N").Substring(0, 8));
+            TranslationMemoryTests.Upload(tm, "Save the file.", "Speichern Sie die Datei.", "Print now.", "Jetzt drucken.", "Close the window.", "Schliessen Sie das Fenster.");
+            new BatchUploadController("en", "fr", tm, OverwriteMode.Always)
+            {
+                TranslationsToUpload = new[] { (ITranslationSuggestion)new TranslationSuggestion(new TokenizedString("Save the file."), new TokenizedString("Enregistrez le fichier."), 100) }.ToList()
+            }.Upload();
+            var wrapper = (LingoTranslationMemoryDatabaseWrapper)tm.DatabaseWrapper;
+            wrapper.ComputeFullCount = true;
+            wrapper.Connect();
+
+            XmlDocument lastPage = wrapper.Search("*", "en", "de", 2, 2);
+            Assert.Equal(3, wrapper.LastFullCount);
+            Assert.Equal(new[] { "Schliessen Sie das Fenster." }, lastPage.SelectNodes("//tuv[lang('de')]/seg").Cast<XmlNode>().Select(n => n.InnerText));
+
+            XmlDocument firstPage = wrapper.Search("*", "en", "de", 0, 2);
+            Assert.Equal(2, firstPage.SelectNodes("//tu").Count);
+            firstPage.SelectSingleNode("//tu[tuv/seg='Save the file.']/tuv[lang('de')]/seg").InnerText = "Datei speichern.";
+            wrapper.Upload(firstPage);
+
+            Assert.Equal("Datei speichern.", tm.FindSuggestions("en", new TokenizedString("Save the file."), "de").First().TargetSegment.DisplayString);
+            Assert.Equal("Enregistrez le fichier.", wrapper.Search("*", "en", "fr", 0, 0).SelectSingleNode("//tuv[lang('fr')]/seg").InnerText);
+            Assert.Equal(3, wrapper.Search("*", "en", "de", 0, 0).SelectNodes("//tu").Count);
         }
     }
 }

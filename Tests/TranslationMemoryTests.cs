@@ -49,14 +49,14 @@ namespace Lingo.Tests {
             return stem + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
-        static LingoTranslationMemoryController NewTm(string name, string user = null) {
+        internal static LingoTranslationMemoryController NewTm(string name, string user = null) {
             using (var installer = new DatabaseInstaller { ServerName = Server, DatabaseName = name, TrustedAuthentication = user == null, Username = user, Password = user == null ? null : "secret&1" }) {
                 installer.SetupDatabase();
                 return (LingoTranslationMemoryController)TranslationMemoryController.Create(installer.ConnectionUrl);
             }
         }
 
-        static void Upload(ITranslationMemoryController tm, params string[] pairs) {
+        internal static void Upload(ITranslationMemoryController tm, params string[] pairs) {
             var upload = new BatchUploadController("en", "de", tm, OverwriteMode.Always) {
                 TranslationsToUpload = Enumerable.Range(0, pairs.Length / 2).Select(i =>
                     (ITranslationSuggestion)new TranslationSuggestion(new TokenizedString(pairs[2 * i]), new TokenizedString(pairs[2 * i + 1]), 100)).ToList()
