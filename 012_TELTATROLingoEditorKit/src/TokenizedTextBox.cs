@@ -162,7 +162,7 @@ namespace TELTATRO.LingoEditorKit
         }
 
         /// <summary>
-        /// Underlines with a red wavy line the words of the runs that the language's dictionary
+        /// Underlines in red the words of the runs that the language's dictionary
         /// doesn't know and IgnoredWords doesn't hold.
         /// </summary>
         void MarkMisspelledWords()
@@ -172,23 +172,26 @@ namespace TELTATRO.LingoEditorKit
             try
             {
                 TextRange all = new TextRange(Document.ContentStart, Document.ContentEnd);
-                all.ApplyPropertyValue(Inline.TextDecorationsProperty, null);
+                all.ApplyPropertyValue(Inline.TextDecorationsProperty, new TextDecorationCollection());
                 if (!SpellCheckEnabled || LanguageCode == null)
                 {
                     return;
                 }
+                List<TextRange> misspelled = new List<TextRange>();
                 foreach (Run run in Document.Blocks.OfType<Paragraph>().SelectMany(p => p.Inlines.OfType<Run>()).ToList())
                 {
                     foreach (Match word in Regex.Matches(run.Text, @"\w+"))
                     {
-                        if (!SpellChecker.IsMisspelled(LanguageCode, word.Value, IgnoredWords))
+                        if (SpellChecker.IsMisspelled(LanguageCode, word.Value, IgnoredWords))
                         {
-                            continue;
+                            misspelled.Add(new TextRange(run.ContentStart.GetPositionAtOffset(word.Index), run.ContentStart.GetPositionAtOffset(word.Index + word.Length)));
                         }
-                        TextPointer start = run.ContentStart.GetPositionAtOffset(word.Index);
-                        TextPointer end = run.ContentStart.GetPositionAtOffset(word.Index + word.Length);
-                        new TextRange(start, end).ApplyPropertyValue(Inline.TextDecorationsProperty, MisspelledDecoration);
                     }
+                }
+                // The ranges are all found before any is marked: marking splits the runs.
+                foreach (TextRange range in misspelled)
+                {
+                    range.ApplyPropertyValue(Inline.TextDecorationsProperty, MisspelledDecoration);
                 }
             }
             finally
