@@ -915,37 +915,17 @@ namespace TELTATRO.AppKit {
 
         /// <summary>
         /// Opens url in a contained editor of the root editor (one already showing it, else a new
-        /// one, OpenContainedEditor) and shows the place the url names; null when none opens it.
+        /// one of the kind the root picks) and shows the place the url names.
         /// </summary>
         public Editor OpenEditorForUrl(IUrl url)
         {
             Editor root = RootEditor;
-            Editor editor = root.FindContainedEditor(url);
-            if (editor == null && root.OpenContainedEditor(url))
-            {
-                editor = root.FindContainedEditor(url);
-            }
+            Editor editor = root.FindContainedEditor(url) ?? root.NewContainedEditor(url);
             if (editor != null)
             {
                 editor.SelectFromUrl(url);
             }
             return editor;
-        }
-
-        /// <summary>
-        /// Opens url in a new contained editor of the kind NewContainedEditor picks; false when it
-        /// picks none.
-        /// </summary>
-        public virtual bool OpenContainedEditor(IUrl url)
-        {
-            Editor editor = NewContainedEditor(url);
-            if (editor == null)
-            {
-                return false;
-            }
-            editor.Init(url, this, true);
-            editor.Run();
-            return true;
         }
 
         /// <summary>
