@@ -642,11 +642,12 @@ namespace TELTATRO.AppKit {
         }
 
         /// <summary>
-        /// The editor's own panes need a pane dock; the editor holding this one offers its own.
+        /// The editor's views go into panes only when it is a pane dock itself; else they go into
+        /// its body (EditorBody).
         /// </summary>
         protected virtual void BuildDocks()
         {
-            if (CanUsePanes && !(RootEditor is IPaneDock))
+            if (CanUsePanes && !(this is IPaneDock))
             {
                 CanUsePanes = false;
             }
