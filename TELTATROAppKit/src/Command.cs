@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
@@ -109,6 +110,26 @@ namespace TELTATRO.AppKit {
             }
             else if (item != null) {
                 item.Click += (sender, e) => CommandRouter.TryInvoke(editor, item, this);
+            }
+            else if (PrimaryControlType == CommandControlType.ComboBox) {
+                item = NewComboBox(editor, strip);
+            }
+            else if (PrimaryControlType == CommandControlType.DropDownButton) {
+                ToolStripDropDownButton button = new ToolStripDropDownButton(PlainTitle(Caption), Image);
+                button.DisplayStyle = Image == null ? ToolStripItemDisplayStyle.Text : DisplayStyle;
+                button.DropDownOpening += (sender, e) => {
+                    DialogItemList items = LoadItems(editor, button);
+                    if (items == null)
+                        return;
+                    button.DropDownItems.Clear();
+                    foreach (DialogItem choice in items) {
+                        ToolStripMenuItem menuItem = new ToolStripMenuItem(choice.Label);
+                        object value = choice.Value;
+                        menuItem.Click += (s, args) => CommandRouter.TryInvoke(editor, menuItem, this, value);
+                        button.DropDownItems.Add(menuItem);
+                    }
+                };
+                item = button;
             }
             else if (PrimaryControlType == CommandControlType.LabeledTextBox) {
                 ToolStripTextBox box = new ToolStripTextBox();
@@ -227,6 +248,80 @@ namespace TELTATRO.AppKit {
             item.Tag = this;
             item.Click += (sender, e) => CommandRouter.TryInvoke(responder, item, this, argument);
             items.Insert(Math.Min(index, items.Count), item);
+        }
+
+        /// <summary>
+        /// A list box (its Label before it) whose choices, the handler's Items, load as it drops
+        /// down; choosing one runs the command with the choice's value.
+        /// </summary>
+        ToolStripComboBox NewComboBox(Editor editor, ToolStrip strip)
+        {
+            if (!string.IsNullOrEmpty(Label))
+            {
+                strip.Items.Add(new ToolStripLabel(Label));
+            }
+            ToolStripComboBox box = new ToolStripComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+            if (Width > 0)
+            {
+                box.Width = Width;
+            }
+            bool loading = false;
+            box.DropDown += (sender, e) =>
+            {
+                DialogItemList items = LoadItems(editor, box);
+                if (items == null)
+                {
+                    return;
+                }
+                loading = true;
+                object selected = box.SelectedItem == null ? null : ((DialogItem)box.SelectedItem).Value;
+                box.Items.Clear();
+                box.Items.AddRange(items.ToArray());
+                SelectValue(box, selected);
+                loading = false;
+            };
+            box.SelectedIndexChanged += (sender, e) =>
+            {
+                DialogItem choice = box.SelectedItem as DialogItem;
+                if (!loading && choice != null && box.DroppedDown)
+                {
+                    CommandRouter.TryInvoke(editor, box, this, choice.Value);
+                }
+            };
+            return box;
+        }
+
+        /// <summary>
+        /// The choices the handler of the command offers at editor (an update pass asking for Items).
+        /// </summary>
+        DialogItemList LoadItems(Editor editor, ToolStripItem sender)
+        {
+            CommandContext cc = new CommandContext(this, sender, null, true);
+            cc.LoadNewItems = true;
+            return CommandRouter.Route(editor, cc) ? cc.Items : null;
+        }
+
+        /// <summary>
+        /// Selects the choice of box whose value equals value; shows value alone when no choice has it.
+        /// </summary>
+        internal static void SelectValue(ToolStripComboBox box, object value)
+        {
+            if (value == null)
+            {
+                return;
+            }
+            foreach (DialogItem choice in box.Items.OfType<DialogItem>())
+            {
+                if (value.Equals(choice.Value))
+                {
+                    box.SelectedItem = choice;
+                    return;
+                }
+            }
+            DialogItem shown = new DialogItem(value, value.ToString());
+            box.Items.Clear();
+            box.Items.Add(shown);
+            box.SelectedItem = shown;
         }
     }
 }

@@ -467,21 +467,18 @@ namespace TELTATRO.AppKit {
                 if (command == null)
                     continue;
                 CommandContext cc = new CommandContext(command, item, null, true);
-                cc.LoadNewItems = item is ToolStripDropDownItem;
                 bool handled = CommandRouter.Route(this, cc);
                 ToolStripButton button = item as ToolStripButton;
                 if (button != null)
                     button.Checked = cc.Checked;
                 if (cc.Caption != null)
                     item.Text = cc.Caption;
-                ToolStripDropDownItem dropDown = item as ToolStripDropDownItem;
-                if (dropDown != null && cc.Items != null) {
-                    dropDown.DropDownItems.Clear();
-                    foreach (DialogItem choice in cc.Items) {
-                        ToolStripMenuItem menuItem = new ToolStripMenuItem(choice.Label);
-                        menuItem.Click += (sender, e) => CommandRouter.TryInvoke(this, menuItem, command, choice.Value);
-                        dropDown.DropDownItems.Add(menuItem);
-                    }
+                ToolStripComboBox box = item as ToolStripComboBox;
+                if (box != null) {
+                    box.Enabled = handled && cc.Enabled;
+                    if (!box.DroppedDown)
+                        Command.SelectValue(box, cc.Value);
+                    continue;
                 }
                 LabeledNumericUpDownToolStripHost host = item as LabeledNumericUpDownToolStripHost;
                 if (host != null) {

@@ -29,5 +29,10 @@ namespace TELTATRO.LingoProjectKit {
         public override int GetHashCode() {
             return Code.GetHashCode();
         }
+
+        public override string ToString()
+        {
+            return Code;
+        }
     }
 }
