@@ -265,7 +265,6 @@ namespace TELTATRO.AppKit {
             {
                 box.Width = Width;
             }
-            bool loading = false;
             box.DropDown += (sender, e) =>
             {
                 DialogItemList items = LoadItems(editor, box);
@@ -273,17 +272,15 @@ namespace TELTATRO.AppKit {
                 {
                     return;
                 }
-                loading = true;
                 object selected = box.SelectedItem == null ? null : ((DialogItem)box.SelectedItem).Value;
                 box.Items.Clear();
                 box.Items.AddRange(items.ToArray());
                 SelectValue(box, selected);
-                loading = false;
             };
-            box.SelectedIndexChanged += (sender, e) =>
+            box.ComboBox.SelectionChangeCommitted += (sender, e) =>
             {
                 DialogItem choice = box.SelectedItem as DialogItem;
-                if (!loading && choice != null && box.DroppedDown)
+                if (choice != null)
                 {
                     CommandRouter.TryInvoke(editor, box, this, choice.Value);
                 }
