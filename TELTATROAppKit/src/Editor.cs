@@ -769,9 +769,15 @@ namespace TELTATRO.AppKit {
             AddAccelerator(command, command.ShortcutKeys);
         }
 
+        /// <summary>
+        /// Binds keys to command (a command without keys gets none).
+        /// </summary>
         public void AddAccelerator(Command command, Keys keys)
         {
-            mAccelerators[keys] = command;
+            if (keys != Keys.None)
+            {
+                mAccelerators[keys] = command;
+            }
         }
 
         /// <summary>
