@@ -1262,7 +1262,7 @@ namespace TELTATRO.LingoEditorKit
                     matches = this.Editor.TranslationCache[item.ExactMatch.SourceSegment];
                     // Entries with the same source and target text but a different rank are
                     // dropped, so that the new exact match is not listed twice.
-                    var inCache = matches.Where(t => t.Rank != item.ExactMatch.Rank && t.SourceSegment == item.ExactMatch.SourceSegment && t.TargetSegment == item.ExactMatch.TargetSegment).ToList();
+                    var inCache = matches.Where(t => t.Rank != item.ExactMatch.Rank && t.SourceSegment.Equals(item.ExactMatch.SourceSegment) && t.TargetSegment.Equals(item.ExactMatch.TargetSegment)).ToList();
                     // After removing those entries, the rest are ordered best first and the exact
                     // match goes in front.
                     matches = matches.Except(inCache).OrderByDescending(t => t.Rank).ToList();
