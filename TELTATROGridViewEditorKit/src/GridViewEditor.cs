@@ -313,6 +313,20 @@ namespace TELTATRO.GridViewEditorKit {
         }
 
         /// <summary>
+        /// ("row", index, "attribute", name): the value of the row's column (GetRowColumn); other
+        /// paths as the editor's.
+        /// </summary>
+        public override object TryGetProperty(PropertyPath path, object defValue)
+        {
+            int index;
+            if (path.TryGetAt(0) == "row" && path.TryGetAt(2) == "attribute" && int.TryParse(path.TryGetAt(1), out index))
+            {
+                return GetRowColumn(index, path.TryGetAt(3), path) ?? defValue;
+            }
+            return base.TryGetProperty(path, defValue);
+        }
+
+        /// <summary>
         /// The value of attribute in the row at source index.
         /// </summary>
         public object GetRowColumn(int index, string attribute)
