@@ -411,6 +411,18 @@ namespace TELTATRO.GridViewEditorKit {
         }
 
         /// <summary>
+        /// Emptied (a new page or search is loading), the grid's next search starts at its top.
+        /// </summary>
+        protected override void OnRowsRemoved(DataGridViewRowsRemovedEventArgs e)
+        {
+            base.OnRowsRemoved(e);
+            if (Rows.Count == 0)
+            {
+                ClearCurrentFindSelection();
+            }
+        }
+
+        /// <summary>
         /// The next search starts at the top of the grid.
         /// </summary>
         public void ClearCurrentFindSelection()
