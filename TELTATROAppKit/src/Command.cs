@@ -111,25 +111,13 @@ namespace TELTATRO.AppKit {
             else if (item != null) {
                 item.Click += (sender, e) => CommandRouter.TryInvoke(editor, item, this);
             }
-            else if (PrimaryControlType == CommandControlType.ComboBox) {
+            else if (PrimaryControlType == CommandControlType.ComboBox)
+            {
                 item = NewComboBox(editor, strip);
             }
-            else if (PrimaryControlType == CommandControlType.DropDownButton) {
-                ToolStripDropDownButton button = new ToolStripDropDownButton(PlainTitle(Caption), Image);
-                button.DisplayStyle = Image == null ? ToolStripItemDisplayStyle.Text : DisplayStyle;
-                button.DropDownOpening += (sender, e) => {
-                    DialogItemList items = LoadItems(editor, button);
-                    if (items == null)
-                        return;
-                    button.DropDownItems.Clear();
-                    foreach (DialogItem choice in items) {
-                        ToolStripMenuItem menuItem = new ToolStripMenuItem(choice.Label);
-                        object value = choice.Value;
-                        menuItem.Click += (s, args) => CommandRouter.TryInvoke(editor, menuItem, this, value);
-                        button.DropDownItems.Add(menuItem);
-                    }
-                };
-                item = button;
+            else if (PrimaryControlType == CommandControlType.DropDownButton)
+            {
+                item = NewDropDownButton(editor);
             }
             else if (PrimaryControlType == CommandControlType.LabeledTextBox) {
                 ToolStripTextBox box = new ToolStripTextBox();
@@ -248,6 +236,33 @@ namespace TELTATRO.AppKit {
             item.Tag = this;
             item.Click += (sender, e) => CommandRouter.TryInvoke(responder, item, this, argument);
             items.Insert(Math.Min(index, items.Count), item);
+        }
+
+        /// <summary>
+        /// A drop-down button whose items, the handler's Items, load as it opens; choosing one runs
+        /// the command with the item's value.
+        /// </summary>
+        ToolStripDropDownButton NewDropDownButton(Editor editor)
+        {
+            ToolStripDropDownButton button = new ToolStripDropDownButton(PlainTitle(Caption), Image);
+            button.DisplayStyle = Image == null ? ToolStripItemDisplayStyle.Text : DisplayStyle;
+            button.DropDownOpening += (sender, e) =>
+            {
+                DialogItemList items = LoadItems(editor, button);
+                if (items == null)
+                {
+                    return;
+                }
+                button.DropDownItems.Clear();
+                foreach (DialogItem choice in items)
+                {
+                    ToolStripMenuItem menuItem = new ToolStripMenuItem(choice.Label);
+                    object value = choice.Value;
+                    menuItem.Click += (s, args) => CommandRouter.TryInvoke(editor, menuItem, this, value);
+                    button.DropDownItems.Add(menuItem);
+                }
+            };
+            return button;
         }
 
         /// <summary>

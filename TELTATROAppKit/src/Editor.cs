@@ -474,10 +474,13 @@ namespace TELTATRO.AppKit {
                 if (cc.Caption != null)
                     item.Text = cc.Caption;
                 ToolStripComboBox box = item as ToolStripComboBox;
-                if (box != null) {
+                if (box != null)
+                {
                     box.Enabled = handled && cc.Enabled;
                     if (!box.DroppedDown)
+                    {
                         Command.SelectValue(box, cc.Value);
+                    }
                     continue;
                 }
                 LabeledNumericUpDownToolStripHost host = item as LabeledNumericUpDownToolStripHost;

@@ -33,11 +33,18 @@ namespace TELTATRO.AppKit {
         /// </summary>
         public event EventHandler ValueEntered;
 
-        public decimal Minimum {
-            get { return mNumber.Minimum; }
-            set {
+        public decimal Minimum
+        {
+            get
+            {
+                return mNumber.Minimum;
+            }
+            set
+            {
                 if (value > mNumber.Maximum)
+                {
                     mNumber.Maximum = value;
+                }
                 mNumber.Minimum = value;
             }
         }
