@@ -48,7 +48,26 @@ namespace TELTATRO.GridViewEditorKit {
         /// </summary>
         public List<object> Rows { get { return mRows; } }
 
-        public GridViewPaneView GridView { get; protected set; }
+        /// <summary>
+        /// The grid the rows show in; a grid set here belongs to the editor.
+        /// </summary>
+        public GridViewPaneView GridView
+        {
+            get
+            {
+                return mGridView;
+            }
+            protected set
+            {
+                mGridView = value;
+                if (value != null)
+                {
+                    value.Editor = this;
+                }
+            }
+        }
+
+        GridViewPaneView mGridView;
 
         /// <summary>
         /// The element whose child elements are the rows: the root of DatabaseDocument, else of Document.
@@ -291,6 +310,20 @@ namespace TELTATRO.GridViewEditorKit {
             XmlNode node = GetNodeAt(index);
             SetColumn(node, attribute, value as string);
             return GetDisplayColumn(node, attribute);
+        }
+
+        /// <summary>
+        /// ("row", index, "attribute", name): the value of the row's column (GetRowColumn); other
+        /// paths as the editor's.
+        /// </summary>
+        public override object TryGetProperty(PropertyPath path, object defValue)
+        {
+            int index;
+            if (path.TryGetAt(0) == "row" && path.TryGetAt(2) == "attribute" && int.TryParse(path.TryGetAt(1), out index))
+            {
+                return GetRowColumn(index, path.TryGetAt(3), path) ?? defValue;
+            }
+            return base.TryGetProperty(path, defValue);
         }
 
         /// <summary>

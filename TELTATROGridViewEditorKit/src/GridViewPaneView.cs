@@ -12,7 +12,16 @@ namespace TELTATRO.GridViewEditorKit {
     /// undoable operation of the editor.
     /// </summary>
     public class GridViewPaneView : CustomDataGridView, IResponder {
-        public GridViewEditor Editor { get; set; }
+        GridViewEditor mEditor;
+
+        /// <summary>
+        /// The editor of the grid: the one set, else the grid editor it sits in.
+        /// </summary>
+        public GridViewEditor Editor
+        {
+            get { return mEditor ?? CommandRouter.FindEditor(this) as GridViewEditor; }
+            set { mEditor = value; }
+        }
 
         /// <summary>
         /// The editor the grid's operations belong to.
@@ -233,8 +242,11 @@ namespace TELTATRO.GridViewEditorKit {
             return this;
         }
 
+        /// <summary>
+        /// The nearest responder holding the grid (the view it is part of, else its editor).
+        /// </summary>
         public IResponder GetNextResponder() {
-            return Editor;
+            return (Parent == null ? null : CommandRouter.FindResponder(Parent)) ?? Editor;
         }
 
         /// <summary>
@@ -396,6 +408,18 @@ namespace TELTATRO.GridViewEditorKit {
             mFindRow = cell.RowIndex;
             mFindColumn = cell.ColumnIndex;
             mFindOffset = fs.NodeRange.FromPath[3] + fs.Length;
+        }
+
+        /// <summary>
+        /// Emptied (a new page or search is loading), the grid's next search starts at its top.
+        /// </summary>
+        protected override void OnRowsRemoved(DataGridViewRowsRemovedEventArgs e)
+        {
+            base.OnRowsRemoved(e);
+            if (Rows.Count == 0)
+            {
+                ClearCurrentFindSelection();
+            }
         }
 
         /// <summary>
