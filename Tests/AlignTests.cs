@@ -20,7 +20,7 @@ namespace Lingo.Tests
 {
     public class AlignTests : IDisposable
     {
-        static readonly string Server = Environment.MachineName + @"\SQLEXPRESS";
+        static readonly string smServer = Environment.MachineName + @"\SQLEXPRESS";
         readonly string mFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "align" + Guid.NewGuid().ToString("N"))).FullName;
         readonly Form mForm = new Form();
 
@@ -111,7 +111,7 @@ namespace Lingo.Tests
 
         static LingoTranslationMemoryController NewTm()
         {
-            using (var installer = new DatabaseInstaller { ServerName = Server, DatabaseName = "Align" + Guid.NewGuid().ToString("N").Substring(0, 8), TrustedAuthentication = true })
+            using (var installer = new DatabaseInstaller { ServerName = smServer, DatabaseName = "Align" + Guid.NewGuid().ToString("N").Substring(0, 8), TrustedAuthentication = true })
             {
                 installer.SetupDatabase();
                 return (LingoTranslationMemoryController)TranslationMemoryController.Create(installer.ConnectionUrl);

@@ -35,13 +35,13 @@ namespace Lingo.Tests {
     }
 
     public class TranslationMemoryTests {
-        static readonly string Server = Environment.MachineName + @"\SQLEXPRESS";
+        static readonly string smServer = Environment.MachineName + @"\SQLEXPRESS";
 
         public TranslationMemoryTests() {
             AssureServer();
         }
 
-        /// <summary>The machine's SQL Server Express instance, as the stand-in keeps it.</summary>
+        /// <summary>The machine's SQL smServer Express instance, as the stand-in keeps it.</summary>
         internal static void AssureServer() {
             Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", Environment.MachineName, "SQLEXPRESS"));
         }
@@ -51,7 +51,7 @@ namespace Lingo.Tests {
         }
 
         internal static LingoTranslationMemoryController NewTm(string name, string user = null) {
-            using (var installer = new DatabaseInstaller { ServerName = Server, DatabaseName = name, TrustedAuthentication = user == null, Username = user, Password = user == null ? null : "secret&1" }) {
+            using (var installer = new DatabaseInstaller { ServerName = smServer, DatabaseName = name, TrustedAuthentication = user == null, Username = user, Password = user == null ? null : "secret&1" }) {
                 installer.SetupDatabase();
                 return (LingoTranslationMemoryController)TranslationMemoryController.Create(installer.ConnectionUrl);
             }
@@ -87,7 +87,7 @@ namespace Lingo.Tests {
             var tm = Assert.IsType<LingoTranslationMemoryController>(admin.TranslationMemory);
             Assert.Equal(1, confirmations);
             Assert.Equal(name, tm.DatabaseName);
-            using (var db = new DatabaseWrapper(Server, name)) {
+            using (var db = new DatabaseWrapper(smServer, name)) {
                 db.ConnectIfNeeded();
                 using (DbCommand count = db.CreateCommand("SELECT COUNT(*) FROM [Languages] WHERE [Code] = 'de-DE'"))
                     Assert.Equal(1L, Convert.ToInt64(count.ExecuteScalar()));
@@ -165,7 +165,7 @@ namespace Lingo.Tests {
 
             new DatabaseDeleter(tm.ConnectionUrl).DeleteDatabase();
 
-            using (var server = new ServerRawSqlWrapper(Server) { IntegratedSecurity = false, Username = "translator", Password = "secret&1" }) {
+            using (var server = new ServerRawSqlWrapper(smServer) { IntegratedSecurity = false, Username = "translator", Password = "secret&1" }) {
                 server.Connect();
                 Assert.False(server.CheckDatabaseExists(name));
             }

@@ -7,14 +7,14 @@ namespace TELTATRO.AppKit {
     /// Resources the whole program shares.
     /// </summary>
     public class ApplicationResources {
-        static readonly ApplicationResources SharedResources = new ApplicationResources();
+        static readonly ApplicationResources smSharedResources = new ApplicationResources();
 
         readonly ExternalImageManager mExternalImageManager = new ExternalImageManager();
 
         ApplicationResources() {
         }
 
-        public static ApplicationResources Shared { get { return SharedResources; } }
+        public static ApplicationResources Shared { get { return smSharedResources; } }
 
         public ExternalImageManager ExternalImageManager { get { return mExternalImageManager; } }
 

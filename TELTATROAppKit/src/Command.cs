@@ -13,7 +13,7 @@ namespace TELTATRO.AppKit {
     /// editors handle a command by its class in their OnCommand.
     /// </summary>
     public abstract class Command {
-        static readonly Dictionary<string, Image> sImages = new Dictionary<string, Image>();
+        static readonly Dictionary<string, Image> smImages = new Dictionary<string, Image>();
 
         string mCaption;
 
@@ -209,7 +209,7 @@ namespace TELTATRO.AppKit {
         {
         }
 
-        static readonly ListedItem sListedItem = new ListedItem();
+        static readonly ListedItem smListedItem = new ListedItem();
 
         /// <summary>
         /// Brings the command items of menu up to date through update passes at editor: enabled,
@@ -217,7 +217,7 @@ namespace TELTATRO.AppKit {
         /// </summary>
         internal static void UpdateMenuItems(Editor editor, ToolStripMenuItem menu)
         {
-            foreach (ToolStripItem listed in menu.DropDownItems.Cast<ToolStripItem>().Where(i => i.Tag == sListedItem).ToList())
+            foreach (ToolStripItem listed in menu.DropDownItems.Cast<ToolStripItem>().Where(i => i.Tag == smListedItem).ToList())
             {
                 menu.DropDownItems.Remove(listed);
                 listed.Dispose();
@@ -253,7 +253,7 @@ namespace TELTATRO.AppKit {
                 {
                     object value = entry.Value;
                     ToolStripMenuItem entryItem = new ToolStripMenuItem(entry.Label);
-                    entryItem.Tag = sListedItem;
+                    entryItem.Tag = smListedItem;
                     entryItem.Click += (sender, e) => CommandRouter.TryInvoke(editor, entryItem, command, value);
                     menu.DropDownItems.Insert(++index, entryItem);
                 }
@@ -272,13 +272,13 @@ namespace TELTATRO.AppKit {
         /// Loads a small image embedded, under resourceName, in the assembly of anchor.
         /// </summary>
         protected Image LoadImage(Type anchor, string resourceName) {
-            lock (sImages) {
+            lock (smImages) {
                 Image image;
-                if (!sImages.TryGetValue(resourceName, out image)) {
+                if (!smImages.TryGetValue(resourceName, out image)) {
                     using (Stream stream = anchor.Assembly.GetManifestResourceStream(resourceName)) {
                         image = stream == null ? null : new Bitmap(stream);
                     }
-                    sImages[resourceName] = image;
+                    smImages[resourceName] = image;
                 }
                 return image;
             }

@@ -9,7 +9,7 @@ namespace TELTATRO.AppKit {
     /// Builds the ribbon's view-model entries from command classes, one entry per caption.
     /// </summary>
     public static class CommonViewModel {
-        static readonly Dictionary<string, ControlData> sData = new Dictionary<string, ControlData>();
+        static readonly Dictionary<string, ControlData> smData = new Dictionary<string, ControlData>();
 
         /// <summary>
         /// A tab or group header.
@@ -77,10 +77,10 @@ namespace TELTATRO.AppKit {
         }
 
         static ControlData GetData(string key, System.Func<ControlData> create) {
-            lock (sData) {
+            lock (smData) {
                 ControlData data;
-                if (!sData.TryGetValue(key, out data))
-                    sData[key] = data = create();
+                if (!smData.TryGetValue(key, out data))
+                    smData[key] = data = create();
                 return data;
             }
         }

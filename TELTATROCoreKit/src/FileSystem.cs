@@ -9,9 +9,9 @@ namespace TELTATRO.CoreKit {
     /// files they name.
     /// </summary>
     public class FileSystem {
-        static readonly FileSystem SharedFileSystem = new FileSystem();
+        static readonly FileSystem smSharedFileSystem = new FileSystem();
 
-        public static FileSystem Shared { get { return SharedFileSystem; } }
+        public static FileSystem Shared { get { return smSharedFileSystem; } }
 
         /// <summary>
         /// Adds to into the files in folder (sorted by path, ignoring case) whose names match one of the

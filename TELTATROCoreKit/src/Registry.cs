@@ -12,15 +12,15 @@ namespace TELTATRO.CoreKit {
     public class Registry {
         public const string CompanyKey = @"Software\TorbeTra";
 
-        static readonly Registry SharedStore = new Registry("Shared");
+        static readonly Registry smSharedStore = new Registry("Shared");
 
         /// <summary>
         /// The one store shared by the whole program; SharedMadCap and SharedTorbeTra are the
         /// names the code also reads it by.
         /// </summary>
-        public static Registry Shared { get { return SharedStore; } }
-        public static Registry SharedMadCap { get { return SharedStore; } }
-        public static Registry SharedTorbeTra { get { return SharedStore; } }
+        public static Registry Shared { get { return smSharedStore; } }
+        public static Registry SharedMadCap { get { return smSharedStore; } }
+        public static Registry SharedTorbeTra { get { return smSharedStore; } }
 
         readonly string mKeyPath;
 

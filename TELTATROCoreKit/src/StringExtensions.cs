@@ -6,7 +6,7 @@ namespace TELTATRO.CoreKit {
     /// Extension methods on strings.
     /// </summary>
     public static class StringExtensions {
-        static readonly Regex TrailingNumber = new Regex(@"(\d+)$");
+        static readonly Regex smTrailingNumber = new Regex(@"(\d+)$");
 
         /// <summary>Whether value occurs in text, ignoring case; a null text contains nothing.</summary>
         public static bool ContainsIgnoreCase(this string text, string value) {
@@ -21,7 +21,7 @@ namespace TELTATRO.CoreKit {
         /// </summary>
         public static int ExtractID(this string id) {
             int number;
-            Match match = id == null ? Match.Empty : TrailingNumber.Match(id);
+            Match match = id == null ? Match.Empty : smTrailingNumber.Match(id);
             return match.Success && int.TryParse(match.Value, out number) ? number : -1;
         }
     }

@@ -11,8 +11,8 @@ namespace TELTATRO.CoreKit {
     /// Schemes other than files and web addresses take query arguments.
     /// </summary>
     public class Url : IUrl {
-        static readonly Regex SchemePattern = new Regex(@"^([A-Za-z][A-Za-z0-9+.\-]+):");
-        static readonly char[] Separators = { '/', '\\' };
+        static readonly Regex smSchemePattern = new Regex(@"^([A-Za-z][A-Za-z0-9+.\-]+):");
+        static readonly char[] smSeparators = { '/', '\\' };
         const string InvalidFileNameChars = "\"<>|:*?\\/";
 
         readonly string mScheme;    // lower case; null for a file path
@@ -22,7 +22,7 @@ namespace TELTATRO.CoreKit {
         public Url(string text) {
             if (text == null)
                 throw new ArgumentNullException("text");
-            Match match = SchemePattern.Match(text);
+            Match match = smSchemePattern.Match(text);
             string scheme = match.Success ? match.Groups[1].Value.ToLowerInvariant() : null;
             if (scheme == "file") {
                 text = new Uri(text).LocalPath;
@@ -83,7 +83,7 @@ namespace TELTATRO.CoreKit {
         string Rest { get { return mScheme == null ? mPlain : mPlain.Substring(mScheme.Length + 1); } }
 
         /// <summary>The plain text without trailing separators, for comparisons.</summary>
-        string Comparable { get { return mPlain.TrimEnd(Separators); } }
+        string Comparable { get { return mPlain.TrimEnd(smSeparators); } }
 
         static StringComparison PathComparison {
             get { return Path.DirectorySeparatorChar == '\\' ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal; }
@@ -117,8 +117,8 @@ namespace TELTATRO.CoreKit {
 
         public string Name {
             get {
-                string trimmed = Rest.TrimEnd(Separators);
-                return trimmed.Substring(trimmed.LastIndexOfAny(Separators) + 1);
+                string trimmed = Rest.TrimEnd(smSeparators);
+                return trimmed.Substring(trimmed.LastIndexOfAny(smSeparators) + 1);
             }
         }
 
@@ -207,7 +207,7 @@ namespace TELTATRO.CoreKit {
                 return new Url(null, Path.Combine(mPlain, name));
             if (Rest.Length == 0)
                 return new Url(mScheme, mPlain + name);
-            return new Url(mScheme, mPlain.TrimEnd(Separators) + "/" + name);
+            return new Url(mScheme, mPlain.TrimEnd(smSeparators) + "/" + name);
         }
 
         public IUrl AddFolder(string name) {
@@ -249,7 +249,7 @@ namespace TELTATRO.CoreKit {
 
         public IUrl ToExtension(string extension) {
             extension = (extension ?? string.Empty).TrimStart('.');
-            string trimmed = mPlain.TrimEnd(Separators);
+            string trimmed = mPlain.TrimEnd(smSeparators);
             string name = NameWithoutExtension + (extension.Length == 0 ? string.Empty : "." + extension);
             return new Url(mScheme, trimmed.Substring(0, trimmed.Length - Name.Length) + name);
         }
@@ -280,10 +280,10 @@ namespace TELTATRO.CoreKit {
         }
 
         public IUrl ToFolder() {
-            string trimmed = mPlain.TrimEnd(Separators);
+            string trimmed = mPlain.TrimEnd(smSeparators);
             int cut = trimmed.Length - Name.Length;
             string folder = trimmed.Substring(0, cut);
-            string withoutSeparator = folder.TrimEnd(Separators);
+            string withoutSeparator = folder.TrimEnd(smSeparators);
             // Keep the separator of a root ("/" or "C:\"), drop it elsewhere.
             if (withoutSeparator.Length > 0 && !withoutSeparator.EndsWith(":"))
                 folder = withoutSeparator;
@@ -302,7 +302,7 @@ namespace TELTATRO.CoreKit {
                 return true;
             if (path.Length <= prefix.Length || !path.StartsWith(prefix, Comparison))
                 return false;
-            return prefix.EndsWith(":") || Array.IndexOf(Separators, path[prefix.Length]) >= 0;
+            return prefix.EndsWith(":") || Array.IndexOf(smSeparators, path[prefix.Length]) >= 0;
         }
 
         public string ToUIString() {

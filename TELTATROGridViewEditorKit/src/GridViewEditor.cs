@@ -14,7 +14,7 @@ namespace TELTATRO.GridViewEditorKit {
     /// saved back through the wrapper's Upload.
     /// </summary>
     public abstract class GridViewEditor : Editor {
-        static readonly ConditionalWeakTable<XmlDocumentFragment, GridViewEditor> sParsed = new ConditionalWeakTable<XmlDocumentFragment, GridViewEditor>();
+        static readonly ConditionalWeakTable<XmlDocumentFragment, GridViewEditor> smParsed = new ConditionalWeakTable<XmlDocumentFragment, GridViewEditor>();
         readonly List<object> mRows = new List<object>();
         Label mEmptyNote;
 
@@ -372,13 +372,13 @@ namespace TELTATRO.GridViewEditorKit {
         public XmlDocumentFragment Parse(string xml) {
             XmlDocumentFragment fragment = RootDataElement.OwnerDocument.CreateDocumentFragment();
             fragment.InnerXml = xml;
-            sParsed.Add(fragment, this);
+            smParsed.Add(fragment, this);
             return fragment;
         }
 
         internal static GridViewEditor ParsedBy(XmlDocumentFragment fragment) {
             GridViewEditor editor;
-            if (!sParsed.TryGetValue(fragment, out editor))
+            if (!smParsed.TryGetValue(fragment, out editor))
                 throw new System.ArgumentException("The fragment was not made by GridViewEditor.Parse.", "fragment");
             return editor;
         }

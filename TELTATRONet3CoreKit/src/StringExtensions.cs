@@ -5,11 +5,11 @@ namespace TELTATRO.Net3CoreKit {
     /// Extension methods on strings.
     /// </summary>
     public static class StringExtensions {
-        static readonly Regex Whitespace = new Regex(@"\s+");
+        static readonly Regex smWhitespace = new Regex(@"\s+");
 
         /// <summary>Replaces each run of white space with one space.</summary>
         public static string ShrinkWhitespace(this string text) {
-            return text == null ? null : Whitespace.Replace(text, " ");
+            return text == null ? null : smWhitespace.Replace(text, " ");
         }
     }
 }

@@ -13,7 +13,7 @@ namespace TELTATRO.SqlKit {
     /// </summary>
     public class ServerRawSqlWrapper : IDisposable {
         const string MasterDatabase = "master";
-        static readonly Regex BatchSeparator = new Regex(@"^\s*GO\s*$", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+        static readonly Regex smBatchSeparator = new Regex(@"^\s*GO\s*$", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
         readonly string mServerName;
         DbConnection mConnection;
@@ -136,7 +136,7 @@ namespace TELTATRO.SqlKit {
         static IEnumerable<string> SplitBatches(string script) {
             var batch = new StringBuilder();
             foreach (string line in script.Split('\n')) {
-                if (BatchSeparator.IsMatch(line)) {
+                if (smBatchSeparator.IsMatch(line)) {
                     if (batch.ToString().Trim().Length > 0)
                         yield return batch.ToString();
                     batch.Clear();

@@ -15,10 +15,10 @@ namespace SqlServerStandIn {
     public sealed class StandInCommand : DbCommand {
         const string Name = @"(?<name>\[(?:[^\]]|\]\])+\]|[A-Za-z_][\w@$#]*)";
         const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.CultureInvariant;
-        static readonly Regex CreateDatabase = new Regex(@"^\s*CREATE\s+DATABASE\s+" + Name + @"\s*;?\s*$", Options);
-        static readonly Regex DropDatabase = new Regex(@"^\s*DROP\s+DATABASE\s+" + Name + @"\s*;?\s*$", Options);
-        static readonly Regex CountDatabases = new Regex(@"^\s*SELECT\s+COUNT\s*\(\s*\*\s*\)\s+FROM\s+(?:master\.)?sys\.databases\s+WHERE\s+name\s*=\s*(?<param>@\w+)\s*;?\s*$", Options);
-        static readonly Regex DetachDatabase = new Regex(@"^\s*EXEC(?:UTE)?\s+(?:master\.dbo\.)?sp_detach_db\s+(?:@dbname\s*=\s*)?(?<param>@\w+)\s*;?\s*$", Options);
+        static readonly Regex smCreateDatabase = new Regex(@"^\s*CREATE\s+DATABASE\s+" + Name + @"\s*;?\s*$", Options);
+        static readonly Regex smDropDatabase = new Regex(@"^\s*DROP\s+DATABASE\s+" + Name + @"\s*;?\s*$", Options);
+        static readonly Regex smCountDatabases = new Regex(@"^\s*SELECT\s+COUNT\s*\(\s*\*\s*\)\s+FROM\s+(?:master\.)?sys\.databases\s+WHERE\s+name\s*=\s*(?<param>@\w+)\s*;?\s*$", Options);
+        static readonly Regex smDetachDatabase = new Regex(@"^\s*EXEC(?:UTE)?\s+(?:master\.dbo\.)?sp_detach_db\s+(?:@dbname\s*=\s*)?(?<param>@\w+)\s*;?\s*$", Options);
 
         readonly SqliteCommand mInner = new SqliteCommand();
         string mCommandText = string.Empty;
@@ -119,16 +119,16 @@ namespace SqlServerStandIn {
         bool RunServerStatement(out object result) {
             result = null;
             Match match;
-            if ((match = CreateDatabase.Match(mCommandText)).Success) {
+            if ((match = smCreateDatabase.Match(mCommandText)).Success) {
                 StandInDataFolder.CreateDatabase(OpenConnection().InstanceFolder, Unquote(match.Groups["name"].Value));
-            } else if ((match = DropDatabase.Match(mCommandText)).Success) {
+            } else if ((match = smDropDatabase.Match(mCommandText)).Success) {
                 string database = Unquote(match.Groups["name"].Value);
                 RefuseCurrentDatabase(database, "drop");
                 StandInDataFolder.DropDatabase(OpenConnection().InstanceFolder, database);
-            } else if ((match = CountDatabases.Match(mCommandText)).Success) {
+            } else if ((match = smCountDatabases.Match(mCommandText)).Success) {
                 string database = Convert.ToString(ParameterValue(match.Groups["param"].Value));
                 result = StandInDataFolder.DatabaseExists(OpenConnection().InstanceFolder, database) ? 1 : 0;
-            } else if ((match = DetachDatabase.Match(mCommandText)).Success) {
+            } else if ((match = smDetachDatabase.Match(mCommandText)).Success) {
                 string database = Convert.ToString(ParameterValue(match.Groups["param"].Value));
                 RefuseCurrentDatabase(database, "detach");
                 StandInDataFolder.DetachDatabase(OpenConnection().InstanceFolder, database);

@@ -11,13 +11,13 @@ namespace SqlServerStandIn {
     /// are left alone. NVARCHAR(n), DATETIME, BIT and the like are SQLite type names already.
     /// </summary>
     internal static class TSqlScriptRewriter {
-        static readonly Regex Forms = new Regex(
+        static readonly Regex smForms = new Regex(
             @"(?<quoted>'(?:[^']|'')*'|\[(?:[^\]]|\]\])*\]|""(?:[^""]|"""")*"")" +
             @"|\bINT\s+IDENTITY(?:\s*\(\s*-?\d+\s*,\s*-?\d+\s*\))?(?<constraints>(?:[^,()'\[]|\[(?:[^\]]|\]\])*\])*)" +
             @"|\b(?<type>NVARCHAR)\s*\(\s*MAX\s*\)" +
             @"|\b(?<scope>SCOPE_IDENTITY)\s*\(\s*\)",
             RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
-        static readonly Regex PrimaryKey = new Regex(@"\bPRIMARY\s+KEY\b", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+        static readonly Regex smPrimaryKey = new Regex(@"\bPRIMARY\s+KEY\b", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
         /// <summary>
         /// The SQLite form of a T-SQL statement or batch.
@@ -25,7 +25,7 @@ namespace SqlServerStandIn {
         public static string ToSqlite(string sql) {
             if (string.IsNullOrEmpty(sql))
                 return sql;
-            return TSqlRewriter.ToSqlite(Forms.Replace(sql, Rewrite));
+            return TSqlRewriter.ToSqlite(smForms.Replace(sql, Rewrite));
         }
 
         static string Rewrite(Match match) {
@@ -37,8 +37,8 @@ namespace SqlServerStandIn {
                 return "last_insert_rowid()";
             // An identity column: SQLite numbers an INTEGER PRIMARY KEY AUTOINCREMENT column the same way.
             string constraints = match.Groups["constraints"].Value;
-            if (PrimaryKey.IsMatch(constraints))
-                return "INTEGER" + PrimaryKey.Replace(constraints, "PRIMARY KEY AUTOINCREMENT", 1);
+            if (smPrimaryKey.IsMatch(constraints))
+                return "INTEGER" + smPrimaryKey.Replace(constraints, "PRIMARY KEY AUTOINCREMENT", 1);
             return "INTEGER PRIMARY KEY AUTOINCREMENT" + constraints;
         }
     }
