@@ -202,12 +202,28 @@ namespace TELTATRO.AppKit
             return controller;
         }
 
+        /// <summary>
+        /// Once the root editor's window is up: OnAfterRootEditorLaunched; closing its form saves
+        /// the documents (or is cancelled), then closes the editor.
+        /// </summary>
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
             if (ParentEditor == null && !mLaunched)
             {
                 mLaunched = true;
+                Form form = FindForm();
+                if (form != null)
+                {
+                    form.FormClosing += (sender, fe) => fe.Cancel = !IsDisposed && !SaveDirtyContainedEditors();
+                    form.FormClosed += delegate
+                    {
+                        if (!IsDisposed)
+                        {
+                            Close();
+                        }
+                    };
+                }
                 BeginInvoke(new MethodInvoker(OnAfterRootEditorLaunched));
             }
         }
