@@ -53,6 +53,14 @@ namespace Lingo.Tests
             {
                 return OnProjectChangeLanguagesCommand(cc);
             }
+
+            public FilePackageController Package()
+            {
+                var package = new FilePackageController();
+                InitFilePackageController(package);
+                InitFileUnpackerController(package);
+                return package;
+            }
         }
 
         /// <summary>
@@ -212,6 +220,24 @@ namespace Lingo.Tests
                 Assert.Equal(DialogResult.OK, generate.Run(null));
                 return LingoProject.Create(generate.NewProjectUrl);
             }
+        }
+
+        [Fact]
+        public void AProjectPackedAsLingoSetsItUpUnpacksToItsProjectFile()
+        {
+            LingoProject project = NewProject();
+            File.WriteAllText(Path.Combine(project.BaseUrl.ToFileSystemPath(), "Source", "me.fluser"), "user");
+            FilePackageController package = new Lingo { OpenProject = project }.Package();
+            IUrl file = new Url(Path.Combine(mFolder, "Languages." + package.PackageExtension));
+            package.Pack(file);
+
+            IUrl unpacked = package.Unpack(file, new Url(Path.Combine(mFolder, "Unpacked")));
+            Assert.Equal("Languages.liprj", unpacked.Name);
+            string folder = unpacked.ToFolder().ToFileSystemPath();
+            Assert.True(File.Exists(Path.Combine(folder, "Target", "topic.htm.xlf")));
+            Assert.False(File.Exists(Path.Combine(folder, "Source", "me.fluser")));
+            using (LingoProject copy = LingoProject.Create(unpacked))
+                Assert.Equal(new[] { "topic.htm" }, copy.TargetProjectFiles.Select(u => u.Name));
         }
 
         static void Choose(Form dialog, string name, string language)

@@ -709,10 +709,16 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// The editor for url: a text editor for text and markup files, else null.
+        /// The editor for url: the log viewer for a log, the image viewer for an image, a text
+        /// editor for text and markup files, else null.
         /// </summary>
         protected override Editor NewContainedEditor(IUrl url)
         {
+            Editor viewer = url.OpenAs == "text" ? null : LogFileViewer.CreateEditor(url) ?? ImageViewerKit.ImageViewer.CreateEditor(url);
+            if (viewer != null)
+            {
+                return viewer;
+            }
             if (url.OpenAs == "text" || url.HasExtensionIn("txt;xml;xsl;xslt;htm;html;xhtml;css;js;log;ini;config;csv;xlf;xliff;tmx;tbx;skl"))
             {
                 return new CodeEditor();

@@ -83,7 +83,7 @@ namespace TELTATRO.HelpViewerKit
             ((HelpViewerForm)mWindow).ShowPage(search);
             if (!mWindow.Visible)
             {
-                mWindow.Show(owner);
+                mWindow.Show(AppKit.Dialog.ResolveOwner(owner));
             }
             mWindow.Activate();
         }
