@@ -231,14 +231,16 @@ namespace TELTATRO.AppKit {
             ParentEditor = parent;
             if (parent != null && contained)
                 parent.mContainedEditors.Add(this);
+            SettleCapabilities();
             Init();
         }
 
         /// <summary>
-        /// Settles the capabilities and builds the info bar and tool strip.
+        /// Settles the capabilities, builds the docks, bars, menu and accelerators, and loads the
+        /// editor's settings.
         /// </summary>
         public virtual void Init() {
-            PostInitCapabilities();
+            SettleCapabilities();
             BuildDocks();
             BuildInfoBar();
             BuildStatusBar();
@@ -255,6 +257,21 @@ namespace TELTATRO.AppKit {
                 BuildNotifyIcon();
             }
             ReloadToolStrips();
+        }
+
+        bool mCapabilitiesSettled;
+
+        /// <summary>
+        /// Runs PostInitCapabilities once, before the editor builds its views (an editor whose
+        /// Init doesn't call the base one has it from Init(arg, parent, contained)).
+        /// </summary>
+        void SettleCapabilities()
+        {
+            if (!mCapabilitiesSettled)
+            {
+                mCapabilitiesSettled = true;
+                PostInitCapabilities();
+            }
         }
 
         /// <summary>
@@ -461,21 +478,21 @@ namespace TELTATRO.AppKit {
                 if (command == null)
                     continue;
                 CommandContext cc = new CommandContext(command, item, null, true);
-                cc.LoadNewItems = item is ToolStripDropDownItem;
                 bool handled = CommandRouter.Route(this, cc);
                 ToolStripButton button = item as ToolStripButton;
                 if (button != null)
                     button.Checked = cc.Checked;
                 if (cc.Caption != null)
                     item.Text = cc.Caption;
-                ToolStripDropDownItem dropDown = item as ToolStripDropDownItem;
-                if (dropDown != null && cc.Items != null) {
-                    dropDown.DropDownItems.Clear();
-                    foreach (DialogItem choice in cc.Items) {
-                        ToolStripMenuItem menuItem = new ToolStripMenuItem(choice.Label);
-                        menuItem.Click += (sender, e) => CommandRouter.TryInvoke(this, menuItem, command, choice.Value);
-                        dropDown.DropDownItems.Add(menuItem);
+                ToolStripComboBox box = item as ToolStripComboBox;
+                if (box != null)
+                {
+                    box.Enabled = handled && cc.Enabled;
+                    if (!box.DroppedDown)
+                    {
+                        Command.SelectValue(box, cc.Value);
                     }
+                    continue;
                 }
                 LabeledNumericUpDownToolStripHost host = item as LabeledNumericUpDownToolStripHost;
                 if (host != null) {
@@ -609,18 +626,39 @@ namespace TELTATRO.AppKit {
         /// </summary>
         public int DisableUIUpdates { get; set; }
 
-        public bool SupportsTranslationMemory { get; set; }
-
-        public bool SupportsTermbase { get; set; }
-
-        public bool SupportsHyphenation { get; set; }
+        bool? mSupportsTranslationMemory;
+        bool? mSupportsTermbase;
+        bool? mSupportsHyphenation;
 
         /// <summary>
-        /// The editor's own panes need a pane dock; the editor holding this one offers its own.
+        /// The program works with translation memories, termbases, hyphenation; an editor not told
+        /// does as the editor holding it.
+        /// </summary>
+        public bool SupportsTranslationMemory
+        {
+            get { return mSupportsTranslationMemory ?? (ParentEditor != null && ParentEditor.SupportsTranslationMemory); }
+            set { mSupportsTranslationMemory = value; }
+        }
+
+        public bool SupportsTermbase
+        {
+            get { return mSupportsTermbase ?? (ParentEditor != null && ParentEditor.SupportsTermbase); }
+            set { mSupportsTermbase = value; }
+        }
+
+        public bool SupportsHyphenation
+        {
+            get { return mSupportsHyphenation ?? (ParentEditor != null && ParentEditor.SupportsHyphenation); }
+            set { mSupportsHyphenation = value; }
+        }
+
+        /// <summary>
+        /// The editor's views go into panes only when it is a pane dock itself; else they go into
+        /// its body (EditorBody).
         /// </summary>
         protected virtual void BuildDocks()
         {
-            if (CanUsePanes && !(RootEditor is IPaneDock))
+            if (CanUsePanes && !(this is IPaneDock))
             {
                 CanUsePanes = false;
             }
@@ -745,9 +783,15 @@ namespace TELTATRO.AppKit {
             AddAccelerator(command, command.ShortcutKeys);
         }
 
+        /// <summary>
+        /// Binds keys to command (a command without keys gets none).
+        /// </summary>
         public void AddAccelerator(Command command, Keys keys)
         {
-            mAccelerators[keys] = command;
+            if (keys != Keys.None)
+            {
+                mAccelerators[keys] = command;
+            }
         }
 
         /// <summary>
