@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using TELTATRO.CodeEditorKit;
 using TELTATRO.CommonInterfacesKit;
@@ -47,7 +45,7 @@ namespace TELTATRO.AppKit
         #region Identity and capabilities
 
         /// <summary>
-        /// The icon of the program's window.
+        /// The icon of the window of forms the editor is in.
         /// </summary>
         public Icon Icon { get; set; }
 
@@ -77,7 +75,7 @@ namespace TELTATRO.AppKit
         public StringList TestFolders { get; set; }
 
         /// <summary>
-        /// Wildcard patterns of the folders below a test folder that hold tests.
+        /// Wildcard patterns of the folders in a test folder that the test folders menu offers too.
         /// </summary>
         public string TestFolderPattern { get; set; }
 
@@ -215,6 +213,10 @@ namespace TELTATRO.AppKit
                 Form form = FindForm();
                 if (form != null)
                 {
+                    if (Icon != null)
+                    {
+                        form.Icon = Icon;
+                    }
                     form.FormClosing += (sender, fe) => fe.Cancel = !IsDisposed && !SaveDirtyContainedEditors();
                     form.FormClosed += delegate
                     {
@@ -473,13 +475,22 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// The Test Folders submenu: one item per test folder, choosing it picks a test file there
-        /// (TestFilePattern) to open.
+        /// The Test Folders submenu: one item per test folder and per folder in it that
+        /// TestFolderPattern names; choosing one picks a test file there (TestFilePattern) to open.
         /// </summary>
         protected void BuildMainTestFoldersMenu(ToolStripMenuItem menu)
         {
             ToolStripMenuItem tests = new ToolStripMenuItem("Test Folders");
+            List<string> folders = new List<string>();
             foreach (string folder in TestFolders ?? new StringList())
+            {
+                folders.Add(folder);
+                if (Directory.Exists(folder))
+                {
+                    folders.AddRange(Directory.GetDirectories(folder).Where(d => new Url(d).DoesFileNameMatchWildCardPatterns(TestFolderPattern)));
+                }
+            }
+            foreach (string folder in folders)
             {
                 string path = folder;
                 ToolStripMenuItem item = new ToolStripMenuItem(folder);
