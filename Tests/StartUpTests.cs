@@ -16,58 +16,13 @@ using Win32 = Microsoft.Win32;
 namespace Lingo.Tests
 {
     /// <summary>
-    /// The program's start-up without its WPF window. LingoApplication (009) can't join the tests
-    /// before the MDI editor (010) compiles, so TestLingoApplication sets the application up as
-    /// LingoApplication does.
+    /// The program's start-up without its WPF window: 009's LingoApplication, as WpfApp starts it.
     /// </summary>
     public class StartUpTests : IDisposable
     {
         const string LicenseKey = @"Software\TorbeTra\Lingo\License";
 
         readonly List<string> mMessages = new List<string>();
-
-        class TestLingoApplication : TELTATRO.AppKit.Application
-        {
-            public override string RegistryRoot { get { return "Lingo"; } }
-
-            public override string Title { get { return "TorbeTra Lingo V7"; } }
-
-            public override string SplashImageFile { get { return "resources:Images/Splash.png"; } }
-
-            public override ReleaseStatus ReleaseStatus { get { return ReleaseStatus.Released; } }
-
-            public TestLingoApplication()
-            {
-                RunSplash = true;
-                SqlServerCompactDependency = Dependency.Demand;
-                Icon = ApplicationResources.Shared.GetSharedIcon(typeof(TELTATRO.LingoMdiEditorApi.Resources), "Application.Icon");
-            }
-
-            protected override void RegisterFileExtensions()
-            {
-                LingoFileExtensions.Install();
-            }
-
-            protected override void InitShared()
-            {
-                base.InitShared();
-                WizardIcon = new Url("resources:Images/LingoWizard.ico");
-                LicenseController = new LicenseController
-                {
-                    PublicKey = new Url("resources:License/License/Public.xml"),
-                    ECommercePage = "https://www.vendor.example/store",
-                    WizardIcon = WizardIcon,
-                    RegisterBenefits = "Until you register your copy of Lingo, you will be unable to take advantage of the following:",
-                    TrialLimitations = "In Trial mode, translated content will be scrambled by randomly altering letters on export.",
-                    TrialLength = 30,
-                    TrialVersion = 21,
-                    KeyVersion = "7",
-                    WizardColorTheme = "#FFf6861f"
-                };
-                GlobalVariables.ApplicationReleaseDate = new DateTime(2013, 2, 15);
-                CheckForUpdatesController = new CheckForUpdatesController(RegistryRoot);
-            }
-        }
 
         public StartUpTests()
         {
@@ -104,7 +59,7 @@ namespace Lingo.Tests
                     mMessages.Add((string)text.GetValue(form));
                     Ui.Press(form, "OK");
                 }
-            }, () => new TestLingoApplication().StartUpShared());
+            }, () => new App.Lingo.LingoApplication().StartUpShared());
             return heading;
         }
 
@@ -119,7 +74,7 @@ namespace Lingo.Tests
             string heading = StartUp(dialog => Ui.Click(dialog, "ContinueTrial"));
 
             Assert.Equal("30 days left in your trial of TorbeTra Lingo V7.", heading);
-            Assert.IsType<TestLingoApplication>(TELTATRO.AppKit.Application.Shared);
+            Assert.IsType<App.Lingo.LingoApplication>(TELTATRO.AppKit.Application.Shared);
             Assert.Equal("TorbeTra Lingo V7", GlobalVariables.ProgramTitle);
             Assert.Equal(ReleaseStatus.Final, GlobalVariables.ReleaseStatus);
             Assert.True(GlobalVariables.InTrial);
