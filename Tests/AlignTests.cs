@@ -272,7 +272,7 @@ namespace Lingo.Tests
 
             public Align()
                 : base(null)
-                {
+            {
             }
 
             public AlignFileEditor Opened { get; private set; }

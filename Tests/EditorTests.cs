@@ -47,7 +47,7 @@ namespace Lingo.Tests
             Assert.IsType<LingoConceptEditor>(LingoEditor.CreateEditor(new Url(Write("e.lconcept", "")), project));
             Assert.Null(LingoEditor.CreateEditor(new Url(Write("f.txt", "")) { OpenAs = "text" }, project));
         }
-    
+
         [Fact]
         public void ThePreviewShowsTheSourceAndTranslatedTopicsWithTheirTitles()
         {
@@ -71,7 +71,7 @@ namespace Lingo.Tests
             Assert.Equal("Source Title: Welcome", Ui.Find<TextBox>(preview, "mSourceTitle").Text);
             Assert.Equal("Translated Title: Willkommen", Ui.Find<TextBox>(preview, "mTitle").Text);
         }
-    
+
         /// <summary>
         /// The translation memory editor (LingoTranslationMemoryDatabaseEditor) searches the
         /// memory's editor wrapper by language pair, a page (Offset, RowsPerPage) at a time, and

@@ -4,12 +4,16 @@ using TELTATRO.LingoControlsKit;
 using TELTATRO.LingoMdiEditorApi;
 using Xunit;
 
-namespace Lingo.Tests {
-    public class PagingTests {
-        class Pages : IResponder {
+namespace Lingo.Tests
+{
+    public class PagingTests
+    {
+        class Pages : IResponder
+        {
             public readonly List<Command> Run = new List<Command>();
 
-            public bool OnCommand(CommandContext cc) {
+            public bool OnCommand(CommandContext cc)
+            {
                 cc.Enabled = true;
                 if (!cc.InUpdate)
                     Run.Add(cc.Command);
@@ -21,9 +25,11 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void APageNumberPastTheLastPageGoesToTheLastPage() {
+        public void APageNumberPastTheLastPageGoesToTheLastPage()
+        {
             var pages = new Pages();
-            using (var box = new PaginationToolStripHost("Page:") { Maximum = 5 }) {
+            using (var box = new PaginationToolStripHost("Page:") { Maximum = 5 })
+            {
                 var within = new CommandContext(new NavigatePageCountCommand(), null, 3, true) { Enabled = true, FirstResponder = pages };
                 box.Update(within);
                 Assert.Equal(3m, box.Value);

@@ -12,18 +12,22 @@ using TELTATRO.TextUtilitiesKit;
 using TELTATRO.XliffKit;
 using Xunit;
 
-namespace Lingo.Tests {
-    public class ProjectTests {
+namespace Lingo.Tests
+{
+    public class ProjectTests
+    {
         readonly string mFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ProjectTests-" + Guid.NewGuid())).FullName;
 
-        internal static string Topic(string folder, string name, string title, string body) {
+        internal static string Topic(string folder, string name, string title, string body)
+        {
             string path = Path.Combine(folder, name);
             File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<html xmlns=\"http://www.w3.org/1999/xhtml\" xml:lang=\"en\">" +
                 "<head><title>" + title + "</title></head><body>" + body + "</body></html>");
             return path;
         }
 
-        static NewProjectWizardDialog Wizard() {
+        static NewProjectWizardDialog Wizard()
+        {
             return new NewProjectWizardDialog { Caller = new Editor { LingoAdminController = new LingoAdminController() } };
         }
 
@@ -36,25 +40,30 @@ namespace Lingo.Tests {
             fileDialog.Controls.OfType<Button>().Single(b => b.Text == "Open").PerformClick();
         }
 
-        static void AddFile(Form wizard, string file) {
+        static void AddFile(Form wizard, string file)
+        {
             DataGridView grid = Ui.Find<DataGridView>(wizard, "sync_attribute_SourceFiles");
             ((Dialog)grid.FindForm()).AddRow(grid, new object[] { file }).Tag = new Url(file);
         }
 
         [Fact]
-        public void ANewProjectIsMadeFromTwoTopicsAndTranslated() {
+        public void ANewProjectIsMadeFromTwoTopicsAndTranslated()
+        {
             string first = Topic(mFolder, "first.htm", "First", "<h1>Welcome</h1><p>This is the first topic. It has two sentences.</p>");
             string second = Topic(mFolder, "second.htm", "Second", "<p>One <b>bold</b> word.</p>");
             string projects = Directory.CreateDirectory(Path.Combine(mFolder, "Projects")).FullName;
             NewProjectWizardDialog wizard = Wizard();
             DialogResult result = DialogResult.None;
             var chosen = new Queue<string>(new[] { first, second });
-            List<string> messages = Ui.Messages(form => {
-                if (form != wizard) {
+            List<string> messages = Ui.Messages(form =>
+            {
+                if (form != wizard)
+                {
                     ChooseFile(form, chosen.Dequeue());
                     return;
                 }
-                Ui.Later(() => {
+                Ui.Later(() =>
+                {
                     Ui.Click(wizard, "mAdd");
                     Ui.Click(wizard, "mAdd");
                     Ui.Click(wizard, "mNext");
@@ -74,13 +83,15 @@ namespace Lingo.Tests {
             Assert.False(wizard.UseTranslationMemory);
 
             IUrl url;
-            using (var generate = new GenerateDialog(wizard.SourceLanguage, wizard.TargetLanguage, wizard.SourceFiles, wizard.Folder, wizard.Name, wizard.OfficeMLFile)) {
+            using (var generate = new GenerateDialog(wizard.SourceLanguage, wizard.TargetLanguage, wizard.SourceFiles, wizard.Folder, wizard.Name, wizard.OfficeMLFile))
+            {
                 Assert.Equal(DialogResult.OK, generate.Run(null));
                 url = generate.NewProjectUrl;
             }
             Assert.Equal(Path.Combine(projects, "Demo", "Demo.liprj"), url.ToFileSystemPath());
 
-            using (LingoProject project = LingoProject.Create(url)) {
+            using (LingoProject project = LingoProject.Create(url))
+            {
                 Assert.Equal("en", project.SourceLanguage);
                 Assert.Equal("de", project.Language);
                 IUrl[] targets = project.TargetProjectFiles.ToArray();
@@ -102,13 +113,15 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void TheStartPageRefusesNoFilesAMissingFileAndAProject() {
+        public void TheStartPageRefusesNoFilesAMissingFileAndAProject()
+        {
             string missing = Path.Combine(mFolder, "missing.htm");
             string project = Path.Combine(mFolder, "other.liprj");
             File.WriteAllText(project, "<LingoProject/>");
             NewProjectWizardDialog wizard = Wizard();
             var subheadings = new List<string>();
-            List<string> messages = Ui.Messages(form => Ui.Later(() => {
+            List<string> messages = Ui.Messages(form => Ui.Later(() =>
+            {
                 Ui.Click(wizard, "mNext");
                 AddFile(wizard, missing);
                 Ui.Click(wizard, "mNext");
@@ -128,13 +141,17 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void LackingOfficeReportsTheMissingWordForADocx() {
+        public void LackingOfficeReportsTheMissingWordForADocx()
+        {
             string docx = Path.Combine(mFolder, "letter.docx");
             File.WriteAllText(docx, string.Empty);
             var lacking = new List<bool>();
-            List<string> messages = Ui.Messages(null, () => {
-                using (var dialog = new Dialog()) {
-                    foreach (bool dontUseWord in new[] { true, false }) {
+            List<string> messages = Ui.Messages(null, () =>
+            {
+                using (var dialog = new Dialog())
+                {
+                    foreach (bool dontUseWord in new[] { true, false })
+                    {
                         Registry.Shared.Set("Office/DontUseWord", dontUseWord);
                         lacking.Add(dialog.LackingOffice(new Url(docx)));
                     }

@@ -11,15 +11,19 @@ using TELTATRO.LingoProjectKit;
 using TELTATRO.XliffKit;
 using Xunit;
 
-namespace Lingo.Tests {
-    public class ProjectToolTests {
+namespace Lingo.Tests
+{
+    public class ProjectToolTests
+    {
         readonly string mFolder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "ProjectToolTests-" + Guid.NewGuid())).FullName;
 
         /// <summary>A project of two topics whose first paragraph (two segments) is translated.</summary>
-        LingoProject Project() {
+        LingoProject Project()
+        {
             LingoProject project = LingoProject.CreateNew(new Url(Path.Combine(mFolder, "Demo.liprj")), "en", "de", new IUrl[0]);
             Directory.CreateDirectory(project.SourceFolder.ToFileSystemPath());
-            foreach (var topic in new[] { new[] { "first.htm", "First", "<h1>Welcome</h1><p>This is the first topic. It has two sentences.</p>" }, new[] { "second.htm", "Second", "<p>One <b>bold</b> word.</p>" } }) {
+            foreach (var topic in new[] { new[] { "first.htm", "First", "<h1>Welcome</h1><p>This is the first topic. It has two sentences.</p>" }, new[] { "second.htm", "Second", "<p>One <b>bold</b> word.</p>" } })
+            {
                 IUrl source = project.SourceFolder.AddFolder(topic[0]);
                 File.WriteAllText(source.ToFileSystemPath(), "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<html xmlns=\"http://www.w3.org/1999/xhtml\" xml:lang=\"en\">" +
                     "<head><title>" + topic[1] + "</title></head><body>" + topic[2] + "</body></html>");
@@ -34,13 +38,17 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void StatisticsCountSegmentsWordsAndStatesPerFileAndInTotal() {
-            using (LingoProject project = Project()) {
+        public void StatisticsCountSegmentsWordsAndStatesPerFileAndInTotal()
+        {
+            using (LingoProject project = Project())
+            {
                 XmlDocument report = null;
                 DialogResult result = DialogResult.None;
                 int progressMaximum = 0;
-                List<string> messages = Ui.Messages(null, () => {
-                    using (var dlg = new GatherStatisticsProgressDialog(project, null)) {
+                List<string> messages = Ui.Messages(null, () =>
+                {
+                    using (var dlg = new GatherStatisticsProgressDialog(project, null))
+                    {
                         result = dlg.Run(null);
                         report = dlg.Report;
                         progressMaximum = dlg.ExecContext.ProgressMaximum;
@@ -66,17 +74,21 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void ABundleHoldsTheProjectFileAndWhatATranslatorNeeds() {
-            using (LingoProject project = Project()) {
+        public void ABundleHoldsTheProjectFileAndWhatATranslatorNeeds()
+        {
+            using (LingoProject project = Project())
+            {
                 DialogResult result = DialogResult.None;
-                List<string> messages = Ui.Messages(null, () => {
+                List<string> messages = Ui.Messages(null, () =>
+                {
                     using (var dlg = new BundleCreatorProgressDialog(project, null))
                         result = dlg.Run(null);
                 });
 
                 Assert.Equal(DialogResult.OK, result);
                 Assert.Empty(messages);
-                using (var zip = new ZipArchive(File.OpenRead(project.NewBundleUrl.ToFileSystemPath()))) {
+                using (var zip = new ZipArchive(File.OpenRead(project.NewBundleUrl.ToFileSystemPath())))
+                {
                     string[] entries = zip.Entries.Select(e => e.FullName).ToArray();
                     Assert.Contains("Demo.liprj", entries);
                     Assert.Contains("Source/first.htm", entries);

@@ -9,13 +9,16 @@ using TELTATRO.LingoTermbaseKit;
 using TELTATRO.XmlKit;
 using Xunit;
 
-namespace Lingo.Tests {
+namespace Lingo.Tests
+{
     /// <summary>
     /// Runs the termbase commands through 003's handlers (the commands carry WPF images and
     /// can't be made under Mono); the shell's root editor is its responder.
     /// </summary>
-    class Termbases : TermbaseManager {
-        public Termbases() : base(new Editor(), "en", "de") {
+    class Termbases : TermbaseManager
+    {
+        public Termbases() : base(new Editor(), "en", "de")
+        {
         }
 
         public void Manage() { OnToolsManageTermbasesCommand(new CommandContext(new UserCommand(), null, null, false)); }
@@ -23,18 +26,23 @@ namespace Lingo.Tests {
     }
 
     [Collection("Termbases")]
-    public class TermbaseDialogTests {
-        static void RunFileDialog(Dialog dialog, string file, string button) {
-            Ui.Answering(form => {
+    public class TermbaseDialogTests
+    {
+        static void RunFileDialog(Dialog dialog, string file, string button)
+        {
+            Ui.Answering(form =>
+            {
                 Ui.Find<TextBox>(form, "mFile").Text = file;
                 Ui.Later(() => { Ui.Click(form, button); Ui.Click(form, "mCancel"); });
             }, () => dialog.Run(null));
         }
 
         [Fact]
-        public void ATermbaseExportedToTbxImportsIntoAnother() {
+        public void ATermbaseExportedToTbxImportsIntoAnother()
+        {
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".tbx");
-            using (var manager = new TermbaseManager(null)) {
+            using (var manager = new TermbaseManager(null))
+            {
                 Termbase source = TermbaseTests.NewTermbase(manager, "TbxSource");
                 source.Add(new TermbaseTerm("en", "printer", "The printer is out of paper."), new TermbaseTerm("de", "Drucker", null));
                 source.Add(new TermbaseTerm("en", "screen", null), new TermbaseTerm("de", "Bildschirm", null));
@@ -55,13 +63,16 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void ManagingTermbasesCreatesRenamesAndRemovesThem() {
-            using (var manager = new Termbases()) {
+        public void ManagingTermbasesCreatesRenamesAndRemovesThem()
+        {
+            using (var manager = new Termbases())
+            {
                 Termbase old = TermbaseTests.NewTermbase(manager, "Old");
                 IUrl oldUrl = old.SourceUrl;
                 foreach (var stale in manager.Termbases.Cast<Termbase>().Where(t => t.Name.StartsWith("Glossary")).ToList())
                     manager.RemoveTermbase(stale);
-                Ui.Answering(form => Ui.Later(() => {
+                Ui.Answering(form => Ui.Later(() =>
+                {
                     var list = Ui.Find<DataGridView>(form, "mTermbases");
                     Func<string, DataGridViewRow> row = name => list.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Name"].Value == name);
                     Ui.Find<TextBox>(form, "mName").Text = "Glossary A";
@@ -85,20 +96,25 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void QuickAddPutsAPairIntoTheWritableTermbaseOnce() {
-            using (var manager = new Termbases()) {
+        public void QuickAddPutsAPairIntoTheWritableTermbaseOnce()
+        {
+            using (var manager = new Termbases())
+            {
                 Termbase tb = TermbaseTests.NewTermbase(manager, "Quick");
                 manager.WritableTermbase = tb;
                 int messages = 0;
                 for (int i = 0; i < 2; i++)
-                    Ui.Answering(form => {
+                    Ui.Answering(form =>
+                    {
                         if (form is QuickAddTermsDialog)
-                            Ui.Later(() => {
+                            Ui.Later(() =>
+                            {
                                 Ui.Find<TextBox>(form, "mTerm1").Text = "window";
                                 Ui.Find<TextBox>(form, "mTerm2").Text = "Fenster";
                                 Ui.Click(form, "mOK");
                             });
-                        else {
+                        else
+                        {
                             messages++;
                             Ui.Press(form, "OK");
                         }
@@ -111,22 +127,27 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void TheLanguageSetDialogWantsALanguageAndContextsHoldingTheirTerms() {
-            using (var manager = new TermbaseManager(null)) {
+        public void TheLanguageSetDialogWantsALanguageAndContextsHoldingTheirTerms()
+        {
+            using (var manager = new TermbaseManager(null))
+            {
                 Termbase tb = TermbaseTests.NewTermbase(manager, "LanguageSet");
                 tb.Connect();
                 var dialog = new EditLanguageSetDialog { Termbase = tb };
                 int messages = 0;
                 Action<Action> then = step => Ui.Later(() => { step(); Ui.Click(dialog, "mOK"); });
                 DialogResult result = DialogResult.None;
-                Ui.Answering(form => {
-                    if (form == dialog) {
+                Ui.Answering(form =>
+                {
+                    if (form == dialog)
+                    {
                         then(() => { });
                         return;
                     }
                     Ui.Press(form, "OK");
                     if (++messages == 1)
-                        then(() => {
+                        then(() =>
+                        {
                             dialog.SetControl(Ui.Find<ComboBox>(dialog, "mLanguages"), "en");
                             Ui.Find<DataGridView>(dialog, "mTigs").Rows[0].Cells["Phrase"].Value = "bank";
                             Ui.Find<TextBox>(dialog, "mContext").Text = "They walked along the river.";

@@ -8,20 +8,26 @@ using TELTATRO.LingoDatabaseEditorKit;
 using TELTATRO.LingoTermbaseKit;
 using Xunit;
 
-namespace Lingo.Tests {
+namespace Lingo.Tests
+{
     [Collection("Termbases")]
-    public class TermbaseEditorTests {
+    public class TermbaseEditorTests
+    {
         /// <summary>
         /// Runs cmd on the editor; an AddTermDialog it opens gets each language set's term from
         /// terms (null leaves one as it is) through EditLanguageSetDialog, then OK.
         /// </summary>
-        static void RunWithTerms(Editor editor, Command cmd, params string[] terms) {
+        static void RunWithTerms(Editor editor, Command cmd, params string[] terms)
+        {
             var phrases = new Queue<string>();
-            Ui.Answering(form => {
+            Ui.Answering(form =>
+            {
                 if (form is AddTermDialog)
-                    Ui.Later(() => {
+                    Ui.Later(() =>
+                    {
                         var sets = Ui.Find<ListBox>(form, "mLanguageSets");
-                        for (int i = 0; i < terms.Length; i++) {
+                        for (int i = 0; i < terms.Length; i++)
+                        {
                             if (terms[i] == null)
                                 continue;
                             phrases.Enqueue(terms[i]);
@@ -31,23 +37,27 @@ namespace Lingo.Tests {
                         Ui.Click(form, "mOK");
                     });
                 else if (form is EditLanguageSetDialog)
-                    Ui.Later(() => {
+                    Ui.Later(() =>
+                    {
                         Ui.Find<DataGridView>(form, "mTigs").Rows[0].Cells["Phrase"].Value = phrases.Dequeue();
                         Ui.Click(form, "mOK");
                     });
             }, () => Assert.True(CommandRouter.TryInvoke(editor, null, cmd)));
         }
 
-        static string[] Column(DataGridView grid, string name) {
+        static string[] Column(DataGridView grid, string name)
+        {
             return grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[name].Value).OrderBy(t => t).ToArray();
         }
 
         [Fact]
-        public void TheTermbaseEditorFindsAddsEditsDeletesAndSavesEntries() {
+        public void TheTermbaseEditorFindsAddsEditsDeletesAndSavesEntries()
+        {
             Registry.Shared.Set("DefaultLanguages/SourceLanguage", "en");
             Registry.Shared.Set("DefaultLanguages/TargetLanguage", "de");
             using (var manager = new TermbaseManager(null, "en", "de"))
-            using (var form = new Form()) {
+            using (var form = new Form())
+            {
                 Termbase tb = TermbaseTests.NewTermbase(manager, "Editor");
                 tb.Add(new TermbaseTerm("en", "bank", null), new TermbaseTerm("de", "Bank", null));
                 tb.Add(new TermbaseTerm("en", "river", null), new TermbaseTerm("de", "Fluss", null));
@@ -75,11 +85,13 @@ namespace Lingo.Tests {
                 Assert.Equal(new[] { "Bank", "Baum", "See", "Strom" }, Column(grid, "Terms_2"));
 
                 MethodInfo pressKey = typeof(DataGridView).GetMethod("ProcessDataGridViewKey", BindingFlags.NonPublic | BindingFlags.Instance);
-                foreach (string term in new[] { "tree", "bank" }) {
+                foreach (string term in new[] { "tree", "bank" })
+                {
                     grid.ClearSelection();
                     grid.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Terms_1"].Value == term).Selected = true;
                     pressKey.Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
-                    if (term == "tree") {
+                    if (term == "tree")
+                    {
                         Assert.Equal(3, grid.RowCount);
                         Assert.True(editor.OperationManager.Undo());
                     }
@@ -104,8 +116,10 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void SynchronizingTwoTermbasesGivesEachTheOthersPairs() {
-            using (var manager = new TermbaseManager(null, "en", "de")) {
+        public void SynchronizingTwoTermbasesGivesEachTheOthersPairs()
+        {
+            using (var manager = new TermbaseManager(null, "en", "de"))
+            {
                 Termbase local = TermbaseTests.NewTermbase(manager, "SyncLocal");
                 Termbase remote = TermbaseTests.NewTermbase(manager, "SyncRemote");
                 local.Add(new TermbaseTerm("en", "cat", null), new TermbaseTerm("de", "Katze", null));
@@ -117,8 +131,10 @@ namespace Lingo.Tests {
                 using (var dialog = new SyncProgressDialog { DatabaseWrapper = local, RemoteDatabase = remote.SourceUrl.ToString(), LeftLanguage = "en", RightLanguage = "de" })
                     Assert.Equal(DialogResult.OK, dialog.Run(null));
 
-                foreach (Termbase tb in new[] { local, remote }) {
-                    foreach (string term in new[] { "Katze", "Hund", "Pferd" }) {
+                foreach (Termbase tb in new[] { local, remote })
+                {
+                    foreach (string term in new[] { "Katze", "Hund", "Pferd" })
+                    {
                         tb.Search(term);
                         Assert.Equal(1, tb.LastFullCount);
                     }

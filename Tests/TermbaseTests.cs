@@ -5,13 +5,16 @@ using TELTATRO.LingoTermbaseKit;
 using TELTATRO.XmlKit;
 using Xunit;
 
-namespace Lingo.Tests {
+namespace Lingo.Tests
+{
     [Collection("Termbases")]
-    public class TermbaseTests {
+    public class TermbaseTests
+    {
         /// <summary>
         /// A new, empty termbase of that name, replacing one a previous test left.
         /// </summary>
-        internal static Termbase NewTermbase(TermbaseManager manager, string name) {
+        internal static Termbase NewTermbase(TermbaseManager manager, string name)
+        {
             var existing = manager.Termbases.Cast<Termbase>().FirstOrDefault(t => t.Name == name);
             if (existing != null)
                 manager.RemoveTermbase(existing);
@@ -19,8 +22,10 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void AddingATermPairTwiceReportsItExists() {
-            using (var manager = new TermbaseManager(null)) {
+        public void AddingATermPairTwiceReportsItExists()
+        {
+            using (var manager = new TermbaseManager(null))
+            {
                 Termbase tb = NewTermbase(manager, "Pairs");
                 Assert.True(tb.SourceUrl.DoesFileExist());
 
@@ -33,8 +38,10 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void TermsAreFoundInsideASentence() {
-            using (var manager = new TermbaseManager(null, "en", "de")) {
+        public void TermsAreFoundInsideASentence()
+        {
+            using (var manager = new TermbaseManager(null, "en", "de"))
+            {
                 Termbase tb = NewTermbase(manager, "Lookup");
                 tb.Add(new TermbaseTerm("en", "savings bank", null), new TermbaseTerm("de", "Sparkasse", null));
                 tb.Add(new TermbaseTerm("en", "river", null), new TermbaseTerm("de", "Fluss", null));
@@ -50,8 +57,10 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void AnEditedSearchResultUploadsBack() {
-            using (var manager = new TermbaseManager(null)) {
+        public void AnEditedSearchResultUploadsBack()
+        {
+            using (var manager = new TermbaseManager(null))
+            {
                 Termbase tb = NewTermbase(manager, "Upload");
                 tb.Add(new TermbaseTerm("en", "mouse", null), new TermbaseTerm("fr", "souris", null));
                 tb.Add(new TermbaseTerm("en", "keyboard", null), new TermbaseTerm("fr", "clavier", null));
@@ -71,8 +80,10 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void TheActiveTermbasesAreRememberedByTheNextManager() {
-            using (var manager = new TermbaseManager(null)) {
+        public void TheActiveTermbasesAreRememberedByTheNextManager()
+        {
+            using (var manager = new TermbaseManager(null))
+            {
                 Termbase written = NewTermbase(manager, "Kept");
                 written.IsActive = true;
                 written.Add(new TermbaseTerm("en", "printer", null), new TermbaseTerm("de", "Drucker", null));
@@ -80,7 +91,8 @@ namespace Lingo.Tests {
                 written.Close();
                 NewTermbase(manager, "Dropped").IsActive = false;
             }
-            using (var manager = new TermbaseManager(null)) {
+            using (var manager = new TermbaseManager(null))
+            {
                 Termbase kept = manager.Termbases.Cast<Termbase>().Single(t => t.Name == "Kept");
                 Termbase dropped = manager.Termbases.Cast<Termbase>().Single(t => t.Name == "Dropped");
                 Assert.True(kept.IsActive);

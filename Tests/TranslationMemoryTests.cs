@@ -12,13 +12,16 @@ using TELTATRO.SqlKit;
 using TELTATRO.TextUtilitiesKit;
 using Xunit;
 
-namespace Lingo.Tests {
+namespace Lingo.Tests
+{
     /// <summary>
     /// The administration jobs, run through 002's handlers (the commands that start them carry
     /// WPF images and can't be made under Mono, so a user's command stands in for them).
     /// </summary>
-    class Admin : LingoAdminController {
-        bool Invoke(Func<CommandContext, bool> handler, object value = null) {
+    class Admin : LingoAdminController
+    {
+        bool Invoke(Func<CommandContext, bool> handler, object value = null)
+        {
             var update = new CommandContext(new UserCommand(), null, value, true);
             handler(update);
             if (!update.Enabled)
@@ -34,51 +37,65 @@ namespace Lingo.Tests {
         public bool ExportTmx() { return Invoke(OnToolsExportTMXCommand); }
     }
 
-    public class TranslationMemoryTests {
+    public class TranslationMemoryTests
+    {
         static readonly string smServer = Environment.MachineName + @"\SQLEXPRESS";
 
-        public TranslationMemoryTests() {
+        public TranslationMemoryTests()
+        {
             AssureServer();
         }
 
         /// <summary>The machine's SQL smServer Express instance, as the stand-in keeps it.</summary>
-        internal static void AssureServer() {
+        internal static void AssureServer()
+        {
             Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", Environment.MachineName, "SQLEXPRESS"));
         }
 
-        internal static string UniqueName(string stem) {
+        internal static string UniqueName(string stem)
+        {
             return stem + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
-        internal static LingoTranslationMemoryController NewTm(string name, string user = null) {
-            using (var installer = new DatabaseInstaller { ServerName = smServer, DatabaseName = name, TrustedAuthentication = user == null, Username = user, Password = user == null ? null : "secret&1" }) {
+        internal static LingoTranslationMemoryController NewTm(string name, string user = null)
+        {
+            using (var installer = new DatabaseInstaller { ServerName = smServer, DatabaseName = name, TrustedAuthentication = user == null, Username = user, Password = user == null ? null : "secret&1" })
+            {
                 installer.SetupDatabase();
                 return (LingoTranslationMemoryController)TranslationMemoryController.Create(installer.ConnectionUrl);
             }
         }
 
-        internal static void Upload(ITranslationMemoryController tm, params string[] pairs) {
-            var upload = new BatchUploadController("en", "de", tm, OverwriteMode.Always) {
+        internal static void Upload(ITranslationMemoryController tm, params string[] pairs)
+        {
+            var upload = new BatchUploadController("en", "de", tm, OverwriteMode.Always)
+            {
                 TranslationsToUpload = Enumerable.Range(0, pairs.Length / 2).Select(i =>
                     (ITranslationSuggestion)new TranslationSuggestion(new TokenizedString(pairs[2 * i]), new TokenizedString(pairs[2 * i + 1]), 100)).ToList()
             };
             upload.Upload();
         }
 
-        static IEnumerable<ITranslationSuggestion> Suggest(ITranslationMemoryController tm, string source) {
+        static IEnumerable<ITranslationSuggestion> Suggest(ITranslationMemoryController tm, string source)
+        {
             return tm.FindSuggestions("en", new TokenizedString(source), "de");
         }
 
         [Fact]
-        public void InstallingATmCreatesTheDatabaseAndRemembersIt() {
+        public void InstallingATmCreatesTheDatabaseAndRemembersIt()
+        {
             string name = UniqueName("Install");
             var admin = new Admin();
             int confirmations = 0;
-            Ui.Answering(form => {
-                if (form is NewDatabaseDialog) {
+            Ui.Answering(form =>
+            {
+                if (form is NewDatabaseDialog)
+                {
                     Ui.Find<TextBox>(form, "mDatabase").Text = name;
                     Ui.Later(() => Ui.Click(form, "mOK"));
-                } else if (Ui.MessageText(form) != null) {
+                }
+                else if (Ui.MessageText(form) != null)
+                {
                     confirmations++;
                     Ui.Press(form, "OK");
                 }
@@ -87,7 +104,8 @@ namespace Lingo.Tests {
             var tm = Assert.IsType<LingoTranslationMemoryController>(admin.TranslationMemory);
             Assert.Equal(1, confirmations);
             Assert.Equal(name, tm.DatabaseName);
-            using (var db = new DatabaseWrapper(smServer, name)) {
+            using (var db = new DatabaseWrapper(smServer, name))
+            {
                 db.ConnectIfNeeded();
                 using (DbCommand count = db.CreateCommand("SELECT COUNT(*) FROM [Languages] WHERE [Code] = 'de-DE'"))
                     Assert.Equal(1L, Convert.ToInt64(count.ExecuteScalar()));
@@ -104,7 +122,8 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void SuggestionsAreRankedAgainstTheThresholds() {
+        public void SuggestionsAreRankedAgainstTheThresholds()
+        {
             ITranslationMemoryController tm = NewTm(UniqueName("Lookup"));
             tm.SuggestionThreshold = 60;
             Upload(tm, "The printer is out of paper.", "Der Drucker hat kein Papier mehr.",
@@ -118,15 +137,18 @@ namespace Lingo.Tests {
             Assert.Empty(tm.FindSuggestions("en", new TokenizedString("Close the window."), "fr"));
         }
 
-        static void AnswerTmxDialog(Form form, string file) {
-            if (form is TMXImportDialog || form is TMXExportDialog) {
+        static void AnswerTmxDialog(Form form, string file)
+        {
+            if (form is TMXImportDialog || form is TMXExportDialog)
+            {
                 Ui.Find<TextBox>(form, "mFile").Text = file;
                 Ui.Later(() => Ui.Click(form, "mOK"));
             }
         }
 
         [Fact]
-        public void ATmExportedToTmxImportsIntoAnotherWithTheSameUnits() {
+        public void ATmExportedToTmxImportsIntoAnotherWithTheSameUnits()
+        {
             string file = Path.Combine(Path.GetTempPath(), UniqueName("units") + ".tmx");
             var source = NewTm(UniqueName("Source"));
             Upload(source, "Save the file.", "Speichern Sie die Datei.", "Print <b>now</b>.", "Jetzt drucken.");
@@ -143,7 +165,8 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void UpdatingTheSchemaCopiesTheTmIntoANewDatabase() {
+        public void UpdatingTheSchemaCopiesTheTmIntoANewDatabase()
+        {
             string name = UniqueName("Legacy");
             var old = NewTm(name);
             Upload(old, "Good morning.", "Guten Morgen.");
@@ -158,14 +181,16 @@ namespace Lingo.Tests {
         }
 
         [Fact]
-        public void TheDeleterDropsADatabaseWithASqlLogin() {
+        public void TheDeleterDropsADatabaseWithASqlLogin()
+        {
             string name = UniqueName("Doomed");
             var tm = NewTm(name, "translator");
             Assert.Equal("translator", tm.ConnectionUrl.GetUsername());
 
             new DatabaseDeleter(tm.ConnectionUrl).DeleteDatabase();
 
-            using (var server = new ServerRawSqlWrapper(smServer) { IntegratedSecurity = false, Username = "translator", Password = "secret&1" }) {
+            using (var server = new ServerRawSqlWrapper(smServer) { IntegratedSecurity = false, Username = "translator", Password = "secret&1" })
+            {
                 server.Connect();
                 Assert.False(server.CheckDatabaseExists(name));
             }

@@ -2,16 +2,19 @@ using System;
 using System.Drawing;
 using System.IO;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Resources the whole program shares.
     /// </summary>
-    public class ApplicationResources {
+    public class ApplicationResources
+    {
         static readonly ApplicationResources smSharedResources = new ApplicationResources();
 
         readonly ExternalImageManager mExternalImageManager = new ExternalImageManager();
 
-        ApplicationResources() {
+        ApplicationResources()
+        {
         }
 
         public static ApplicationResources Shared { get { return smSharedResources; } }

@@ -1,8 +1,10 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// One undoable change of an Operation. Do makes it (again after an undo), Undo takes it back.
     /// </summary>
-    public abstract class Change {
+    public abstract class Change
+    {
         public abstract void Do();
 
         public abstract void Undo();

@@ -7,12 +7,14 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Windows.Media.Imaging;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// A user command: what menus, tool strips, accelerators and the ribbon show for it. The
     /// editors handle a command by its class in their OnCommand.
     /// </summary>
-    public abstract class Command {
+    public abstract class Command
+    {
         static readonly Dictionary<string, Image> smImages = new Dictionary<string, Image>();
 
         string mCaption;
@@ -30,7 +32,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The text shown for this instance; the menu title unless set.
         /// </summary>
-        public string Caption {
+        public string Caption
+        {
             get { return mCaption ?? MenuTitle; }
             set { mCaption = value; }
         }
@@ -91,7 +94,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The title without access-key ampersands and without a trailing ellipsis.
         /// </summary>
-        public static string PlainTitle(string title) {
+        public static string PlainTitle(string title)
+        {
             if (title == null)
                 return null;
             string plain = title.Replace("&&", "\u0001").Replace("&", "").Replace("\u0001", "&");
@@ -103,13 +107,16 @@ namespace TELTATRO.AppKit {
         /// using it routes the command to editor, a text box's text (on Enter) as the value.
         /// Editor.UpdateUI keeps its state.
         /// </summary>
-        public void AddTo(Editor editor, ToolStrip strip) {
+        public void AddTo(Editor editor, ToolStrip strip)
+        {
             ToolStripItem item = CreateToolStripItem(strip);
             LabeledNumericUpDownToolStripHost host = item as LabeledNumericUpDownToolStripHost;
-            if (host != null) {
+            if (host != null)
+            {
                 host.ValueEntered += (sender, e) => CommandRouter.TryInvoke(editor, host, this, host.Value);
             }
-            else if (item != null) {
+            else if (item != null)
+            {
                 item.Click += (sender, e) => CommandRouter.TryInvoke(editor, item, this);
             }
             else if (PrimaryControlType == CommandControlType.ComboBox)
@@ -120,13 +127,16 @@ namespace TELTATRO.AppKit {
             {
                 item = NewDropDownButton(editor);
             }
-            else if (PrimaryControlType == CommandControlType.LabeledTextBox) {
+            else if (PrimaryControlType == CommandControlType.LabeledTextBox)
+            {
                 ToolStripTextBox box = new ToolStripTextBox();
-                if (Width > 0) {
+                if (Width > 0)
+                {
                     box.Width = Width;
                     box.TextBox.MinimumSize = new Size(Width, 0);
                 }
-                box.KeyDown += (sender, e) => {
+                box.KeyDown += (sender, e) =>
+                {
                     if (e.KeyCode != Keys.Enter)
                         return;
                     e.SuppressKeyPress = true;
@@ -134,10 +144,12 @@ namespace TELTATRO.AppKit {
                 };
                 item = box;
             }
-            else {
+            else
+            {
                 ToolStripButton button = new ToolStripButton(PlainTitle(Caption), Image);
                 button.DisplayStyle = Image == null ? ToolStripItemDisplayStyle.Text : DisplayStyle;
-                button.Click += (sender, e) => {
+                button.Click += (sender, e) =>
+                {
                     CommandRouter.TryInvoke(editor, button, this);
                     editor.UpdateUI();
                 };
@@ -151,7 +163,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// A control of the command's own for strip; null for the standard button or text box.
         /// </summary>
-        protected virtual ToolStripItem CreateToolStripItem(ToolStrip menu) {
+        protected virtual ToolStripItem CreateToolStripItem(ToolStrip menu)
+        {
             return null;
         }
 
@@ -260,22 +273,28 @@ namespace TELTATRO.AppKit {
             }
         }
 
-        public static void AddSeparatorTo(ToolStrip strip) {
+        public static void AddSeparatorTo(ToolStrip strip)
+        {
             strip.Items.Add(new ToolStripSeparator());
         }
 
-        public static void AddLabelTo(ToolStrip strip, string text) {
+        public static void AddLabelTo(ToolStrip strip, string text)
+        {
             strip.Items.Add(new ToolStripLabel(text));
         }
 
         /// <summary>
         /// Loads a small image embedded, under resourceName, in the assembly of anchor.
         /// </summary>
-        protected Image LoadImage(Type anchor, string resourceName) {
-            lock (smImages) {
+        protected Image LoadImage(Type anchor, string resourceName)
+        {
+            lock (smImages)
+            {
                 Image image;
-                if (!smImages.TryGetValue(resourceName, out image)) {
-                    using (Stream stream = anchor.Assembly.GetManifestResourceStream(resourceName)) {
+                if (!smImages.TryGetValue(resourceName, out image))
+                {
+                    using (Stream stream = anchor.Assembly.GetManifestResourceStream(resourceName))
+                    {
                         image = stream == null ? null : new Bitmap(stream);
                     }
                     smImages[resourceName] = image;
@@ -287,8 +306,10 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Loads a large PNG image embedded, under pngPath, in this kit's assembly.
         /// </summary>
-        protected BitmapSource LoadImage(string pngPath) {
-            using (Stream stream = typeof(Command).Assembly.GetManifestResourceStream(pngPath)) {
+        protected BitmapSource LoadImage(string pngPath)
+        {
+            using (Stream stream = typeof(Command).Assembly.GetManifestResourceStream(pngPath))
+            {
                 if (stream == null)
                     return null;
                 BitmapFrame frame = BitmapFrame.Create(stream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);

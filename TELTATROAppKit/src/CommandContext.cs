@@ -1,12 +1,15 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// One routing of a command: in an update pass the handler reports Enabled (and may set
     /// Value), otherwise it runs the command and may mark it Aborted.
     /// </summary>
-    public class CommandContext {
+    public class CommandContext
+    {
         readonly object mArgument;
 
-        public CommandContext(Command command, object sender, object value, bool inUpdate) {
+        public CommandContext(Command command, object sender, object value, bool inUpdate)
+        {
             Command = command;
             Sender = sender;
             Value = value;
@@ -29,7 +32,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The value the command was invoked with, else the command's DefaultArgument.
         /// </summary>
-        public object Argument {
+        public object Argument
+        {
             get { return mArgument ?? (Command == null ? null : Command.DefaultArgument); }
         }
 

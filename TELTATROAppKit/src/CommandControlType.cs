@@ -1,8 +1,10 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// The kind of control a command shows as in tool strips and the ribbon.
     /// </summary>
-    public enum CommandControlType {
+    public enum CommandControlType
+    {
         Button,
         DropDownButton,
         PopUp,

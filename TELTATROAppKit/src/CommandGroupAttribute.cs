@@ -1,12 +1,15 @@
 using System;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Files a command class under the menu group it belongs to.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
-    public abstract class CommandGroupAttribute : Attribute {
-        protected CommandGroupAttribute(string groupName) {
+    public abstract class CommandGroupAttribute : Attribute
+    {
+        protected CommandGroupAttribute(string groupName)
+        {
             GroupName = groupName;
         }
 

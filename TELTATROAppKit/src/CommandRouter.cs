@@ -1,20 +1,24 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Delivers commands along responder chains.
     /// </summary>
-    public static class CommandRouter {
+    public static class CommandRouter
+    {
         /// <summary>
         /// Runs cmd at target when a responder there reports it enabled; true when it ran
         /// without being aborted.
         /// </summary>
-        public static bool TryInvoke(object target, object sender, Command cmd) {
+        public static bool TryInvoke(object target, object sender, Command cmd)
+        {
             return TryInvoke(target, sender, cmd, null);
         }
 
-        public static bool TryInvoke(object target, object sender, Command cmd, object value) {
+        public static bool TryInvoke(object target, object sender, Command cmd, object value)
+        {
             CommandContext update = new CommandContext(cmd, sender, value, true);
             if (!Route(target, update) || !update.Enabled)
                 return false;
@@ -47,14 +51,17 @@ namespace TELTATRO.AppKit {
         /// Offers cc to the responder for target: its first responder, then the next responders,
         /// each once; true when one handled it.
         /// </summary>
-        public static bool Route(object target, CommandContext cc) {
+        public static bool Route(object target, CommandContext cc)
+        {
             IResponder start = FindResponder(target);
             if (start == null)
                 return false;
             HashSet<IResponder> seen = new HashSet<IResponder>();
             cc.FirstResponder = start.GetFirstResponder() ?? start;
-            foreach (IResponder first in new[] { start.GetFirstResponder(), start }) {
-                for (IResponder r = first; r != null && seen.Add(r); r = r.GetNextResponder()) {
+            foreach (IResponder first in new[] { start.GetFirstResponder(), start })
+            {
+                for (IResponder r = first; r != null && seen.Add(r); r = r.GetNextResponder())
+                {
                     if (r.OnCommand(cc))
                         return true;
                 }
@@ -66,8 +73,10 @@ namespace TELTATRO.AppKit {
         /// The target itself if it is a responder, else its nearest parent control that is one; a
         /// dialog goes on to the caller it was run for.
         /// </summary>
-        public static IResponder FindResponder(object target) {
-            for (object o = target; o != null; ) {
+        public static IResponder FindResponder(object target)
+        {
+            for (object o = target; o != null;)
+            {
                 IResponder r = o as IResponder;
                 if (r != null)
                     return r;
@@ -91,9 +100,11 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The editor that holds caller: caller itself, its parent controls or its next responders.
         /// </summary>
-        public static Editor FindEditor(object caller) {
+        public static Editor FindEditor(object caller)
+        {
             HashSet<object> seen = new HashSet<object>();
-            for (object o = caller; o != null && seen.Add(o); ) {
+            for (object o = caller; o != null && seen.Add(o);)
+            {
                 Editor editor = o as Editor;
                 if (editor != null)
                     return editor;

@@ -4,36 +4,44 @@ using System.Linq;
 using TELTATRO.CoreKit;
 using TELTATRO.RibbonKit;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Builds the ribbon's view-model entries from command classes, one entry per caption.
     /// </summary>
-    public static class CommonViewModel {
+    public static class CommonViewModel
+    {
         static readonly Dictionary<string, ControlData> smData = new Dictionary<string, ControlData>();
 
         /// <summary>
         /// A tab or group header.
         /// </summary>
-        public static ControlData GetControlData(string caption) {
+        public static ControlData GetControlData(string caption)
+        {
             return GetData(caption, () => new ControlData { Label = caption, ShortLabel = caption });
         }
 
-        public static ControlData GetControlData<TCommand>(string caption) where TCommand : Command, new() {
+        public static ControlData GetControlData<TCommand>(string caption) where TCommand : Command, new()
+        {
             return GetControlData<TCommand, ControlData>(caption, caption);
         }
 
         public static ControlData GetControlData<TCommand, TData>(string caption)
             where TCommand : Command, new()
-            where TData : ControlData, new() {
+            where TData : ControlData, new()
+        {
             return GetControlData<TCommand, TData>(caption, caption);
         }
 
         public static ControlData GetControlData<TCommand, TData>(string caption, string shortCaption)
             where TCommand : Command, new()
-            where TData : ControlData, new() {
-            return GetData(typeof(TCommand).FullName + "|" + typeof(TData).Name + "|" + caption, () => {
+            where TData : ControlData, new()
+        {
+            return GetData(typeof(TCommand).FullName + "|" + typeof(TData).Name + "|" + caption, () =>
+            {
                 TCommand command = new TCommand();
-                return new TData {
+                return new TData
+                {
                     Label = caption,
                     ShortLabel = shortCaption,
                     ToolTipTitle = Command.PlainTitle(command.MenuTitle),
@@ -76,8 +84,10 @@ namespace TELTATRO.AppKit {
             }
         }
 
-        static ControlData GetData(string key, System.Func<ControlData> create) {
-            lock (smData) {
+        static ControlData GetData(string key, System.Func<ControlData> create)
+        {
+            lock (smData)
+            {
                 ControlData data;
                 if (!smData.TryGetValue(key, out data))
                     smData[key] = data = create();

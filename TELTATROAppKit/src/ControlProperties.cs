@@ -1,8 +1,10 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Names of the properties Dialog.SetControlProperty gives controls.
     /// </summary>
-    public static class ControlProperties {
+    public static class ControlProperties
+    {
         /// <summary>
         /// A combo box that SetControl gives a value its list lacks adds an item for it.
         /// </summary>

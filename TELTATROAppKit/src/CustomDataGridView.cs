@@ -3,12 +3,14 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// The program's grid: standard columns, row numbers in the row headers, selection on right
     /// click, removal of rows by the Delete key.
     /// </summary>
-    public class CustomDataGridView : DataGridView {
+    public class CustomDataGridView : DataGridView
+    {
         readonly HashSet<DataGridViewColumn> mSearchable = new HashSet<DataGridViewColumn>();
 
         /// <summary>Keeps multi-word column headers on one line.</summary>
@@ -55,11 +57,13 @@ namespace TELTATRO.AppKit {
         /// <summary>Set while the grid is being filled, so its handlers can ignore the changes.</summary>
         public bool WithinInit { get; set; }
 
-        public DataGridViewTextBoxColumn AddStandardTextColumn(string name, string header, bool readonlyFlag) {
+        public DataGridViewTextBoxColumn AddStandardTextColumn(string name, string header, bool readonlyFlag)
+        {
             return AddStandardColumn(new DataGridViewTextBoxColumn(), name, header, readonlyFlag);
         }
 
-        public DataGridViewComboBoxColumn AddStandardComboBoxColumn(string name, string header, bool readonlyFlag, bool sortable) {
+        public DataGridViewComboBoxColumn AddStandardComboBoxColumn(string name, string header, bool readonlyFlag, bool sortable)
+        {
             DataGridViewComboBoxColumn column = new DataGridViewComboBoxColumn { DisplayStyle = DataGridViewComboBoxDisplayStyle.Nothing, FlatStyle = FlatStyle.Flat };
             AddStandardColumn(column, name, header, readonlyFlag);
             column.SortMode = sortable ? DataGridViewColumnSortMode.Automatic : DataGridViewColumnSortMode.NotSortable;
@@ -100,16 +104,19 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Adds an empty column that takes up the width the other columns leave.
         /// </summary>
-        public void AddFillerColumn() {
+        public void AddFillerColumn()
+        {
             AddStandardColumn(new DataGridViewTextBoxColumn(), "Filler", string.Empty, true).AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
         }
 
-        public void RemoveSelectedRows() {
+        public void RemoveSelectedRows()
+        {
             foreach (DataGridViewRow row in SelectedRows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).ToList())
                 Rows.Remove(row);
         }
 
-        T AddStandardColumn<T>(T column, string name, string header, bool readonlyFlag) where T : DataGridViewColumn {
+        T AddStandardColumn<T>(T column, string name, string header, bool readonlyFlag) where T : DataGridViewColumn
+        {
             column.Name = name;
             column.DataPropertyName = name;
             column.HeaderText = AutoPatchHeaderCellsWithNonBreakingSpaces ? header.Replace(' ', '\u00A0') : header;
@@ -118,8 +125,10 @@ namespace TELTATRO.AppKit {
             return column;
         }
 
-        protected override void OnCellMouseDown(DataGridViewCellMouseEventArgs e) {
-            if (AutoSelectOnRightClick && e.Button == MouseButtons.Right && e.RowIndex >= 0) {
+        protected override void OnCellMouseDown(DataGridViewCellMouseEventArgs e)
+        {
+            if (AutoSelectOnRightClick && e.Button == MouseButtons.Right && e.RowIndex >= 0)
+            {
                 if (!Rows[e.RowIndex].Selected)
                     ClearSelection();
                 Rows[e.RowIndex].Selected = true;
@@ -129,8 +138,10 @@ namespace TELTATRO.AppKit {
             base.OnCellMouseDown(e);
         }
 
-        protected override bool ProcessDataGridViewKey(KeyEventArgs e) {
-            if (e.KeyCode == Keys.Delete && !IsCurrentCellInEditMode && (RemoveSelectedRowsOnDelete || RemoveRowsOnDelete)) {
+        protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Delete && !IsCurrentCellInEditMode && (RemoveSelectedRowsOnDelete || RemoveRowsOnDelete))
+            {
                 if (RemoveSelectedRowsOnDelete)
                     RemoveSelectedRows();
                 else if (CurrentRow != null && !CurrentRow.IsNewRow)
@@ -140,7 +151,8 @@ namespace TELTATRO.AppKit {
             return base.ProcessDataGridViewKey(e);
         }
 
-        protected override void OnRowPostPaint(DataGridViewRowPostPaintEventArgs e) {
+        protected override void OnRowPostPaint(DataGridViewRowPostPaintEventArgs e)
+        {
             base.OnRowPostPaint(e);
             if (!DisplayRowIndeces || !RowHeadersVisible)
                 return;
@@ -148,9 +160,11 @@ namespace TELTATRO.AppKit {
             e.Graphics.DrawString((e.RowIndex + 1).ToString(), Font, SystemBrushes.ControlText, header, RowIndexFormat ?? StringFormat.GenericDefault);
         }
 
-        protected override void OnPaint(PaintEventArgs e) {
+        protected override void OnPaint(PaintEventArgs e)
+        {
             base.OnPaint(e);
-            if (!BorderColor.IsEmpty && BorderStyle == BorderStyle.FixedSingle) {
+            if (!BorderColor.IsEmpty && BorderStyle == BorderStyle.FixedSingle)
+            {
                 using (Pen pen = new Pen(BorderColor))
                     e.Graphics.DrawRectangle(pen, 0, 0, Width - 1, Height - 1);
             }

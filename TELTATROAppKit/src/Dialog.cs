@@ -10,19 +10,22 @@ using System.Threading;
 using System.Windows.Forms;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Base of the dialogs. Run shows it modally: OnDialogInit fills it once as it loads,
     /// OnDialogVisible follows when it shows; on OK, OnValidateInput may keep it open, else
     /// OnAcceptInput takes the input. Clicks and selection changes of its controls come to
     /// OnControlClicked and OnSelectedIndexChanged, each followed by OnUpdateUI.
     /// </summary>
-    public class Dialog : Form {
+    public class Dialog : Form
+    {
         bool mInitialized;
         UserAssistent mUA;
         Registry mRegistry;
 
-        public Dialog() {
+        public Dialog()
+        {
             StartPosition = FormStartPosition.CenterParent;
             ShowInTaskbar = false;
         }
@@ -35,14 +38,16 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Messages to the user, over this dialog.
         /// </summary>
-        public UserAssistent UA {
+        public UserAssistent UA
+        {
             get { return mUA ?? (mUA = new UserAssistent(this)); }
         }
 
         /// <summary>
         /// The settings of this kind of dialog (Dialogs/&lt;class name&gt; in the shared store).
         /// </summary>
-        public Registry Registry {
+        public Registry Registry
+        {
             get { return mRegistry ?? (mRegistry = new Registry(Registry.Shared, "Dialogs/" + GetType().Name)); }
         }
 
@@ -54,7 +59,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Shows the dialog modally over owner (a window, editor or control; null for none).
         /// </summary>
-        public DialogResult Run(IWin32Window owner) {
+        public DialogResult Run(IWin32Window owner)
+        {
             if (Caller == null)
                 Caller = owner;
             IWin32Window window = ResolveOwner(owner);
@@ -64,7 +70,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The visible top-level form that holds owner, or null; a window that is no control is kept.
         /// </summary>
-        internal static IWin32Window ResolveOwner(IWin32Window owner) {
+        internal static IWin32Window ResolveOwner(IWin32Window owner)
+        {
             Control control = owner as Control;
             if (control == null)
                 return owner;
@@ -74,13 +81,16 @@ namespace TELTATRO.AppKit {
 
         #region Flow
 
-        protected override void OnLoad(EventArgs e) {
+        protected override void OnLoad(EventArgs e)
+        {
             InitDialog(e);
             base.OnLoad(e);
         }
 
-        void InitDialog(EventArgs e) {
-            if (!mInitialized) {
+        void InitDialog(EventArgs e)
+        {
+            if (!mInitialized)
+            {
                 mInitialized = true;
                 WireButton("mOK", DialogResult.OK);
                 WireButton("mCancel", DialogResult.Cancel);
@@ -96,8 +106,10 @@ namespace TELTATRO.AppKit {
         /// Starts the background thread (EnableBackgroundThread) and calls OnDialogVisible; a page
         /// hosted in another dialog gets OnDialogVisible from its host instead.
         /// </summary>
-        protected override void OnShown(EventArgs e) {
-            if (TopLevel) {
+        protected override void OnShown(EventArgs e)
+        {
+            if (TopLevel)
+            {
                 if (EnableBackgroundThread)
                     StartBackgroundThread();
                 OnDialogVisible(e);
@@ -105,8 +117,10 @@ namespace TELTATRO.AppKit {
             base.OnShown(e);
         }
 
-        protected override void OnFormClosing(FormClosingEventArgs e) {
-            if (mThreadRunning) {
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (mThreadRunning)
+            {
                 ExecContext.Abort = true;
                 EnableCancelButton(false);
                 e.Cancel = true;
@@ -117,7 +131,8 @@ namespace TELTATRO.AppKit {
                 return;
             CancelEventArgs validate = new CancelEventArgs();
             OnValidateInput(validate);
-            if (validate.Cancel) {
+            if (validate.Cancel)
+            {
                 e.Cancel = true;
                 DialogResult = DialogResult.None;
                 return;
@@ -128,20 +143,23 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Fills the controls, once, as the dialog loads. Nothing by default.
         /// </summary>
-        protected virtual void OnDialogInit(EventArgs e) {
+        protected virtual void OnDialogInit(EventArgs e)
+        {
         }
 
         /// <summary>
         /// Called when the dialog first shows. Nothing by default.
         /// </summary>
-        protected virtual void OnDialogVisible(EventArgs e) {
+        protected virtual void OnDialogVisible(EventArgs e)
+        {
         }
 
         /// <summary>
         /// Checks the input before OK closes the dialog; e.Cancel keeps it open. By default the
         /// controls' own validation.
         /// </summary>
-        protected virtual void OnValidateInput(CancelEventArgs e) {
+        protected virtual void OnValidateInput(CancelEventArgs e)
+        {
             if (!ValidateChildren())
                 e.Cancel = true;
         }
@@ -149,30 +167,35 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Takes the validated input as OK closes the dialog. Nothing by default.
         /// </summary>
-        protected virtual void OnAcceptInput(EventArgs e) {
+        protected virtual void OnAcceptInput(EventArgs e)
+        {
         }
 
         /// <summary>
         /// A button or grid was clicked; true when handled. False by default.
         /// </summary>
-        protected virtual bool OnControlClicked(Control c) {
+        protected virtual bool OnControlClicked(Control c)
+        {
             return false;
         }
 
         /// <summary>
         /// The selection of a list, combo box or grid changed. Nothing by default.
         /// </summary>
-        protected virtual void OnSelectedIndexChanged(Control c) {
+        protected virtual void OnSelectedIndexChanged(Control c)
+        {
         }
 
         /// <summary>
         /// Brings enabled states up to date after init (c null) and after each event of c.
         /// Nothing by default.
         /// </summary>
-        protected virtual void OnUpdateUI(Control c) {
+        protected virtual void OnUpdateUI(Control c)
+        {
         }
 
-        void WireButton(string name, DialogResult result) {
+        void WireButton(string name, DialogResult result)
+        {
             Control[] found = Controls.Find(name, true);
             Button button = found.Length == 0 ? null : found[0] as Button;
             if (button == null)
@@ -185,11 +208,14 @@ namespace TELTATRO.AppKit {
                 CancelButton = button;
         }
 
-        void HookControls(Control parent) {
-            foreach (Control c in parent.Controls) {
+        void HookControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
                 if (c is ButtonBase)
                     c.Click += ControlClicked;
-                else if (c is DataGridView) {
+                else if (c is DataGridView)
+                {
                     c.Click += ControlClicked;
                     ((DataGridView)c).SelectionChanged += SelectionChanged;
                 }
@@ -206,7 +232,8 @@ namespace TELTATRO.AppKit {
             }
         }
 
-        void ControlClicked(object sender, EventArgs e) {
+        void ControlClicked(object sender, EventArgs e)
+        {
             Control c = (Control)sender;
             OnControlClicked(c);
             OnUpdateUI(c);
@@ -226,7 +253,8 @@ namespace TELTATRO.AppKit {
         {
         }
 
-        void SelectionChanged(object sender, EventArgs e) {
+        void SelectionChanged(object sender, EventArgs e)
+        {
             Control c = (Control)sender;
             OnSelectedIndexChanged(c);
             OnUpdateUI(c);
@@ -240,9 +268,11 @@ namespace TELTATRO.AppKit {
         /// The value of c: a text box's text, the value of a combo box's selected item (its text
         /// when typed in; null when none), a check box's state, else the text.
         /// </summary>
-        public object GetControl(Control c) {
+        public object GetControl(Control c)
+        {
             ComboBox combo = c as ComboBox;
-            if (combo != null) {
+            if (combo != null)
+            {
                 bool typed = combo.DropDownStyle != ComboBoxStyle.DropDownList;
                 if (combo.SelectedIndex >= 0 && (!typed || combo.Text == combo.GetItemText(combo.SelectedItem)))
                     return ItemValue(combo.SelectedItem, combo.ValueMember);
@@ -265,7 +295,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// GetControl as text; empty when there is no value.
         /// </summary>
-        public string GetControlString(Control c) {
+        public string GetControlString(Control c)
+        {
             object value = GetControl(c);
             return value == null ? string.Empty : Convert.ToString(value, CultureInfo.CurrentCulture);
         }
@@ -274,11 +305,14 @@ namespace TELTATRO.AppKit {
         /// Shows value in c: selects the combo box item with that value (types it in an editable
         /// combo box that lacks it), sets a check box's state, else the text.
         /// </summary>
-        public void SetControl(Control c, object value) {
+        public void SetControl(Control c, object value)
+        {
             ComboBox combo = c as ComboBox;
-            if (combo != null) {
+            if (combo != null)
+            {
                 int index = -1;
-                for (int i = 0; i < combo.Items.Count && index < 0; i++) {
+                for (int i = 0; i < combo.Items.Count && index < 0; i++)
+                {
                     if (SameValue(ItemValue(combo.Items[i], combo.ValueMember), value))
                         index = i;
                 }
@@ -290,12 +324,14 @@ namespace TELTATRO.AppKit {
                 return;
             }
             CheckBox check = c as CheckBox;
-            if (check != null) {
+            if (check != null)
+            {
                 check.Checked = value != null && Convert.ToBoolean(value, CultureInfo.InvariantCulture);
                 return;
             }
             RadioButton radio = c as RadioButton;
-            if (radio != null) {
+            if (radio != null)
+            {
                 radio.Checked = value != null && Convert.ToBoolean(value, CultureInfo.InvariantCulture);
                 return;
             }
@@ -311,7 +347,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// True when c has a value; else tells the user that label must be filled in and focuses c.
         /// </summary>
-        public bool ValidateNonEmpty(Control c, string label) {
+        public bool ValidateNonEmpty(Control c, string label)
+        {
             if (GetControlString(c).Trim().Length > 0)
                 return true;
             UA.ReportException(string.Format("{0} must not be empty.", label));
@@ -319,7 +356,8 @@ namespace TELTATRO.AppKit {
             return false;
         }
 
-        public void ClearList(ComboBox c) {
+        public void ClearList(ComboBox c)
+        {
             c.Items.Clear();
             c.SelectedIndex = -1;
         }
@@ -327,22 +365,26 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Adds an item whose value and label are both text.
         /// </summary>
-        public void AddList(ComboBox c, string text) {
+        public void AddList(ComboBox c, string text)
+        {
             c.Items.Add(new DialogItem(text, text));
         }
 
         /// <summary>
         /// Adds items, after emptying the list when clear is true.
         /// </summary>
-        public void AddList(ComboBox c, IEnumerable<DialogItem> items, bool clear) {
+        public void AddList(ComboBox c, IEnumerable<DialogItem> items, bool clear)
+        {
             c.BeginUpdate();
-            try {
+            try
+            {
                 if (clear)
                     c.Items.Clear();
                 foreach (DialogItem item in items)
                     c.Items.Add(item);
             }
-            finally {
+            finally
+            {
                 c.EndUpdate();
             }
         }
@@ -350,7 +392,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The cell's value (a DialogItem's value) as T; default(T) when empty.
         /// </summary>
-        public T GetCell<T>(DataGridViewCell cell) {
+        public T GetCell<T>(DataGridViewCell cell)
+        {
             object value = cell.Value;
             DialogItem item = value as DialogItem;
             if (item != null)
@@ -364,20 +407,25 @@ namespace TELTATRO.AppKit {
             return (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
         }
 
-        public void SetCell(DataGridViewCell cell, object value) {
+        public void SetCell(DataGridViewCell cell, object value)
+        {
             cell.Value = value;
         }
 
         /// <summary>
         /// Sets a combo box cell to value (null as empty), adding an item for a value its list lacks.
         /// </summary>
-        public void SetDialogItemCell(DataGridViewCell cell, string value) {
+        public void SetDialogItemCell(DataGridViewCell cell, string value)
+        {
             string text = value ?? string.Empty;
             DataGridViewComboBoxCell combo = cell as DataGridViewComboBoxCell;
-            if (combo != null) {
+            if (combo != null)
+            {
                 bool listed = false;
-                foreach (object item in combo.Items) {
-                    if (SameValue(ItemValue(item, combo.ValueMember), text)) {
+                foreach (object item in combo.Items)
+                {
+                    if (SameValue(ItemValue(item, combo.ValueMember), text))
+                    {
                         listed = true;
                         break;
                     }
@@ -388,11 +436,13 @@ namespace TELTATRO.AppKit {
             cell.Value = text;
         }
 
-        static object ItemValue(object item, string valueMember) {
+        static object ItemValue(object item, string valueMember)
+        {
             DialogItem dialogItem = item as DialogItem;
             if (dialogItem != null)
                 return dialogItem.Value;
-            if (item != null && !string.IsNullOrEmpty(valueMember)) {
+            if (item != null && !string.IsNullOrEmpty(valueMember))
+            {
                 PropertyDescriptor property = TypeDescriptor.GetProperties(item).Find(valueMember, true);
                 if (property != null)
                     return property.GetValue(item);
@@ -400,7 +450,8 @@ namespace TELTATRO.AppKit {
             return item;
         }
 
-        static bool SameValue(object a, object b) {
+        static bool SameValue(object a, object b)
+        {
             return Equals(a, b) || (a != null && b != null && a.ToString() == b.ToString());
         }
 
@@ -412,7 +463,8 @@ namespace TELTATRO.AppKit {
         /// Puts left and right, side by side in their parent, into a split container with a
         /// movable splitter between them.
         /// </summary>
-        public void WrapInVerticalSplitter(Control left, Control right) {
+        public void WrapInVerticalSplitter(Control left, Control right)
+        {
             WrapInSplitter(left, right, Orientation.Vertical);
         }
 
@@ -420,11 +472,13 @@ namespace TELTATRO.AppKit {
         /// Puts top and bottom, one above the other in their parent, into a split container with
         /// a movable splitter between them.
         /// </summary>
-        public void WrapInHorizontalSplitter(Control top, Control bottom) {
+        public void WrapInHorizontalSplitter(Control top, Control bottom)
+        {
             WrapInSplitter(top, bottom, Orientation.Horizontal);
         }
 
-        static void WrapInSplitter(Control first, Control second, Orientation orientation) {
+        static void WrapInSplitter(Control first, Control second, Orientation orientation)
+        {
             bool vertical = orientation == Orientation.Vertical;
             Control parent = first.Parent;
             SplitContainer split = new SplitContainer();
@@ -463,7 +517,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Shows the dialog as a page inside parent (no border, filling it).
         /// </summary>
-        internal void Embed(Control parent) {
+        internal void Embed(Control parent)
+        {
             TopLevel = false;
             FormBorderStyle = FormBorderStyle.None;
             Dock = DockStyle.Fill;
@@ -474,7 +529,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Brings a hosted page up: initialises it once, then OnDialogVisible.
         /// </summary>
-        internal void ShowAsPage() {
+        internal void ShowAsPage()
+        {
             InitDialog(EventArgs.Empty);
             OnDialogVisible(EventArgs.Empty);
         }
@@ -483,7 +539,8 @@ namespace TELTATRO.AppKit {
         /// Puts newControl where oldControl is (parent, bounds, anchoring, docking, tab and z-order)
         /// and takes oldControl out.
         /// </summary>
-        public void ReplaceControl(Control oldControl, Control newControl) {
+        public void ReplaceControl(Control oldControl, Control newControl)
+        {
             Control parent = oldControl.Parent;
             int index = parent.Controls.GetChildIndex(oldControl);
             newControl.Bounds = oldControl.Bounds;
@@ -499,16 +556,20 @@ namespace TELTATRO.AppKit {
         /// A control named sync_attribute_X shows the property ("attribute", X) of the editor
         /// that Caller belongs to; a user's change goes to OnSetPath. Filled before OnDialogInit.
         /// </summary>
-        void LoadSyncControls(bool hook) {
+        void LoadSyncControls(bool hook)
+        {
             Editor editor = CommandRouter.FindEditor(Caller);
             if (editor == null)
                 return;
-            foreach (Control c in SyncControls(this)) {
+            foreach (Control c in SyncControls(this))
+            {
                 mLoadingSyncControls = true;
-                try {
+                try
+                {
                     SetControl(c, editor.TryGetProperty(SyncPath(c), null));
                 }
-                finally {
+                finally
+                {
                     mLoadingSyncControls = false;
                 }
                 if (hook && c is CheckBox)
@@ -576,12 +637,14 @@ namespace TELTATRO.AppKit {
             }
         }
 
-        static PropertyPath SyncPath(Control c) {
+        static PropertyPath SyncPath(Control c)
+        {
             return c.Name != null && c.Name.StartsWith(SyncAttributePrefix, StringComparison.Ordinal)
                 ? new PropertyPath("attribute", c.Name.Substring(SyncAttributePrefix.Length)) : null;
         }
 
-        void SyncControlChanged(object sender, EventArgs e) {
+        void SyncControlChanged(object sender, EventArgs e)
+        {
             if (!mLoadingSyncControls)
                 OnSetPath(SyncPath((Control)sender), GetControl((Control)sender));
         }
@@ -589,7 +652,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// A bound control was changed to value: by default the editor's property at path is set.
         /// </summary>
-        protected virtual void OnSetPath(PropertyPath path, object value) {
+        protected virtual void OnSetPath(PropertyPath path, object value)
+        {
             Editor editor = CommandRouter.FindEditor(Caller);
             if (editor != null)
                 editor.SetProperty(path, value);
@@ -598,7 +662,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The editor's document changed on disk: by default the bound controls are read again.
         /// </summary>
-        public virtual void OnFileSystemChangedOutside(System.IO.FileSystemEventArgs e) {
+        public virtual void OnFileSystemChangedOutside(System.IO.FileSystemEventArgs e)
+        {
             LoadSyncControls(false);
         }
 
@@ -616,14 +681,16 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The dialog at the top: a page's wizard, else this dialog.
         /// </summary>
-        public Dialog RootDialog {
+        public Dialog RootDialog
+        {
             get { return WizardDialog == null ? this : WizardDialog.RootDialog; }
         }
 
         /// <summary>
         /// True when the dialog is not shown as a page of a wizard.
         /// </summary>
-        public bool PreviewMode {
+        public bool PreviewMode
+        {
             get { return WizardDialog == null; }
         }
 
@@ -641,7 +708,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The editor of whoever opened the dialog (for a page, whoever opened its wizard); null for none.
         /// </summary>
-        public Editor FindCallerEditor() {
+        public Editor FindCallerEditor()
+        {
             return CommandRouter.FindEditor(Caller ?? RootDialog.Caller);
         }
 
@@ -649,13 +717,15 @@ namespace TELTATRO.AppKit {
         /// Called each time a wizard makes the page current, after its OnDialogInit and before its
         /// first OnDialogVisible. Nothing by default.
         /// </summary>
-        protected virtual void OnDialogActivated(EventArgs e) {
+        protected virtual void OnDialogActivated(EventArgs e)
+        {
         }
 
         /// <summary>
         /// The value c takes when the property bag has none for it; null (none) by default.
         /// </summary>
-        public virtual object GetDefaultValue(Control c) {
+        public virtual object GetDefaultValue(Control c)
+        {
             return null;
         }
 
@@ -666,24 +736,28 @@ namespace TELTATRO.AppKit {
         /// from the dialog's Registry now and stores it there when the dialog closes with OK, and
         /// ControlProperties.autoAdd lets SetControl add a combo box item for a value it lacks.
         /// </summary>
-        public void SetControlProperty(Control c, string name, object value) {
+        public void SetControlProperty(Control c, string name, object value)
+        {
             Dictionary<string, object> properties;
             if (!mControlProperties.TryGetValue(c, out properties))
                 mControlProperties[c] = properties = new Dictionary<string, object>();
             properties[name] = value;
-            if (name == "savevalue" && true.Equals(value)) {
+            if (name == "savevalue" && true.Equals(value))
+            {
                 string saved = Registry.GetString(c.Name, null);
                 if (saved != null)
                     SetControl(c, saved);
                 Dialog root = RootDialog;
-                root.FormClosed += delegate {
+                root.FormClosed += delegate
+                {
                     if (root.DialogResult == DialogResult.OK)
                         Registry.Set(c.Name, GetControl(c));
                 };
             }
         }
 
-        object GetControlProperty(Control c, string name) {
+        object GetControlProperty(Control c, string name)
+        {
             Dictionary<string, object> properties;
             object value = null;
             if (mControlProperties.TryGetValue(c, out properties))
@@ -694,7 +768,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Adds an item standing for value, labelled text.
         /// </summary>
-        public void AddList(ComboBox c, object value, string text) {
+        public void AddList(ComboBox c, object value, string text)
+        {
             c.Items.Add(new DialogItem(value, text));
         }
 
@@ -702,20 +777,23 @@ namespace TELTATRO.AppKit {
         /// The values of a grid's rows: their Tags or the cells of the "valueColumn" property
         /// (the first column when unset).
         /// </summary>
-        public IEnumerable GetList(DataGridView grid) {
+        public IEnumerable GetList(DataGridView grid)
+        {
             string column = GetControlProperty(grid, "valueColumn") as string;
             foreach (DataGridViewRow row in grid.Rows)
                 yield return column == "rowTag" ? row.Tag : column == null ? row.Cells[0].Value : row.Cells[column].Value;
         }
 
-        public DataGridViewRow AddRow(DataGridView grid, object[] values) {
+        public DataGridViewRow AddRow(DataGridView grid, object[] values)
+        {
             return grid.Rows[grid.Rows.Add(values)];
         }
 
         /// <summary>
         /// Puts the value of c, a sync_attribute_ control, into the root dialog's AcceptPropertyBag.
         /// </summary>
-        public void RunOperation(Control c) {
+        public void RunOperation(Control c)
+        {
             StoreControl(c, RootDialog.AcceptPropertyBag);
         }
 
@@ -723,8 +801,10 @@ namespace TELTATRO.AppKit {
         /// Shows in each sync_attribute_X control but grids the value of attribute_X in bag, or its
         /// default value; a control with neither keeps its value.
         /// </summary>
-        public void LoadFromPropertyBag(PropertyBag bag) {
-            foreach (Control c in SyncControls(this)) {
+        public void LoadFromPropertyBag(PropertyBag bag)
+        {
+            foreach (Control c in SyncControls(this))
+            {
                 object value = bag[SyncPath(c)] ?? GetDefaultValue(c);
                 if (value != null && !(c is DataGridView))
                     SetControl(c, value);
@@ -734,11 +814,14 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The sync_attribute_ controls below parent, not those of pages.
         /// </summary>
-        static IEnumerable<Control> SyncControls(Control parent) {
-            foreach (Control c in parent.Controls) {
+        static IEnumerable<Control> SyncControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
                 if (SyncPath(c) != null)
                     yield return c;
-                else if (!(c is Dialog)) {
+                else if (!(c is Dialog))
+                {
                     foreach (Control child in SyncControls(c))
                         yield return child;
                 }
@@ -748,13 +831,15 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Puts c's value into bag: for a grid, its row values joined by its "delimiter" property.
         /// </summary>
-        void StoreControl(Control c, PropertyBag bag) {
+        void StoreControl(Control c, PropertyBag bag)
+        {
             DataGridView grid = c as DataGridView;
             object value = grid == null ? GetControl(c) : string.Join(Convert.ToString(GetControlProperty(grid, "delimiter") ?? ";"), GetList(grid).Cast<object>());
             bag[SyncPath(c)] = value;
         }
 
-        internal void ActivatePage() {
+        internal void ActivatePage()
+        {
             OnDialogActivated(EventArgs.Empty);
         }
 
@@ -762,12 +847,14 @@ namespace TELTATRO.AppKit {
         /// Validates the page its wizard leaves; to accept, it also puts its sync_attribute_ values
         /// into the root PropertyBag and takes its input (OnAcceptInput). False when the page stays.
         /// </summary>
-        internal bool LeavePage(bool accept) {
+        internal bool LeavePage(bool accept)
+        {
             CancelEventArgs e = new CancelEventArgs();
             OnValidateInput(e);
             if (e.Cancel)
                 return false;
-            if (accept) {
+            if (accept)
+            {
                 foreach (Control c in SyncControls(this))
                     StoreControl(c, RootDialog.PropertyBag);
                 OnAcceptInput(EventArgs.Empty);
@@ -782,7 +869,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Opens dlg in the folder stored under key in the dialog's Registry.
         /// </summary>
-        public void RestoreFileDialog(FileDialog dlg, string key) {
+        public void RestoreFileDialog(FileDialog dlg, string key)
+        {
             string folder = Registry.GetString(key, null);
             if (folder != null)
                 dlg.InitialDirectory = folder;
@@ -791,12 +879,14 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Stores the folder of the file chosen in dlg under key.
         /// </summary>
-        public void StoreFileDialog(FileDialog dlg, string key) {
+        public void StoreFileDialog(FileDialog dlg, string key)
+        {
             if (!string.IsNullOrEmpty(dlg.FileName))
                 Registry.Set(key, Path.GetDirectoryName(dlg.FileName));
         }
 
-        public static void AddFilterAll(FileDialog dlg) {
+        public static void AddFilterAll(FileDialog dlg)
+        {
             AddFilter(dlg, "All Files (*.*)|*.*");
         }
 
@@ -834,12 +924,14 @@ namespace TELTATRO.AppKit {
             }
         }
 
-        public static void AddFilterExtensionList(FileDialog dlg, string description, string extensionList) {
+        public static void AddFilterExtensionList(FileDialog dlg, string description, string extensionList)
+        {
             string patterns = Url.ExtensionListToPatternList(extensionList);
             AddFilter(dlg, description + " (" + patterns + ")|" + patterns);
         }
 
-        static void AddFilter(FileDialog dlg, string filter) {
+        static void AddFilter(FileDialog dlg, string filter)
+        {
             dlg.Filter = string.IsNullOrEmpty(dlg.Filter) ? filter : dlg.Filter + "|" + filter;
         }
 
@@ -860,8 +952,10 @@ namespace TELTATRO.AppKit {
         /// What the dialog's work reports: the status goes to StatusBox (and, when
         /// CopyStatusMessagesToLog names a channel, to the log), log lines to OutputControl.
         /// </summary>
-        public ExecContext ExecContext {
-            get {
+        public ExecContext ExecContext
+        {
+            get
+            {
                 if (mExecContext == null)
                     ExecContext = new ExecContext(this);
                 return mExecContext;
@@ -869,15 +963,18 @@ namespace TELTATRO.AppKit {
             set
             {
                 mExecContext = value;
-                value.StatusChanged += status => {
-                    OnDialogThread(() => {
+                value.StatusChanged += status =>
+                {
+                    OnDialogThread(() =>
+                    {
                         if (StatusBox != null)
                             StatusBox.Text = status;
                     });
                     if (CopyStatusMessagesToLog != null)
                         value.LogLine(CopyStatusMessagesToLog, "{0}", status);
                 };
-                value.LineLogged += (channel, line) => OnDialogThread(() => {
+                value.LineLogged += (channel, line) => OnDialogThread(() =>
+                {
                     if (OutputControl != null)
                         OutputControl.AddLine(channel, line);
                 });
@@ -911,30 +1008,37 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The background work (on a worker thread). Nothing by default.
         /// </summary>
-        protected virtual void OnDoBackgroundThreadTask(EventArgs e) {
+        protected virtual void OnDoBackgroundThreadTask(EventArgs e)
+        {
         }
 
         /// <summary>
         /// The background work ended (Aborted tells how); by default the dialog closes with OK,
         /// or Cancel when aborted.
         /// </summary>
-        protected virtual void OnBackgroundThreadFinished(EventArgs e) {
+        protected virtual void OnBackgroundThreadFinished(EventArgs e)
+        {
             CloseDialog(Aborted ? DialogResult.Cancel : DialogResult.OK);
         }
 
-        void StartBackgroundThread() {
+        void StartBackgroundThread()
+        {
             mThreadRunning = true;
-            Thread thread = new Thread(() => {
-                try {
+            Thread thread = new Thread(() =>
+            {
+                try
+                {
                     OnDoBackgroundThreadTask(EventArgs.Empty);
                 }
-                catch (Exception ex) {
+                catch (Exception ex)
+                {
                     ExecContext.LastException = ex;
                     ExecContext.Abort = true;
                     if (!(ex is ThreadUserAbortedException))
                         ExecContext.LogException(ex.Message);
                 }
-                OnDialogThread(() => {
+                OnDialogThread(() =>
+                {
                     mThreadRunning = false;
                     OnBackgroundThreadFinished(EventArgs.Empty);
                 });
@@ -944,24 +1048,29 @@ namespace TELTATRO.AppKit {
             thread.Start();
         }
 
-        void OnDialogThread(Action action) {
+        void OnDialogThread(Action action)
+        {
             if (InvokeRequired)
                 BeginInvoke(action);
             else
                 action();
         }
 
-        public void SetProgress(int value, int maximum) {
+        public void SetProgress(int value, int maximum)
+        {
             SetBar(ProgressBar, value, maximum);
         }
 
-        public void SetProgress2(int value, int maximum) {
+        public void SetProgress2(int value, int maximum)
+        {
             SetBar(ProgressBar2, value, maximum);
         }
 
-        void SetBar(ProgressBar bar, int value, int maximum) {
+        void SetBar(ProgressBar bar, int value, int maximum)
+        {
             if (bar != null)
-                OnDialogThread(() => {
+                OnDialogThread(() =>
+                {
                     bar.Maximum = Math.Max(0, maximum);
                     bar.Value = Math.Max(0, Math.Min(value, bar.Maximum));
                 });
@@ -970,11 +1079,13 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Logs text to channel (through ExecContext, so it shows in OutputControl).
         /// </summary>
-        public void Log(string channel, string text) {
+        public void Log(string channel, string text)
+        {
             ExecContext.LogLine(channel, "{0}", text);
         }
 
-        public void EnableCancelButton(bool enable) {
+        public void EnableCancelButton(bool enable)
+        {
             Button cancel = FindButton("mCancel");
             if (cancel != null)
                 OnDialogThread(() => cancel.Enabled = enable);
@@ -983,20 +1094,24 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Once the work is over, the cancel button just closes the dialog.
         /// </summary>
-        public void MakeCancelButtonCloseButton() {
+        public void MakeCancelButtonCloseButton()
+        {
             Button cancel = FindButton("mCancel");
             if (cancel != null)
                 OnDialogThread(() => cancel.Text = "Close");
         }
 
-        public void CloseDialog(DialogResult result) {
-            OnDialogThread(() => {
+        public void CloseDialog(DialogResult result)
+        {
+            OnDialogThread(() =>
+            {
                 DialogResult = result;
                 Close();
             });
         }
 
-        Button FindButton(string name) {
+        Button FindButton(string name)
+        {
             Control[] found = Controls.Find(name, true);
             return found.Length == 0 ? null : found[0] as Button;
         }

@@ -1,9 +1,12 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// A list entry: the value it stands for and the label shown for it.
     /// </summary>
-    public class DialogItem {
-        public DialogItem(object value, string label) {
+    public class DialogItem
+    {
+        public DialogItem(object value, string label)
+        {
             Value = value;
             Label = label;
         }
@@ -12,7 +15,8 @@ namespace TELTATRO.AppKit {
 
         public string Label { get; private set; }
 
-        public override string ToString() {
+        public override string ToString()
+        {
             return Label ?? string.Empty;
         }
     }

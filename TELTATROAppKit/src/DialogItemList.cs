@@ -1,9 +1,11 @@
 using System.Collections.Generic;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Entries for a list control.
     /// </summary>
-    public class DialogItemList : List<DialogItem> {
+    public class DialogItemList : List<DialogItem>
+    {
     }
 }

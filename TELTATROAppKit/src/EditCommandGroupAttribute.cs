@@ -1,7 +1,10 @@
-namespace TELTATRO.AppKit {
-    public class EditCommandGroupAttribute : CommandGroupAttribute {
+namespace TELTATRO.AppKit
+{
+    public class EditCommandGroupAttribute : CommandGroupAttribute
+    {
         public EditCommandGroupAttribute()
-            : base("Edit") {
+            : base("Edit")
+        {
         }
     }
 }

@@ -7,13 +7,15 @@ using System.Windows.Forms;
 using System.Xml;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// An editor for one document. Editors nest: a root editor contains the editors it opened,
     /// and commands travel from an editor on to the editor that contains it.
     /// Standalone: new, set its controllers, Init(), Open(url), then place it (Dock Fill) in a form.
     /// </summary>
-    public class Editor : UserControl, IResponder, IOperationOriginator, IPropertyHolder, IPaneView {
+    public class Editor : UserControl, IResponder, IOperationOriginator, IPropertyHolder, IPaneView
+    {
         readonly List<Editor> mContainedEditors = new List<Editor>();
         ITermbaseAdminController mTermbaseAdminController;
         ILingoAdminController mLingoAdminController;
@@ -58,14 +60,16 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The contained editor showing url, or null.
         /// </summary>
-        public Editor FindContainedEditor(IUrl url) {
+        public Editor FindContainedEditor(IUrl url)
+        {
             return mContainedEditors.FirstOrDefault(e => e.CurrentUrl != null && e.CurrentUrl.Equals(url));
         }
 
         /// <summary>
         /// Closes the contained editor showing url, if there is one.
         /// </summary>
-        public void CloseContainedEditor(IUrl url) {
+        public void CloseContainedEditor(IUrl url)
+        {
             Editor editor = FindContainedEditor(url);
             if (editor != null)
                 editor.Close();
@@ -74,7 +78,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Closes the editor and leaves the editor that contained it.
         /// </summary>
-        public virtual void Close() {
+        public virtual void Close()
+        {
             foreach (Editor contained in mContainedEditors.ToList())
                 contained.Close();
             OnClosed(EventArgs.Empty);
@@ -99,11 +104,13 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// This kind of editor's settings (RegistryRoot in the shared store).
         /// </summary>
-        public Registry Registry {
+        public Registry Registry
+        {
             get { return mRegistry ?? (mRegistry = new Registry(Registry.Shared, RegistryRoot)); }
         }
 
-        public ExecContext ExecContext {
+        public ExecContext ExecContext
+        {
             get { return mExecContext ?? (mExecContext = new ExecContext(this)); }
         }
 
@@ -116,15 +123,18 @@ namespace TELTATRO.AppKit {
         /// Changes since the last open or save (undo counts down); 0 means none. Setting it
         /// updates Text to ComputeTitle().
         /// </summary>
-        public int Modified {
+        public int Modified
+        {
             get { return mModified; }
-            set {
+            set
+            {
                 mModified = value;
                 Text = ComputeTitle();
             }
         }
 
-        public bool HasChangesToSave() {
+        public bool HasChangesToSave()
+        {
             return Modified != 0;
         }
 
@@ -142,7 +152,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The termbases; an editor without its own uses its parent's.
         /// </summary>
-        public ITermbaseAdminController TermbaseAdminController {
+        public ITermbaseAdminController TermbaseAdminController
+        {
             get { return mTermbaseAdminController ?? (ParentEditor == null ? null : ParentEditor.TermbaseAdminController); }
             set { mTermbaseAdminController = value; }
         }
@@ -150,7 +161,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The program's translation memory administration; an editor without its own uses its parent's.
         /// </summary>
-        public ILingoAdminController LingoAdminController {
+        public ILingoAdminController LingoAdminController
+        {
             get { return mLingoAdminController ?? (ParentEditor == null ? null : ParentEditor.LingoAdminController); }
             set { mLingoAdminController = value; }
         }
@@ -158,7 +170,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The translation memory; an editor without its own uses its parent's.
         /// </summary>
-        public ITranslationMemoryController TranslationMemory {
+        public ITranslationMemoryController TranslationMemory
+        {
             get { return mTranslationMemory ?? (ParentEditor == null ? null : ParentEditor.TranslationMemory); }
             set { mTranslationMemory = value; }
         }
@@ -218,7 +231,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Prepares an editor that another control hosts: no menu strip and no info bar.
         /// </summary>
-        public void PreInitAsComponent() {
+        public void PreInitAsComponent()
+        {
             CanUseMenuStrip = false;
             EnableInfoBar = false;
         }
@@ -226,7 +240,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Init inside parent (contained: listed in its ContainedEditors); arg is the URL Run opens, or null.
         /// </summary>
-        public void Init(object arg, Editor parent, bool contained) {
+        public void Init(object arg, Editor parent, bool contained)
+        {
             mInitArg = arg;
             ParentEditor = parent;
             if (parent != null && contained)
@@ -239,7 +254,8 @@ namespace TELTATRO.AppKit {
         /// Settles the capabilities, builds the docks, bars, menu and accelerators, and loads the
         /// editor's settings.
         /// </summary>
-        public virtual void Init() {
+        public virtual void Init()
+        {
             SettleCapabilities();
             BuildDocks();
             BuildInfoBar();
@@ -277,7 +293,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Adjusts the capabilities once set: a read-only editor neither saves nor edits.
         /// </summary>
-        protected virtual void PostInitCapabilities() {
+        protected virtual void PostInitCapabilities()
+        {
             if (ReadOnly)
                 CanSave = CanSaveAs = CanAdd = CanDelete = CanPaste = false;
         }
@@ -285,14 +302,16 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Fills the info bar; by default with TypeLabel.
         /// </summary>
-        protected virtual void InitInfoBar() {
+        protected virtual void InitInfoBar()
+        {
             InfoBar.InfoText = TypeLabel;
         }
 
         /// <summary>
         /// Fills the tool strip: TypeLabel when there is no menu strip, the info bar toggle.
         /// </summary>
-        protected virtual void BuildStandardToolStripItems(ToolStrip strip) {
+        protected virtual void BuildStandardToolStripItems(ToolStrip strip)
+        {
             if (!CanUseMenuStrip && TypeLabel != null)
                 Command.AddLabelTo(strip, TypeLabel);
             if (EnableInfoBar)
@@ -303,7 +322,8 @@ namespace TELTATRO.AppKit {
         /// Starts the editor after Init(arg, ...): opens arg when it is a URL, else calls OnOpened
         /// on the data it was handed.
         /// </summary>
-        public virtual void Run() {
+        public virtual void Run()
+        {
             IUrl url = mInitArg as IUrl;
             if (url != null)
                 Open(url);
@@ -314,7 +334,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Opens url (again): Open1 reads it, OnOpened follows; the undo history starts anew.
         /// </summary>
-        public void Open(IUrl url) {
+        public void Open(IUrl url)
+        {
             CurrentUrl = url;
             mOperationManager = new OperationManager(this);
             Open1(url);
@@ -325,7 +346,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Reads the document at url into Document.
         /// </summary>
-        protected virtual void Open1(IUrl url) {
+        protected virtual void Open1(IUrl url)
+        {
             XmlDocument document = new XmlDocument();
             document.Load(url.ToFileSystemPath());
             Document = document;
@@ -334,14 +356,16 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Called when the document is open; brings the tool strip up to date.
         /// </summary>
-        protected virtual void OnOpened() {
+        protected virtual void OnOpened()
+        {
             UpdateUI();
         }
 
         /// <summary>
         /// Saves to CurrentUrl; then Modified is 0 and OnSaved runs. False when not saved.
         /// </summary>
-        public virtual bool Save() {
+        public virtual bool Save()
+        {
             if (!CanSave || CurrentUrl == null || !SaveTo(CurrentUrl))
                 return false;
             Modified = 0;
@@ -352,7 +376,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Writes Document to url; false without a document.
         /// </summary>
-        public virtual bool SaveTo(IUrl url) {
+        public virtual bool SaveTo(IUrl url)
+        {
             if (Document == null)
                 return false;
             using (System.IO.MemoryStream stream = SaveToMemory(url))
@@ -375,7 +400,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Called after a save; brings the tool strip up to date.
         /// </summary>
-        protected virtual void OnSaved() {
+        protected virtual void OnSaved()
+        {
             UpdateUI();
         }
 
@@ -383,7 +409,8 @@ namespace TELTATRO.AppKit {
         /// The file name (without extension when HideExtension), "*" when modified; TypeLabel
         /// without a document.
         /// </summary>
-        public virtual string ComputeTitle() {
+        public virtual string ComputeTitle()
+        {
             if (CurrentUrl == null)
                 return TypeLabel;
             return ComputeTitleFile() + (Modified != 0 ? "*" : "");
@@ -397,7 +424,8 @@ namespace TELTATRO.AppKit {
             return HideExtension ? CurrentUrl.NameWithoutExtension : CurrentUrl.Name;
         }
 
-        protected override void Dispose(bool disposing) {
+        protected override void Dispose(bool disposing)
+        {
             if (disposing)
                 System.Windows.Forms.Application.Idle -= OnIdle;
             base.Dispose(disposing);
@@ -410,7 +438,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Sets ("attribute", name) on the document element and counts a change.
         /// </summary>
-        public virtual void SetProperty(PropertyPath path, object value) {
+        public virtual void SetProperty(PropertyPath path, object value)
+        {
             XmlElement root = Document == null ? null : Document.DocumentElement;
             if (root == null || path.TryGetAt(0) != "attribute" || path.TryGetAt(1) == null)
                 throw new ArgumentException("No property at this path.", "path");
@@ -421,7 +450,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// ("attribute", name) of the document element; defValue when absent.
         /// </summary>
-        public virtual object TryGetProperty(PropertyPath path, object defValue) {
+        public virtual object TryGetProperty(PropertyPath path, object defValue)
+        {
             XmlElement root = Document == null ? null : Document.DocumentElement;
             if (root == null || path.TryGetAt(0) != "attribute" || path.TryGetAt(1) == null)
                 return defValue;
@@ -436,7 +466,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Undo history; contained editors may share their parent's.
         /// </summary>
-        public OperationManager OperationManager {
+        public OperationManager OperationManager
+        {
             get { return mOperationManager ?? (mOperationManager = new OperationManager(this)); }
             set { mOperationManager = value; }
         }
@@ -444,21 +475,24 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Starts an undoable operation; one started while another is open joins it.
         /// </summary>
-        public Operation StartOperation(string name) {
+        public Operation StartOperation(string name)
+        {
             return OperationManager.StartOperation(this, name);
         }
 
         /// <summary>
         /// Called after an operation this editor started was done or redone.
         /// </summary>
-        public virtual void OnAfterDoOperation(Operation op) {
+        public virtual void OnAfterDoOperation(Operation op)
+        {
             UpdateUI();
         }
 
         /// <summary>
         /// Called after an operation this editor started was undone.
         /// </summary>
-        public virtual void OnAfterUndoOperation(Operation op) {
+        public virtual void OnAfterUndoOperation(Operation op)
+        {
             UpdateUI();
         }
 
@@ -470,10 +504,12 @@ namespace TELTATRO.AppKit {
         /// Brings the tool strip items up to date: enabled when a responder enables their
         /// command; a value the update reports becomes the item's text.
         /// </summary>
-        public void UpdateUI() {
+        public void UpdateUI()
+        {
             if (DisableUIUpdates > 0)
                 return;
-            foreach (ToolStripItem item in ToolStrips.Values.SelectMany(strip => strip.Items.Cast<ToolStripItem>()).ToList()) {
+            foreach (ToolStripItem item in ToolStrips.Values.SelectMany(strip => strip.Items.Cast<ToolStripItem>()).ToList())
+            {
                 Command command = item.Tag as Command;
                 if (command == null)
                     continue;
@@ -495,7 +531,8 @@ namespace TELTATRO.AppKit {
                     continue;
                 }
                 LabeledNumericUpDownToolStripHost host = item as LabeledNumericUpDownToolStripHost;
-                if (host != null) {
+                if (host != null)
+                {
                     host.Update(cc);
                     continue;
                 }
@@ -505,7 +542,8 @@ namespace TELTATRO.AppKit {
             }
         }
 
-        void OnIdle(object sender, EventArgs e) {
+        void OnIdle(object sender, EventArgs e)
+        {
             if (Visible && !IsDisposed)
                 UpdateUI();
         }
@@ -514,15 +552,18 @@ namespace TELTATRO.AppKit {
         /// Reloads the document (FileReloadCommand) and shows or hides the info bar
         /// (ViewToggleShowInfoBarCommand); commands the editor cannot serve go on.
         /// </summary>
-        public virtual bool OnCommand(CommandContext cc) {
+        public virtual bool OnCommand(CommandContext cc)
+        {
             if (cc.Command is FileReloadCommand)
                 return OnFileReloadCommand(cc);
-            if (cc.Command is ViewToggleShowInfoBarCommand) {
+            if (cc.Command is ViewToggleShowInfoBarCommand)
+            {
                 if (InfoBar == null)
                     return false;
                 if (cc.InUpdate)
                     cc.Enabled = true;
-                else {
+                else
+                {
                     InfoBar.Visible = !InfoBar.Visible;
                     Registry.Set("ShowInfoBar", InfoBar.Visible.ToString());
                 }
@@ -554,11 +595,13 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Where commands routed to this editor start; the editor itself by default.
         /// </summary>
-        public virtual IResponder GetFirstResponder() {
+        public virtual IResponder GetFirstResponder()
+        {
             return this;
         }
 
-        public IResponder GetNextResponder() {
+        public IResponder GetNextResponder()
+        {
             return ParentEditor;
         }
 

@@ -1,7 +1,10 @@
-namespace TELTATRO.AppKit {
-    public class FileCommandGroupAttribute : CommandGroupAttribute {
+namespace TELTATRO.AppKit
+{
+    public class FileCommandGroupAttribute : CommandGroupAttribute
+    {
         public FileCommandGroupAttribute()
-            : base("File") {
+            : base("File")
+        {
         }
     }
 }

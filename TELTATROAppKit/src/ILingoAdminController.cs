@@ -1,8 +1,10 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Keeps the program's current translation memory and the thresholds its lookups use.
     /// </summary>
-    public interface ILingoAdminController {
+    public interface ILingoAdminController
+    {
         /// <summary>
         /// The current translation memory; null for none.
         /// </summary>

@@ -1,9 +1,11 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// A view showing source and translated segments side by side, with a current segment that
     /// a segment pane reads and writes.
     /// </summary>
-    public interface ILingoDoubleTranslationView : ILingoTranslationView {
+    public interface ILingoDoubleTranslationView : ILingoTranslationView
+    {
         string SourceLanguage { get; set; }
 
         string TargetLanguage { get; set; }

@@ -1,8 +1,10 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// A view showing translations.
     /// </summary>
-    public interface ILingoTranslationView {
+    public interface ILingoTranslationView
+    {
         bool ReadOnly { get; }
     }
 }

@@ -1,8 +1,10 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// A control that shows the log lines of a job.
     /// </summary>
-    public interface IOutputControl {
+    public interface IOutputControl
+    {
         /// <summary>
         /// Shows a line logged to channel.
         /// </summary>

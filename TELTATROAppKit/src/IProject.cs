@@ -1,11 +1,13 @@
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// The project an editor has open (see Editor.GetCurrentProject); the Lingo editor's is a
     /// TELTATRO.LingoProjectKit.LingoProject.
     /// </summary>
-    public interface IProject {
+    public interface IProject
+    {
         /// <summary>
         /// The project file.
         /// </summary>

@@ -1,9 +1,11 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Something that handles commands. The router offers a command to the first responder, then
     /// along the chain of next responders until one handles it.
     /// </summary>
-    public interface IResponder {
+    public interface IResponder
+    {
         /// <summary>
         /// Handles the command or, in an update pass (cc.InUpdate), reports its state; false
         /// when the command is not this responder's.

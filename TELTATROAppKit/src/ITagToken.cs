@@ -1,11 +1,13 @@
 using System;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// An inline tag of a tokenized string. It stands in the string's ComparisonString as one
     /// marker character; tokens compare by ID, then by type.
     /// </summary>
-    public interface ITagToken : ICloneable, IComparable {
+    public interface ITagToken : ICloneable, IComparable
+    {
         /// <summary>
         /// The tag's number; the opening and closing tokens of a pair share it.
         /// </summary>

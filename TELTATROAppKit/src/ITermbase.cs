@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// A termbase: looks up the terms of a text and takes new term pairs.
     /// </summary>
-    public interface ITermbase {
+    public interface ITermbase
+    {
         /// <summary>
         /// True for the termbase that new terms go to.
         /// </summary>

@@ -1,10 +1,12 @@
 using System.Collections.Generic;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Keeps the termbases of the program and the language pair that lookups use.
     /// </summary>
-    public interface ITermbaseAdminController {
+    public interface ITermbaseAdminController
+    {
         string LeftLanguage { get; set; }
 
         string RightLanguage { get; set; }

@@ -1,10 +1,12 @@
 using System;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// A term of a termbase in one language; terms compare by their text.
     /// </summary>
-    public interface ITermbaseTerm : IComparable<ITermbaseTerm> {
+    public interface ITermbaseTerm : IComparable<ITermbaseTerm>
+    {
         /// <summary>
         /// The language code, e.g. "en".
         /// </summary>

@@ -1,12 +1,14 @@
 using System.Collections.Generic;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Segment text with inline tags; immutable, operations return new strings. Implementations
     /// have value equality and hash (same ComparisonString and equal tags), as strings are used
     /// as dictionary keys.
     /// </summary>
-    public interface ITokenizedString {
+    public interface ITokenizedString
+    {
         /// <summary>
         /// The text without tags.
         /// </summary>

@@ -3,12 +3,14 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// A translation memory: suggests translations for source segments and stores segment pairs.
     /// Dispose closes its connections.
     /// </summary>
-    public interface ITranslationMemoryController : IDisposable {
+    public interface ITranslationMemoryController : IDisposable
+    {
         /// <summary>The lowest rank (0-100) a suggestion needs to be offered.</summary>
         int SuggestionThreshold { get; set; }
 

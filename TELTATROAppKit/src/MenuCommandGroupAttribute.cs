@@ -1,7 +1,10 @@
-namespace TELTATRO.AppKit {
-    public class MenuCommandGroupAttribute : CommandGroupAttribute {
+namespace TELTATRO.AppKit
+{
+    public class MenuCommandGroupAttribute : CommandGroupAttribute
+    {
         public MenuCommandGroupAttribute()
-            : base("Menu") {
+            : base("Menu")
+        {
         }
     }
 }

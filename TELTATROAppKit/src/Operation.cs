@@ -1,16 +1,19 @@
 using System;
 using System.Collections.Generic;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// An undoable group of changes, started by Editor.StartOperation. AddChange collects, Run
     /// does them all and records the operation in the editor's OperationManager.
     /// </summary>
-    public class Operation {
+    public class Operation
+    {
         readonly List<Change> mChanges = new List<Change>();
         readonly OperationManager mManager;
 
-        internal Operation(OperationManager manager, Editor editor, string name) {
+        internal Operation(OperationManager manager, Editor editor, string name)
+        {
             mManager = manager;
             Editor = editor;
             Name = name;
@@ -25,14 +28,16 @@ namespace TELTATRO.AppKit {
 
         internal int ChangeCount { get { return mChanges.Count; } }
 
-        public void AddChange(Change change) {
+        public void AddChange(Change change)
+        {
             mChanges.Add(change);
         }
 
         /// <summary>
         /// Does the changes in order; inside an enclosing operation, they run with it instead.
         /// </summary>
-        public void Run() {
+        public void Run()
+        {
             mManager.Run(this);
         }
 
@@ -56,20 +61,24 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Does the changes in order; when one fails, those done are undone and the failure passes on.
         /// </summary>
-        internal void Do() {
+        internal void Do()
+        {
             int done = 0;
-            try {
+            try
+            {
                 for (; done < mChanges.Count; done++)
                     mChanges[done].Do();
             }
-            catch {
+            catch
+            {
                 while (--done >= 0)
                     mChanges[done].Undo();
                 throw;
             }
         }
 
-        internal void Undo() {
+        internal void Undo()
+        {
             for (int i = mChanges.Count - 1; i >= 0; i--)
                 mChanges[i].Undo();
         }

@@ -1,17 +1,20 @@
 using System.Collections.Generic;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// The undo and redo history of an editor (its Owner), which contained editors may share.
     /// Each operation done or redone counts one up in Owner.Modified, each undone one down.
     /// </summary>
-    public class OperationManager {
+    public class OperationManager
+    {
         readonly Stack<Operation> mUndo = new Stack<Operation>();
         readonly Stack<Operation> mRedo = new Stack<Operation>();
         Operation mOpen;
         int mDepth;
 
-        public OperationManager(Editor owner) {
+        public OperationManager(Editor owner)
+        {
             Owner = owner;
         }
 
@@ -20,15 +23,18 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// A new operation of editor, or the open one when operations nest.
         /// </summary>
-        internal Operation StartOperation(Editor editor, string name) {
+        internal Operation StartOperation(Editor editor, string name)
+        {
             if (mOpen == null)
                 mOpen = new Operation(this, editor, name);
             mDepth++;
             return mOpen;
         }
 
-        internal void Run(Operation op) {
-            if (op == mOpen) {
+        internal void Run(Operation op)
+        {
+            if (op == mOpen)
+            {
                 if (--mDepth > 0)
                     return;
                 mOpen = null;
@@ -54,7 +60,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Takes back the last operation; false when there is none.
         /// </summary>
-        public bool Undo() {
+        public bool Undo()
+        {
             if (mUndo.Count == 0)
                 return false;
             Operation op = mUndo.Pop();
@@ -68,7 +75,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Does the last undone operation again; false when there is none.
         /// </summary>
-        public bool Redo() {
+        public bool Redo()
+        {
             if (mRedo.Count == 0)
                 return false;
             Operation op = mRedo.Pop();
@@ -78,7 +86,8 @@ namespace TELTATRO.AppKit {
             return true;
         }
 
-        void Done(Operation op) {
+        void Done(Operation op)
+        {
             Owner.Modified++;
             op.Editor.OnAfterDoOperation(op);
         }

@@ -1,14 +1,17 @@
 using System.Windows.Forms;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// A page of an OutputTabControl: a list of log lines.
     /// </summary>
-    public class OutputPage : TabPage {
+    public class OutputPage : TabPage
+    {
         readonly ListBox mList = new ListBox();
 
         public OutputPage(string title)
-            : base(title) {
+            : base(title)
+        {
             mList.Dock = DockStyle.Fill;
             mList.IntegralHeight = false;
             Controls.Add(mList);
@@ -16,7 +19,8 @@ namespace TELTATRO.AppKit {
 
         public int EntryCount { get { return mList.Items.Count; } }
 
-        internal void Add(string line) {
+        internal void Add(string line)
+        {
             mList.Items.Add(line);
         }
     }

@@ -1,9 +1,11 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// What an upload does with a segment pair whose source the translation memory already holds
     /// with another translation. An identical pair is never stored twice.
     /// </summary>
-    public enum OverwriteMode {
+    public enum OverwriteMode
+    {
         /// <summary>The stored translation is replaced.</summary>
         Always,
         /// <summary>The stored translation stays; the pair is reported as a conflict.</summary>

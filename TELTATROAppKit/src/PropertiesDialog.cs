@@ -1,18 +1,22 @@
 using System.Linq;
 using System.Windows.Forms;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// A dialog made of named pages, one tab each. A page's Caller is this dialog's Caller;
     /// a page is initialised when first shown and gets OnDialogVisible each time it is selected.
     /// </summary>
-    public class PropertiesDialog : Dialog {
+    public class PropertiesDialog : Dialog
+    {
         readonly TabControl mTabs = new TabControl();
 
-        public PropertiesDialog() {
+        public PropertiesDialog()
+        {
             Text = "Properties";
             mTabs.Dock = DockStyle.Fill;
-            mTabs.SelectedIndexChanged += delegate {
+            mTabs.SelectedIndexChanged += delegate
+            {
                 Dialog page = SelectedPage;
                 if (page != null)
                     page.ShowAsPage();
@@ -20,7 +24,8 @@ namespace TELTATRO.AppKit {
             Controls.Add(mTabs);
         }
 
-        public void AddPage(Dialog page, string name) {
+        public void AddPage(Dialog page, string name)
+        {
             TabPage tab = new TabPage(name);
             tab.Name = name;
             page.Caller = Caller;
@@ -31,8 +36,10 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The page on the selected tab, or null.
         /// </summary>
-        public Dialog SelectedPage {
-            get {
+        public Dialog SelectedPage
+        {
+            get
+            {
                 TabPage tab = mTabs.SelectedTab;
                 return tab == null ? null : tab.Controls.OfType<Dialog>().FirstOrDefault();
             }
@@ -41,7 +48,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Selects and shows the page called name (the first page when there is none of that name).
         /// </summary>
-        public void ShowPage(string name) {
+        public void ShowPage(string name)
+        {
             if (mTabs.TabCount == 0)
                 return;
             int index = name == null ? -1 : mTabs.TabPages.IndexOfKey(name);
@@ -53,7 +61,8 @@ namespace TELTATRO.AppKit {
                 SelectedPage.ShowAsPage();
         }
 
-        internal void ClearPages() {
+        internal void ClearPages()
+        {
             foreach (TabPage tab in mTabs.TabPages.Cast<TabPage>().ToList())
                 tab.Dispose();
         }

@@ -1,12 +1,15 @@
 using System.Linq;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// An editor made of property pages (PropertiesDialog), loaded anew at each open. Commands
     /// start at the editor hosted on the selected page, if there is one.
     /// </summary>
-    public abstract class PropertiesEditor : Editor {
-        protected PropertiesEditor() {
+    public abstract class PropertiesEditor : Editor
+    {
+        protected PropertiesEditor()
+        {
             PropertiesDialog = new PropertiesDialog();
             PropertiesDialog.Caller = this;
             PropertiesDialog.Embed(this);
@@ -28,7 +31,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Replaces the pages (closing the editors the old ones held) and shows StartupPage.
         /// </summary>
-        protected override void OnOpened() {
+        protected override void OnOpened()
+        {
             foreach (Editor editor in ContainedEditors.ToList())
                 editor.Close();
             PropertiesDialog.ClearPages();
@@ -37,7 +41,8 @@ namespace TELTATRO.AppKit {
             base.OnOpened();
         }
 
-        public override IResponder GetFirstResponder() {
+        public override IResponder GetFirstResponder()
+        {
             Dialog page = PropertiesDialog.SelectedPage;
             Editor hosted = page == null ? null : ContainedEditors.FirstOrDefault(e => page.Contains(e));
             return hosted == null ? this : hosted.GetFirstResponder();

@@ -4,13 +4,15 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Values under property paths written as text, their parts joined by the bag's delimiter
     /// ("attribute_Name" with '_'). A dialog's sync_attribute_X controls fill the key attribute_X.
     /// Enumerates the paths that hold values.
     /// </summary>
-    public class PropertyBag : IEnumerable<PropertyPath> {
+    public class PropertyBag : IEnumerable<PropertyPath>
+    {
         readonly char mDelimiter;
         readonly Dictionary<string, object> mValues = new Dictionary<string, object>();
 
@@ -22,15 +24,18 @@ namespace TELTATRO.AppKit {
         {
         }
 
-        public PropertyBag(char delimiter) {
+        public PropertyBag(char delimiter)
+        {
             mDelimiter = delimiter;
         }
 
         /// <summary>
         /// The value under key; null when there is none.
         /// </summary>
-        public object this[string key] {
-            get {
+        public object this[string key]
+        {
+            get
+            {
                 object value;
                 return mValues.TryGetValue(key, out value) ? value : null;
             }
@@ -40,33 +45,39 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The value under key as text; null when there is none.
         /// </summary>
-        public string GetString(string key) {
+        public string GetString(string key)
+        {
             object value = this[key];
             return value == null ? null : Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
-        public object this[PropertyPath path] {
+        public object this[PropertyPath path]
+        {
             get { return this[Key(path)]; }
             set { this[Key(path)] = value; }
         }
 
-        public string GetString(PropertyPath path) {
+        public string GetString(PropertyPath path)
+        {
             return GetString(Key(path));
         }
 
-        string Key(PropertyPath path) {
+        string Key(PropertyPath path)
+        {
             StringBuilder key = new StringBuilder(path.TryGetAt(0));
             for (int i = 1; path.TryGetAt(i) != null; i++)
                 key.Append(mDelimiter).Append(path.TryGetAt(i));
             return key.ToString();
         }
 
-        public IEnumerator<PropertyPath> GetEnumerator() {
+        public IEnumerator<PropertyPath> GetEnumerator()
+        {
             foreach (string key in mValues.Keys)
                 yield return new PropertyPath(key.Split(mDelimiter));
         }
 
-        IEnumerator IEnumerable.GetEnumerator() {
+        IEnumerator IEnumerable.GetEnumerator()
+        {
             return GetEnumerator();
         }
     }

@@ -3,17 +3,20 @@ using System.Reflection;
 using System.Windows.Forms;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Handles a group of commands for the responder (an editor) it was made with. A subclass
     /// handles commands in a public bool OnCommand(CommandContext) of its own; commands it leaves
     /// go on to that responder.
     /// </summary>
-    public class ResponderController : IResponder {
+    public class ResponderController : IResponder
+    {
         Func<CommandContext, bool> mOnCommand;
         UserAssistent mUA;
 
-        public ResponderController(IResponder responder) {
+        public ResponderController(IResponder responder)
+        {
             Responder = responder;
             ExecContext = new ExecContext(this);
         }
@@ -26,7 +29,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The editor that holds the responder.
         /// </summary>
-        public Editor Editor {
+        public Editor Editor
+        {
             get { return CommandRouter.FindEditor(Responder); }
         }
 
@@ -50,12 +54,15 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Messages to the user, over the responder's window.
         /// </summary>
-        public UserAssistent UA {
+        public UserAssistent UA
+        {
             get { return mUA ?? (mUA = new UserAssistent(Responder as IWin32Window)); }
         }
 
-        bool IResponder.OnCommand(CommandContext cc) {
-            if (mOnCommand == null) {
+        bool IResponder.OnCommand(CommandContext cc)
+        {
+            if (mOnCommand == null)
+            {
                 MethodInfo method = GetType().GetMethod("OnCommand", BindingFlags.Public | BindingFlags.Instance,
                     null, new[] { typeof(CommandContext) }, null);
                 if (method != null && method.ReturnType == typeof(bool))
@@ -66,11 +73,13 @@ namespace TELTATRO.AppKit {
             return mOnCommand(cc);
         }
 
-        public IResponder GetFirstResponder() {
+        public IResponder GetFirstResponder()
+        {
             return this;
         }
 
-        public IResponder GetNextResponder() {
+        public IResponder GetNextResponder()
+        {
             return Responder;
         }
     }

@@ -1,8 +1,10 @@
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// The TBX-Basic parts of speech; each value is the Id of its PartOfSpeech row in a termbase.
     /// </summary>
-    public enum TermbasePartOfSpeech {
+    public enum TermbasePartOfSpeech
+    {
         Noun = 1,
         Verb = 2,
         Adjective = 3,

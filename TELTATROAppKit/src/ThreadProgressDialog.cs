@@ -5,7 +5,8 @@ using System.Threading;
 using System.Windows.Forms;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// Runs a job on a worker thread while it shows its status, a progress bar and Cancel. The job
     /// is the Controller's DoThreadedJob, or else the BackgroundJob event; the dialog shares the
@@ -13,7 +14,8 @@ namespace TELTATRO.AppKit {
     /// modally and closes it when the job ends: OK when it completed, Cancel when it failed, was
     /// aborted (Aborted) or the user cancelled.
     /// </summary>
-    public class ThreadProgressDialog : Dialog {
+    public class ThreadProgressDialog : Dialog
+    {
         const string DefaultTitle = "Please Wait";
         const string DefaultStatus = "Working...";
         const string CancellingStatus = "Cancelling...";
@@ -29,13 +31,15 @@ namespace TELTATRO.AppKit {
         bool mFinished;
         volatile bool mUserAborted;
 
-        public ThreadProgressDialog() {
+        public ThreadProgressDialog()
+        {
             EnableWhileBackgroundThreadRunningTimer = true;
             ReportBackgroundThreadExceptions = true;
             InitializeComponent();
         }
 
-        void InitializeComponent() {
+        void InitializeComponent()
+        {
             mStatus = new Label();
             mProgress = new ProgressBar();
             mCancel = new Button();
@@ -67,7 +71,8 @@ namespace TELTATRO.AppKit {
             ResumeLayout(false);
         }
 
-        protected override void Dispose(bool disposing) {
+        protected override void Dispose(bool disposing)
+        {
             if (disposing)
                 mTimer.Dispose();
             base.Dispose(disposing);
@@ -109,14 +114,16 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// The user cancelled. A BackgroundJob may read it from its sender to stop early.
         /// </summary>
-        public bool UserAborted {
+        public bool UserAborted
+        {
             get { return mUserAborted; }
         }
 
         /// <summary>
         /// Gives the title, status and Cancel button their texts where they have none yet.
         /// </summary>
-        public void AssureLocalizedStrings() {
+        public void AssureLocalizedStrings()
+        {
             if (string.IsNullOrEmpty(Text))
                 Text = DefaultTitle;
             if (string.IsNullOrEmpty(mStatus.Text))
@@ -128,7 +135,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Shows the dialog over owner (null for none) while the job runs; returns when it has ended.
         /// </summary>
-        public new DialogResult Run(IWin32Window owner) {
+        public new DialogResult Run(IWin32Window owner)
+        {
             mException = null;
             mFinished = false;
             ExecContext.Abort = false;
@@ -143,18 +151,22 @@ namespace TELTATRO.AppKit {
             return result;
         }
 
-        protected override void OnDialogInit(EventArgs e) {
+        protected override void OnDialogInit(EventArgs e)
+        {
             AssureLocalizedStrings();
             base.OnDialogInit(e);
         }
 
-        protected override void OnDialogVisible(EventArgs e) {
+        protected override void OnDialogVisible(EventArgs e)
+        {
             base.OnDialogVisible(e);
             Controller controller = Controller;
-            if (controller == null) {
+            if (controller == null)
+            {
                 mProgress.Style = ProgressBarStyle.Marquee;
             }
-            else {
+            else
+            {
                 ExecContext = controller.ExecContext;
                 controller.UserAborted = false;
                 if (EnableWhileBackgroundThreadRunningTimer)
@@ -167,18 +179,21 @@ namespace TELTATRO.AppKit {
             mThread.Start(controller);
         }
 
-        protected override void OnFormClosing(FormClosingEventArgs e) {
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
             // Cancel or Escape while the job runs: the dialog closes when the job ends.
             if (!mFinished)
                 RequestCancel();
-            if (!mFinished) {
+            if (!mFinished)
+            {
                 e.Cancel = true;
                 return;
             }
             base.OnFormClosing(e);
         }
 
-        void RequestCancel() {
+        void RequestCancel()
+        {
             if (mUserAborted)
                 return;
             mUserAborted = true;
@@ -187,56 +202,68 @@ namespace TELTATRO.AppKit {
                 controller.UserAborted = true;
             mCancel.Enabled = false;
             mStatus.Text = CancellingStatus;
-            if (AbortBackgroundThreadOnCancel && mThread != null) {
+            if (AbortBackgroundThreadOnCancel && mThread != null)
+            {
                 mThread.Abort();
                 Finish(null, true);
             }
         }
 
-        void Work(object state) {
+        void Work(object state)
+        {
             Controller controller = (Controller)state;
             ExecContext context = ExecContext;
             Exception earlier = context.LastException;
             Exception error = null;
             bool aborted = false;
-            try {
-                if (controller != null) {
+            try
+            {
+                if (controller != null)
+                {
                     controller.DoThreadedJob(null);
                 }
-                else {
+                else
+                {
                     EventHandler job = BackgroundJob;
                     if (job != null)
                         job(this, EventArgs.Empty);
                 }
             }
-            catch (ThreadUserAbortedException) {
+            catch (ThreadUserAbortedException)
+            {
                 aborted = true;
                 // A job that failed records its exception in the ExecContext before it aborts.
                 if (context.LastException != earlier)
                     error = context.LastException;
             }
-            catch (ThreadAbortException) {
+            catch (ThreadAbortException)
+            {
                 aborted = true;
                 Thread.ResetAbort();
             }
-            catch (Exception e) {
+            catch (Exception e)
+            {
                 aborted = true;
                 error = e;
             }
-            try {
+            try
+            {
                 BeginInvoke((MethodInvoker)delegate { Finish(error, aborted); });
             }
-            catch (InvalidOperationException) {
+            catch (InvalidOperationException)
+            {
                 // The dialog has already closed (aborted on cancel) and lost its handle.
             }
         }
 
-        void UpdateProgress() {
+        void UpdateProgress()
+        {
             if (mFinished)
                 return;
             ExecContext context = ExecContext;
             int maximum = context.ProgressMaximum;
-            if (maximum > 0) {
+            if (maximum > 0)
+            {
                 mProgress.Maximum = maximum;
                 mProgress.Value = Math.Max(0, Math.Min(maximum, context.Progress));
             }
@@ -245,7 +272,8 @@ namespace TELTATRO.AppKit {
                 mStatus.Text = status;
         }
 
-        void Finish(Exception error, bool aborted) {
+        void Finish(Exception error, bool aborted)
+        {
             if (mFinished)
                 return;
             mFinished = true;
@@ -263,13 +291,17 @@ namespace TELTATRO.AppKit {
         /// callers can still catch it by type; a TargetInvocationException when the type has no
         /// (message, inner) constructor.
         /// </summary>
-        static Exception Rethrowable(Exception e) {
+        static Exception Rethrowable(Exception e)
+        {
             ConstructorInfo constructor = e.GetType().GetConstructor(new[] { typeof(string), typeof(Exception) });
-            if (constructor != null) {
-                try {
+            if (constructor != null)
+            {
+                try
+                {
                     return (Exception)constructor.Invoke(new object[] { e.Message, e });
                 }
-                catch (TargetInvocationException) {
+                catch (TargetInvocationException)
+                {
                 }
             }
             return new TargetInvocationException(e.Message, e);

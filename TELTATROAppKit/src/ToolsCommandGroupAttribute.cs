@@ -1,7 +1,10 @@
-namespace TELTATRO.AppKit {
-    public class ToolsCommandGroupAttribute : CommandGroupAttribute {
+namespace TELTATRO.AppKit
+{
+    public class ToolsCommandGroupAttribute : CommandGroupAttribute
+    {
         public ToolsCommandGroupAttribute()
-            : base("Tools") {
+            : base("Tools")
+        {
         }
     }
 }

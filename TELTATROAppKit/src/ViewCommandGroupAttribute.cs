@@ -1,7 +1,10 @@
-namespace TELTATRO.AppKit {
-    public class ViewCommandGroupAttribute : CommandGroupAttribute {
+namespace TELTATRO.AppKit
+{
+    public class ViewCommandGroupAttribute : CommandGroupAttribute
+    {
         public ViewCommandGroupAttribute()
-            : base("View") {
+            : base("View")
+        {
         }
     }
 }

@@ -15,7 +15,7 @@ namespace TELTATRO.AppKit
         {
             ReadOnly = true;
             mBrowser.Dock = DockStyle.Fill;
-            mBrowser.Navigating += delegate(object sender, WebBrowserNavigatingEventArgs e) { OnNavigating(e); };
+            mBrowser.Navigating += delegate (object sender, WebBrowserNavigatingEventArgs e) { OnNavigating(e); };
             Controls.Add(mBrowser);
         }
 

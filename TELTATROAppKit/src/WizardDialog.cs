@@ -4,14 +4,16 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-namespace TELTATRO.AppKit {
+namespace TELTATRO.AppKit
+{
     /// <summary>
     /// A dialog that shows its pages one at a time under a heading. Each page names the page that
     /// Next leads to (SetNextPage) as it is activated; Finish is offered where it names none. Next
     /// and Finish take a page's input only when it validates, putting its sync_attribute_ values
     /// into the wizard's PropertyBag; Back returns to the page before.
     /// </summary>
-    public class WizardDialog : Dialog {
+    public class WizardDialog : Dialog
+    {
         readonly List<KeyValuePair<string, Dialog>> mPages = new List<KeyValuePair<string, Dialog>>();
         readonly Stack<Dialog> mHistory = new Stack<Dialog>();
         readonly HashSet<Dialog> mShown = new HashSet<Dialog>();
@@ -21,7 +23,8 @@ namespace TELTATRO.AppKit {
         Dialog mCurrent;
         string mNextPage;
 
-        public WizardDialog() {
+        public WizardDialog()
+        {
             ShowCheckBox = new CheckBox();
             BackButton = new Button();
             NextButton = new Button();
@@ -59,7 +62,8 @@ namespace TELTATRO.AppKit {
             ResumeLayout(false);
         }
 
-        static void AnchorButton(Button button, string name, string text, int left) {
+        static void AnchorButton(Button button, string name, string text, int left)
+        {
             button.Name = name;
             button.Text = text;
             button.SetBounds(left, 10, 75, 23);
@@ -79,12 +83,14 @@ namespace TELTATRO.AppKit {
         /// </summary>
         public Action FinishAction { get; set; }
 
-        public string WizardHeading {
+        public string WizardHeading
+        {
             get { return mHeading.Text; }
             set { mHeading.Text = value; }
         }
 
-        public string WizardSubheading {
+        public string WizardSubheading
+        {
             get { return mSubheading.Text; }
             set { mSubheading.Text = value; }
         }
@@ -97,7 +103,8 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Adds a page; pageName is what SetNextPage calls it. The first page shows first.
         /// </summary>
-        public void AddPage(Dialog page, string pageName) {
+        public void AddPage(Dialog page, string pageName)
+        {
             page.WizardDialog = this;
             page.TopLevel = false;
             page.FormBorderStyle = FormBorderStyle.None;
@@ -110,32 +117,40 @@ namespace TELTATRO.AppKit {
         /// <summary>
         /// Makes Next lead to the named page; null makes the current page the last one.
         /// </summary>
-        public void SetNextPage(string pageName) {
+        public void SetNextPage(string pageName)
+        {
             mNextPage = pageName;
             UpdateButtons();
         }
 
-        protected override void OnDialogInit(EventArgs e) {
+        protected override void OnDialogInit(EventArgs e)
+        {
             base.OnDialogInit(e);
             if (mPages.Count > 0)
                 ShowPage(mPages[0].Value);
         }
 
-        protected override bool OnControlClicked(Control c) {
-            if (c == NextButton) {
-                if (mCurrent.LeavePage(true)) {
+        protected override bool OnControlClicked(Control c)
+        {
+            if (c == NextButton)
+            {
+                if (mCurrent.LeavePage(true))
+                {
                     mHistory.Push(mCurrent);
                     ShowPage(mPages.Find(p => p.Key == mNextPage).Value);
                 }
                 return true;
             }
-            if (c == BackButton) {
+            if (c == BackButton)
+            {
                 IsGoingBack = true;
-                try {
+                try
+                {
                     if (!mCurrent.LeavePage(false))
                         return true;
                 }
-                finally {
+                finally
+                {
                     IsGoingBack = false;
                 }
                 ShowPage(mHistory.Pop());
@@ -144,20 +159,23 @@ namespace TELTATRO.AppKit {
             return base.OnControlClicked(c);
         }
 
-        protected override void OnValidateInput(CancelEventArgs e) {
+        protected override void OnValidateInput(CancelEventArgs e)
+        {
             if (mCurrent != null && !mCurrent.LeavePage(true))
                 e.Cancel = true;
             else
                 base.OnValidateInput(e);
         }
 
-        protected override void OnAcceptInput(EventArgs e) {
+        protected override void OnAcceptInput(EventArgs e)
+        {
             base.OnAcceptInput(e);
             if (FinishAction != null)
                 FinishAction();
         }
 
-        void ShowPage(Dialog page) {
+        void ShowPage(Dialog page)
+        {
             if (mCurrent != null)
                 mCurrent.Visible = false;
             mCurrent = page;
@@ -169,7 +187,8 @@ namespace TELTATRO.AppKit {
             UpdateButtons();
         }
 
-        void UpdateButtons() {
+        void UpdateButtons()
+        {
             BackButton.Enabled = mHistory.Count > 0;
             NextButton.Enabled = mNextPage != null;
             FinishButton.Enabled = mNextPage == null;

@@ -1,8 +1,10 @@
-namespace TELTATRO.CatapultProjectKit {
+namespace TELTATRO.CatapultProjectKit
+{
     /// <summary>
     /// A Flare project.
     /// </summary>
-    public class CatapultProject {
+    public class CatapultProject
+    {
         /// <summary>The Flare project file.</summary>
         public const string FlareExtensionList = "flprj";
 

@@ -1,28 +1,33 @@
 using System;
 
-namespace TELTATRO.CoreKit {
+namespace TELTATRO.CoreKit
+{
     /// <summary>
     /// A job that a progress dialog runs on a worker thread through DoThreadedJob. The job reports
     /// progress and logs through ExecContext and stops at ThrowOnAborted once UserAborted or
     /// ExecContext.Abort is set.
     /// </summary>
-    public class Controller {
+    public class Controller
+    {
         volatile bool mUserAborted;
 
-        public Controller() {
+        public Controller()
+        {
             ExecContext = new ExecContext(this);
         }
 
         public ExecContext ExecContext { get; set; }
 
         /// <summary>Set by the runner when the user cancels.</summary>
-        public bool UserAborted {
+        public bool UserAborted
+        {
             get { return mUserAborted; }
             set { mUserAborted = value; }
         }
 
         /// <summary>The job; subclasses that run threaded override it.</summary>
-        public virtual object DoThreadedJob(object arg) {
+        public virtual object DoThreadedJob(object arg)
+        {
             throw new InvalidOperationException(GetType().Name + " has no threaded job.");
         }
 
@@ -36,7 +41,8 @@ namespace TELTATRO.CoreKit {
             ExecContext.IncProgress(step);
         }
 
-        protected void ThrowOnAborted() {
+        protected void ThrowOnAborted()
+        {
             if (UserAborted || (ExecContext != null && ExecContext.Abort))
                 throw new ThreadUserAbortedException();
         }

@@ -3,12 +3,14 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-namespace TELTATRO.CoreKit {
+namespace TELTATRO.CoreKit
+{
     /// <summary>
     /// File operations on locations (IUrl); "resources:" and "app:" locations are read from the
     /// files they name.
     /// </summary>
-    public class FileSystem {
+    public class FileSystem
+    {
         static readonly FileSystem smSharedFileSystem = new FileSystem();
 
         public static FileSystem Shared { get { return smSharedFileSystem; } }
@@ -18,7 +20,8 @@ namespace TELTATRO.CoreKit {
         /// ';'-separated wildcard patterns ("*.litdb;*.xml"); null patterns match every file.
         /// A missing folder adds nothing.
         /// </summary>
-        public void CollectFiles(IUrl folder, UrlList into, string patterns, FileTreeOperation operation) {
+        public void CollectFiles(IUrl folder, UrlList into, string patterns, FileTreeOperation operation)
+        {
             string path = folder.ToFileSystemPath();
             if (!Directory.Exists(path))
                 return;
@@ -29,18 +32,21 @@ namespace TELTATRO.CoreKit {
                     into.Add(new Url(file));
         }
 
-        public UrlList CollectFiles(IUrl folder, string patterns, FileTreeOperation operation) {
+        public UrlList CollectFiles(IUrl folder, string patterns, FileTreeOperation operation)
+        {
             UrlList files = new UrlList();
             CollectFiles(folder, files, patterns, operation);
             return files;
         }
 
         /// <summary>Every file of the folder tree part.</summary>
-        public static UrlList CollectFiles(IUrl folder, FileTreeOperation operation) {
+        public static UrlList CollectFiles(IUrl folder, FileTreeOperation operation)
+        {
             return Shared.CollectFiles(folder, null, operation);
         }
 
-        internal static Regex WildcardRegex(string patterns) {
+        internal static Regex WildcardRegex(string patterns)
+        {
             if (string.IsNullOrEmpty(patterns))
                 patterns = "*";
             string[] alternatives = patterns.Split(';').Select(p => p.Trim()).Where(p => p.Length > 0)
@@ -79,7 +85,8 @@ namespace TELTATRO.CoreKit {
         /// <summary>
         /// The file beside file that holds its properties (the properties of a Capture image): file.props.
         /// </summary>
-        public IUrl GetFilePropertyFile(IUrl file) {
+        public IUrl GetFilePropertyFile(IUrl file)
+        {
             return new Url(file.ToFileSystemPath() + ".props");
         }
 
@@ -87,7 +94,8 @@ namespace TELTATRO.CoreKit {
         /// Copies a file, creating the destination folder; an existing destination is not
         /// overwritten (IOException).
         /// </summary>
-        public void CopyFile(IUrl source, IUrl destination) {
+        public void CopyFile(IUrl source, IUrl destination)
+        {
             string target = destination.ToFileSystemPath();
             string folder = Path.GetDirectoryName(target);
             if (!string.IsNullOrEmpty(folder))
@@ -96,7 +104,8 @@ namespace TELTATRO.CoreKit {
         }
 
         /// <summary>Deletes a file if it exists; force clears its read-only attribute first.</summary>
-        public void DeleteFile(IUrl url, bool force) {
+        public void DeleteFile(IUrl url, bool force)
+        {
             string path = url.ToFileSystemPath();
             if (!File.Exists(path))
                 return;

@@ -1,8 +1,10 @@
-namespace TELTATRO.CoreKit {
+namespace TELTATRO.CoreKit
+{
     /// <summary>
     /// Which part of a folder tree a file operation covers.
     /// </summary>
-    public enum FileTreeOperation {
+    public enum FileTreeOperation
+    {
         /// <summary>Files directly in the folder.</summary>
         FolderOnly,
         /// <summary>Files in the folder and in all its subfolders, at any depth.</summary>

@@ -2,11 +2,13 @@ using System;
 using System.IO;
 using System.Reflection;
 
-namespace TELTATRO.CoreKit {
+namespace TELTATRO.CoreKit
+{
     /// <summary>
     /// Program-wide names and values.
     /// </summary>
-    public static class GlobalVariables {
+    public static class GlobalVariables
+    {
         /// <summary>Protected registry key of the current TM connection URL ("none" when none).</summary>
         public const string TranslationMemoryConnectionKey = "TM/Connection";
 
@@ -46,16 +48,25 @@ namespace TELTATRO.CoreKit {
         /// Whether the SQL Server Compact provider (assembly System.Data.SqlServerCe, beside the
         /// program) can be loaded; termbases need it.
         /// </summary>
-        public static bool CheckSqlServerCompactAvailable() {
-            if (smSqlServerCompactAvailable == null) {
-                try {
+        public static bool CheckSqlServerCompactAvailable()
+        {
+            if (smSqlServerCompactAvailable == null)
+            {
+                try
+                {
                     Assembly provider = Assembly.Load("System.Data.SqlServerCe");
                     smSqlServerCompactAvailable = provider.GetType("System.Data.SqlServerCe.SqlCeConnection") != null;
-                } catch (FileNotFoundException) {
+                }
+                catch (FileNotFoundException)
+                {
                     smSqlServerCompactAvailable = false;
-                } catch (FileLoadException) {
+                }
+                catch (FileLoadException)
+                {
                     smSqlServerCompactAvailable = false;
-                } catch (BadImageFormatException) {
+                }
+                catch (BadImageFormatException)
+                {
                     smSqlServerCompactAvailable = false;
                 }
             }

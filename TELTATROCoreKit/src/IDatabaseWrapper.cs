@@ -1,12 +1,14 @@
 using System;
 using System.Xml;
 
-namespace TELTATRO.CoreKit {
+namespace TELTATRO.CoreKit
+{
     /// <summary>
     /// A database opened for an editor: searched into an XML document (TBX for termbases, TMX for
     /// translation memories) and updated from an edited one.
     /// </summary>
-    public interface IDatabaseWrapper : IDisposable {
+    public interface IDatabaseWrapper : IDisposable
+    {
         /// <summary>Where log lines and the abort flag of the current job go.</summary>
         ExecContext ExecContext { get; set; }
 

@@ -1,11 +1,13 @@
 using System;
-namespace TELTATRO.CoreKit {
+namespace TELTATRO.CoreKit
+{
     /// <summary>
     /// A location: a file path, "resources:X" (Resources/X beside TELTATRO.Kits.dll), "app:X"
     /// (X beside it) or "lingo:HOST/INSTANCE/DB?user=..&amp;password=.." (a translation memory).
     /// ToString gives the full text, arguments included.
     /// </summary>
-    public interface IUrl {
+    public interface IUrl
+    {
         /// <summary>Editor kind to open this location with; null lets the extension decide.</summary>
         string OpenAs { get; set; }
 

@@ -1,14 +1,17 @@
 using System;
 using System.Collections.Generic;
 
-namespace TELTATRO.CoreKit {
+namespace TELTATRO.CoreKit
+{
     /// <summary>
     /// A list of strings.
     /// </summary>
-    public class StringList : List<string> {
+    public class StringList : List<string>
+    {
         readonly char mDelimiter = ';';
 
-        public StringList() {
+        public StringList()
+        {
         }
 
         /// <summary>
@@ -30,18 +33,21 @@ namespace TELTATRO.CoreKit {
         {
         }
 
-        public StringList(char delimiter) {
+        public StringList(char delimiter)
+        {
             mDelimiter = delimiter;
         }
 
         public StringList(IEnumerable<string> items)
-            : base(items) {
+            : base(items)
+        {
         }
 
         /// <summary>
         /// Adds the value unless the list holds it already.
         /// </summary>
-        public void AddUnique(string value) {
+        public void AddUnique(string value)
+        {
             if (!Contains(value))
                 Add(value);
         }
@@ -49,14 +55,16 @@ namespace TELTATRO.CoreKit {
         /// <summary>
         /// The items joined by the list's delimiter (';' unless given).
         /// </summary>
-        public override string ToString() {
+        public override string ToString()
+        {
             return string.Join(mDelimiter.ToString(), this);
         }
 
         /// <summary>
         /// Removes every item equal to value.
         /// </summary>
-        public int RemoveAll(string value) {
+        public int RemoveAll(string value)
+        {
             return RemoveAll(item => item == value);
         }
     }

@@ -4,13 +4,15 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-namespace TELTATRO.CoreKit {
+namespace TELTATRO.CoreKit
+{
     /// <summary>
     /// A location given as text: a file path ("file:" URIs become paths), "resources:X",
     /// "app:X", "lingo:HOST/INSTANCE/DB[?user=..&amp;password=..]" or a web address.
     /// Schemes other than files and web addresses take query arguments.
     /// </summary>
-    public class Url : IUrl {
+    public class Url : IUrl
+    {
         static readonly Regex smSchemePattern = new Regex(@"^([A-Za-z][A-Za-z0-9+.\-]+):");
         static readonly char[] smSeparators = { '/', '\\' };
         const string InvalidFileNameChars = "\"<>|:*?\\/";
@@ -19,17 +21,20 @@ namespace TELTATRO.CoreKit {
         string mPlain;     // the text without query arguments
         readonly List<KeyValuePair<string, string>> mArguments = new List<KeyValuePair<string, string>>();
 
-        public Url(string text) {
+        public Url(string text)
+        {
             if (text == null)
                 throw new ArgumentNullException("text");
             Match match = smSchemePattern.Match(text);
             string scheme = match.Success ? match.Groups[1].Value.ToLowerInvariant() : null;
-            if (scheme == "file") {
+            if (scheme == "file")
+            {
                 text = new Uri(text).LocalPath;
                 scheme = null;
             }
             mScheme = scheme;
-            if (scheme == null) {
+            if (scheme == null)
+            {
                 mPlain = NormalizePath(text);
                 return;
             }
@@ -38,7 +43,8 @@ namespace TELTATRO.CoreKit {
             mPlain = query < 0 ? text : text.Substring(0, query);
             if (query < 0)
                 return;
-            foreach (string pair in text.Substring(query + 1).Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries)) {
+            foreach (string pair in text.Substring(query + 1).Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries))
+            {
                 int equals = pair.IndexOf('=');
                 string name = equals < 0 ? pair : pair.Substring(0, equals);
                 string value = equals < 0 ? string.Empty : pair.Substring(equals + 1);
@@ -58,17 +64,24 @@ namespace TELTATRO.CoreKit {
             Tag = copy.Tag;
         }
 
-        Url(string scheme, string plain) {
+        Url(string scheme, string plain)
+        {
             mScheme = scheme;
             mPlain = plain;
         }
 
-        static string NormalizePath(string path) {
-            try {
+        static string NormalizePath(string path)
+        {
+            try
+            {
                 return Path.IsPathRooted(path) ? Path.GetFullPath(path) : path;
-            } catch (ArgumentException) {
+            }
+            catch (ArgumentException)
+            {
                 return path;
-            } catch (NotSupportedException) {
+            }
+            catch (NotSupportedException)
+            {
                 return path;
             }
         }
@@ -85,13 +98,15 @@ namespace TELTATRO.CoreKit {
         /// <summary>The plain text without trailing separators, for comparisons.</summary>
         string Comparable { get { return mPlain.TrimEnd(smSeparators); } }
 
-        static StringComparison PathComparison {
+        static StringComparison PathComparison
+        {
             get { return Path.DirectorySeparatorChar == '\\' ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal; }
         }
 
         StringComparison Comparison { get { return mScheme == null ? PathComparison : StringComparison.Ordinal; } }
 
-        static string AssemblyFolder {
+        static string AssemblyFolder
+        {
             get { return Path.GetDirectoryName(typeof(Url).Assembly.Location); }
         }
 
@@ -115,57 +130,72 @@ namespace TELTATRO.CoreKit {
 
         public object Tag { get; set; }
 
-        public string Name {
-            get {
+        public string Name
+        {
+            get
+            {
                 string trimmed = Rest.TrimEnd(smSeparators);
                 return trimmed.Substring(trimmed.LastIndexOfAny(smSeparators) + 1);
             }
         }
 
-        public string NameWithoutExtension {
-            get {
+        public string NameWithoutExtension
+        {
+            get
+            {
                 string name = Name;
                 int dot = name.LastIndexOf('.');
                 return dot < 0 ? name : name.Substring(0, dot);
             }
         }
 
-        public string Extension {
-            get {
+        public string Extension
+        {
+            get
+            {
                 string name = Name;
                 int dot = name.LastIndexOf('.');
                 return dot < 0 ? string.Empty : name.Substring(dot + 1);
             }
         }
 
-        public void SetArgument(string name, string value) {
+        public void SetArgument(string name, string value)
+        {
             if (!TakesArguments)
                 throw new InvalidOperationException("Arguments can't be added to " + ToUIString());
             int index = mArguments.FindIndex(a => a.Key == name);
-            if (value == null) {
+            if (value == null)
+            {
                 if (index >= 0)
                     mArguments.RemoveAt(index);
-            } else if (index >= 0) {
+            }
+            else if (index >= 0)
+            {
                 mArguments[index] = new KeyValuePair<string, string>(name, value);
-            } else {
+            }
+            else
+            {
                 mArguments.Add(new KeyValuePair<string, string>(name, value));
             }
         }
 
-        public string GetArgument(string name) {
+        public string GetArgument(string name)
+        {
             foreach (KeyValuePair<string, string> argument in mArguments)
                 if (argument.Key == name)
                     return argument.Value;
             return null;
         }
 
-        public override string ToString() {
+        public override string ToString()
+        {
             if (mArguments.Count == 0)
                 return mPlain;
             return mPlain + "?" + string.Join("&", mArguments.Select(a => Uri.EscapeDataString(a.Key) + "=" + Uri.EscapeDataString(a.Value)));
         }
 
-        public override bool Equals(object obj) {
+        public override bool Equals(object obj)
+        {
             IUrl other = obj as IUrl;
             if (other == null)
                 return false;
@@ -174,27 +204,32 @@ namespace TELTATRO.CoreKit {
                 && ToString().Substring(mPlain.Length) == url.ToString().Substring(url.mPlain.Length);
         }
 
-        public override int GetHashCode() {
+        public override int GetHashCode()
+        {
             string key = Comparison == StringComparison.Ordinal ? Comparable : Comparable.ToUpperInvariant();
             return key.GetHashCode();
         }
 
-        public bool EqualsPlainNoCase(IUrl other) {
+        public bool EqualsPlainNoCase(IUrl other)
+        {
             if (other == null)
                 return false;
             Url url = other as Url ?? other.ToUrl();
             return string.Equals(Comparable, url.Comparable, StringComparison.OrdinalIgnoreCase);
         }
 
-        public bool DoesFileExist() {
+        public bool DoesFileExist()
+        {
             return NamesFile && File.Exists(ToFileSystemPath());
         }
 
-        public bool IsFileArchive {
+        public bool IsFileArchive
+        {
             get { return HasExtensionIn("zip"); }
         }
 
-        public Url ToUrl() {
+        public Url ToUrl()
+        {
             Url copy = new Url(mScheme, mPlain);
             copy.mArguments.AddRange(mArguments);
             copy.OpenAs = OpenAs;
@@ -202,7 +237,8 @@ namespace TELTATRO.CoreKit {
             return copy;
         }
 
-        IUrl Append(string name) {
+        IUrl Append(string name)
+        {
             if (mScheme == null)
                 return new Url(null, Path.Combine(mPlain, name));
             if (Rest.Length == 0)
@@ -210,7 +246,8 @@ namespace TELTATRO.CoreKit {
             return new Url(mScheme, mPlain.TrimEnd(smSeparators) + "/" + name);
         }
 
-        public IUrl AddFolder(string name) {
+        public IUrl AddFolder(string name)
+        {
             return Append(name);
         }
 
@@ -239,7 +276,8 @@ namespace TELTATRO.CoreKit {
             get { return new Url(Environment.GetFolderPath(Environment.SpecialFolder.Personal)); }
         }
 
-        public IUrl AddFileEscaped(string name) {
+        public IUrl AddFileEscaped(string name)
+        {
             char[] chars = name.ToCharArray();
             for (int i = 0; i < chars.Length; i++)
                 if (chars[i] < ' ' || InvalidFileNameChars.IndexOf(chars[i]) >= 0)
@@ -247,7 +285,8 @@ namespace TELTATRO.CoreKit {
             return Append(new string(chars));
         }
 
-        public IUrl ToExtension(string extension) {
+        public IUrl ToExtension(string extension)
+        {
             extension = (extension ?? string.Empty).TrimStart('.');
             string trimmed = mPlain.TrimEnd(smSeparators);
             string name = NameWithoutExtension + (extension.Length == 0 ? string.Empty : "." + extension);
@@ -279,7 +318,8 @@ namespace TELTATRO.CoreKit {
             return File.Exists(path) ? File.GetLastWriteTime(path) : (DateTime?)null;
         }
 
-        public IUrl ToFolder() {
+        public IUrl ToFolder()
+        {
             string trimmed = mPlain.TrimEnd(smSeparators);
             int cut = trimmed.Length - Name.Length;
             string folder = trimmed.Substring(0, cut);
@@ -290,7 +330,8 @@ namespace TELTATRO.CoreKit {
             return new Url(mScheme, folder);
         }
 
-        public bool IsPrefixOf(IUrl other) {
+        public bool IsPrefixOf(IUrl other)
+        {
             if (other == null)
                 return false;
             Url url = other as Url ?? other.ToUrl();
@@ -305,15 +346,18 @@ namespace TELTATRO.CoreKit {
             return prefix.EndsWith(":") || Array.IndexOf(smSeparators, path[prefix.Length]) >= 0;
         }
 
-        public string ToUIString() {
+        public string ToUIString()
+        {
             return mPlain;
         }
 
-        public bool HasExtensionIn(string extensionList) {
+        public bool HasExtensionIn(string extensionList)
+        {
             string extension = Extension;
             if (string.IsNullOrEmpty(extensionList) || extension.Length == 0)
                 return false;
-            foreach (string item in extensionList.Split(';')) {
+            foreach (string item in extensionList.Split(';'))
+            {
                 string candidate = item.Trim();
                 candidate = candidate.StartsWith("*.") ? candidate.Substring(2) : candidate.TrimStart('.');
                 if (string.Equals(candidate, extension, StringComparison.OrdinalIgnoreCase))
@@ -322,7 +366,8 @@ namespace TELTATRO.CoreKit {
             return false;
         }
 
-        public string ToFileSystemPath() {
+        public string ToFileSystemPath()
+        {
             if (mScheme == null)
                 return mPlain;
             string relative = Rest.Replace('/', Path.DirectorySeparatorChar);
@@ -336,8 +381,10 @@ namespace TELTATRO.CoreKit {
         /// <summary>
         /// The company folder in the user's application data (created when missing).
         /// </summary>
-        public static IUrl CompanyUserApplicationDataPath {
-            get {
+        public static IUrl CompanyUserApplicationDataPath
+        {
+            get
+            {
                 string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TorbeTra");
                 Directory.CreateDirectory(path);
                 return new Url(path);
@@ -347,7 +394,8 @@ namespace TELTATRO.CoreKit {
         /// <summary>
         /// A new file name in the temporary folder with the given extension; the file is not created.
         /// </summary>
-        public static IUrl GenerateTemporary(string extension) {
+        public static IUrl GenerateTemporary(string extension)
+        {
             string name = Guid.NewGuid().ToString("N") + "." + extension.TrimStart('.');
             return new Url(Path.Combine(Path.GetTempPath(), name));
         }
@@ -355,7 +403,8 @@ namespace TELTATRO.CoreKit {
         /// <summary>
         /// Turns "litdb;xml" into the wildcard list "*.litdb;*.xml".
         /// </summary>
-        public static string ExtensionListToPatternList(string extensionList) {
+        public static string ExtensionListToPatternList(string extensionList)
+        {
             IEnumerable<string> patterns = extensionList.Split(';')
                 .Select(e => e.Trim())
                 .Where(e => e.Length > 0)

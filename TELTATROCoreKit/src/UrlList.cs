@@ -1,15 +1,19 @@
 using System.Collections;
 using System.Collections.Generic;
 
-namespace TELTATRO.CoreKit {
+namespace TELTATRO.CoreKit
+{
     /// <summary>
     /// A list of locations; it enumerates them as Url.
     /// </summary>
-    public class UrlList : List<Url> {
-        public UrlList() {
+    public class UrlList : List<Url>
+    {
+        public UrlList()
+        {
         }
 
-        public UrlList(IEnumerable<IUrl> urls) {
+        public UrlList(IEnumerable<IUrl> urls)
+        {
             foreach (IUrl url in urls)
                 Add(url);
         }
@@ -17,19 +21,22 @@ namespace TELTATRO.CoreKit {
         /// <summary>
         /// The locations among items: each IUrl, and each other item's text.
         /// </summary>
-        public UrlList(IEnumerable items) {
+        public UrlList(IEnumerable items)
+        {
             foreach (object item in items)
                 Add(item as IUrl ?? new Url(item.ToString()));
         }
 
-        public bool Contains(IUrl url) {
+        public bool Contains(IUrl url)
+        {
             return base.Contains(url as Url ?? url.ToUrl());
         }
 
         /// <summary>
         /// Adds the location; an IUrl that is not a Url is added as its Url copy.
         /// </summary>
-        public void Add(IUrl url) {
+        public void Add(IUrl url)
+        {
             base.Add(url as Url ?? url.ToUrl());
         }
 

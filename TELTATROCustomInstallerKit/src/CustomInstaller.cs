@@ -2,13 +2,16 @@ using System.Collections;
 using System.Configuration.Install;
 using System.Windows.Forms;
 
-namespace TELTATRO.CustomInstallerKit {
+namespace TELTATRO.CustomInstallerKit
+{
     /// <summary>
     /// Base of the program's installer classes: the install steps call the Do* hooks, which
     /// a product's installer fills in.
     /// </summary>
-    public abstract class CustomInstaller : Installer {
-        protected CustomInstaller() {
+    public abstract class CustomInstaller : Installer
+    {
+        protected CustomInstaller()
+        {
         }
 
         /// <summary>
@@ -36,22 +39,26 @@ namespace TELTATRO.CustomInstallerKit {
         /// </summary>
         public bool Verbose { get; set; }
 
-        public override void Install(IDictionary stateSaver) {
+        public override void Install(IDictionary stateSaver)
+        {
             base.Install(stateSaver);
             DoInstall(stateSaver);
         }
 
-        public override void Commit(IDictionary savedState) {
+        public override void Commit(IDictionary savedState)
+        {
             base.Commit(savedState);
             DoCommit(savedState);
         }
 
-        public override void Rollback(IDictionary savedState) {
+        public override void Rollback(IDictionary savedState)
+        {
             base.Rollback(savedState);
             DoRollback(savedState);
         }
 
-        public override void Uninstall(IDictionary savedState) {
+        public override void Uninstall(IDictionary savedState)
+        {
             base.Uninstall(savedState);
             DoUninstall(savedState);
         }
@@ -67,7 +74,8 @@ namespace TELTATRO.CustomInstallerKit {
         /// <summary>
         /// Writes a line to the install log.
         /// </summary>
-        protected void LogLine(string text) {
+        protected void LogLine(string text)
+        {
             if (Context != null)
                 Context.LogMessage(text);
             if (Verbose)

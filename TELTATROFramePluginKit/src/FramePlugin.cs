@@ -1,28 +1,35 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace TELTATRO.FramePluginKit {
+namespace TELTATRO.FramePluginKit
+{
     /// <summary>
     /// Adobe FrameMaker, which opens and saves FrameMaker documents for Lingo, through its
     /// automation server.
     /// </summary>
-    public class FramePlugin {
+    public class FramePlugin
+    {
         /// <summary>
         /// The version of the newest FrameMaker installed (the one its automation server starts);
         /// null when FrameMaker is not installed.
         /// </summary>
-        public Version LookupHighestFrameMakerVersion() {
+        public Version LookupHighestFrameMakerVersion()
+        {
             FrameMaker.Interop.Application frameMaker;
-            try {
+            try
+            {
                 frameMaker = new FrameMaker.Interop.Application();
             }
-            catch (COMException) {
+            catch (COMException)
+            {
                 return null;
             }
-            try {
+            try
+            {
                 return new Version(frameMaker.Version);
             }
-            finally {
+            finally
+            {
                 frameMaker.Quit(false);
             }
         }

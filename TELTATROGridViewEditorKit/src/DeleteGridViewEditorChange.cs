@@ -3,12 +3,14 @@ using System.Xml;
 using TELTATRO.AppKit;
 using TELTATRO.XmlKit;
 
-namespace TELTATRO.GridViewEditorKit {
+namespace TELTATRO.GridViewEditorKit
+{
     /// <summary>
     /// Deletes a row: its node is marked Deleted="True" when the editor MarkDeleted, else taken
     /// out of the document; the row leaves the grid. Undo brings both back.
     /// </summary>
-    class DeleteGridViewEditorChange : Change {
+    class DeleteGridViewEditorChange : Change
+    {
         readonly GridViewEditor mEditor;
         readonly int mIndex;
         DataGridViewRow mRow;
@@ -17,20 +19,24 @@ namespace TELTATRO.GridViewEditorKit {
         XmlNode mParent;
         XmlNode mNext;
 
-        public DeleteGridViewEditorChange(GridViewEditor editor, int srcIndex) {
+        public DeleteGridViewEditorChange(GridViewEditor editor, int srcIndex)
+        {
             mEditor = editor;
             mIndex = srcIndex;
         }
 
-        public override void Do() {
+        public override void Do()
+        {
             XmlNode node = mEditor.GetNodeAt(mIndex);
             mDisplayIndex = mEditor.GridView.SourceIndex2DisplayIndex(mIndex);
             mRow = mEditor.GridView.Rows[mDisplayIndex];
-            if (mEditor.MarkDeleted) {
+            if (mEditor.MarkDeleted)
+            {
                 mOldMark = node.GetAttributeString("Deleted", null);
                 node.MarkForDeletion();
             }
-            else {
+            else
+            {
                 mParent = node.ParentNode;
                 mNext = node.NextSibling;
                 node.RemoveNode();
@@ -38,7 +44,8 @@ namespace TELTATRO.GridViewEditorKit {
             mEditor.RemoveRow(mDisplayIndex);
         }
 
-        public override void Undo() {
+        public override void Undo()
+        {
             XmlNode node = mEditor.GetNodeAt(mIndex);
             if (mEditor.MarkDeleted)
                 node.SetAttributeString("Deleted", mOldMark);

@@ -7,13 +7,15 @@ using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 using TELTATRO.XmlKit;
 
-namespace TELTATRO.GridViewEditorKit {
+namespace TELTATRO.GridViewEditorKit
+{
     /// <summary>
     /// An editor showing an XML document as a grid: one row per child element of RootDataElement.
     /// With a DatabaseWrapper the document is the result of a search (the "Filter" setting) and is
     /// saved back through the wrapper's Upload.
     /// </summary>
-    public abstract class GridViewEditor : Editor {
+    public abstract class GridViewEditor : Editor
+    {
         static readonly ConditionalWeakTable<XmlDocumentFragment, GridViewEditor> smParsed = new ConditionalWeakTable<XmlDocumentFragment, GridViewEditor>();
         readonly List<object> mRows = new List<object>();
         Label mEmptyNote;
@@ -72,8 +74,10 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// The element whose child elements are the rows: the root of DatabaseDocument, else of Document.
         /// </summary>
-        public virtual XmlNode RootDataElement {
-            get {
+        public virtual XmlNode RootDataElement
+        {
+            get
+            {
                 XmlDocument doc = DatabaseDocument ?? Document;
                 return doc == null ? null : doc.DocumentElement;
             }
@@ -84,7 +88,8 @@ namespace TELTATRO.GridViewEditorKit {
         /// </summary>
         public virtual bool UseRowNodes { get { return false; } }
 
-        public override void Init() {
+        public override void Init()
+        {
             base.Init();
             GridView = CreateGridView();
             GridView.Editor = this;
@@ -97,24 +102,28 @@ namespace TELTATRO.GridViewEditorKit {
 
         bool mColumnsLoaded;
 
-        protected virtual GridViewPaneView CreateGridView() {
+        protected virtual GridViewPaneView CreateGridView()
+        {
             return new GridViewPaneView();
         }
 
         protected abstract void LoadColumns(GridViewPaneView view);
 
-        protected virtual void LoadFillerColumn(GridViewPaneView view) {
+        protected virtual void LoadFillerColumn(GridViewPaneView view)
+        {
             view.AddFillerColumn();
         }
 
         /// <summary>
         /// Commands go to the grid first.
         /// </summary>
-        public override IResponder GetFirstResponder() {
+        public override IResponder GetFirstResponder()
+        {
             return GridView ?? base.GetFirstResponder();
         }
 
-        protected override void OnOpened() {
+        protected override void OnOpened()
+        {
             if (!mColumnsLoaded && GridView != null)
             {
                 LoadColumns(GridView);
@@ -138,7 +147,8 @@ namespace TELTATRO.GridViewEditorKit {
 
         #region Search and load
 
-        protected void SearchAndLoad() {
+        protected void SearchAndLoad()
+        {
             Search();
             LoadData();
             LoadRowStyles();
@@ -186,7 +196,8 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// Searches DatabaseWrapper with the "Filter" setting ("*" when none) into DatabaseDocument.
         /// </summary>
-        protected virtual void Search() {
+        protected virtual void Search()
+        {
             SearchResultCount = SearchResultFullCount = 0;
             if (DatabaseWrapper == null)
                 return;
@@ -199,7 +210,8 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// Rebuilds the rows from RootDataElement.
         /// </summary>
-        protected virtual void LoadData() {
+        protected virtual void LoadData()
+        {
             mRows.Clear();
             GridView.Rows.Clear();
             LoadData(RootDataElement);
@@ -208,8 +220,10 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// Adds a row for each child element of root.
         /// </summary>
-        protected virtual void LoadData(XmlNode root) {
-            if (root != null) {
+        protected virtual void LoadData(XmlNode root)
+        {
+            if (root != null)
+            {
                 foreach (XmlNode node in root.LookupChildren(null))
                     AddRow(node);
             }
@@ -218,7 +232,8 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// Appends node to Rows and a grid row for it, filled by LoadNode.
         /// </summary>
-        public virtual void AddRow(XmlNode node) {
+        public virtual void AddRow(XmlNode node)
+        {
             DataGridViewRow row = SpawnNewRow();
             row.Tag = node;
             mRows.Add(node);
@@ -228,20 +243,24 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// Fills the row's cells with GetDisplayColumn of their column names.
         /// </summary>
-        protected virtual void LoadNode(XmlNode node, DataGridViewRow row) {
+        protected virtual void LoadNode(XmlNode node, DataGridViewRow row)
+        {
             foreach (DataGridViewCell cell in row.Cells)
                 cell.Value = GetDisplayColumn(node, cell.OwningColumn.Name);
         }
 
-        public XmlNode GetNodeAt(int srcIndex) {
+        public XmlNode GetNodeAt(int srcIndex)
+        {
             return mRows[srcIndex] as XmlNode;
         }
 
         /// <summary>
         /// Shows note over the empty grid.
         /// </summary>
-        public void SetEmptyNote(string note) {
-            if (mEmptyNote == null) {
+        public void SetEmptyNote(string note)
+        {
+            if (mEmptyNote == null)
+            {
                 mEmptyNote = new Label { AutoSize = true, BackColor = Color.Transparent, ForeColor = SystemColors.GrayText };
                 GridView.Controls.Add(mEmptyNote);
             }
@@ -258,7 +277,8 @@ namespace TELTATRO.GridViewEditorKit {
             get { return mEmptyNote != null && mEmptyNote.Visible; }
         }
 
-        public void ResetEmptyNote() {
+        public void ResetEmptyNote()
+        {
             if (mEmptyNote != null)
                 mEmptyNote.Visible = false;
         }
@@ -270,18 +290,21 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// Whether attribute is held by a child element of root rather than by an attribute.
         /// </summary>
-        public virtual bool IsChildNodeAttribute(XmlNode root, string attribute) {
+        public virtual bool IsChildNodeAttribute(XmlNode root, string attribute)
+        {
             return false;
         }
 
-        public virtual object GetColumn(XmlNode root, string attribute) {
+        public virtual object GetColumn(XmlNode root, string attribute)
+        {
             if (!IsChildNodeAttribute(root, attribute))
                 return root.GetAttributeString(attribute, null);
             XmlNode child = root.LookupChild(attribute);
             return child == null ? null : child.InnerText;
         }
 
-        public virtual void SetColumn(XmlNode root, string attribute, string value) {
+        public virtual void SetColumn(XmlNode root, string attribute, string value)
+        {
             if (IsChildNodeAttribute(root, attribute))
                 root.AquireChild(attribute).InnerText = value ?? string.Empty;
             else
@@ -291,14 +314,16 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// The text a cell shows for attribute.
         /// </summary>
-        public virtual object GetDisplayColumn(XmlNode root, string attribute) {
+        public virtual object GetDisplayColumn(XmlNode root, string attribute)
+        {
             return GetColumn(root, attribute);
         }
 
         /// <summary>
         /// The value of attribute in the row at source index.
         /// </summary>
-        protected virtual object GetRowColumn(int index, string attribute, PropertyPath rootpath) {
+        protected virtual object GetRowColumn(int index, string attribute, PropertyPath rootpath)
+        {
             return GetColumn(GetNodeAt(index), attribute);
         }
 
@@ -306,7 +331,8 @@ namespace TELTATRO.GridViewEditorKit {
         /// Sets attribute in the row at source index; returns what the cell is to show, or null to
         /// leave the cell as it is.
         /// </summary>
-        protected virtual object SetRowColumn(int index, string attribute, PropertyPath rootpath, object value) {
+        protected virtual object SetRowColumn(int index, string attribute, PropertyPath rootpath, object value)
+        {
             XmlNode node = GetNodeAt(index);
             SetColumn(node, attribute, value as string);
             return GetDisplayColumn(node, attribute);
@@ -342,14 +368,16 @@ namespace TELTATRO.GridViewEditorKit {
             return SetRowColumn(index, attribute, new PropertyPath("row", index), value);
         }
 
-        internal object GetRowValue(int index, string attribute) {
+        internal object GetRowValue(int index, string attribute)
+        {
             return GetRowColumn(index, attribute, new PropertyPath("row", index));
         }
 
         /// <summary>
         /// Sets the value and shows what SetRowColumn returns in the row's cell.
         /// </summary>
-        internal void SetRowValue(int index, string attribute, object value) {
+        internal void SetRowValue(int index, string attribute, object value)
+        {
             object display = SetRowColumn(index, attribute, new PropertyPath("row", index), value);
             if (display != null)
                 GridView[attribute, GridView.SourceIndex2DisplayIndex(index)].Value = display;
@@ -362,21 +390,24 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// The XML of a new row; null when the editor makes none.
         /// </summary>
-        public virtual string CreateNewItemSource() {
+        public virtual string CreateNewItemSource()
+        {
             return null;
         }
 
         /// <summary>
         /// Parses xml into a fragment of the rows' document, ready for InsertGridViewEditorChange.
         /// </summary>
-        public XmlDocumentFragment Parse(string xml) {
+        public XmlDocumentFragment Parse(string xml)
+        {
             XmlDocumentFragment fragment = RootDataElement.OwnerDocument.CreateDocumentFragment();
             fragment.InnerXml = xml;
             smParsed.Add(fragment, this);
             return fragment;
         }
 
-        internal static GridViewEditor ParsedBy(XmlDocumentFragment fragment) {
+        internal static GridViewEditor ParsedBy(XmlDocumentFragment fragment)
+        {
             GridViewEditor editor;
             if (!smParsed.TryGetValue(fragment, out editor))
                 throw new System.ArgumentException("The fragment was not made by GridViewEditor.Parse.", "fragment");
@@ -386,7 +417,8 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// Selects the row just added.
         /// </summary>
-        public virtual void OnAfterNewAdded(CommandContext cc) {
+        public virtual void OnAfterNewAdded(CommandContext cc)
+        {
             if (GridView.RowCount == 0)
                 return;
             GridView.ClearSelection();
@@ -397,15 +429,18 @@ namespace TELTATRO.GridViewEditorKit {
 
         #region Commands
 
-        public override bool OnCommand(CommandContext cc) {
+        public override bool OnCommand(CommandContext cc)
+        {
             if (cc.Command is EditPropertiesCommand && OnEditPropertiesCommand(cc))
                 return true;
             if (cc.Command is ViewSearchFilterCommand && OnViewSearchFilterCommand(cc))
                 return true;
             if (cc.Command is FileCloseCommand && OnFileCloseCommand(cc))
                 return true;
-            if (cc.Command is ViewSearchViewCountCommand) {
-                if (cc.InUpdate) {
+            if (cc.Command is ViewSearchViewCountCommand)
+            {
+                if (cc.InUpdate)
+                {
                     cc.Enabled = true;
                     cc.Value = SearchResultFullCount > SearchResultCount ? string.Format("{0} of {1}", SearchResultCount, SearchResultFullCount) : SearchResultCount.ToString();
                 }
@@ -417,11 +452,13 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// Shows the properties of the selected row; false: the editor has none to show.
         /// </summary>
-        protected virtual bool OnEditPropertiesCommand(CommandContext cc) {
+        protected virtual bool OnEditPropertiesCommand(CommandContext cc)
+        {
             return false;
         }
 
-        protected virtual bool OnFileCloseCommand(CommandContext cc) {
+        protected virtual bool OnFileCloseCommand(CommandContext cc)
+        {
             return false;
         }
 
@@ -429,9 +466,11 @@ namespace TELTATRO.GridViewEditorKit {
         /// Shows the filter as the value; run with a new filter (cc.Argument), stores it and
         /// searches again. Returns whether the filter changed.
         /// </summary>
-        protected virtual bool OnViewSearchFilterCommand(CommandContext cc) {
+        protected virtual bool OnViewSearchFilterCommand(CommandContext cc)
+        {
             string filter = Registry.GetString("Filter", "*");
-            if (cc.InUpdate) {
+            if (cc.InUpdate)
+            {
                 cc.Enabled = DatabaseWrapper != null;
                 cc.Value = filter;
                 return true;
@@ -453,7 +492,8 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// Uploads DatabaseDocument through DatabaseWrapper; without a wrapper saves Document.
         /// </summary>
-        public override bool SaveTo(IUrl url) {
+        public override bool SaveTo(IUrl url)
+        {
             if (DatabaseWrapper == null)
                 return base.SaveTo(url);
             if (DatabaseDocument != null)
@@ -465,7 +505,8 @@ namespace TELTATRO.GridViewEditorKit {
         /// After the editor holding this one saved: reads the saved entries back, and the undo
         /// history starts anew.
         /// </summary>
-        public void OnParentSaved() {
+        public void OnParentSaved()
+        {
             Editor owner = OperationManager.Owner;
             owner.OperationManager = OperationManager = new OperationManager(owner);
             SearchAndLoad();
@@ -473,7 +514,8 @@ namespace TELTATRO.GridViewEditorKit {
 
         #endregion
 
-        protected override void Dispose(bool disposing) {
+        protected override void Dispose(bool disposing)
+        {
             if (disposing && OwnsDatabaseWrapper && DatabaseWrapper != null)
                 DatabaseWrapper.Dispose();
             base.Dispose(disposing);

@@ -5,13 +5,15 @@ using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.GridViewEditorKit {
+namespace TELTATRO.GridViewEditorKit
+{
     /// <summary>
     /// The grid of a GridViewEditor. It is the editor's first responder: it adds new rows
     /// (EditNewCommand) and deletes the selected ones (Delete key); every change goes through an
     /// undoable operation of the editor.
     /// </summary>
-    public class GridViewPaneView : CustomDataGridView, IResponder {
+    public class GridViewPaneView : CustomDataGridView, IResponder
+    {
         GridViewEditor mEditor;
 
         /// <summary>
@@ -38,7 +40,8 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// Data of the selection for the clipboard: the selected rows' visible cells, tab separated.
         /// </summary>
-        public virtual object ProvideData(string format) {
+        public virtual object ProvideData(string format)
+        {
             return string.Join(Environment.NewLine, SelectedRows.Cast<DataGridViewRow>().OrderBy(r => r.Index)
                 .Select(r => string.Join("\t", r.Cells.Cast<DataGridViewCell>().Where(c => c.Visible).Select(c => c.FormattedValue))));
         }
@@ -46,13 +49,15 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// The display index of the row at source index srcrow (its place in Editor.Rows).
         /// </summary>
-        public virtual int SourceIndex2DisplayIndex(int srcrow) {
+        public virtual int SourceIndex2DisplayIndex(int srcrow)
+        {
             object node = Editor.GetNodeAt(srcrow);
             DataGridViewRow row = Rows.Cast<DataGridViewRow>().FirstOrDefault(r => r.Tag == node);
             return row == null ? -1 : row.Index;
         }
 
-        public virtual int DisplayIndex2SrcIndex(int displayrow) {
+        public virtual int DisplayIndex2SrcIndex(int displayrow)
+        {
             return Editor.Rows.IndexOf(Rows[displayrow].Tag as System.Xml.XmlNode);
         }
 
@@ -60,7 +65,8 @@ namespace TELTATRO.GridViewEditorKit {
         /// Sets attribute of the row at source index srcIndex to value, as a change of the open
         /// operation or as an operation of its own.
         /// </summary>
-        public void RunSetOperation(int srcIndex, string attribute, object value) {
+        public void RunSetOperation(int srcIndex, string attribute, object value)
+        {
             if (DisableOperations > 0)
             {
                 Editor.SetRowValue(srcIndex, attribute, value);
@@ -158,7 +164,8 @@ namespace TELTATRO.GridViewEditorKit {
 
         #region Commands
 
-        public virtual bool OnCommand(CommandContext cc) {
+        public virtual bool OnCommand(CommandContext cc)
+        {
             if (cc.Command is EditNewCommand)
                 return OnEditNewCommand(cc);
             if (cc.Command is EditCopyCommand)
@@ -238,27 +245,32 @@ namespace TELTATRO.GridViewEditorKit {
             return true;
         }
 
-        public IResponder GetFirstResponder() {
+        public IResponder GetFirstResponder()
+        {
             return this;
         }
 
         /// <summary>
         /// The nearest responder holding the grid (the view it is part of, else its editor).
         /// </summary>
-        public IResponder GetNextResponder() {
+        public IResponder GetNextResponder()
+        {
             return (Parent == null ? null : CommandRouter.FindResponder(Parent)) ?? Editor;
         }
 
         /// <summary>
         /// Adds the editor's new item (CreateNewItemSource) as a row.
         /// </summary>
-        protected virtual bool OnEditNewCommand(CommandContext cc) {
-            if (cc.InUpdate) {
+        protected virtual bool OnEditNewCommand(CommandContext cc)
+        {
+            if (cc.InUpdate)
+            {
                 cc.Enabled = Editor.CanAdd;
                 return true;
             }
             string itemSource = Editor.CreateNewItemSource();
-            if (itemSource == null) {
+            if (itemSource == null)
+            {
                 cc.Aborted = true;
                 return true;
             }
@@ -275,7 +287,8 @@ namespace TELTATRO.GridViewEditorKit {
         /// <summary>
         /// Deletes the selected rows in one operation.
         /// </summary>
-        protected void Delete() {
+        protected void Delete()
+        {
             List<int> rows = SelectedRows.Cast<DataGridViewRow>().Select(r => DisplayIndex2SrcIndex(r.Index)).ToList();
             if (rows.Count == 0)
                 return;
@@ -285,8 +298,10 @@ namespace TELTATRO.GridViewEditorKit {
             op.Run();
         }
 
-        protected override bool ProcessDataGridViewKey(KeyEventArgs e) {
-            if (e.KeyCode == Keys.Delete && AllowUserToDeleteRows && Editor != null && Editor.CanDelete && !IsCurrentCellInEditMode) {
+        protected override bool ProcessDataGridViewKey(KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Delete && AllowUserToDeleteRows && Editor != null && Editor.CanDelete && !IsCurrentCellInEditMode)
+            {
                 Delete();
                 return true;
             }

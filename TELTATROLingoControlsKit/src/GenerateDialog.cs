@@ -9,7 +9,8 @@ using TELTATRO.CoreKit;
 using TELTATRO.LingoProjectKit;
 using TELTATRO.XliffKit;
 
-namespace TELTATRO.LingoControlsKit {
+namespace TELTATRO.LingoControlsKit
+{
     /// <summary>
     /// A progress dialog whose Do runs on a worker thread, its status from ExecContext; titled
     /// ReportTitle, it logs LogDescription when Do completes. Made with the New Project wizard's
@@ -17,7 +18,8 @@ namespace TELTATRO.LingoControlsKit {
     /// copied into its source folder and each topic (XHTML, HTML or XML) gets its target and
     /// XLIFF, filled from TranslationMemory when one is given. NewProjectUrl is the new project file.
     /// </summary>
-    public class GenerateDialog : ThreadProgressDialog {
+    public class GenerateDialog : ThreadProgressDialog
+    {
         /// <summary>Files that get an XLIFF; the rest are copied to the target folder as they are.</summary>
         const string TopicExtensions = LingoProject.TranslationCandidateExtensions + ";" + DitaLingoProject.TranslationCandidateExtensions;
 
@@ -28,7 +30,8 @@ namespace TELTATRO.LingoControlsKit {
         readonly string mFolder;
         readonly string mName;
 
-        public GenerateDialog() {
+        public GenerateDialog()
+        {
             mJob = new Job(this);
             Controller = mJob;
         }
@@ -38,7 +41,8 @@ namespace TELTATRO.LingoControlsKit {
         /// officeMLFile belongs to Word sources, which this generator does not take.
         /// </summary>
         public GenerateDialog(string sourceLanguage, string targetLanguage, UrlList sourceFiles, string folder, string name, string officeMLFile)
-            : this() {
+            : this()
+        {
             mSourceLanguage = sourceLanguage;
             mTargetLanguage = targetLanguage;
             mSourceFiles = sourceFiles;
@@ -46,20 +50,24 @@ namespace TELTATRO.LingoControlsKit {
             mName = name;
         }
 
-        class Job : Controller {
+        class Job : Controller
+        {
             readonly GenerateDialog mDialog;
 
-            public Job(GenerateDialog dialog) {
+            public Job(GenerateDialog dialog)
+            {
                 mDialog = dialog;
             }
 
-            public override object DoThreadedJob(object arg) {
+            public override object DoThreadedJob(object arg)
+            {
                 mDialog.Do();
                 mDialog.ExecContext.LogStandard(mDialog.LogDescription);
                 return null;
             }
 
-            public void Report(int done, int count) {
+            public void Report(int done, int count)
+            {
                 SetProgress(done, count);
                 ThrowOnAborted();
             }
@@ -85,11 +93,13 @@ namespace TELTATRO.LingoControlsKit {
         /// </summary>
         public IUrl NewProjectUrl { get; private set; }
 
-        protected virtual string ReportTitle {
+        protected virtual string ReportTitle
+        {
             get { return "New Project"; }
         }
 
-        protected virtual string LogDescription {
+        protected virtual string LogDescription
+        {
             get { return string.Format("Created project {0}", NewProjectUrl == null ? mName : NewProjectUrl.ToUIString()); }
         }
 
@@ -98,13 +108,15 @@ namespace TELTATRO.LingoControlsKit {
         /// are installed (LackingOffice, LackingFrame report what is missing) and is cancelled
         /// when one is not.
         /// </summary>
-        public new DialogResult Run(IWin32Window owner) {
+        public new DialogResult Run(IWin32Window owner)
+        {
             if (mSourceFiles != null && mSourceFiles.Any(f => this.LackingOffice(f) || this.LackingFrame(f)))
                 return DialogResult.Cancel;
             return base.Run(owner);
         }
 
-        protected override void OnDialogInit(EventArgs e) {
+        protected override void OnDialogInit(EventArgs e)
+        {
             Text = ReportTitle;
             base.OnDialogInit(e);
         }
@@ -112,19 +124,23 @@ namespace TELTATRO.LingoControlsKit {
         /// <summary>
         /// Generates the project (see the class); on failure the half-made project folder is removed.
         /// </summary>
-        public virtual void Do() {
+        public virtual void Do()
+        {
             IUrl folder = new Url(mFolder).AddFolder(mName);
             Project = LingoProject.CreateNew(folder.AddFolder(mName + "." + LingoProject.Extension), mSourceLanguage, mTargetLanguage, mSourceFiles);
-            try {
+            try
+            {
                 List<KeyValuePair<IUrl, string>> files = CollectSourceFiles().ToList();
-                for (int i = 0; i < files.Count; i++) {
+                for (int i = 0; i < files.Count; i++)
+                {
                     mJob.Report(i, files.Count);
                     ExecContext.SetStatus("Adding " + files[i].Value);
                     AddSourceFile(files[i].Key, new Url(Path.Combine(Project.SourceFolder.ToFileSystemPath(), files[i].Value)));
                 }
                 Project.Save();
             }
-            catch {
+            catch
+            {
                 if (Directory.Exists(folder.ToFileSystemPath()))
                     Directory.Delete(folder.ToFileSystemPath(), true);
                 throw;
@@ -137,9 +153,12 @@ namespace TELTATRO.LingoControlsKit {
         /// Each file to copy with its path in the source folder: a Flare project gives the files
         /// of its folder tree, any other source itself.
         /// </summary>
-        IEnumerable<KeyValuePair<IUrl, string>> CollectSourceFiles() {
-            foreach (Url source in mSourceFiles) {
-                if (!source.HasExtensionIn(CatapultProject.FlareExtensionList)) {
+        IEnumerable<KeyValuePair<IUrl, string>> CollectSourceFiles()
+        {
+            foreach (Url source in mSourceFiles)
+            {
+                if (!source.HasExtensionIn(CatapultProject.FlareExtensionList))
+                {
                     yield return new KeyValuePair<IUrl, string>(source, source.Name);
                     continue;
                 }
@@ -149,10 +168,12 @@ namespace TELTATRO.LingoControlsKit {
             }
         }
 
-        void AddSourceFile(IUrl original, IUrl source) {
+        void AddSourceFile(IUrl original, IUrl source)
+        {
             FileSystem.Shared.CopyFile(original, source);
             IUrl target = Project.GetTargetUrl(source);
-            if (!source.HasExtensionIn(TopicExtensions)) {
+            if (!source.HasExtensionIn(TopicExtensions))
+            {
                 FileSystem.Shared.CopyFile(source, target);
                 return;
             }

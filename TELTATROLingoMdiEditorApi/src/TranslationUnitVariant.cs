@@ -1,16 +1,20 @@
 using System.Xml;
 using TELTATRO.AppKit;
 
-namespace TELTATRO.LingoMdiEditorApi {
+namespace TELTATRO.LingoMdiEditorApi
+{
     /// <summary>
     /// A TMX tuv: its language and the text of its seg. A new variant has no tuv until it is
     /// added to a TranslationUnit.
     /// </summary>
-    public class TranslationUnitVariant {
-        public TranslationUnitVariant() {
+    public class TranslationUnitVariant
+    {
+        public TranslationUnitVariant()
+        {
         }
 
-        internal TranslationUnitVariant(XmlNode tuv) {
+        internal TranslationUnitVariant(XmlNode tuv)
+        {
             Root = tuv;
         }
 
@@ -22,8 +26,10 @@ namespace TELTATRO.LingoMdiEditorApi {
         /// <summary>
         /// The xml:lang of the tuv (lang in TMX 1.1), or null.
         /// </summary>
-        public string Language {
-            get {
+        public string Language
+        {
+            get
+            {
                 XmlElement tuv = Root as XmlElement;
                 if (tuv == null)
                     return null;
@@ -35,12 +41,15 @@ namespace TELTATRO.LingoMdiEditorApi {
         /// <summary>
         /// The seg's content read as TMX inline markup; empty when there is no seg.
         /// </summary>
-        public ITokenizedString TokenizedString {
-            get {
+        public ITokenizedString TokenizedString
+        {
+            get
+            {
                 XmlNode seg = null;
                 if (Root != null)
                     foreach (XmlNode child in Root.ChildNodes)
-                        if (child.NodeType == XmlNodeType.Element && child.LocalName == "seg") {
+                        if (child.NodeType == XmlNodeType.Element && child.LocalName == "seg")
+                        {
                             seg = child;
                             break;
                         }

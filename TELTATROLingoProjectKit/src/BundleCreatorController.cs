@@ -6,17 +6,20 @@ using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 using TELTATRO.XliffKit;
 
-namespace TELTATRO.LingoProjectKit {
+namespace TELTATRO.LingoProjectKit
+{
     /// <summary>
     /// Bundles a project for third-party translation: Process writes a zip to the project's
     /// NewBundleUrl holding the project file and, for each gathered file, its source, its target
     /// and the target's XLIFF and skeleton, at their paths below the project's folder. The
     /// translation memory stays behind: the bundle carries no connection to it.
     /// </summary>
-    public class BundleCreatorController : Controller {
+    public class BundleCreatorController : Controller
+    {
         readonly LingoProject mProject;
 
-        public BundleCreatorController(LingoProject project, ITranslationMemoryController translationMemory) {
+        public BundleCreatorController(LingoProject project, ITranslationMemoryController translationMemory)
+        {
             mProject = project;
             GatheredFiles = project.TargetProjectFiles;
         }
@@ -24,13 +27,16 @@ namespace TELTATRO.LingoProjectKit {
         /// <summary>The files to bundle (source or target); all the project's files at first.</summary>
         public IEnumerable<IUrl> GatheredFiles { get; set; }
 
-        public void Process() {
+        public void Process()
+        {
             string bundle = mProject.NewBundleUrl.ToFileSystemPath();
             Directory.CreateDirectory(Path.GetDirectoryName(bundle));
             List<IUrl> files = GatheredFiles.ToList();
-            using (ZipArchive zip = new ZipArchive(new FileStream(bundle, FileMode.Create), ZipArchiveMode.Create)) {
+            using (ZipArchive zip = new ZipArchive(new FileStream(bundle, FileMode.Create), ZipArchiveMode.Create))
+            {
                 Add(zip, mProject.SourceUrl);
-                for (int i = 0; i < files.Count; i++) {
+                for (int i = 0; i < files.Count; i++)
+                {
                     ThrowOnAborted();
                     SetProgress(i, files.Count);
                     IUrl target = mProject.GetTargetUrl(files[i]);
@@ -48,7 +54,8 @@ namespace TELTATRO.LingoProjectKit {
         }
 
         /// <summary>Adds an existing file under its path below the project's folder.</summary>
-        void Add(ZipArchive zip, IUrl file) {
+        void Add(ZipArchive zip, IUrl file)
+        {
             string path = file.ToFileSystemPath();
             if (!File.Exists(path))
                 return;

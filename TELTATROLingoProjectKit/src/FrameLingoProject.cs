@@ -1,8 +1,10 @@
-namespace TELTATRO.LingoProjectKit {
+namespace TELTATRO.LingoProjectKit
+{
     /// <summary>
     /// A project made from FrameMaker documents and books (also as MIF).
     /// </summary>
-    public class FrameLingoProject {
+    public class FrameLingoProject
+    {
         public const string TranslationCandidateExtensions = "fm;book;mif";
     }
 }

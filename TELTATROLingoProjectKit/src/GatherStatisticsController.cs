@@ -7,22 +7,25 @@ using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 using TELTATRO.XliffKit;
 
-namespace TELTATRO.LingoProjectKit {
+namespace TELTATRO.LingoProjectKit
+{
     /// <summary>
     /// Counts, per file of a project and in total, the segments and words of the sources, the
     /// segments in each target state and, with a translation memory, the segments in each band
     /// of best match; Process builds Report (XHTML) and writes it to the project's ReportUrl.
     /// </summary>
-    public class GatherStatisticsController : Controller {
+    public class GatherStatisticsController : Controller
+    {
         const string XhtmlNamespace = "http://www.w3.org/1999/xhtml";
         /// <summary>Lowest rank of each match band; a segment below the last has no match.</summary>
         static readonly int[] smBands = { 100, 95, 85, 75, 50 };
-        static readonly TargetState[] smStates = (TargetState[]) Enum.GetValues(typeof(TargetState));
+        static readonly TargetState[] smStates = (TargetState[])Enum.GetValues(typeof(TargetState));
 
         readonly LingoProject mProject;
         readonly ITranslationMemoryController mTranslationMemory;
 
-        public GatherStatisticsController(LingoProject project, ITranslationMemoryController translationMemory) {
+        public GatherStatisticsController(LingoProject project, ITranslationMemoryController translationMemory)
+        {
             mProject = project;
             mTranslationMemory = translationMemory;
         }
@@ -33,7 +36,8 @@ namespace TELTATRO.LingoProjectKit {
         /// <summary>The report of the last Process; null before.</summary>
         public XmlDocument Report { get; private set; }
 
-        public void Process() {
+        public void Process()
+        {
             List<IUrl> files = (GatheredFiles ?? mProject.TargetProjectFiles).Select(mProject.GetTargetUrl).ToList();
             int[] total = new int[Columns];
             XmlDocument report = new XmlDocument();
@@ -47,7 +51,8 @@ namespace TELTATRO.LingoProjectKit {
             table.SetAttribute("border", "1");
             List<string> headings = new List<string> { "File", "Status", "Segments", "Words" };
             headings.AddRange(smStates.Select(s => s.ToString()));
-            if (mTranslationMemory != null) {
+            if (mTranslationMemory != null)
+            {
                 headings.AddRange(smBands.Select((b, i) => i == 0 ? "100%" : b + "-" + (smBands[i - 1] - 1) + "%"));
                 headings.Add("No match");
             }
@@ -55,7 +60,8 @@ namespace TELTATRO.LingoProjectKit {
             foreach (string heading in headings)
                 Append(row, "th").InnerText = heading;
 
-            for (int i = 0; i < files.Count; i++) {
+            for (int i = 0; i < files.Count; i++)
+            {
                 ThrowOnAborted();
                 SetProgress(i, files.Count);
                 ExecContext.SetStatus("Counting " + mProject.GetDisplayName(files[i]));
@@ -69,22 +75,26 @@ namespace TELTATRO.LingoProjectKit {
             Report = report;
         }
 
-        int Columns {
+        int Columns
+        {
             get { return 2 + smStates.Length + (mTranslationMemory == null ? 0 : smBands.Length + 1); }
         }
 
         /// <summary>Segments, words, segments per state and per match band of one target file.</summary>
-        int[] Count(IUrl target) {
+        int[] Count(IUrl target)
+        {
             int[] counts = new int[Columns];
             XliffFile xliff = XliffFile.GetXliff(target, mProject.SourceLanguage, mProject.Language);
             if (xliff == null)
                 return counts;
-            foreach (TranslationUnit unit in xliff.TranslationUnits) {
+            foreach (TranslationUnit unit in xliff.TranslationUnits)
+            {
                 TargetState state = unit.Target.State;
-                foreach (Segment segment in unit.Source.AtSegmentElements()) {
+                foreach (Segment segment in unit.Source.AtSegmentElements())
+                {
                     counts[0]++;
                     counts[1] += Regex.Matches(segment.DisplayString, @"[\w'’-]*\w[\w'’-]*").Count;
-                    counts[2 + (int) state]++;
+                    counts[2 + (int)state]++;
                     if (mTranslationMemory == null)
                         continue;
                     ITranslationSuggestion best = mTranslationMemory.FindSuggestions(mProject.SourceLanguage, segment.TokenizedString, mProject.Language).FirstOrDefault();
@@ -95,7 +105,8 @@ namespace TELTATRO.LingoProjectKit {
             return counts;
         }
 
-        static void AddRow(XmlElement table, string name, string status, int[] counts) {
+        static void AddRow(XmlElement table, string name, string status, int[] counts)
+        {
             XmlElement row = Append(table, "tr");
             Append(row, "td").InnerText = name;
             Append(row, "td").InnerText = status;
@@ -103,9 +114,10 @@ namespace TELTATRO.LingoProjectKit {
                 Append(row, "td").InnerText = count.ToString();
         }
 
-        static XmlElement Append(XmlNode parent, string name) {
+        static XmlElement Append(XmlNode parent, string name)
+        {
             XmlDocument document = parent as XmlDocument ?? parent.OwnerDocument;
-            return (XmlElement) parent.AppendChild(document.CreateElement(name, XhtmlNamespace));
+            return (XmlElement)parent.AppendChild(document.CreateElement(name, XhtmlNamespace));
         }
     }
 }

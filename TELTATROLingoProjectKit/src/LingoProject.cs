@@ -8,7 +8,8 @@ using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 using TELTATRO.XliffKit;
 
-namespace TELTATRO.LingoProjectKit {
+namespace TELTATRO.LingoProjectKit
+{
     /// <summary>
     /// A Lingo project: a project file (.liprj) beside a source folder holding the files to
     /// translate and a target folder holding their translations, each target file with its
@@ -30,7 +31,8 @@ namespace TELTATRO.LingoProjectKit {
     /// For project generators: CreateNew, then per file XliffFile.Create(source, GetTargetUrl(source), ...)
     /// and AddFile(source), then Save.
     /// </summary>
-    public class LingoProject : LingoFile, IProject, IDisposable, IFileTagProvider {
+    public class LingoProject : LingoFile, IProject, IDisposable, IFileTagProvider
+    {
         public const string Extension = "liprj";
         public const string ExtensionList = Extension;
         public const string PackageExtension = "liprjzip";
@@ -44,20 +46,23 @@ namespace TELTATRO.LingoProjectKit {
         const int FormatVersion = 1;
 
         /// <summary>Termbases need SQL Server Compact.</summary>
-        public static bool SupportsTermbase {
+        public static bool SupportsTermbase
+        {
             get { return GlobalVariables.CheckSqlServerCompactAvailable(); }
         }
 
         readonly XmlDocument mDocument;
         RootFileSystem mRootRfs;
 
-        LingoProject(IUrl url, XmlDocument document) {
+        LingoProject(IUrl url, XmlDocument document)
+        {
             SourceUrl = url;
             mDocument = document;
         }
 
         /// <summary>Opens an existing project file.</summary>
-        public static LingoProject Create(IUrl url) {
+        public static LingoProject Create(IUrl url)
+        {
             XmlDocument document = new XmlDocument();
             document.Load(url.ToFileSystemPath());
             if (document.DocumentElement.Name != "LingoProject")
@@ -69,7 +74,8 @@ namespace TELTATRO.LingoProjectKit {
         /// A new project for the file url, with folders Source and Target beside it; it is
         /// written by Save.
         /// </summary>
-        public static LingoProject CreateNew(IUrl url, string sourceLanguage, string targetLanguage, IEnumerable<IUrl> sourceProjectFiles) {
+        public static LingoProject CreateNew(IUrl url, string sourceLanguage, string targetLanguage, IEnumerable<IUrl> sourceProjectFiles)
+        {
             XmlDocument document = new XmlDocument();
             XmlElement root = document.CreateElement("LingoProject");
             document.AppendChild(root);
@@ -87,7 +93,8 @@ namespace TELTATRO.LingoProjectKit {
         /// Adds a file of the source or target folder, untranslated, with the segment count of
         /// its target's XLIFF.
         /// </summary>
-        public void AddFile(IUrl file) {
+        public void AddFile(IUrl file)
+        {
             XmlElement entry = FileEntry(file);
             if (entry == null)
                 throw new ArgumentException(file.ToUIString() + " is in neither the source nor the target folder.");
@@ -97,7 +104,8 @@ namespace TELTATRO.LingoProjectKit {
             entry.SetAttribute("segments", count.ToString());
         }
 
-        public void Save() {
+        public void Save()
+        {
             mDocument.Save(SourceUrl.ToFileSystemPath());
         }
 
@@ -107,24 +115,29 @@ namespace TELTATRO.LingoProjectKit {
         public IUrl SourceUrl { get; private set; }
 
         /// <summary>The folder of the project file.</summary>
-        public IUrl BaseUrl {
+        public IUrl BaseUrl
+        {
             get { return SourceUrl.ToFolder(); }
         }
 
-        public IUrl SourceFolder {
+        public IUrl SourceFolder
+        {
             get { return Resolve(Root["SourceFolder"].GetAttribute("href")); }
         }
 
-        public IUrl TargetFolder {
+        public IUrl TargetFolder
+        {
             get { return Resolve(Root["TargetFolder"].GetAttribute("href")); }
         }
 
-        public override string SourceLanguage {
+        public override string SourceLanguage
+        {
             get { return Root.GetAttribute("sourceLanguage"); }
         }
 
         /// <summary>The target language.</summary>
-        public string Language {
+        public string Language
+        {
             get { return Root.GetAttribute("targetLanguage"); }
         }
 
@@ -148,119 +161,144 @@ namespace TELTATRO.LingoProjectKit {
             Save();
         }
 
-        public int AcceptFuzzyThreshold {
+        public int AcceptFuzzyThreshold
+        {
             get { return Root.HasAttribute("acceptFuzzyThreshold") ? int.Parse(Root.GetAttribute("acceptFuzzyThreshold")) : 100; }
         }
 
         /// <summary>Whether a translation also goes to untranslated segments with the same source.</summary>
-        public bool AutoPropagateCurrent {
+        public bool AutoPropagateCurrent
+        {
             get { return Root.GetAttribute("autoPropagate") != "false"; }
         }
 
         /// <summary>The statistics report.</summary>
-        public IUrl ReportUrl {
+        public IUrl ReportUrl
+        {
             get { return SourceUrl.ToExtension("html"); }
         }
 
-        public bool HasReport {
+        public bool HasReport
+        {
             get { return ReportUrl.DoesFileExist(); }
         }
 
-        public IUrl IndexMapUrl {
+        public IUrl IndexMapUrl
+        {
             get { return BaseUrl.AddFolder("Data").AddFolder("Index.liindexmap"); }
         }
 
-        public IUrl ConceptMapUrl {
+        public IUrl ConceptMapUrl
+        {
             get { return BaseUrl.AddFolder("Data").AddFolder("Concepts.liconceptmap"); }
         }
 
         /// <summary>Whether the project has index keywords to put into its topics.</summary>
-        public bool SupportsKeywords {
+        public bool SupportsKeywords
+        {
             get { return IndexMapUrl.DoesFileExist(); }
         }
 
-        public IUrl NewBundleUrl {
+        public IUrl NewBundleUrl
+        {
             get { return BaseUrl.AddFolder("Bundles").AddFolder(SourceUrl.NameWithoutExtension + ".zip"); }
         }
 
-        public bool NeedsFormatUpdate {
-            get {
+        public bool NeedsFormatUpdate
+        {
+            get
+            {
                 int version;
                 return !int.TryParse(Root.GetAttribute("version"), out version) || version < FormatVersion;
             }
         }
 
         /// <summary>The translated files can go back where the project's files came from.</summary>
-        public bool CanExport {
+        public bool CanExport
+        {
             get { return SourceProjectFiles.Any(); }
         }
 
         /// <summary>Where an export goes: the folder of the files the project was made from.</summary>
-        public string ExportApplicationName {
+        public string ExportApplicationName
+        {
             get { return SourceProjectFiles.First().ToFolder().ToUIString(); }
         }
 
         /// <summary>The project can be updated from a newer version of its original files.</summary>
-        public bool CanDiff {
+        public bool CanDiff
+        {
             get { return SourceProjectFiles.Any(f => f.DoesFileExist()); }
         }
 
         /// <summary>The files the project was made from.</summary>
-        public IEnumerable<IUrl> SourceProjectFiles {
+        public IEnumerable<IUrl> SourceProjectFiles
+        {
             get { return Elements("SourceProject").Select(e => Resolve(e.GetAttribute("href"))).ToList(); }
         }
 
-        public IEnumerable<IUrl> TargetProjectFiles {
+        public IEnumerable<IUrl> TargetProjectFiles
+        {
             get { return Elements("File").Select(e => Resolve(TargetFolder, e.GetAttribute("path"))).ToList(); }
         }
 
         /// <summary>The target files.</summary>
-        public UrlList CollectFiles() {
+        public UrlList CollectFiles()
+        {
             return new UrlList(TargetProjectFiles);
         }
 
-        public IEnumerable<string> UsedTagSets {
+        public IEnumerable<string> UsedTagSets
+        {
             get { return Elements("TagSet").Select(e => e.GetAttribute("name")).ToList(); }
         }
 
         /// <summary>Tells whether a file is one of the project's (source or target).</summary>
-        public Func<IUrl, bool> Evaluator {
+        public Func<IUrl, bool> Evaluator
+        {
             get { return url => FindFile(url) != null; }
         }
 
-        public bool CanTranslate(IUrl url) {
+        public bool CanTranslate(IUrl url)
+        {
             return FindFile(url) != null;
         }
 
         /// <summary>Wildcards for the extensions of the project's files ("*.htm;*.xml").</summary>
-        public string GetFindFilePatterns() {
+        public string GetFindFilePatterns()
+        {
             return string.Join(";", TargetProjectFiles.Select(u => "*." + u.Extension.ToLowerInvariant()).Distinct());
         }
 
         /// <summary>The target of a source file; any other url is returned as it is.</summary>
-        public IUrl GetTargetUrl(IUrl url) {
+        public IUrl GetTargetUrl(IUrl url)
+        {
             return SourceFolder.IsPrefixOf(url) ? Resolve(TargetFolder, RelativePath(url)) : url;
         }
 
         /// <summary>The source of a target file; any other url is returned as it is.</summary>
-        public IUrl GetSourceUrl(IUrl url) {
+        public IUrl GetSourceUrl(IUrl url)
+        {
             return TargetFolder.IsPrefixOf(url) ? Resolve(SourceFolder, RelativePath(url)) : url;
         }
 
         /// <summary>The path of a project file in its folder, else the file name.</summary>
-        public string GetDisplayName(IUrl url) {
+        public string GetDisplayName(IUrl url)
+        {
             string path = RelativePath(url);
             return path == null ? url.Name : path.Replace('/', Path.DirectorySeparatorChar);
         }
 
         /// <summary>The file's status; Untranslated for files without one.</summary>
-        public FileTranslationStatus GetTranslationStatus(IUrl url) {
+        public FileTranslationStatus GetTranslationStatus(IUrl url)
+        {
             XmlElement entry = FindFile(url);
             return entry == null || !entry.HasAttribute("status") ? FileTranslationStatus.Untranslated : FileTranslationStatus.StatusWithCode(entry.GetAttribute("status"));
         }
 
         /// <summary>Sets the status of a file in the source or target folder and saves the project.</summary>
-        public void SetTranslationStatus(IUrl url, FileTranslationStatus status) {
+        public void SetTranslationStatus(IUrl url, FileTranslationStatus status)
+        {
             XmlElement entry = FileEntry(url);
             if (entry == null)
                 return;
@@ -268,27 +306,31 @@ namespace TELTATRO.LingoProjectKit {
             Save();
         }
 
-        public int LookupSegmentCount(IUrl url) {
+        public int LookupSegmentCount(IUrl url)
+        {
             XmlElement entry = FindFile(url);
             return entry == null || !entry.HasAttribute("segments") ? 0 : int.Parse(entry.GetAttribute("segments"));
         }
 
         /// <summary>The file's property, else the project's default for it, else null.</summary>
-        public object LookupInheritedFileProperty(IUrl url, string name) {
+        public object LookupInheritedFileProperty(IUrl url, string name)
+        {
             XmlElement entry = FindFile(url);
             XmlElement property = (entry == null ? null : Property(entry, name)) ?? Property(Root, name);
             return property == null ? null : property.InnerText;
         }
 
         /// <summary>Sets (null: removes) a property of a file in the source or target folder and saves the project.</summary>
-        public void SetFileProperty(IUrl url, string name, object value) {
+        public void SetFileProperty(IUrl url, string name, object value)
+        {
             XmlElement entry = FileEntry(url);
             if (entry == null)
                 return;
             XmlElement property = Property(entry, name);
             if (property != null)
                 entry.RemoveChild(property);
-            if (value != null) {
+            if (value != null)
+            {
                 property = Add(entry, "Property");
                 property.SetAttribute("name", name);
                 property.InnerText = value.ToString();
@@ -297,30 +339,35 @@ namespace TELTATRO.LingoProjectKit {
         }
 
         /// <summary>Variables are kept in the project file.</summary>
-        public IUrl GetVariableSetUrl(string set) {
+        public IUrl GetVariableSetUrl(string set)
+        {
             return SourceUrl;
         }
 
         /// <summary>The text of a variable ("Set.Name"), or null.</summary>
-        public string GetVariableValue(string longname) {
+        public string GetVariableValue(string longname)
+        {
             XmlElement variable = Elements("Variable").FirstOrDefault(e => e.GetAttribute("name") == longname);
             return variable == null ? null : variable.InnerText;
         }
 
         /// <summary>The colour of a condition tag ("Set.Tag"); white when it has none.</summary>
-        public Color GetConditionTagBackgroundColor(string longname) {
+        public Color GetConditionTagBackgroundColor(string longname)
+        {
             XmlElement tag = Elements("ConditionTag").FirstOrDefault(e => e.GetAttribute("name") == longname);
             return tag == null ? Color.White : ColorTranslator.FromHtml(tag.GetAttribute("backgroundColor"));
         }
 
         /// <summary>Settings of this project in the user's registry.</summary>
-        public Registry GetProjectRegistry() {
+        public Registry GetProjectRegistry()
+        {
             string key = SourceUrl.ToFileSystemPath().Replace('\\', '_').Replace('/', '_').Replace(':', '_');
             return new Registry("LingoProjects/" + (key.Length > 200 ? key.Substring(key.Length - 200) : key));
         }
 
         /// <summary>Clears the marks of files changed by the last update and saves the project.</summary>
-        public void ResetDiffs() {
+        public void ResetDiffs()
+        {
             foreach (XmlElement entry in Elements("File"))
                 entry.RemoveAttribute("diff");
             Save();
@@ -400,42 +447,52 @@ namespace TELTATRO.LingoProjectKit {
             SetFileProperty(url, "tag:" + tagSet, tag);
         }
 
-        public RootFileSystem RootRfs {
+        public RootFileSystem RootRfs
+        {
             get { return mRootRfs ?? (mRootRfs = new RootFileSystem()); }
         }
 
-        public void Dispose() {
+        public void Dispose()
+        {
             if (mRootRfs != null)
                 mRootRfs.Dispose();
         }
 
-        XmlElement Root {
+        XmlElement Root
+        {
             get { return mDocument.DocumentElement; }
         }
 
-        IEnumerable<XmlElement> Elements(string name) {
+        IEnumerable<XmlElement> Elements(string name)
+        {
             return Root.ChildNodes.OfType<XmlElement>().Where(e => e.Name == name);
         }
 
-        static XmlElement Add(XmlElement parent, string name) {
-            return (XmlElement) parent.AppendChild(parent.OwnerDocument.CreateElement(name));
+        static XmlElement Add(XmlElement parent, string name)
+        {
+            return (XmlElement)parent.AppendChild(parent.OwnerDocument.CreateElement(name));
         }
 
-        static XmlElement Property(XmlElement parent, string name) {
+        static XmlElement Property(XmlElement parent, string name)
+        {
             return parent.ChildNodes.OfType<XmlElement>().FirstOrDefault(e => e.Name == "Property" && e.GetAttribute("name") == name);
         }
 
-        IUrl Resolve(string href) {
+        IUrl Resolve(string href)
+        {
             return Resolve(BaseUrl, href);
         }
 
-        static IUrl Resolve(IUrl folder, string path) {
+        static IUrl Resolve(IUrl folder, string path)
+        {
             return new Url(Path.Combine(folder.ToFileSystemPath(), path.Replace('/', Path.DirectorySeparatorChar)));
         }
 
         /// <summary>The path of url in the source or target folder, or null.</summary>
-        string RelativePath(IUrl url) {
-            foreach (IUrl folder in new[] { TargetFolder, SourceFolder }) {
+        string RelativePath(IUrl url)
+        {
+            foreach (IUrl folder in new[] { TargetFolder, SourceFolder })
+            {
                 string prefix = folder.ToFileSystemPath().TrimEnd('/', '\\');
                 if (folder.IsPrefixOf(url) && !folder.Equals(url))
                     return url.ToFileSystemPath().Substring(prefix.Length + 1).Replace('\\', '/');
@@ -443,18 +500,21 @@ namespace TELTATRO.LingoProjectKit {
             return null;
         }
 
-        XmlElement FindFile(IUrl url) {
+        XmlElement FindFile(IUrl url)
+        {
             string path = RelativePath(url);
             return path == null ? null : Elements("File").FirstOrDefault(e => string.Equals(e.GetAttribute("path"), path, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>The entry of a file in the source or target folder, added when missing; else null.</summary>
-        XmlElement FileEntry(IUrl url) {
+        XmlElement FileEntry(IUrl url)
+        {
             string path = RelativePath(url);
             if (path == null)
                 return null;
             XmlElement entry = FindFile(url);
-            if (entry == null) {
+            if (entry == null)
+            {
                 entry = Add(Root, "File");
                 entry.SetAttribute("path", path);
             }

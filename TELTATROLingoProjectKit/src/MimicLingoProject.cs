@@ -1,8 +1,10 @@
-namespace TELTATRO.LingoProjectKit {
+namespace TELTATRO.LingoProjectKit
+{
     /// <summary>
     /// A project made from Mimic movies.
     /// </summary>
-    public class MimicLingoProject {
+    public class MimicLingoProject
+    {
         public const string TranslationCandidateExtensions = "mimic";
     }
 }

@@ -57,7 +57,7 @@ namespace TELTATRO.LingoProjectKit
             foreach (ComboBox tags in Controls.OfType<ComboBox>().Where(c => c != mFiles))
             {
                 AddList(tags, Unchanged);
-                foreach (string tag in mProject.GetFileTags((string) tags.Tag))
+                foreach (string tag in mProject.GetFileTags((string)tags.Tag))
                     AddList(tags, tag);
                 tags.SelectedIndex = 0;
             }
@@ -70,9 +70,9 @@ namespace TELTATRO.LingoProjectKit
         protected override void OnAcceptInput(EventArgs e)
         {
             base.OnAcceptInput(e);
-            NewTagSettings = new FileTagSettings { Files = (FilesToTag) GetControl(mFiles) };
+            NewTagSettings = new FileTagSettings { Files = (FilesToTag)GetControl(mFiles) };
             foreach (ComboBox tags in Controls.OfType<ComboBox>().Where(c => c != mFiles && GetControlString(c) != Unchanged))
-                NewTagSettings.Tags[(string) tags.Tag] = GetControlString(tags);
+                NewTagSettings.Tags[(string)tags.Tag] = GetControlString(tags);
         }
     }
 }

@@ -2,13 +2,15 @@ using System;
 using System.IO;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.LingoProjectKit {
+namespace TELTATRO.LingoProjectKit
+{
     /// <summary>
     /// Watches a project's folder for changes made outside the program. Events come on a
     /// worker thread: FileSystemChangedOutside for every change, FileSetEvent when files are
     /// created, deleted or renamed. Counters above zero hold them back.
     /// </summary>
-    public class RootFileSystem : IDisposable {
+    public class RootFileSystem : IDisposable
+    {
         FileSystemWatcher mWatcher;
 
         public event Action<FileSystemEventArgs> FileSystemChangedOutside;
@@ -21,7 +23,8 @@ namespace TELTATRO.LingoProjectKit {
         /// <summary>While above zero, no event is raised.</summary>
         public int DisableWatching { get; set; }
 
-        public void StartWatchingRoot(IUrl root, bool includeSubfolders) {
+        public void StartWatchingRoot(IUrl root, bool includeSubfolders)
+        {
             Dispose();
             mWatcher = new FileSystemWatcher(root.ToFileSystemPath());
             mWatcher.IncludeSubdirectories = includeSubfolders;
@@ -32,19 +35,22 @@ namespace TELTATRO.LingoProjectKit {
             mWatcher.EnableRaisingEvents = true;
         }
 
-        public void StopWatchingRoot(IUrl root) {
+        public void StopWatchingRoot(IUrl root)
+        {
             if (mWatcher != null && new Url(mWatcher.Path).Equals(root))
                 Dispose();
         }
 
-        public void Dispose() {
+        public void Dispose()
+        {
             if (mWatcher == null)
                 return;
             mWatcher.Dispose();
             mWatcher = null;
         }
 
-        void OnChanged(object sender, FileSystemEventArgs e) {
+        void OnChanged(object sender, FileSystemEventArgs e)
+        {
             if (DisableWatching > 0)
                 return;
             Action<FileSystemEventArgs> changed = FileSystemChangedOutside;

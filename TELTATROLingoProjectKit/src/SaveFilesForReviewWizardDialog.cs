@@ -94,9 +94,9 @@ namespace TELTATRO.LingoProjectKit
             Directory.CreateDirectory(mFolder.Text);
             foreach (DialogItem item in mFiles.CheckedItems)
             {
-                XliffFile xliff = XliffFile.GetXliff((IUrl) item.Value, mProject.SourceLanguage, mProject.Language);
+                XliffFile xliff = XliffFile.GetXliff((IUrl)item.Value, mProject.SourceLanguage, mProject.Language);
                 if (xliff != null)
-                    WriteReview(xliff, item.ToString(), Path.Combine(mFolder.Text, ((IUrl) item.Value).Name + ".docx"));
+                    WriteReview(xliff, item.ToString(), Path.Combine(mFolder.Text, ((IUrl)item.Value).Name + ".docx"));
             }
         }
 

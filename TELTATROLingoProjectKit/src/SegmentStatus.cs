@@ -1,8 +1,10 @@
-namespace TELTATRO.LingoProjectKit {
+namespace TELTATRO.LingoProjectKit
+{
     /// <summary>
     /// The status of a segment's translation in the segment editors.
     /// </summary>
-    public enum SegmentStatus {
+    public enum SegmentStatus
+    {
         Untranslated,
         Translated,
         Fuzzy,

@@ -35,10 +35,10 @@ namespace TELTATRO.LingoProjectKit
         internal static void Save(IUrl map, Dictionary<string, string> terms)
         {
             XmlDocument document = new XmlDocument();
-            XmlElement root = (XmlElement) document.AppendChild(document.CreateElement("TermMap"));
+            XmlElement root = (XmlElement)document.AppendChild(document.CreateElement("TermMap"));
             foreach (KeyValuePair<string, string> term in terms.OrderBy(t => t.Key, StringComparer.OrdinalIgnoreCase))
             {
-                XmlElement element = (XmlElement) root.AppendChild(document.CreateElement("Term"));
+                XmlElement element = (XmlElement)root.AppendChild(document.CreateElement("Term"));
                 element.SetAttribute("source", term.Key);
                 element.SetAttribute("translation", term.Value);
             }

@@ -62,7 +62,7 @@ namespace TELTATRO.LingoProjectKit
         {
             base.OnAcceptInput(e);
             ReplaceVariables = mReplaceVariables.Checked;
-            ChosenOverrideFile = ReplaceVariables ? (IUrl) GetControl(mOverrideFile) : null;
+            ChosenOverrideFile = ReplaceVariables ? (IUrl)GetControl(mOverrideFile) : null;
         }
     }
 }

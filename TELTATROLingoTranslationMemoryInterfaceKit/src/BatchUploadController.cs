@@ -2,19 +2,22 @@ using System;
 using System.Collections.Generic;
 using TELTATRO.AppKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// Uploads segment pairs of one language pair to a Lingo translation memory in one transaction,
     /// counting what became of them. Pairs with an empty side are passed over.
     /// </summary>
-    public class BatchUploadController {
+    public class BatchUploadController
+    {
         readonly string mSourceLanguage;
         readonly string mTargetLanguage;
         readonly ITranslationMemoryController mTranslationMemory;
         readonly OverwriteMode mMode;
         readonly Dictionary<int, IUploadInfo> mResults = new Dictionary<int, IUploadInfo>();
 
-        public BatchUploadController(string sourceLanguage, string targetLanguage, ITranslationMemoryController translationMemory, OverwriteMode mode) {
+        public BatchUploadController(string sourceLanguage, string targetLanguage, ITranslationMemoryController translationMemory, OverwriteMode mode)
+        {
             mSourceLanguage = sourceLanguage;
             mTargetLanguage = targetLanguage;
             mTranslationMemory = translationMemory;
@@ -51,7 +54,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Uploads TranslationsToUpload; nothing is stored when reading them or writing fails.
         /// </summary>
-        public void Upload() {
+        public void Upload()
+        {
             var memory = mTranslationMemory as LingoTranslationMemoryController;
             if (memory == null)
                 throw new InvalidOperationException("Segments can be uploaded to a Lingo translation memory only.");
@@ -62,13 +66,16 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             NewCount = UpdatedCount = UnchangedCount = CorrectedCount = 0;
             if (TranslationsToUpload == null)
                 return;
-            memory.InTransaction(() => {
-                foreach (ITranslationSuggestion translation in TranslationsToUpload) {
+            memory.InTransaction(() =>
+            {
+                foreach (ITranslationSuggestion translation in TranslationsToUpload)
+                {
                     ITokenizedString source = translation.SourceSegment;
                     ITokenizedString target = translation.TargetSegment;
                     if (source == null || target == null || source.IsEmpty || target.IsEmpty)
                         continue;
-                    IUploadInfo info = memory.Upload(new StoredUnit {
+                    IUploadInfo info = memory.Upload(new StoredUnit
+                    {
                         SourceLanguage = mSourceLanguage,
                         TargetLanguage = mTargetLanguage,
                         SourceSegment = source.TmxString,
@@ -83,8 +90,10 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             });
         }
 
-        void Count(UploadStatus status) {
-            switch (status) {
+        void Count(UploadStatus status)
+        {
+            switch (status)
+            {
                 case UploadStatus.Added:
                     NewCount++;
                     break;

@@ -6,14 +6,16 @@ using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoMdiEditorApi;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// Chooses the translation memory to work with: one used before (the provider history), or
     /// another one whose server, database and login the user gives through "Browse for TM...".
     /// Set TranslationMemory before Run to select the current one; after OK it is the chosen one
     /// (the same controller when the choice did not change), checked by CheckSchema.
     /// </summary>
-    public class CurrentProviderDialog : Dialog {
+    public class CurrentProviderDialog : Dialog
+    {
         const string BrowseValue = "browse";
 
         ITranslationMemoryController mChosen;
@@ -26,11 +28,13 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         Button mOK;
         Button mCancel;
 
-        public CurrentProviderDialog() {
+        public CurrentProviderDialog()
+        {
             InitializeComponent();
         }
 
-        void InitializeComponent() {
+        void InitializeComponent()
+        {
             mProvidersLabel = new Label();
             mProviders = new ComboBox();
             mOK = new Button();
@@ -63,7 +67,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             PerformLayout();
         }
 
-        protected override void Dispose(bool disposing) {
+        protected override void Dispose(bool disposing)
+        {
             if (disposing && mBrowsed != null && mBrowsed != TranslationMemory)
                 mBrowsed.Dispose();
             mBrowsed = null;
@@ -79,17 +84,21 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// The memory of the stored current connection when it can be used, else the one the user
         /// chooses in the dialog over owner; null when there is none.
         /// </summary>
-        public static ITranslationMemoryController CreateController(Control owner, UserAssistent ua) {
+        public static ITranslationMemoryController CreateController(Control owner, UserAssistent ua)
+        {
             string stored = Registry.SharedMadCap.GetProtectedString(GlobalVariables.TranslationMemoryConnectionKey, null);
-            if (!string.IsNullOrEmpty(stored) && stored != "none") {
+            if (!string.IsNullOrEmpty(stored) && stored != "none")
+            {
                 ITranslationMemoryController memory = TranslationMemoryController.Create(new Url(stored));
-                if (memory != null) {
+                if (memory != null)
+                {
                     if (CheckSchema(memory, ua) != null)
                         return memory;
                     memory.Dispose();
                 }
             }
-            using (var dialog = new CurrentProviderDialog()) {
+            using (var dialog = new CurrentProviderDialog())
+            {
                 return dialog.Run(owner) == DialogResult.OK ? dialog.TranslationMemory : null;
             }
         }
@@ -120,7 +129,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             }
         }
 
-        protected override void OnDialogInit(EventArgs e) {
+        protected override void OnDialogInit(EventArgs e)
+        {
             base.OnDialogInit(e);
             mProviders.Items.Clear();
             AddProvider(TranslationMemory == null ? null : TranslationMemory.ConnectionUrl);
@@ -131,7 +141,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
                 Select(TranslationMemory.ConnectionUrl);
         }
 
-        void AddProvider(IUrl url) {
+        void AddProvider(IUrl url)
+        {
             if (url == null || !url.IsTranslationMemoryUrl())
                 return;
             foreach (DialogItem item in mProviders.Items)
@@ -141,16 +152,21 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
                 new DialogItem(url, TranslationMemoryController.DisplayString(url)));
         }
 
-        bool HasBrowseItem() {
+        bool HasBrowseItem()
+        {
             return mProviders.Items.Count > 0 && BrowseValue.Equals(((DialogItem)mProviders.Items[mProviders.Items.Count - 1]).Value);
         }
 
-        void Select(object value) {
+        void Select(object value)
+        {
             mSelecting = true;
-            try {
+            try
+            {
                 SetControl(mProviders, value);
                 mLastIndex = mProviders.SelectedIndex;
-            } finally {
+            }
+            finally
+            {
                 mSelecting = false;
             }
         }
@@ -159,17 +175,20 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// "Browse for TM..." asks for the connection (RunConnectionDialog) and adds the memory to
         /// the list; a failed or cancelled browse returns to the previous choice.
         /// </summary>
-        protected override void OnSelectedIndexChanged(Control c) {
+        protected override void OnSelectedIndexChanged(Control c)
+        {
             base.OnSelectedIndexChanged(c);
             if (c != mProviders || mSelecting)
                 return;
-            if (!BrowseValue.Equals(GetControl(mProviders))) {
+            if (!BrowseValue.Equals(GetControl(mProviders)))
+            {
                 mLastIndex = mProviders.SelectedIndex;
                 return;
             }
             TranslationMemoryController memory = TranslationMemoryController.Create(ConnectionUrlExtensions.Scheme);
             DialogResult result = memory.RunConnectionDialog(this);
-            if (result == DialogResult.OK) {
+            if (result == DialogResult.OK)
+            {
                 if (mBrowsed != null)
                     mBrowsed.Dispose();
                 mBrowsed = memory;
@@ -185,27 +204,32 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             mSelecting = false;
         }
 
-        protected override void OnUpdateUI(Control c) {
+        protected override void OnUpdateUI(Control c)
+        {
             base.OnUpdateUI(c);
             mOK.Enabled = GetControl(mProviders) is IUrl;
         }
 
-        protected override void OnValidateInput(CancelEventArgs e) {
+        protected override void OnValidateInput(CancelEventArgs e)
+        {
             base.OnValidateInput(e);
             if (e.Cancel)
                 return;
             var url = GetControl(mProviders) as IUrl;
-            if (url == null) {
+            if (url == null)
+            {
                 e.Cancel = true;
                 return;
             }
-            if (TranslationMemory != null && url.Equals(TranslationMemory.ConnectionUrl)) {
+            if (TranslationMemory != null && url.Equals(TranslationMemory.ConnectionUrl))
+            {
                 mChosen = TranslationMemory;
                 return;
             }
             bool browsed = mBrowsed != null && url.Equals(mBrowsed.ConnectionUrl);
             ITranslationMemoryController memory = browsed ? mBrowsed : TranslationMemoryController.Create(url);
-            if (CheckSchema(memory, UA) == null) {
+            if (CheckSchema(memory, UA) == null)
+            {
                 if (!browsed)
                     memory.Dispose();
                 e.Cancel = true;
@@ -214,7 +238,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             mChosen = memory;
         }
 
-        protected override void OnAcceptInput(EventArgs e) {
+        protected override void OnAcceptInput(EventArgs e)
+        {
             base.OnAcceptInput(e);
             TranslationMemory = mChosen;
         }

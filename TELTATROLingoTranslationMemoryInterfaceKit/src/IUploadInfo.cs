@@ -1,10 +1,12 @@
 using TELTATRO.AppKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// What became of one uploaded segment pair.
     /// </summary>
-    public interface IUploadInfo {
+    public interface IUploadInfo
+    {
         UploadStatus Status { get; }
 
         /// <summary>

@@ -5,13 +5,15 @@ using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// A translation memory in a Lingo database on SQL Server. Look-ups and uploads share one
     /// connection, one at a time (they may come from several worker threads); editors get a
     /// wrapper with a connection of its own.
     /// </summary>
-    public class LingoTranslationMemoryController : TranslationMemoryController {
+    public class LingoTranslationMemoryController : TranslationMemoryController
+    {
         readonly object mStoreLock = new object();
         LingoTranslationMemoryDatabaseWrapper mStore;
         LingoTranslationMemoryDatabaseWrapper mEditorWrapper;
@@ -19,18 +21,22 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// A memory whose connection RunConnectionDialog asks for.
         /// </summary>
-        public LingoTranslationMemoryController() {
+        public LingoTranslationMemoryController()
+        {
         }
 
-        public LingoTranslationMemoryController(IUrl connectionUrl) {
+        public LingoTranslationMemoryController(IUrl connectionUrl)
+        {
             ConnectionUrl = connectionUrl;
         }
 
         /// <summary>
         /// A wrapper of the database for an editor (not connected yet); null without a connection URL.
         /// </summary>
-        public override IDatabaseWrapper DatabaseWrapper {
-            get {
+        public override IDatabaseWrapper DatabaseWrapper
+        {
+            get
+            {
                 if (mEditorWrapper == null && ConnectionUrl != null)
                     mEditorWrapper = LingoTranslationMemoryDatabaseWrapper.Create(ConnectionUrl);
                 return mEditorWrapper;
@@ -40,7 +46,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// The language pairs of the stored segment pairs.
         /// </summary>
-        public IEnumerable<LanguagePair> GetLanguagePairs() {
+        public IEnumerable<LanguagePair> GetLanguagePairs()
+        {
             return Run(store => store.GetLanguagePairs());
         }
 
@@ -49,10 +56,13 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// connected, Cancel when the user gave up, Abort when the database could not be read
         /// (LastException tells why).
         /// </summary>
-        public override DialogResult RunConnectionDialog(Control owner) {
-            using (var dialog = new NewDatabaseDialog()) {
+        public override DialogResult RunConnectionDialog(Control owner)
+        {
+            using (var dialog = new NewDatabaseDialog())
+            {
                 dialog.Text = "Connect to a Lingo Translation Memory";
-                if (ConnectionUrl != null) {
+                if (ConnectionUrl != null)
+                {
                     dialog.ServerName = ServerName;
                     dialog.DatabaseName = DatabaseName;
                     dialog.TrustedAuthentication = string.IsNullOrEmpty(Username);
@@ -62,18 +72,22 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
                     return DialogResult.Cancel;
                 IUrl url = new Url(string.Format("{0}:{1}/{2}", ConnectionUrlExtensions.Scheme,
                     dialog.ServerName.Replace(@"\", "/"), dialog.DatabaseName));
-                if (!dialog.TrustedAuthentication) {
+                if (!dialog.TrustedAuthentication)
+                {
                     url.SetArgument("user", dialog.Username);
                     url.SetArgument("password", dialog.Password);
                 }
                 Close();
                 ConnectionUrl = url;
             }
-            try {
+            try
+            {
                 LastException = null;
                 // Reading the language pairs shows that the database is there and holds the tables.
                 GetLanguagePairs();
-            } catch (Exception e) {
+            }
+            catch (Exception e)
+            {
                 LastException = e;
                 return DialogResult.Abort;
             }
@@ -85,7 +99,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// FuzzyMatcher and kept from SuggestionThreshold on; best first, the later stored first
         /// among equal ranks, each source and target once.
         /// </summary>
-        public override List<ITranslationSuggestion> FindSuggestions(string sourceLanguage, ITokenizedString segment, string targetLanguage) {
+        public override List<ITranslationSuggestion> FindSuggestions(string sourceLanguage, ITokenizedString segment, string targetLanguage)
+        {
             var suggestions = new List<ITranslationSuggestion>();
             if (segment == null || segment.IsEmpty || sourceLanguage == null || targetLanguage == null)
                 return suggestions;
@@ -111,9 +126,11 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Removes every stored pair with the source and target segment of a translation, in any languages.
         /// </summary>
-        public override void Delete(IEnumerable<ITranslationSuggestion> translations) {
+        public override void Delete(IEnumerable<ITranslationSuggestion> translations)
+        {
             List<ITranslationSuggestion> list = translations.ToList();
-            InTransaction(() => {
+            InTransaction(() =>
+            {
                 foreach (ITranslationSuggestion translation in list)
                     foreach (StoredUnit unit in mStore.FindBySegments(translation.SourceSegment.TmxString, translation.TargetSegment.TmxString))
                         mStore.Delete(unit.Id);
@@ -127,18 +144,21 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// beside the stored ones (None, Status) or left as a Conflict (Never, NoChange, Prompt).
         /// Run it inside InTransaction.
         /// </summary>
-        internal IUploadInfo Upload(StoredUnit unit, OverwriteMode mode) {
+        internal IUploadInfo Upload(StoredUnit unit, OverwriteMode mode)
+        {
             unit = LingoTranslationMemoryDatabaseWrapper.Normalized(unit);
             List<StoredUnit> stored = mStore.FindBySourceText(unit.SourceLanguage, unit.TargetLanguage, unit.SourceText);
             if (stored.Any(s => s.SourceSegment == unit.SourceSegment && s.TargetSegment == unit.TargetSegment))
                 return new UploadInfo(UploadStatus.Cancelled, null);
             StoredUnit sameText = stored.FirstOrDefault(s => s.TargetText == unit.TargetText);
-            if (sameText != null) {
+            if (sameText != null)
+            {
                 unit.Id = sameText.Id;
                 mStore.Update(unit);
                 return new UploadInfo(UploadStatus.Updated, null);
             }
-            if (stored.Count == 0 || mode == OverwriteMode.None || mode == OverwriteMode.Status) {
+            if (stored.Count == 0 || mode == OverwriteMode.None || mode == OverwriteMode.Status)
+            {
                 mStore.Insert(unit);
                 return new UploadInfo(UploadStatus.Added, null);
             }
@@ -155,15 +175,18 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// The number of stored segment pairs.
         /// </summary>
-        internal int CountUnits() {
+        internal int CountUnits()
+        {
             return Run(store => store.CountUnits());
         }
 
         /// <summary>
         /// Calls action with every stored pair, in the order they were stored.
         /// </summary>
-        internal void ForEachUnit(Action<StoredUnit> action) {
-            Run(store => {
+        internal void ForEachUnit(Action<StoredUnit> action)
+        {
+            Run(store =>
+            {
                 store.ForEach(action);
                 return 0;
             });
@@ -172,13 +195,18 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Runs body in one transaction of the look-up connection, rolled back when body throws.
         /// </summary>
-        internal void InTransaction(Action body) {
-            Run(store => {
+        internal void InTransaction(Action body)
+        {
+            Run(store =>
+            {
                 store.BeginTransaction();
-                try {
+                try
+                {
                     body();
                     store.CommitTransaction();
-                } catch {
+                }
+                catch
+                {
                     // Reconnecting drops the open transaction, rolling it back.
                     store.Connect();
                     throw;
@@ -190,10 +218,12 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Runs a database action on the look-up connection, one caller at a time.
         /// </summary>
-        T Run<T>(Func<LingoTranslationMemoryDatabaseWrapper, T> action) {
+        T Run<T>(Func<LingoTranslationMemoryDatabaseWrapper, T> action)
+        {
             if (ConnectionUrl == null)
                 throw new InvalidOperationException("No translation memory is chosen: run the connection dialog first.");
-            lock (mStoreLock) {
+            lock (mStoreLock)
+            {
                 if (mStore == null)
                     mStore = LingoTranslationMemoryDatabaseWrapper.Create(ConnectionUrl);
                 mStore.ConnectIfNeeded();
@@ -201,8 +231,10 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             }
         }
 
-        void Close() {
-            lock (mStoreLock) {
+        void Close()
+        {
+            lock (mStoreLock)
+            {
                 if (mStore != null)
                     mStore.Dispose();
                 mStore = null;
@@ -212,7 +244,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             mEditorWrapper = null;
         }
 
-        protected override void Dispose(bool disposing) {
+        protected override void Dispose(bool disposing)
+        {
             if (disposing)
                 Close();
         }

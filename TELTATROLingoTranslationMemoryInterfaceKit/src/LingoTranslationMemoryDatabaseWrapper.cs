@@ -6,29 +6,34 @@ using System.Xml;
 using TELTATRO.CoreKit;
 using TELTATRO.SqlKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// A Lingo translation memory database (the tables of CreateLingoTables.sql). Search gives the
     /// stored pairs as a TMX document whose units carry their Id in tuid; Upload writes such a
     /// document back after it was edited.
     /// </summary>
-    public class LingoTranslationMemoryDatabaseWrapper : DatabaseWrapper {
+    public class LingoTranslationMemoryDatabaseWrapper : DatabaseWrapper
+    {
         const string Columns = "[Id], [SourceLanguage], [TargetLanguage], [SourceSegment], [SourceText], [TargetSegment], [TargetText]";
 
         List<int> mLastSearchIds = new List<int>();
 
         public LingoTranslationMemoryDatabaseWrapper(string serverName, string databaseName)
-            : base(serverName, databaseName) {
+            : base(serverName, databaseName)
+        {
         }
 
         public LingoTranslationMemoryDatabaseWrapper(string serverName, string databaseName, string username, string password)
-            : base(serverName, databaseName, username, password) {
+            : base(serverName, databaseName, username, password)
+        {
         }
 
         /// <summary>
         /// The wrapper of the database a "lingo:" URL names, logging in as its user argument if it has one.
         /// </summary>
-        internal static LingoTranslationMemoryDatabaseWrapper Create(IUrl connectionUrl) {
+        internal static LingoTranslationMemoryDatabaseWrapper Create(IUrl connectionUrl)
+        {
             string username = connectionUrl.GetUsername();
             if (string.IsNullOrEmpty(username))
                 return new LingoTranslationMemoryDatabaseWrapper(connectionUrl.GetServerName(), connectionUrl.GetDatabaseName());
@@ -39,7 +44,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Every stored pair whose source or target matches filter.
         /// </summary>
-        public override XmlDocument Search(string filter) {
+        public override XmlDocument Search(string filter)
+        {
             return Search(filter, null, null, 0, 0);
         }
 
@@ -50,26 +56,33 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// all from offset on. LastFullCount is the number of matches of all pages when
         /// ComputeFullCount is set, else of this page.
         /// </summary>
-        public XmlDocument Search(string filter, string sourceLanguage, string targetLanguage, int offset, int count) {
+        public XmlDocument Search(string filter, string sourceLanguage, string targetLanguage, int offset, int count)
+        {
             ConnectIfNeeded();
             var tmx = new TMXFile();
             var ids = new List<int>();
-            using (DbCommand command = CreateCommand(string.Empty)) {
+            using (DbCommand command = CreateCommand(string.Empty))
+            {
                 string where = Where(command, filter, sourceLanguage, targetLanguage);
-                if (count > 0) {
+                if (count > 0)
+                {
                     command.CommandText = "SELECT TOP (@last) " + Columns + " FROM [TranslationUnits]" + where + " ORDER BY [Id]";
                     AddWithValue(command, "last", offset + count);
-                } else {
+                }
+                else
+                {
                     command.CommandText = "SELECT " + Columns + " FROM [TranslationUnits]" + where + " ORDER BY [Id]";
                 }
                 int row = 0;
                 foreach (StoredUnit unit in Read(command))
-                    if (row++ >= offset) {
+                    if (row++ >= offset)
+                    {
                         tmx.Add(unit);
                         ids.Add(unit.Id);
                     }
                 LastFullCount = ids.Count;
-                if (ComputeFullCount) {
+                if (ComputeFullCount)
+                {
                     command.CommandText = "SELECT COUNT(*) FROM [TranslationUnits]" + where;
                     LastFullCount = Convert.ToInt32(command.ExecuteScalar());
                 }
@@ -83,20 +96,26 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// units are added (and get their tuid), pairs of the last search whose unit is gone or has
         /// no source text any more are deleted. Returns the number of units written.
         /// </summary>
-        public override int Upload(XmlDocument doc) {
+        public override int Upload(XmlDocument doc)
+        {
             ConnectIfNeeded();
             var kept = new HashSet<int>();
             int written = 0;
             BeginTransaction();
-            try {
-                foreach (XmlElement tu in new TMXFile(doc).TranslationUnits) {
+            try
+            {
+                foreach (XmlElement tu in new TMXFile(doc).TranslationUnits)
+                {
                     List<StoredUnit> pairs = TMXFile.ReadPairs(tu);
                     if (pairs.Count == 0 || pairs[0].SourceText.Length == 0)
                         continue;
                     StoredUnit unit = Normalized(pairs[0]);
-                    if (unit.Id > 0 && mLastSearchIds.Contains(unit.Id)) {
+                    if (unit.Id > 0 && mLastSearchIds.Contains(unit.Id))
+                    {
                         Update(unit);
-                    } else {
+                    }
+                    else
+                    {
                         unit.Id = Insert(unit);
                         tu.SetAttribute("tuid", unit.Id.ToString());
                     }
@@ -107,7 +126,9 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
                     if (!kept.Contains(id))
                         Delete(id);
                 CommitTransaction();
-            } catch {
+            }
+            catch
+            {
                 // Reconnecting drops the transaction, rolling back what was written.
                 Connect();
                 throw;
@@ -120,9 +141,11 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// The stored pairs from sourceLanguage to targetLanguage whose source text is between
         /// minLength and maxLength characters long.
         /// </summary>
-        internal List<StoredUnit> FindBySourceLength(string sourceLanguage, string targetLanguage, int minLength, int maxLength) {
+        internal List<StoredUnit> FindBySourceLength(string sourceLanguage, string targetLanguage, int minLength, int maxLength)
+        {
             using (DbCommand command = CreateCommand("SELECT " + Columns + " FROM [TranslationUnits]" +
-                " WHERE [SourceLanguage] = @source AND [TargetLanguage] = @target AND [SourceLength] BETWEEN @min AND @max")) {
+                " WHERE [SourceLanguage] = @source AND [TargetLanguage] = @target AND [SourceLength] BETWEEN @min AND @max"))
+            {
                 AddWithValue(command, "source", sourceLanguage);
                 AddWithValue(command, "target", targetLanguage);
                 AddWithValue(command, "min", minLength);
@@ -134,7 +157,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// The stored pairs from sourceLanguage to targetLanguage whose source text is sourceText.
         /// </summary>
-        internal List<StoredUnit> FindBySourceText(string sourceLanguage, string targetLanguage, string sourceText) {
+        internal List<StoredUnit> FindBySourceText(string sourceLanguage, string targetLanguage, string sourceText)
+        {
             List<StoredUnit> units = FindBySourceLength(sourceLanguage, targetLanguage, sourceText.Length, sourceText.Length);
             // The server may compare text ignoring case; a pair must match exactly.
             units.RemoveAll(u => !string.Equals(u.SourceText, sourceText, StringComparison.Ordinal));
@@ -144,9 +168,11 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// The stored pairs with this source and target segment, in any languages.
         /// </summary>
-        internal List<StoredUnit> FindBySegments(string sourceSegment, string targetSegment) {
+        internal List<StoredUnit> FindBySegments(string sourceSegment, string targetSegment)
+        {
             using (DbCommand command = CreateCommand("SELECT " + Columns + " FROM [TranslationUnits]" +
-                " WHERE [SourceSegment] = @source AND [TargetSegment] = @target")) {
+                " WHERE [SourceSegment] = @source AND [TargetSegment] = @target"))
+            {
                 AddWithValue(command, "source", sourceSegment);
                 AddWithValue(command, "target", targetSegment);
                 List<StoredUnit> units = Read(command);
@@ -159,14 +185,16 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Calls action with every stored pair, in the order they were stored.
         /// </summary>
-        internal void ForEach(Action<StoredUnit> action) {
+        internal void ForEach(Action<StoredUnit> action)
+        {
             using (DbCommand command = CreateCommand("SELECT " + Columns + " FROM [TranslationUnits] ORDER BY [Id]"))
             using (DbDataReader reader = command.ExecuteReader())
                 while (reader.Read())
                     action(ReadUnit(reader));
         }
 
-        internal int CountUnits() {
+        internal int CountUnits()
+        {
             using (DbCommand command = CreateCommand("SELECT COUNT(*) FROM [TranslationUnits]"))
                 return Convert.ToInt32(command.ExecuteScalar());
         }
@@ -174,11 +202,13 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// The language pairs of the stored pairs.
         /// </summary>
-        internal List<LanguagePair> GetLanguagePairs() {
+        internal List<LanguagePair> GetLanguagePairs()
+        {
             var pairs = new List<LanguagePair>();
             using (DbCommand command = CreateCommand("SELECT DISTINCT [SourceLanguage], [TargetLanguage] FROM [TranslationUnits]"))
             using (DbDataReader reader = command.ExecuteReader())
-                while (reader.Read()) {
+                while (reader.Read())
+                {
                     var pair = new LanguagePair(reader.GetString(0), reader.GetString(1));
                     if (!pairs.Contains(pair))
                         pairs.Add(pair);
@@ -189,10 +219,12 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Stores a new pair; returns its Id.
         /// </summary>
-        internal int Insert(StoredUnit unit) {
+        internal int Insert(StoredUnit unit)
+        {
             using (DbCommand command = CreateCommand("INSERT INTO [TranslationUnits] ([SourceLanguage], [TargetLanguage], [SourceSegment], [SourceText], [SourceLength], [TargetSegment], [TargetText])" +
                 " VALUES (@sourceLanguage, @targetLanguage, @sourceSegment, @sourceText, @sourceLength, @targetSegment, @targetText);" +
-                " SELECT SCOPE_IDENTITY()")) {
+                " SELECT SCOPE_IDENTITY()"))
+            {
                 AddUnit(command, unit);
                 return Convert.ToInt32(command.ExecuteScalar());
             }
@@ -201,18 +233,22 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Rewrites the stored pair with unit's Id.
         /// </summary>
-        internal void Update(StoredUnit unit) {
+        internal void Update(StoredUnit unit)
+        {
             using (DbCommand command = CreateCommand("UPDATE [TranslationUnits] SET [SourceLanguage] = @sourceLanguage, [TargetLanguage] = @targetLanguage," +
                 " [SourceSegment] = @sourceSegment, [SourceText] = @sourceText, [SourceLength] = @sourceLength," +
-                " [TargetSegment] = @targetSegment, [TargetText] = @targetText WHERE [Id] = @id")) {
+                " [TargetSegment] = @targetSegment, [TargetText] = @targetText WHERE [Id] = @id"))
+            {
                 AddUnit(command, unit);
                 AddWithValue(command, "id", unit.Id);
                 command.ExecuteNonQuery();
             }
         }
 
-        internal void Delete(int id) {
-            using (DbCommand command = CreateCommand("DELETE FROM [TranslationUnits] WHERE [Id] = @id")) {
+        internal void Delete(int id)
+        {
+            using (DbCommand command = CreateCommand("DELETE FROM [TranslationUnits] WHERE [Id] = @id"))
+            {
                 AddWithValue(command, "id", id);
                 command.ExecuteNonQuery();
             }
@@ -221,13 +257,15 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// The unit with its language codes written as the program's language list writes them.
         /// </summary>
-        internal static StoredUnit Normalized(StoredUnit unit) {
+        internal static StoredUnit Normalized(StoredUnit unit)
+        {
             unit.SourceLanguage = new TranslationMemoryLanguage(unit.SourceLanguage).Code;
             unit.TargetLanguage = new TranslationMemoryLanguage(unit.TargetLanguage).Code;
             return unit;
         }
 
-        void AddUnit(DbCommand command, StoredUnit unit) {
+        void AddUnit(DbCommand command, StoredUnit unit)
+        {
             AddWithValue(command, "sourceLanguage", unit.SourceLanguage);
             AddWithValue(command, "targetLanguage", unit.TargetLanguage);
             AddWithValue(command, "sourceSegment", unit.SourceSegment);
@@ -241,18 +279,22 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// The WHERE clause (with a leading space; empty for no condition) for a search, its values
         /// added to command.
         /// </summary>
-        string Where(DbCommand command, string filter, string sourceLanguage, string targetLanguage) {
+        string Where(DbCommand command, string filter, string sourceLanguage, string targetLanguage)
+        {
             var conditions = new List<string>();
-            if (!string.IsNullOrEmpty(sourceLanguage)) {
+            if (!string.IsNullOrEmpty(sourceLanguage))
+            {
                 conditions.Add("[SourceLanguage] = @sourceLanguage");
                 AddWithValue(command, "sourceLanguage", new TranslationMemoryLanguage(sourceLanguage).Code);
             }
-            if (!string.IsNullOrEmpty(targetLanguage)) {
+            if (!string.IsNullOrEmpty(targetLanguage))
+            {
                 conditions.Add("[TargetLanguage] = @targetLanguage");
                 AddWithValue(command, "targetLanguage", new TranslationMemoryLanguage(targetLanguage).Code);
             }
             string pattern = LikePattern(filter);
-            if (pattern != null) {
+            if (pattern != null)
+            {
                 conditions.Add("([SourceText] LIKE @pattern ESCAPE '\\' OR [TargetText] LIKE @pattern ESCAPE '\\')");
                 AddWithValue(command, "pattern", pattern);
             }
@@ -262,12 +304,14 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// The LIKE pattern of a search filter; null when the filter matches everything.
         /// </summary>
-        static string LikePattern(string filter) {
+        static string LikePattern(string filter)
+        {
             if (string.IsNullOrEmpty(filter) || filter.Trim('*').Length == 0)
                 return null;
             var pattern = new StringBuilder();
             bool wildcards = filter.IndexOfAny(new[] { '*', '?' }) >= 0;
-            foreach (char c in filter) {
+            foreach (char c in filter)
+            {
                 if (c == '*')
                     pattern.Append('%');
                 else if (c == '?')
@@ -280,7 +324,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             return wildcards ? pattern.ToString() : "%" + pattern + "%";
         }
 
-        static List<StoredUnit> Read(DbCommand command) {
+        static List<StoredUnit> Read(DbCommand command)
+        {
             var units = new List<StoredUnit>();
             using (DbDataReader reader = command.ExecuteReader())
                 while (reader.Read())
@@ -288,8 +333,10 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             return units;
         }
 
-        static StoredUnit ReadUnit(DbDataReader reader) {
-            return new StoredUnit {
+        static StoredUnit ReadUnit(DbDataReader reader)
+        {
+            return new StoredUnit
+            {
                 Id = Convert.ToInt32(reader.GetValue(0)),
                 SourceLanguage = reader.GetString(1),
                 TargetLanguage = reader.GetString(2),

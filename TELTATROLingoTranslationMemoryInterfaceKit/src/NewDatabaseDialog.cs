@@ -4,13 +4,15 @@ using System.Drawing;
 using System.Windows.Forms;
 using TELTATRO.AppKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// Asks for a translation memory database: the SQL Server ("HOST\INSTANCE"), the database name
     /// and the login, Windows authentication or a SQL Server user with a password. Set the
     /// properties before Run to fill the fields; after OK they hold what the user entered.
     /// </summary>
-    public class NewDatabaseDialog : Dialog {
+    public class NewDatabaseDialog : Dialog
+    {
         Label mServerLabel;
         TextBox mServer;
         Label mDatabaseLabel;
@@ -24,12 +26,14 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         Button mOK;
         Button mCancel;
 
-        public NewDatabaseDialog() {
+        public NewDatabaseDialog()
+        {
             TrustedAuthentication = true;
             InitializeComponent();
         }
 
-        void InitializeComponent() {
+        void InitializeComponent()
+        {
             mServerLabel = new Label();
             mServer = new TextBox();
             mDatabaseLabel = new Label();
@@ -79,7 +83,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             PerformLayout();
         }
 
-        void AddLabel(Label label, string name, string text, int top) {
+        void AddLabel(Label label, string name, string text, int top)
+        {
             label.Location = new Point(12, top);
             label.Name = name;
             label.Size = new Size(90, 16);
@@ -87,7 +92,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             Controls.Add(label);
         }
 
-        void AddBox(TextBox box, string name, int top) {
+        void AddBox(TextBox box, string name, int top)
+        {
             box.Location = new Point(108, top);
             box.Name = name;
             box.Size = new Size(234, 20);
@@ -116,7 +122,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// </summary>
         public string Password { get; set; }
 
-        protected override void OnDialogInit(EventArgs e) {
+        protected override void OnDialogInit(EventArgs e)
+        {
             base.OnDialogInit(e);
             SetControl(mServer, ServerName);
             SetControl(mDatabase, DatabaseName);
@@ -126,31 +133,36 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             SetControl(mPassword, Password);
         }
 
-        protected override void OnUpdateUI(Control c) {
+        protected override void OnUpdateUI(Control c)
+        {
             base.OnUpdateUI(c);
             bool sqlLogin = mSqlLogin.Checked;
             mUsername.Enabled = sqlLogin;
             mPassword.Enabled = sqlLogin;
         }
 
-        protected override void OnValidateInput(CancelEventArgs e) {
+        protected override void OnValidateInput(CancelEventArgs e)
+        {
             base.OnValidateInput(e);
             if (e.Cancel)
                 return;
             if (!ValidateNonEmpty(mServer, "The server") || !ValidateNonEmpty(mDatabase, "The database name")
-                || (mSqlLogin.Checked && !ValidateNonEmpty(mUsername, "The user name"))) {
+                || (mSqlLogin.Checked && !ValidateNonEmpty(mUsername, "The user name")))
+            {
                 e.Cancel = true;
                 return;
             }
             // The name goes into a URL path and bracket-quoted SQL; '/' or ']' would break them.
-            if (GetControlString(mDatabase).IndexOfAny(new[] { '/', '\\', ']', '?', '&' }) >= 0) {
+            if (GetControlString(mDatabase).IndexOfAny(new[] { '/', '\\', ']', '?', '&' }) >= 0)
+            {
                 UA.ReportException("The database name must not contain / \\ ] ? or &.");
                 mDatabase.Focus();
                 e.Cancel = true;
             }
         }
 
-        protected override void OnAcceptInput(EventArgs e) {
+        protected override void OnAcceptInput(EventArgs e)
+        {
             base.OnAcceptInput(e);
             ServerName = GetControlString(mServer).Trim();
             DatabaseName = GetControlString(mDatabase).Trim();

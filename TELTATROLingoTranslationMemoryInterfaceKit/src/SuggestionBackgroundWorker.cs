@@ -3,18 +3,21 @@ using System.ComponentModel;
 using System.Linq;
 using TELTATRO.AppKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// Looks up the suggestions for one row's source segment on a worker thread. Results may be
     /// filled before the start; the look-up adds the memory's suggestions and sorts them best first.
     /// Cancelling it (Editor.AbortBackgroundWorkers) keeps its results from being reported.
     /// </summary>
-    public class SuggestionBackgroundWorker : BackgroundWorker {
+    public class SuggestionBackgroundWorker : BackgroundWorker
+    {
         readonly ITranslationMemoryController mTranslationMemory;
         readonly string mSourceLanguage;
         readonly string mTargetLanguage;
 
-        public SuggestionBackgroundWorker(ITranslationMemoryController translationMemory, int rowIndex, string sourceLanguage, ITokenizedString segment, string targetLanguage) {
+        public SuggestionBackgroundWorker(ITranslationMemoryController translationMemory, int rowIndex, string sourceLanguage, ITokenizedString segment, string targetLanguage)
+        {
             mTranslationMemory = translationMemory;
             RowIndex = rowIndex;
             mSourceLanguage = sourceLanguage;
@@ -30,7 +33,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
 
         public List<ITranslationSuggestion> Results { get; private set; }
 
-        protected override void OnDoWork(DoWorkEventArgs e) {
+        protected override void OnDoWork(DoWorkEventArgs e)
+        {
             base.OnDoWork(e);
             if (mTranslationMemory == null || CancellationPending)
                 return;

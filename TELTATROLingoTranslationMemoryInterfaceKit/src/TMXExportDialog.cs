@@ -5,12 +5,14 @@ using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// Exports a translation memory to a TMX file. OK runs the export (TMXExportController in a
     /// TMXThreadProgressDialog) and closes only when it completed; TMXFile is then the file written.
     /// </summary>
-    public class TMXExportDialog : Dialog {
+    public class TMXExportDialog : Dialog
+    {
         readonly ITranslationMemoryController mSource;
 
         Label mSourceLabel;
@@ -20,12 +22,14 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         Button mOK;
         Button mCancel;
 
-        public TMXExportDialog(ITranslationMemoryController source) {
+        public TMXExportDialog(ITranslationMemoryController source)
+        {
             mSource = source;
             InitializeComponent();
         }
 
-        void InitializeComponent() {
+        void InitializeComponent()
+        {
             mSourceLabel = new Label();
             mFileLabel = new Label();
             mFile = new TextBox();
@@ -73,16 +77,19 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// </summary>
         public IUrl TMXFile { get; set; }
 
-        protected override void OnDialogInit(EventArgs e) {
+        protected override void OnDialogInit(EventArgs e)
+        {
             base.OnDialogInit(e);
             mSourceLabel.Text = "Translation memory: " + TranslationMemoryController.DisplayString(mSource == null ? null : mSource.ConnectionUrl);
             SetControl(mFile, TMXFile == null ? null : TMXFile.ToUIString());
         }
 
-        protected override bool OnControlClicked(Control c) {
+        protected override bool OnControlClicked(Control c)
+        {
             if (c != mBrowse)
                 return base.OnControlClicked(c);
-            using (var save = new SaveFileDialog()) {
+            using (var save = new SaveFileDialog())
+            {
                 save.Filter = "TMX files (*.tmx)|*.tmx|All files (*.*)|*.*";
                 save.DefaultExt = LingoTranslationMemoryInterfaceKit.TMXFile.Extension;
                 save.FileName = GetControlString(mFile);
@@ -95,18 +102,21 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Runs the export; the dialog stays open when it fails or is cancelled.
         /// </summary>
-        protected override void OnValidateInput(CancelEventArgs e) {
+        protected override void OnValidateInput(CancelEventArgs e)
+        {
             base.OnValidateInput(e);
             if (e.Cancel)
                 return;
-            if (!ValidateNonEmpty(mFile, "The TMX file")) {
+            if (!ValidateNonEmpty(mFile, "The TMX file"))
+            {
                 e.Cancel = true;
                 return;
             }
             IUrl file = new Url(GetControlString(mFile).Trim());
             if (file.Extension.Length == 0)
                 file = file.ToExtension(LingoTranslationMemoryInterfaceKit.TMXFile.Extension);
-            if (!TMXThreadProgressDialog.Complete(new TMXExportController(mSource, file), this)) {
+            if (!TMXThreadProgressDialog.Complete(new TMXExportController(mSource, file), this))
+            {
                 e.Cancel = true;
                 return;
             }

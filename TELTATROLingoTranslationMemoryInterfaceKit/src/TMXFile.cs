@@ -5,13 +5,15 @@ using System.Text;
 using System.Xml;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// A TMX 1.4 document: a header and a body of translation units (tu), each holding one variant
     /// (tuv) per language with its segment (seg). A translation memory's editor gets its search
     /// results in this form.
     /// </summary>
-    public class TMXFile {
+    public class TMXFile
+    {
         public const string Extension = "tmx";
         const string AllLanguages = "*all*";
 
@@ -21,7 +23,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// An empty document for units of any language.
         /// </summary>
-        public TMXFile() {
+        public TMXFile()
+        {
             mDocument = new XmlDocument();
             XmlElement root = mDocument.CreateElement("tmx");
             root.SetAttribute("version", "1.4");
@@ -42,7 +45,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// The TMX document document (a tmx element with a body).
         /// </summary>
-        internal TMXFile(XmlDocument document) {
+        internal TMXFile(XmlDocument document)
+        {
             mDocument = document;
             XmlElement root = document.DocumentElement;
             mBody = root == null || root.Name != "tmx" ? null : root["body"];
@@ -53,7 +57,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Reads a TMX file, keeping the white space of its segments.
         /// </summary>
-        public static TMXFile Load(IUrl url) {
+        public static TMXFile Load(IUrl url)
+        {
             var document = new XmlDocument();
             document.PreserveWhitespace = true;
             document.Load(url.ToFileSystemPath());
@@ -65,8 +70,10 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// The translation units in document order.
         /// </summary>
-        public IEnumerable<XmlElement> TranslationUnits {
-            get {
+        public IEnumerable<XmlElement> TranslationUnits
+        {
+            get
+            {
                 foreach (XmlNode node in mBody.ChildNodes)
                     if (node is XmlElement && node.Name == "tu")
                         yield return (XmlElement)node;
@@ -76,7 +83,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Writes the document as UTF-8; segments are written exactly as they are.
         /// </summary>
-        public void Save(IUrl url) {
+        public void Save(IUrl url)
+        {
             var settings = new XmlWriterSettings { Encoding = new UTF8Encoding(false) };
             using (XmlWriter writer = XmlWriter.Create(url.ToFileSystemPath(), settings))
                 mDocument.Save(writer);
@@ -85,7 +93,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Appends a unit with a source and a target variant; tuid carries the stored pair's Id when it has one.
         /// </summary>
-        internal XmlElement Add(StoredUnit unit) {
+        internal XmlElement Add(StoredUnit unit)
+        {
             XmlElement tu = mDocument.CreateElement("tu");
             if (unit.Id > 0)
                 tu.SetAttribute("tuid", unit.Id.ToString());
@@ -96,7 +105,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             return tu;
         }
 
-        XmlElement CreateVariant(string language, string segment) {
+        XmlElement CreateVariant(string language, string segment)
+        {
             XmlElement tuv = mDocument.CreateElement("tuv");
             tuv.SetAttribute("xml:lang", language);
             XmlElement seg = mDocument.CreateElement("seg");
@@ -109,7 +119,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// The segment pairs of a unit: its source variant (the one in the unit's srclang, else in
         /// the header's, else the first) with each other variant. tuid gives the pairs' Id.
         /// </summary>
-        internal static List<StoredUnit> ReadPairs(XmlElement tu) {
+        internal static List<StoredUnit> ReadPairs(XmlElement tu)
+        {
             var pairs = new List<StoredUnit>();
             var variants = new List<XmlElement>();
             foreach (XmlNode node in tu.ChildNodes)
@@ -118,7 +129,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             if (variants.Count < 2)
                 return pairs;
             string sourceLanguage = tu.GetAttribute("srclang");
-            if (sourceLanguage.Length == 0 || sourceLanguage == AllLanguages) {
+            if (sourceLanguage.Length == 0 || sourceLanguage == AllLanguages)
+            {
                 XmlElement header = tu.OwnerDocument.DocumentElement["header"];
                 sourceLanguage = header == null ? string.Empty : header.GetAttribute("srclang");
             }
@@ -127,7 +139,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             int.TryParse(tu.GetAttribute("tuid"), out id);
             foreach (XmlElement target in variants)
                 if (target != source)
-                    pairs.Add(new StoredUnit {
+                    pairs.Add(new StoredUnit
+                    {
                         Id = id,
                         SourceLanguage = Language(source),
                         SourceSegment = source["seg"].InnerXml,
@@ -142,7 +155,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// xml:lang, or lang as TMX 1.1 wrote it.
         /// </summary>
-        static string Language(XmlElement tuv) {
+        static string Language(XmlElement tuv)
+        {
             string language = tuv.GetAttribute("xml:lang");
             return language.Length > 0 ? language : tuv.GetAttribute("lang");
         }

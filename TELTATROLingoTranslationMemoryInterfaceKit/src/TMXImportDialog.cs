@@ -6,13 +6,15 @@ using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// Imports a TMX file into a translation memory: the current one or another known one. OK runs
     /// the import (TMXImportController in a TMXThreadProgressDialog) and closes only when it
     /// completed; TranslationMemory is then the memory imported into.
     /// </summary>
-    public class TMXImportDialog : Dialog {
+    public class TMXImportDialog : Dialog
+    {
         readonly ITranslationMemoryController mCurrent;
         ITranslationMemoryController mTarget;
 
@@ -27,13 +29,15 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// An import into current unless the user picks another memory.
         /// </summary>
-        public TMXImportDialog(ITranslationMemoryController current) {
+        public TMXImportDialog(ITranslationMemoryController current)
+        {
             mCurrent = current;
             TranslationMemory = current;
             InitializeComponent();
         }
 
-        void InitializeComponent() {
+        void InitializeComponent()
+        {
             mFileLabel = new Label();
             mFile = new TextBox();
             mBrowse = new Button();
@@ -91,7 +95,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// </summary>
         public ITranslationMemoryController TranslationMemory { get; set; }
 
-        protected override void OnDialogInit(EventArgs e) {
+        protected override void OnDialogInit(EventArgs e)
+        {
             base.OnDialogInit(e);
             SetControl(mFile, TMXFile == null ? null : TMXFile.ToUIString());
             mTargets.Items.Clear();
@@ -103,7 +108,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
                 SetControl(mTargets, TranslationMemory.ConnectionUrl);
         }
 
-        void AddTarget(IUrl url) {
+        void AddTarget(IUrl url)
+        {
             if (url == null || !url.IsTranslationMemoryUrl())
                 return;
             foreach (DialogItem item in mTargets.Items)
@@ -112,10 +118,12 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             mTargets.Items.Add(new DialogItem(url, TranslationMemoryController.DisplayString(url)));
         }
 
-        protected override bool OnControlClicked(Control c) {
+        protected override bool OnControlClicked(Control c)
+        {
             if (c != mBrowse)
                 return base.OnControlClicked(c);
-            using (var open = new OpenFileDialog()) {
+            using (var open = new OpenFileDialog())
+            {
                 open.Filter = "TMX files (*.tmx)|*.tmx|All files (*.*)|*.*";
                 open.FileName = GetControlString(mFile);
                 if (open.ShowDialog(this) == DialogResult.OK)
@@ -124,7 +132,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             return true;
         }
 
-        protected override void OnUpdateUI(Control c) {
+        protected override void OnUpdateUI(Control c)
+        {
             base.OnUpdateUI(c);
             mOK.Enabled = mTargets.SelectedIndex >= 0;
         }
@@ -132,28 +141,33 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// Runs the import; the dialog stays open when it fails or is cancelled.
         /// </summary>
-        protected override void OnValidateInput(CancelEventArgs e) {
+        protected override void OnValidateInput(CancelEventArgs e)
+        {
             base.OnValidateInput(e);
             if (e.Cancel)
                 return;
-            if (!ValidateNonEmpty(mFile, "The TMX file")) {
+            if (!ValidateNonEmpty(mFile, "The TMX file"))
+            {
                 e.Cancel = true;
                 return;
             }
             IUrl file = new Url(GetControlString(mFile).Trim());
-            if (!file.DoesFileExist()) {
+            if (!file.DoesFileExist())
+            {
                 UA.ReportException(string.Format("The TMX file {0} does not exist.", file.ToUIString()));
                 e.Cancel = true;
                 return;
             }
             var url = GetControl(mTargets) as IUrl;
-            if (url == null) {
+            if (url == null)
+            {
                 e.Cancel = true;
                 return;
             }
             ITranslationMemoryController target = Pick(mCurrent, url) ?? Pick(TranslationMemory, url)
                 ?? TranslationMemoryController.Create(url);
-            if (!TMXThreadProgressDialog.Complete(new TMXImportController(file, target), this)) {
+            if (!TMXThreadProgressDialog.Complete(new TMXImportController(file, target), this))
+            {
                 if (target != mCurrent && target != TranslationMemory)
                     target.Dispose();
                 e.Cancel = true;
@@ -163,11 +177,13 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
             mTarget = target;
         }
 
-        static ITranslationMemoryController Pick(ITranslationMemoryController memory, IUrl url) {
+        static ITranslationMemoryController Pick(ITranslationMemoryController memory, IUrl url)
+        {
             return memory != null && memory.ConnectionUrl != null && memory.ConnectionUrl.EqualsPlainNoCase(url) ? memory : null;
         }
 
-        protected override void OnAcceptInput(EventArgs e) {
+        protected override void OnAcceptInput(EventArgs e)
+        {
             base.OnAcceptInput(e);
             TranslationMemory = mTarget;
         }

@@ -4,13 +4,16 @@ using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// A translation memory, made from its connection URL by Create. Keeps the thresholds the
     /// program sets (suggestions from rank 55, auto-fill at 100 by default).
     /// </summary>
-    public abstract class TranslationMemoryController : ITranslationMemoryController {
-        protected TranslationMemoryController() {
+    public abstract class TranslationMemoryController : ITranslationMemoryController
+    {
+        protected TranslationMemoryController()
+        {
             SuggestionThreshold = 55;
             AcceptFuzzyThreshold = 100;
             AcceptSegments = true;
@@ -20,7 +23,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// The memory a "lingo:HOST/INSTANCE/DB[?user=..&amp;password=..]" URL names (not connected
         /// yet); null for a URL of another kind.
         /// </summary>
-        public static TranslationMemoryController Create(IUrl connectionUrl) {
+        public static TranslationMemoryController Create(IUrl connectionUrl)
+        {
             if (!connectionUrl.IsTranslationMemoryUrl())
                 return null;
             return new LingoTranslationMemoryController(connectionUrl);
@@ -30,7 +34,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// A memory of provider "lingo" whose connection RunConnectionDialog asks for; null for
         /// another provider.
         /// </summary>
-        public static TranslationMemoryController Create(string providerName) {
+        public static TranslationMemoryController Create(string providerName)
+        {
             if (!string.Equals(providerName, ConnectionUrlExtensions.Scheme, StringComparison.OrdinalIgnoreCase))
                 return null;
             return new LingoTranslationMemoryController();
@@ -39,7 +44,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
         /// <summary>
         /// The connection as users see it, "DB on HOST\INSTANCE" with the login if any, never the password.
         /// </summary>
-        public static string DisplayString(IUrl connectionUrl) {
+        public static string DisplayString(IUrl connectionUrl)
+        {
             if (connectionUrl == null)
                 return "(none)";
             if (!connectionUrl.IsTranslationMemoryUrl())
@@ -75,7 +81,8 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
 
         public abstract void Delete(IEnumerable<ITranslationSuggestion> translations);
 
-        public void Dispose() {
+        public void Dispose()
+        {
             Dispose(true);
             GC.SuppressFinalize(this);
         }

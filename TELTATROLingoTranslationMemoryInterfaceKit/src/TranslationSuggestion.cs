@@ -1,16 +1,19 @@
 using TELTATRO.AppKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// A source segment with a translation and a rank; equal to another with equal source, target
     /// and rank.
     /// </summary>
-    public class TranslationSuggestion : ITranslationSuggestion {
+    public class TranslationSuggestion : ITranslationSuggestion
+    {
         readonly ITokenizedString mSourceSegment;
         readonly ITokenizedString mTargetSegment;
         readonly int mRank;
 
-        public TranslationSuggestion(ITokenizedString source, ITokenizedString target, int rank) {
+        public TranslationSuggestion(ITokenizedString source, ITokenizedString target, int rank)
+        {
             mSourceSegment = source;
             mTargetSegment = target;
             mRank = rank;
@@ -22,13 +25,15 @@ namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
 
         public int Rank { get { return mRank; } }
 
-        public override bool Equals(object obj) {
+        public override bool Equals(object obj)
+        {
             ITranslationSuggestion other = obj as ITranslationSuggestion;
             return other != null && mRank == other.Rank
                 && Equals(mSourceSegment, other.SourceSegment) && Equals(mTargetSegment, other.TargetSegment);
         }
 
-        public override int GetHashCode() {
+        public override int GetHashCode()
+        {
             int hash = mRank;
             if (mSourceSegment != null)
                 hash = hash * 31 + mSourceSegment.GetHashCode();

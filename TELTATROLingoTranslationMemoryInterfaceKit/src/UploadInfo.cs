@@ -1,11 +1,14 @@
 using TELTATRO.AppKit;
 
-namespace TELTATRO.LingoTranslationMemoryInterfaceKit {
+namespace TELTATRO.LingoTranslationMemoryInterfaceKit
+{
     /// <summary>
     /// What became of one uploaded segment pair.
     /// </summary>
-    public class UploadInfo : IUploadInfo {
-        public UploadInfo(UploadStatus status, ITokenizedString translationMemorySegment) {
+    public class UploadInfo : IUploadInfo
+    {
+        public UploadInfo(UploadStatus status, ITokenizedString translationMemorySegment)
+        {
             Status = status;
             TranslationMemorySegment = translationMemorySegment;
         }

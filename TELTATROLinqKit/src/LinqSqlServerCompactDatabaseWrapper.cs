@@ -6,30 +6,35 @@ using System.Data.SqlServerCe;
 using System.Xml;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.LinqKit {
+namespace TELTATRO.LinqKit
+{
     /// <summary>
     /// A SQL Server Compact database file opened through LINQ to SQL. Subclasses make the data
     /// context for their schema and turn it into XML documents (Search) and back (Upload).
     /// With ShareDataContexts on, wrappers of the same file use one data context and connection.
     /// </summary>
-    public abstract class LinqSqlServerCompactDatabaseWrapper : IDatabaseWrapper, IDisposable {
+    public abstract class LinqSqlServerCompactDatabaseWrapper : IDatabaseWrapper, IDisposable
+    {
         static readonly Dictionary<string, SharedDataContext> smSharedContexts =
             new Dictionary<string, SharedDataContext>(StringComparer.OrdinalIgnoreCase);
 
         string mName;
 
-        protected LinqSqlServerCompactDatabaseWrapper(IUrl file) {
+        protected LinqSqlServerCompactDatabaseWrapper(IUrl file)
+        {
             SourceUrl = file;
         }
 
         /// <summary>
         /// The extensions of the files this wrapper opens, ';'-separated (SQL Server Compact's own).
         /// </summary>
-        public static string ExtensionList {
+        public static string ExtensionList
+        {
             get { return "sdf"; }
         }
 
-        public virtual string Name {
+        public virtual string Name
+        {
             get { return mName; }
             set { mName = value; }
         }
@@ -55,12 +60,14 @@ namespace TELTATRO.LinqKit {
         /// <summary>The data context; null until connected.</summary>
         public SharedDataContext DataContext { get; private set; }
 
-        public bool IsOpen {
+        public bool IsOpen
+        {
             get { return DataContext != null; }
         }
 
         /// <summary>The running transaction of the data context, or null.</summary>
-        public DbTransaction Transaction {
+        public DbTransaction Transaction
+        {
             get { return DataContext == null ? null : DataContext.Transaction; }
         }
 
@@ -77,30 +84,37 @@ namespace TELTATRO.LinqKit {
         /// Opens the file ("Data Source=path"), or joins the shared context of the file; does
         /// nothing when already open.
         /// </summary>
-        public void Connect() {
+        public void Connect()
+        {
             if (IsOpen)
                 return;
             string path = SourceUrl.ToFileSystemPath();
-            lock (smSharedContexts) {
+            lock (smSharedContexts)
+            {
                 SharedDataContext shared;
-                if (ShareDataContexts && smSharedContexts.TryGetValue(path, out shared)) {
+                if (ShareDataContexts && smSharedContexts.TryGetValue(path, out shared))
+                {
                     shared.UserCount++;
                     Connection = (DbConnection)shared.Connection;
                     DataContext = shared;
                     return;
                 }
                 var connection = new SqlCeConnection("Data Source=" + path);
-                try {
+                try
+                {
                     connection.Open();
                     Connection = connection;
                     DataContext = CreateDataContext();
-                } catch {
+                }
+                catch
+                {
                     Connection = null;
                     connection.Dispose();
                     throw;
                 }
                 DataContext.UserCount = 1;
-                if (ShareDataContexts) {
+                if (ShareDataContexts)
+                {
                     DataContext.SharedKey = path;
                     smSharedContexts[path] = DataContext;
                 }
@@ -111,20 +125,23 @@ namespace TELTATRO.LinqKit {
         /// Lets go of the data context; the context and its connection are disposed once no
         /// wrapper uses them. A running transaction is rolled back.
         /// </summary>
-        public virtual void Close() {
+        public virtual void Close()
+        {
             SharedDataContext context = DataContext;
             if (context == null)
                 return;
             DataContext = null;
             Connection = null;
-            lock (smSharedContexts) {
+            lock (smSharedContexts)
+            {
                 bool withdraw = context.SharedKey != null && (!ShareDataContexts || context.UserCount == 1);
                 if (withdraw && smSharedContexts.ContainsKey(context.SharedKey) && smSharedContexts[context.SharedKey] == context)
                     smSharedContexts.Remove(context.SharedKey);
                 if (--context.UserCount > 0)
                     return;
             }
-            if (context.Transaction != null) {
+            if (context.Transaction != null)
+            {
                 context.Transaction.Rollback();
                 context.Transaction = null;
             }
@@ -136,7 +153,8 @@ namespace TELTATRO.LinqKit {
         /// <summary>
         /// Starts a transaction that the data context's queries and SubmitChanges run in.
         /// </summary>
-        public virtual DbTransaction BeginTransaction() {
+        public virtual DbTransaction BeginTransaction()
+        {
             Connect();
             if (Connection.State != ConnectionState.Open)
                 Connection.Open();
@@ -144,13 +162,17 @@ namespace TELTATRO.LinqKit {
             return DataContext.Transaction;
         }
 
-        public void CommitTransaction() {
+        public void CommitTransaction()
+        {
             DbTransaction transaction = Transaction;
             if (transaction == null)
                 return;
-            try {
+            try
+            {
                 transaction.Commit();
-            } finally {
+            }
+            finally
+            {
                 DataContext.Transaction = null;
                 transaction.Dispose();
             }
@@ -160,13 +182,17 @@ namespace TELTATRO.LinqKit {
         /// Rolls the transaction back and starts over with a fresh data context, since the old one
         /// still holds the changes that were undone.
         /// </summary>
-        public void RollBackTransaction() {
+        public void RollBackTransaction()
+        {
             DbTransaction transaction = Transaction;
             if (transaction == null)
                 return;
-            try {
+            try
+            {
                 transaction.Rollback();
-            } finally {
+            }
+            finally
+            {
                 DataContext.Transaction = null;
                 transaction.Dispose();
                 bool share = ShareDataContexts;
@@ -177,7 +203,8 @@ namespace TELTATRO.LinqKit {
             }
         }
 
-        public void Dispose() {
+        public void Dispose()
+        {
             Close();
         }
     }

@@ -1,15 +1,18 @@
 using System.Data;
 using System.Data.Linq;
 
-namespace TELTATRO.LinqKit {
+namespace TELTATRO.LinqKit
+{
     /// <summary>
     /// A LINQ to SQL data context that several wrappers of the same database file may share
     /// (see LinqSqlServerCompactDatabaseWrapper.ShareDataContexts); it is disposed, with its
     /// connection, when the last of them closes.
     /// </summary>
-    public class SharedDataContext : DataContext {
+    public class SharedDataContext : DataContext
+    {
         public SharedDataContext(IDbConnection connection)
-            : base(connection) {
+            : base(connection)
+        {
         }
 
         /// <summary>The file the context is shared under; null when it is not shared.</summary>

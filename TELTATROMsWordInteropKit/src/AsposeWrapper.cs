@@ -1,23 +1,30 @@
 using System;
 using TELTATRO.AppKit;
 
-namespace TELTATRO.MsWordInteropKit {
+namespace TELTATRO.MsWordInteropKit
+{
     /// <summary>
     /// Aspose.Words in place of Word: it reads and writes Word documents without Word once its
     /// licence is set.
     /// </summary>
-    public class AsposeWrapper : MsWordWrapper {
+    public class AsposeWrapper : MsWordWrapper
+    {
         const string LicenseName = "Aspose.Words.lic";
         bool? mLicensed;
 
-        bool Licensed {
-            get {
-                if (mLicensed == null) {
-                    try {
+        bool Licensed
+        {
+            get
+            {
+                if (mLicensed == null)
+                {
+                    try
+                    {
                         new Aspose.Words.License().SetLicense(LicenseName);
                         mLicensed = true;
                     }
-                    catch (Exception) {
+                    catch (Exception)
+                    {
                         // Aspose reports a missing or invalid licence by throwing.
                         mLicensed = false;
                     }
@@ -26,11 +33,13 @@ namespace TELTATRO.MsWordInteropKit {
             }
         }
 
-        public override bool IsMinimumDocxVersionInstalled(Dialog owner) {
+        public override bool IsMinimumDocxVersionInstalled(Dialog owner)
+        {
             return Licensed;
         }
 
-        public override bool IsMinimumWordMLVersionInstalled(Dialog owner) {
+        public override bool IsMinimumWordMLVersionInstalled(Dialog owner)
+        {
             return Licensed;
         }
     }

@@ -1,7 +1,9 @@
-namespace TELTATRO.RibbonKit {
+namespace TELTATRO.RibbonKit
+{
     /// <summary>
     /// A ribbon button.
     /// </summary>
-    public class ButtonData : ControlData {
+    public class ButtonData : ControlData
+    {
     }
 }

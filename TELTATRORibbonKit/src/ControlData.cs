@@ -1,11 +1,13 @@
 using System;
 using System.Windows.Media.Imaging;
 
-namespace TELTATRO.RibbonKit {
+namespace TELTATRO.RibbonKit
+{
     /// <summary>
     /// The view model of one ribbon control: what it shows and the command class it runs.
     /// </summary>
-    public class ControlData {
+    public class ControlData
+    {
         public string Label { get; set; }
 
         /// <summary>

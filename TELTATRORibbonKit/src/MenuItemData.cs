@@ -1,7 +1,9 @@
-namespace TELTATRO.RibbonKit {
+namespace TELTATRO.RibbonKit
+{
     /// <summary>
     /// A ribbon menu item.
     /// </summary>
-    public class MenuItemData : ControlData {
+    public class MenuItemData : ControlData
+    {
     }
 }

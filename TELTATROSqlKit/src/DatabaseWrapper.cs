@@ -4,13 +4,15 @@ using System.Data.Common;
 using System.Xml;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.SqlKit {
+namespace TELTATRO.SqlKit
+{
     /// <summary>
     /// A connection to one SQL Server database, with one transaction at a time that the commands it
     /// creates take part in. Search and Upload belong to the kinds of database that have a document
     /// form (a translation memory's wrapper overrides them).
     /// </summary>
-    public class DatabaseWrapper : IDatabaseWrapper {
+    public class DatabaseWrapper : IDatabaseWrapper
+    {
         readonly string mServerName;
         readonly string mDatabaseName;
         readonly string mUsername;
@@ -22,7 +24,8 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// A database on server "HOST\INSTANCE", reached with Windows authentication.
         /// </summary>
-        public DatabaseWrapper(string serverName, string databaseName) {
+        public DatabaseWrapper(string serverName, string databaseName)
+        {
             mServerName = serverName;
             mDatabaseName = databaseName;
             mIntegratedSecurity = true;
@@ -31,7 +34,8 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// A database on server "HOST\INSTANCE", reached with a SQL Server login.
         /// </summary>
-        public DatabaseWrapper(string serverName, string databaseName, string username, string password) {
+        public DatabaseWrapper(string serverName, string databaseName, string username, string password)
+        {
             mServerName = serverName;
             mDatabaseName = databaseName;
             mUsername = username;
@@ -47,10 +51,13 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// "lingo:HOST/INSTANCE/DB", with user and password arguments for a SQL Server login.
         /// </summary>
-        public IUrl SourceUrl {
-            get {
+        public IUrl SourceUrl
+        {
+            get
+            {
                 IUrl url = new Url(string.Format("lingo:{0}/{1}", mServerName.Replace(@"\", "/"), mDatabaseName));
-                if (!mIntegratedSecurity) {
+                if (!mIntegratedSecurity)
+                {
                     url.SetArgument("user", mUsername);
                     url.SetArgument("password", mPassword);
                 }
@@ -61,19 +68,24 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// Opens the connection (closing an earlier one and dropping its transaction).
         /// </summary>
-        public void Connect() {
+        public void Connect()
+        {
             Close();
             DbConnection connection = SqlConnections.Create(mServerName, mDatabaseName, mIntegratedSecurity, mUsername, mPassword);
-            try {
+            try
+            {
                 connection.Open();
-            } catch (DbException e) {
+            }
+            catch (DbException e)
+            {
                 connection.Dispose();
                 throw new SqlKitException(string.Format("Could not open database {0} on {1}: {2}", mDatabaseName, mServerName, e.Message), e);
             }
             mConnection = connection;
         }
 
-        public void ConnectIfNeeded() {
+        public void ConnectIfNeeded()
+        {
             if (mConnection == null || mConnection.State != ConnectionState.Open)
                 Connect();
         }
@@ -81,12 +93,14 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// Starts the transaction that commands created from now on take part in.
         /// </summary>
-        public DbTransaction BeginTransaction() {
+        public DbTransaction BeginTransaction()
+        {
             mTransaction = RequireConnection().BeginTransaction();
             return mTransaction;
         }
 
-        public void CommitTransaction() {
+        public void CommitTransaction()
+        {
             if (mTransaction == null)
                 throw new InvalidOperationException("No transaction is open.");
             mTransaction.Commit();
@@ -97,7 +111,8 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// A command with text sql in the open transaction, if any.
         /// </summary>
-        public DbCommand CreateCommand(string sql) {
+        public DbCommand CreateCommand(string sql)
+        {
             DbCommand command = RequireConnection().CreateCommand();
             command.CommandText = sql;
             command.Transaction = mTransaction;
@@ -107,28 +122,33 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// Adds parameter @name (name given without the '@') with value; null becomes DBNull.
         /// </summary>
-        public void AddWithValue(DbCommand command, string name, object value) {
+        public void AddWithValue(DbCommand command, string name, object value)
+        {
             DbParameter parameter = command.CreateParameter();
             parameter.ParameterName = "@" + name;
             parameter.Value = value ?? DBNull.Value;
             command.Parameters.Add(parameter);
         }
 
-        public virtual XmlDocument Search(string filter) {
+        public virtual XmlDocument Search(string filter)
+        {
             throw new NotSupportedException("Database " + mDatabaseName + " has no document form to search.");
         }
 
-        public virtual int Upload(XmlDocument doc) {
+        public virtual int Upload(XmlDocument doc)
+        {
             throw new NotSupportedException("Database " + mDatabaseName + " has no document form to upload.");
         }
 
-        DbConnection RequireConnection() {
+        DbConnection RequireConnection()
+        {
             if (mConnection == null)
                 throw new InvalidOperationException("Database " + mDatabaseName + " is not connected: call Connect first.");
             return mConnection;
         }
 
-        void Close() {
+        void Close()
+        {
             if (mTransaction != null)
                 mTransaction.Dispose();
             mTransaction = null;
@@ -137,12 +157,14 @@ namespace TELTATRO.SqlKit {
             mConnection = null;
         }
 
-        public void Dispose() {
+        public void Dispose()
+        {
             Dispose(true);
             GC.SuppressFinalize(this);
         }
 
-        protected virtual void Dispose(bool disposing) {
+        protected virtual void Dispose(bool disposing)
+        {
             if (disposing)
                 Close();
         }

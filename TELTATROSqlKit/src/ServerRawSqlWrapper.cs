@@ -6,19 +6,22 @@ using System.Text;
 using System.Text.RegularExpressions;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.SqlKit {
+namespace TELTATRO.SqlKit
+{
     /// <summary>
     /// A connection to a SQL Server ("HOST\INSTANCE") rather than to one database: creates, checks,
     /// detaches and drops databases and runs script files in them. Failures arrive as SqlKitException.
     /// </summary>
-    public class ServerRawSqlWrapper : IDisposable {
+    public class ServerRawSqlWrapper : IDisposable
+    {
         const string MasterDatabase = "master";
         static readonly Regex smBatchSeparator = new Regex(@"^\s*GO\s*$", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
         readonly string mServerName;
         DbConnection mConnection;
 
-        public ServerRawSqlWrapper(string serverName) {
+        public ServerRawSqlWrapper(string serverName)
+        {
             mServerName = serverName;
             IntegratedSecurity = true;
         }
@@ -33,19 +36,24 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// Opens the connection to the server (closing an earlier one).
         /// </summary>
-        public void Connect() {
+        public void Connect()
+        {
             Close();
             DbConnection connection = SqlConnections.Create(mServerName, null, IntegratedSecurity, Username, Password);
-            try {
+            try
+            {
                 connection.Open();
-            } catch (DbException e) {
+            }
+            catch (DbException e)
+            {
                 connection.Dispose();
                 throw Failure(e, "connect to SQL Server {0}", mServerName);
             }
             mConnection = connection;
         }
 
-        public bool CheckDatabaseExists(string databaseName) {
+        public bool CheckDatabaseExists(string databaseName)
+        {
             object count = Execute("SELECT COUNT(*) FROM sys.databases WHERE name = @name", databaseName,
                 "look for database {0} on {1}", databaseName, mServerName);
             return Convert.ToInt32(count) > 0;
@@ -62,21 +70,29 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// Runs a T-SQL script file in database databaseName, batch by batch (batches end at GO lines).
         /// </summary>
-        public void ExecuteSqlNonQuery(IUrl scriptUrl, string databaseName) {
+        public void ExecuteSqlNonQuery(IUrl scriptUrl, string databaseName)
+        {
             string script = File.ReadAllText(scriptUrl.ToFileSystemPath());
             DbConnection connection = RequireConnection();
-            try {
+            try
+            {
                 connection.ChangeDatabase(databaseName);
-                try {
+                try
+                {
                     foreach (string batch in SplitBatches(script))
-                        using (DbCommand command = connection.CreateCommand()) {
+                        using (DbCommand command = connection.CreateCommand())
+                        {
                             command.CommandText = batch;
                             command.ExecuteNonQuery();
                         }
-                } finally {
+                }
+                finally
+                {
                     connection.ChangeDatabase(MasterDatabase);
                 }
-            } catch (DbException e) {
+            }
+            catch (DbException e)
+            {
                 throw Failure(e, "run {0} in database {1} on {2}", scriptUrl.ToUIString(), databaseName, mServerName);
             }
         }
@@ -84,26 +100,31 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// Detaches a database from the server; its files stay where they are.
         /// </summary>
-        public void DetachDatabase(string databaseName) {
+        public void DetachDatabase(string databaseName)
+        {
             Execute("EXEC sp_detach_db @dbname = @name", databaseName, "detach database {0} from {1}", databaseName, mServerName);
         }
 
-        public void DropDatabaseIfExists(string databaseName) {
+        public void DropDatabaseIfExists(string databaseName)
+        {
             if (CheckDatabaseExists(databaseName))
                 Execute("DROP DATABASE " + QuoteName(databaseName), null, "drop database {0} on {1}", databaseName, mServerName);
         }
 
-        public void Dispose() {
+        public void Dispose()
+        {
             Close();
         }
 
-        void Close() {
+        void Close()
+        {
             if (mConnection != null)
                 mConnection.Dispose();
             mConnection = null;
         }
 
-        DbConnection RequireConnection() {
+        DbConnection RequireConnection()
+        {
             if (mConnection == null)
                 throw new InvalidOperationException("Not connected to SQL Server " + mServerName + ": call Connect first.");
             return mConnection;
@@ -112,35 +133,47 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// Runs sql on the server, with @name set to name when name is not null; returns its first value.
         /// </summary>
-        object Execute(string sql, string name, string action, params object[] args) {
-            using (DbCommand command = RequireConnection().CreateCommand()) {
+        object Execute(string sql, string name, string action, params object[] args)
+        {
+            using (DbCommand command = RequireConnection().CreateCommand())
+            {
                 command.CommandText = sql;
-                if (name != null) {
+                if (name != null)
+                {
                     DbParameter parameter = command.CreateParameter();
                     parameter.ParameterName = "@name";
                     parameter.Value = name;
                     command.Parameters.Add(parameter);
                 }
-                try {
+                try
+                {
                     return command.ExecuteScalar();
-                } catch (DbException e) {
+                }
+                catch (DbException e)
+                {
                     throw Failure(e, action, args);
                 }
             }
         }
 
-        static SqlKitException Failure(DbException e, string action, params object[] args) {
+        static SqlKitException Failure(DbException e, string action, params object[] args)
+        {
             return new SqlKitException("Could not " + string.Format(action, args) + ": " + e.Message, e);
         }
 
-        static IEnumerable<string> SplitBatches(string script) {
+        static IEnumerable<string> SplitBatches(string script)
+        {
             var batch = new StringBuilder();
-            foreach (string line in script.Split('\n')) {
-                if (smBatchSeparator.IsMatch(line)) {
+            foreach (string line in script.Split('\n'))
+            {
+                if (smBatchSeparator.IsMatch(line))
+                {
                     if (batch.ToString().Trim().Length > 0)
                         yield return batch.ToString();
                     batch.Clear();
-                } else {
+                }
+                else
+                {
                     batch.Append(line).Append('\n');
                 }
             }
@@ -151,7 +184,8 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// A name as a T-SQL [identifier]; names cannot be passed as parameters.
         /// </summary>
-        static string QuoteName(string name) {
+        static string QuoteName(string name)
+        {
             return "[" + name.Replace("]", "]]") + "]";
         }
     }

@@ -1,18 +1,22 @@
 using System.Configuration;
 using System.Data.Common;
 
-namespace TELTATRO.SqlKit {
+namespace TELTATRO.SqlKit
+{
     /// <summary>
     /// Makes SQL Server connections through the ADO.NET provider named by the appSettings key
     /// "TELTATRO.SqlKit.Provider" (an invariant name in DbProviderFactories), SQL Server's own
     /// "System.Data.SqlClient" when the key is not set.
     /// </summary>
-    internal static class SqlConnections {
+    internal static class SqlConnections
+    {
         public const string ProviderSettingKey = "TELTATRO.SqlKit.Provider";
         const string SqlServerProvider = "System.Data.SqlClient";
 
-        public static DbProviderFactory Factory {
-            get {
+        public static DbProviderFactory Factory
+        {
+            get
+            {
                 string name = ConfigurationManager.AppSettings[ProviderSettingKey];
                 return DbProviderFactories.GetFactory(string.IsNullOrEmpty(name) ? SqlServerProvider : name);
             }
@@ -21,15 +25,19 @@ namespace TELTATRO.SqlKit {
         /// <summary>
         /// A closed connection to server "HOST\INSTANCE" and database (null: the login's default database).
         /// </summary>
-        public static DbConnection Create(string server, string database, bool integratedSecurity, string username, string password) {
+        public static DbConnection Create(string server, string database, bool integratedSecurity, string username, string password)
+        {
             DbProviderFactory factory = Factory;
             DbConnectionStringBuilder builder = factory.CreateConnectionStringBuilder() ?? new DbConnectionStringBuilder();
             builder["Data Source"] = server;
             if (database != null)
                 builder["Initial Catalog"] = database;
-            if (integratedSecurity) {
+            if (integratedSecurity)
+            {
                 builder["Integrated Security"] = true;
-            } else {
+            }
+            else
+            {
                 builder["User ID"] = username ?? string.Empty;
                 builder["Password"] = password ?? string.Empty;
             }

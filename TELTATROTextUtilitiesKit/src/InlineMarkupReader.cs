@@ -6,31 +6,38 @@ using System.Xml;
 using System.Xml.Linq;
 using TELTATRO.AppKit;
 
-namespace TELTATRO.TextUtilitiesKit {
+namespace TELTATRO.TextUtilitiesKit
+{
     /// <summary>
     /// Reads TMX 1.4 or XLIFF 1.2 inline markup into a tokenized string. bpt/ept/ph/it keep
     /// their content as native code, unless it is exactly one escaped tag that only the other
     /// format has (as TagToken writes it), which is read back as that tag. Other elements
     /// become tags, their content text. Tags without a numeric ID get free numbers.
     /// </summary>
-    internal static class InlineMarkupReader {
+    internal static class InlineMarkupReader
+    {
         private static readonly Regex smWrappedTag = new Regex(@"^<(/?)(g|x|bx|ex|mrk|hi)(\s[^<>]*?)?(/?)>$");
 
         /// <summary>
         /// The string, or null when markup is not well-formed.
         /// </summary>
-        internal static TokenizedString Read(string markup) {
+        internal static TokenizedString Read(string markup)
+        {
             StringBuilder text = new StringBuilder();
             List<TagToken> tags = new List<TagToken>();
             List<string> ids = new List<string>();
             List<int> opens = new List<int>();
             Stack<int> open = new Stack<int>();
             XmlReaderSettings settings = new XmlReaderSettings { ConformanceLevel = ConformanceLevel.Fragment, DtdProcessing = DtdProcessing.Prohibit };
-            try {
-                using (XmlReader r = XmlReader.Create(new StringReader(markup), settings)) {
+            try
+            {
+                using (XmlReader r = XmlReader.Create(new StringReader(markup), settings))
+                {
                     r.Read();
-                    while (!r.EOF) {
-                        switch (r.NodeType) {
+                    while (!r.EOF)
+                    {
+                        switch (r.NodeType)
+                        {
                             case XmlNodeType.Text:
                             case XmlNodeType.CDATA:
                             case XmlNodeType.Whitespace:
@@ -44,17 +51,22 @@ namespace TELTATRO.TextUtilitiesKit {
                                 List<KeyValuePair<string, string>> attributes = ReadAttributes(r);
                                 TagToken token;
                                 string id;
-                                if (TagToken.IsShared(kind)) {
+                                if (TagToken.IsShared(kind))
+                                {
                                     string content = empty ? string.Empty : r.ReadInnerXml();
                                     if (empty)
                                         r.Read();
                                     token = SharedToken(kind, attributes, content, out id);
-                                } else if (empty) {
+                                }
+                                else if (empty)
+                                {
                                     TagType type = kind == "bx" ? TagType.Open : kind == "ex" ? TagType.Close : TagType.Placeholder;
                                     token = new TagToken(kind, type, false, attributes, null);
                                     id = IdOf(kind, false, attributes);
                                     r.Read();
-                                } else {
+                                }
+                                else
+                                {
                                     open.Push(tags.Count);
                                     token = new TagToken(kind, TagType.Open, kind == "hi", attributes, null);
                                     id = IdOf(kind, kind == "hi", attributes);
@@ -73,7 +85,9 @@ namespace TELTATRO.TextUtilitiesKit {
                         }
                     }
                 }
-            } catch (XmlException) {
+            }
+            catch (XmlException)
+            {
                 return null;
             }
 
@@ -85,17 +99,21 @@ namespace TELTATRO.TextUtilitiesKit {
             return new TokenizedString(comparison.ToString(), new List<ITagToken>(tags), false);
         }
 
-        private static void Add(StringBuilder text, List<TagToken> tags, List<string> ids, List<int> opens, TagToken token, string id, int openIndex) {
+        private static void Add(StringBuilder text, List<TagToken> tags, List<string> ids, List<int> opens, TagToken token, string id, int openIndex)
+        {
             text.Append('\uE000');
             tags.Add(token);
             ids.Add(id);
             opens.Add(openIndex);
         }
 
-        private static List<KeyValuePair<string, string>> ReadAttributes(XmlReader r) {
+        private static List<KeyValuePair<string, string>> ReadAttributes(XmlReader r)
+        {
             List<KeyValuePair<string, string>> list = new List<KeyValuePair<string, string>>();
-            if (r.MoveToFirstAttribute()) {
-                do {
+            if (r.MoveToFirstAttribute())
+            {
+                do
+                {
                     if (r.Name != "xmlns" && r.Prefix != "xmlns")
                         list.Add(new KeyValuePair<string, string>(r.Name, r.Value));
                 } while (r.MoveToNextAttribute());
@@ -104,7 +122,8 @@ namespace TELTATRO.TextUtilitiesKit {
             return list;
         }
 
-        private static string Find(List<KeyValuePair<string, string>> attributes, string name) {
+        private static string Find(List<KeyValuePair<string, string>> attributes, string name)
+        {
             foreach (KeyValuePair<string, string> a in attributes)
                 if (a.Key == name)
                     return a.Value;
@@ -114,13 +133,15 @@ namespace TELTATRO.TextUtilitiesKit {
         /// <summary>
         /// The attribute holding the tag's number: TMX i (bpt, ept) or x; XLIFF rid or id.
         /// </summary>
-        private static string IdOf(string kind, bool tmx, List<KeyValuePair<string, string>> attributes) {
+        private static string IdOf(string kind, bool tmx, List<KeyValuePair<string, string>> attributes)
+        {
             if (tmx)
                 return Find(attributes, kind == "bpt" || kind == "ept" ? "i" : "x");
             return Find(attributes, "rid") ?? Find(attributes, "id") ?? Find(attributes, "i") ?? Find(attributes, "x");
         }
 
-        private static TagToken SharedToken(string kind, List<KeyValuePair<string, string>> attributes, string content, out string id) {
+        private static TagToken SharedToken(string kind, List<KeyValuePair<string, string>> attributes, string content, out string id)
+        {
             bool tmx = Find(attributes, "id") == null;
             TagType type = TagType.Placeholder;
             if (kind == "bpt")
@@ -137,7 +158,8 @@ namespace TELTATRO.TextUtilitiesKit {
         /// The tag that content holds escaped, when it is one of g, x, bx, ex, mrk, hi in the
         /// role of its wrapper; else null.
         /// </summary>
-        private static TagToken Unwrap(TagType type, string content) {
+        private static TagToken Unwrap(TagType type, string content)
+        {
             if (content.IndexOf('<') >= 0 || content.IndexOf("&lt;") < 0)
                 return null;
             string tag = XElement.Parse("<t>" + content + "</t>").Value;
@@ -153,12 +175,16 @@ namespace TELTATRO.TextUtilitiesKit {
             if (found != type)
                 return null;
             List<KeyValuePair<string, string>> attributes = new List<KeyValuePair<string, string>>();
-            if (!end) {
-                try {
+            if (!end)
+            {
+                try
+                {
                     foreach (XAttribute a in XElement.Parse(empty ? tag : tag.Substring(0, tag.Length - 1) + "/>").Attributes())
                         if (!a.IsNamespaceDeclaration)
                             attributes.Add(new KeyValuePair<string, string>(a.Name.LocalName, a.Value));
-                } catch (XmlException) {
+                }
+                catch (XmlException)
+                {
                     return null;
                 }
             }
@@ -169,12 +195,15 @@ namespace TELTATRO.TextUtilitiesKit {
         /// Numeric IDs are kept; other ID strings get one new number each, tags without an ID a
         /// new number, closing tags of elements their opening tag's.
         /// </summary>
-        private static void AssignIds(List<TagToken> tags, List<string> ids, List<int> opens) {
+        private static void AssignIds(List<TagToken> tags, List<string> ids, List<int> opens)
+        {
             int max = 0;
             bool[] numeric = new bool[tags.Count];
-            for (int i = 0; i < tags.Count; i++) {
+            for (int i = 0; i < tags.Count; i++)
+            {
                 int n;
-                if (opens[i] < 0 && ids[i] != null && int.TryParse(ids[i], out n) && n >= 0) {
+                if (opens[i] < 0 && ids[i] != null && int.TryParse(ids[i], out n) && n >= 0)
+                {
                     tags[i].ID = n;
                     numeric[i] = true;
                     if (n > max)
@@ -182,17 +211,23 @@ namespace TELTATRO.TextUtilitiesKit {
                 }
             }
             Dictionary<string, int> named = new Dictionary<string, int>();
-            for (int i = 0; i < tags.Count; i++) {
+            for (int i = 0; i < tags.Count; i++)
+            {
                 if (numeric[i])
                     continue;
-                if (opens[i] >= 0) {
+                if (opens[i] >= 0)
+                {
                     tags[i].ID = tags[opens[i]].ID;
-                } else if (ids[i] != null) {
+                }
+                else if (ids[i] != null)
+                {
                     int n;
                     if (!named.TryGetValue(ids[i], out n))
                         named[ids[i]] = n = ++max;
                     tags[i].ID = n;
-                } else {
+                }
+                else
+                {
                     tags[i].ID = ++max;
                 }
             }

@@ -4,7 +4,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using TELTATRO.AppKit;
 
-namespace TELTATRO.TextUtilitiesKit {
+namespace TELTATRO.TextUtilitiesKit
+{
     /// <summary>
     /// An inline tag read from TMX 1.4 or XLIFF 1.2 markup. It keeps its element (Kind), its
     /// attributes as written and, for bpt/ept/ph/it, its native code, so it is written back
@@ -12,12 +13,14 @@ namespace TELTATRO.TextUtilitiesKit {
     /// holding its own markup as native code when the element does not exist there
     /// (XLIFF g, x, bx, ex, mrk in TMX; TMX hi in XLIFF).
     /// </summary>
-    public class TagToken : ITagToken, ISubTagToken {
+    public class TagToken : ITagToken, ISubTagToken
+    {
         private static readonly Regex smNativeName = new Regex(@"^\s*</?([A-Za-z_][\w.\-]*)");
 
         private List<KeyValuePair<string, string>> mAttributes;
 
-        internal TagToken(string kind, TagType type, bool tmx, IEnumerable<KeyValuePair<string, string>> attributes, string content) {
+        internal TagToken(string kind, TagType type, bool tmx, IEnumerable<KeyValuePair<string, string>> attributes, string content)
+        {
             Kind = kind;
             Type = type;
             Tmx = tmx;
@@ -35,9 +38,12 @@ namespace TELTATRO.TextUtilitiesKit {
         /// The element name; for bpt/ept/ph/it, the name of the tag in its native code when that
         /// starts with one (e.g. "b" for "&lt;b&gt;").
         /// </summary>
-        public string Name {
-            get {
-                if (IsShared(Kind)) {
+        public string Name
+        {
+            get
+            {
+                if (IsShared(Kind))
+                {
                     Match m = smNativeName.Match(Content.Replace("&lt;", "<"));
                     if (m.Success)
                         return m.Groups[1].Value;
@@ -46,11 +52,13 @@ namespace TELTATRO.TextUtilitiesKit {
             }
         }
 
-        public string Marker {
+        public string Marker
+        {
             get { return TagHelpers.MarkerFor(Type, ID).ToString(); }
         }
 
-        public string Xliff {
+        public string Xliff
+        {
             get { return ToMarkup(false, true, true); }
         }
 
@@ -69,18 +77,28 @@ namespace TELTATRO.TextUtilitiesKit {
         /// </summary>
         internal string Content { get; private set; }
 
-        internal static bool IsShared(string kind) {
+        internal static bool IsShared(string kind)
+        {
             return kind == "bpt" || kind == "ept" || kind == "ph" || kind == "it";
         }
 
         /// <summary>
         /// True when the element exists in TMX (tmx) or XLIFF (!tmx).
         /// </summary>
-        internal bool IsNativeIn(bool tmx) {
-            switch (Kind) {
-                case "bpt": case "ept": case "ph": case "it":
+        internal bool IsNativeIn(bool tmx)
+        {
+            switch (Kind)
+            {
+                case "bpt":
+                case "ept":
+                case "ph":
+                case "it":
                     return true;
-                case "g": case "mrk": case "x": case "bx": case "ex":
+                case "g":
+                case "mrk":
+                case "x":
+                case "bx":
+                case "ex":
                     return !tmx;
                 case "hi":
                     return tmx;
@@ -92,11 +110,13 @@ namespace TELTATRO.TextUtilitiesKit {
         /// <summary>
         /// True for the halves of an element with content (g, mrk, hi...), which must nest.
         /// </summary>
-        internal bool IsElementPair {
+        internal bool IsElementPair
+        {
             get { return !IsShared(Kind) && Kind != "x" && Kind != "bx" && Kind != "ex" && Type != TagType.Placeholder; }
         }
 
-        internal string Attribute(string name) {
+        internal string Attribute(string name)
+        {
             foreach (KeyValuePair<string, string> a in mAttributes)
                 if (a.Key == name)
                     return a.Value;
@@ -107,7 +127,8 @@ namespace TELTATRO.TextUtilitiesKit {
         /// The token as TMX (tmx) or XLIFF markup. paired: its partner is in the same string;
         /// nested: the pair nests properly, so an element pair may be written as an element.
         /// </summary>
-        internal string ToMarkup(bool tmx, bool paired, bool nested) {
+        internal string ToMarkup(bool tmx, bool paired, bool nested)
+        {
             bool shared = IsShared(Kind);
             if (!shared && IsNativeIn(tmx) && (!IsElementPair || (paired && nested)))
                 return OwnMarkup();
@@ -115,15 +136,19 @@ namespace TELTATRO.TextUtilitiesKit {
             string role = Type == TagType.Open ? (paired ? "bpt" : "it") : Type == TagType.Close ? (paired ? "ept" : "it") : "ph";
             StringBuilder sb = new StringBuilder("<").Append(role);
             string content;
-            if (shared && Tmx == tmx && Kind == role) {
+            if (shared && Tmx == tmx && Kind == role)
+            {
                 foreach (KeyValuePair<string, string> a in mAttributes)
                     TagHelpers.AppendAttribute(sb, a.Key, a.Value);
                 content = Content;
-            } else {
+            }
+            else
+            {
                 TagHelpers.AppendAttribute(sb, !tmx ? "id" : role == "bpt" || role == "ept" ? "i" : "x", ID.ToString());
                 if (role == "it")
                     TagHelpers.AppendAttribute(sb, "pos", Type == TagType.Open ? (tmx ? "begin" : "open") : (tmx ? "end" : "close"));
-                if (shared) {
+                if (shared)
+                {
                     string ctype = Attribute(Tmx ? "type" : "ctype");
                     if (ctype != null)
                         TagHelpers.AppendAttribute(sb, tmx ? "type" : "ctype", ctype);
@@ -131,7 +156,9 @@ namespace TELTATRO.TextUtilitiesKit {
                     if (assoc != null && role == "ph")
                         TagHelpers.AppendAttribute(sb, "assoc", assoc);
                     content = Content;
-                } else {
+                }
+                else
+                {
                     content = TagHelpers.Escape(OwnMarkup());
                 }
             }
@@ -143,7 +170,8 @@ namespace TELTATRO.TextUtilitiesKit {
         /// <summary>
         /// The tag as written in its own format (for elements other than bpt/ept/ph/it).
         /// </summary>
-        internal string OwnMarkup() {
+        internal string OwnMarkup()
+        {
             if (Type == TagType.Close && Kind != "ex")
                 return "</" + Kind + ">";
             StringBuilder sb = new StringBuilder("<").Append(Kind);
@@ -153,8 +181,9 @@ namespace TELTATRO.TextUtilitiesKit {
             return sb.Append(empty ? "/>" : ">").ToString();
         }
 
-        public object Clone() {
-            TagToken clone = (TagToken) MemberwiseClone();
+        public object Clone()
+        {
+            TagToken clone = (TagToken)MemberwiseClone();
             clone.mAttributes = new List<KeyValuePair<string, string>>(mAttributes);
             return clone;
         }
@@ -162,7 +191,8 @@ namespace TELTATRO.TextUtilitiesKit {
         /// <summary>
         /// Orders by ID, then by type.
         /// </summary>
-        public int CompareTo(object obj) {
+        public int CompareTo(object obj)
+        {
             ITagToken other = obj as ITagToken;
             if (other == null)
                 return 1;
@@ -173,7 +203,8 @@ namespace TELTATRO.TextUtilitiesKit {
         /// <summary>
         /// Equal when element, type, ID, attributes and native code are equal (Location aside).
         /// </summary>
-        public override bool Equals(object obj) {
+        public override bool Equals(object obj)
+        {
             TagToken other = obj as TagToken;
             if (other == null || other.Kind != Kind || other.Type != Type || other.ID != ID || other.Content != Content
                 || other.mAttributes.Count != mAttributes.Count)
@@ -184,8 +215,9 @@ namespace TELTATRO.TextUtilitiesKit {
             return true;
         }
 
-        public override int GetHashCode() {
-            return ID * 31 + (int) Type;
+        public override int GetHashCode()
+        {
+            return ID * 31 + (int)Type;
         }
     }
 }

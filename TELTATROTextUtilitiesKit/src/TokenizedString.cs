@@ -3,13 +3,15 @@ using System.Collections.Generic;
 using System.Text;
 using TELTATRO.AppKit;
 
-namespace TELTATRO.TextUtilitiesKit {
+namespace TELTATRO.TextUtilitiesKit
+{
     /// <summary>
     /// Segment text with inline tags, kept as a ComparisonString (text with one marker character
     /// per tag, see TagHelpers) and the tags in marker order. Immutable apart from the tags'
     /// Location; equal when ComparisonString and tags are equal.
     /// </summary>
-    public class TokenizedString : ITokenizedString {
+    public class TokenizedString : ITokenizedString
+    {
         private static readonly ITokenizedString smEmpty = new TokenizedString(string.Empty);
 
         private readonly string mComparison;
@@ -20,7 +22,8 @@ namespace TELTATRO.TextUtilitiesKit {
         /// A string of plain text, without tags (markup is taken as text).
         /// </summary>
         public TokenizedString(string text)
-            : this(TagHelpers.StripMarkers(text ?? string.Empty), new List<ITagToken>(), false) {
+            : this(TagHelpers.StripMarkers(text ?? string.Empty), new List<ITagToken>(), false)
+        {
         }
 
         /// <summary>
@@ -28,10 +31,12 @@ namespace TELTATRO.TextUtilitiesKit {
         /// copied and their Locations set.
         /// </summary>
         public TokenizedString(string comparisonString, IEnumerable<ITagToken> tags)
-            : this(comparisonString ?? string.Empty, Copy(tags), true) {
+            : this(comparisonString ?? string.Empty, Copy(tags), true)
+        {
         }
 
-        internal TokenizedString(string comparisonString, List<ITagToken> tags, bool check) {
+        internal TokenizedString(string comparisonString, List<ITagToken> tags, bool check)
+        {
             if (check && TagHelpers.TokenRegex.Matches(comparisonString).Count != tags.Count)
                 throw new ArgumentException("The comparison string needs one marker per tag.", "tags");
             mComparison = comparisonString;
@@ -39,7 +44,8 @@ namespace TELTATRO.TextUtilitiesKit {
             UpdateLocationsAfterSplit();
         }
 
-        public static ITokenizedString Empty {
+        public static ITokenizedString Empty
+        {
             get { return smEmpty; }
         }
 
@@ -47,7 +53,8 @@ namespace TELTATRO.TextUtilitiesKit {
         /// The string that XLIFF 1.2 inline markup gives (e.g. the content of source, target or
         /// mrk); text that is not well-formed XML is taken as plain text.
         /// </summary>
-        public static ITokenizedString CreateFromXliff(string xliff) {
+        public static ITokenizedString CreateFromXliff(string xliff)
+        {
             return FromMarkup(xliff);
         }
 
@@ -55,64 +62,81 @@ namespace TELTATRO.TextUtilitiesKit {
         /// The string that TMX 1.4 seg content or XLIFF 1.2 inline markup gives; text that is not
         /// well-formed XML is taken as plain text.
         /// </summary>
-        public static ITokenizedString CreateFromTagged(string tagged) {
+        public static ITokenizedString CreateFromTagged(string tagged)
+        {
             return FromMarkup(tagged);
         }
 
-        private static ITokenizedString FromMarkup(string markup) {
+        private static ITokenizedString FromMarkup(string markup)
+        {
             if (string.IsNullOrEmpty(markup))
                 return smEmpty;
-            return (ITokenizedString) InlineMarkupReader.Read(markup) ?? new TokenizedString(markup);
+            return (ITokenizedString)InlineMarkupReader.Read(markup) ?? new TokenizedString(markup);
         }
 
-        private static List<ITagToken> Copy(IEnumerable<ITagToken> tags) {
+        private static List<ITagToken> Copy(IEnumerable<ITagToken> tags)
+        {
             List<ITagToken> list = new List<ITagToken>();
             if (tags != null)
                 foreach (ITagToken tag in tags)
-                    list.Add((ITagToken) tag.Clone());
+                    list.Add((ITagToken)tag.Clone());
             return list;
         }
 
-        public string ComparisonString {
+        public string ComparisonString
+        {
             get { return mComparison; }
         }
 
-        public string DisplayString {
-            get {
+        public string DisplayString
+        {
+            get
+            {
                 if (mDisplay == null)
                     mDisplay = mTags.Count == 0 ? mComparison : TagHelpers.StripMarkers(mComparison);
                 return mDisplay;
             }
         }
 
-        public string XliffString {
+        public string XliffString
+        {
             get { return Write(false); }
         }
 
-        public string TmxString {
+        public string TmxString
+        {
             get { return Write(true); }
         }
 
-        public IList<ITagToken> Tags {
+        public IList<ITagToken> Tags
+        {
             get { return mTags.AsReadOnly(); }
         }
 
-        public int Length {
+        public int Length
+        {
             get { return DisplayString.Length; }
         }
 
-        public bool IsEmpty {
+        public bool IsEmpty
+        {
             get { return DisplayString.Trim().Length == 0; }
         }
 
-        public bool IsWellFormed {
-            get {
+        public bool IsWellFormed
+        {
+            get
+            {
                 List<ITagToken> open = new List<ITagToken>();
-                for (int i = 0; i < mTags.Count; i++) {
+                for (int i = 0; i < mTags.Count; i++)
+                {
                     ITagToken tag = mTags[i];
-                    if (tag.Type == TagType.Open) {
+                    if (tag.Type == TagType.Open)
+                    {
                         open.Add(tag);
-                    } else if (tag.Type == TagType.Close) {
+                    }
+                    else if (tag.Type == TagType.Close)
+                    {
                         int at = open.FindLastIndex(o => o.ID == tag.ID);
                         if (at >= 0 && at != open.Count - 1)
                             return false;
@@ -130,18 +154,21 @@ namespace TELTATRO.TextUtilitiesKit {
         /// Sets each tag's Location to the index of its marker in ComparisonString (after a
         /// string was cut, the tags still hold their places in the whole).
         /// </summary>
-        public void UpdateLocationsAfterSplit() {
+        public void UpdateLocationsAfterSplit()
+        {
             int next = 0;
             for (int i = 0; i < mComparison.Length && next < mTags.Count; i++)
                 if (TagHelpers.IsMarker(mComparison[i]))
                     mTags[next++].Location = i;
         }
 
-        public bool MatchesTagsWith(ITokenizedString other) {
+        public bool MatchesTagsWith(ITokenizedString other)
+        {
             if (other == null || other.Tags.Count != mTags.Count)
                 return false;
             List<ITagToken> rest = new List<ITagToken>(other.Tags);
-            foreach (ITagToken tag in mTags) {
+            foreach (ITagToken tag in mTags)
+            {
                 int at = rest.FindIndex(o => o.ID == tag.ID && o.Type == tag.Type);
                 if (at < 0)
                     return false;
@@ -150,29 +177,33 @@ namespace TELTATRO.TextUtilitiesKit {
             return true;
         }
 
-        public ITokenizedString ApplyTokensTo(ITokenizedString other) {
+        public ITokenizedString ApplyTokensTo(ITokenizedString other)
+        {
             if (other == null)
                 return null;
             List<ITagToken> mine = new List<ITagToken>(mTags);
             List<ITagToken> tags = new List<ITagToken>();
             StringBuilder comparison = new StringBuilder(other.ComparisonString);
             int next = 0;
-            for (int i = 0; i < comparison.Length; i++) {
+            for (int i = 0; i < comparison.Length; i++)
+            {
                 if (!TagHelpers.IsMarker(comparison[i]))
                     continue;
                 ITagToken tag = other.Tags[next++];
                 int at = mine.FindIndex(o => o.ID == tag.ID && o.Type == tag.Type);
-                if (at >= 0) {
+                if (at >= 0)
+                {
                     tag = mine[at];
                     mine.RemoveAt(at);
                 }
-                tags.Add((ITagToken) tag.Clone());
+                tags.Add((ITagToken)tag.Clone());
                 comparison[i] = tag.Marker[0];
             }
             return new TokenizedString(comparison.ToString(), tags, true);
         }
 
-        public ITokenizedString Insert(int index, ITokenizedString value) {
+        public ITokenizedString Insert(int index, ITokenizedString value)
+        {
             if (value == null)
                 return this;
             index = Math.Max(0, Math.Min(index, mComparison.Length));
@@ -183,11 +214,13 @@ namespace TELTATRO.TextUtilitiesKit {
             return new TokenizedString(mComparison.Insert(index, value.ComparisonString), tags, true);
         }
 
-        public ITokenizedString Append(ITokenizedString value) {
+        public ITokenizedString Append(ITokenizedString value)
+        {
             return Insert(mComparison.Length, value);
         }
 
-        public ITokenizedString ReplaceText(string oldText, string newText) {
+        public ITokenizedString ReplaceText(string oldText, string newText)
+        {
             string display = DisplayString, replacement = TagHelpers.StripMarkers(newText ?? string.Empty);
             if (string.IsNullOrEmpty(oldText) || display.IndexOf(oldText, StringComparison.Ordinal) < 0)
                 return this;
@@ -198,7 +231,8 @@ namespace TELTATRO.TextUtilitiesKit {
                     place[d++] = i;
             StringBuilder sb = new StringBuilder();
             int done = 0;
-            for (int at = display.IndexOf(oldText, StringComparison.Ordinal); at >= 0; at = display.IndexOf(oldText, at + oldText.Length, StringComparison.Ordinal)) {
+            for (int at = display.IndexOf(oldText, StringComparison.Ordinal); at >= 0; at = display.IndexOf(oldText, at + oldText.Length, StringComparison.Ordinal))
+            {
                 int start = place[at], end = place[at + oldText.Length - 1] + 1;
                 sb.Append(mComparison, done, start - done).Append(replacement);
                 for (int i = start; i < end; i++)
@@ -214,18 +248,24 @@ namespace TELTATRO.TextUtilitiesKit {
         /// The markup, TMX (tmx) or XLIFF: elements that must nest (g, mrk, hi) are written as
         /// elements when paired and nested, else as bpt/ept/it holding their markup.
         /// </summary>
-        private string Write(bool tmx) {
+        private string Write(bool tmx)
+        {
             int count = mTags.Count;
             int[] partner = new int[count];
             bool[] nested = new bool[count];
             List<int> pending = new List<int>();
-            for (int i = 0; i < count; i++) {
+            for (int i = 0; i < count; i++)
+            {
                 partner[i] = -1;
-                if (mTags[i].Type == TagType.Open) {
+                if (mTags[i].Type == TagType.Open)
+                {
                     pending.Add(i);
-                } else if (mTags[i].Type == TagType.Close) {
+                }
+                else if (mTags[i].Type == TagType.Close)
+                {
                     int at = pending.FindLastIndex(j => mTags[j].ID == mTags[i].ID);
-                    if (at >= 0) {
+                    if (at >= 0)
+                    {
                         partner[i] = pending[at];
                         partner[pending[at]] = i;
                         pending.RemoveAt(at);
@@ -233,35 +273,46 @@ namespace TELTATRO.TextUtilitiesKit {
                 }
             }
             List<int> stack = new List<int>();
-            for (int i = 0; i < count; i++) {
-                TagToken tag = (TagToken) mTags[i];
+            for (int i = 0; i < count; i++)
+            {
+                TagToken tag = (TagToken)mTags[i];
                 if (partner[i] < 0 || !tag.IsElementPair || !tag.IsNativeIn(tmx))
                     continue;
-                if (tag.Type == TagType.Open) {
+                if (tag.Type == TagType.Open)
+                {
                     stack.Add(i);
                     nested[i] = true;
-                } else if (stack.Count > 0 && stack[stack.Count - 1] == partner[i]) {
+                }
+                else if (stack.Count > 0 && stack[stack.Count - 1] == partner[i])
+                {
                     stack.RemoveAt(stack.Count - 1);
                     nested[i] = true;
-                } else {
+                }
+                else
+                {
                     stack.Remove(partner[i]);
                     nested[partner[i]] = false;
                 }
             }
             StringBuilder sb = new StringBuilder();
             int next = 0;
-            foreach (char c in mComparison) {
-                if (TagHelpers.IsMarker(c)) {
-                    sb.Append(((TagToken) mTags[next]).ToMarkup(tmx, partner[next] >= 0, nested[next]));
+            foreach (char c in mComparison)
+            {
+                if (TagHelpers.IsMarker(c))
+                {
+                    sb.Append(((TagToken)mTags[next]).ToMarkup(tmx, partner[next] >= 0, nested[next]));
                     next++;
-                } else {
+                }
+                else
+                {
                     TagHelpers.AppendEscaped(sb, c, false);
                 }
             }
             return sb.ToString();
         }
 
-        public override bool Equals(object obj) {
+        public override bool Equals(object obj)
+        {
             ITokenizedString other = obj as ITokenizedString;
             if (other == null || other.ComparisonString != mComparison || other.Tags.Count != mTags.Count)
                 return false;
@@ -271,11 +322,13 @@ namespace TELTATRO.TextUtilitiesKit {
             return true;
         }
 
-        public override int GetHashCode() {
+        public override int GetHashCode()
+        {
             return mComparison.GetHashCode();
         }
 
-        public override string ToString() {
+        public override string ToString()
+        {
             return DisplayString;
         }
     }

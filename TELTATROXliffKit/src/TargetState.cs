@@ -1,10 +1,12 @@
-namespace TELTATRO.XliffKit {
+namespace TELTATRO.XliffKit
+{
     /// <summary>
     /// The state of a target; written as XLIFF 1.2 target/@state ("new", "translated",
     /// "needs-adaptation", "needs-translation", "final", "needs-review-adaptation",
     /// "signed-off", and "x-exact" for an exact match).
     /// </summary>
-    public enum TargetState {
+    public enum TargetState
+    {
         InitialTranslation,
         Translated,
         NeedsAdaptation,

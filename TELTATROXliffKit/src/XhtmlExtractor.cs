@@ -4,15 +4,18 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
 
-namespace TELTATRO.XliffKit {
+namespace TELTATRO.XliffKit
+{
     /// <summary>
     /// Finds the translatable text of an XHTML topic: each stretch of text and inline elements
     /// between block elements (p, li, td, title ...) becomes a unit, split into sentences, and is
     /// replaced in the topic by a placeholder, which leaves the topic as the skeleton. Text in
     /// script and style is left alone.
     /// </summary>
-    internal class XhtmlExtractor {
-        internal class Unit {
+    internal class XhtmlExtractor
+    {
+        internal class Unit
+        {
             public string Id;
             public string Restype;
             public List<string> Segments = new List<string>();
@@ -34,45 +37,56 @@ namespace TELTATRO.XliffKit {
         int mDepth;
         int mTagId;
 
-        internal XhtmlExtractor(XmlDocument topic) {
+        internal XhtmlExtractor(XmlDocument topic)
+        {
             mTopic = topic;
         }
 
-        internal List<Unit> Extract() {
+        internal List<Unit> Extract()
+        {
             Walk(mTopic.DocumentElement);
             return mUnits;
         }
 
-        static bool IsInline(XmlElement e) {
+        static bool IsInline(XmlElement e)
+        {
             return (smInline.Contains(e.LocalName) || e.Prefix.Length > 0) && e.ChildNodes.OfType<XmlElement>().All(IsInline);
         }
 
-        void Walk(XmlElement container) {
+        void Walk(XmlElement container)
+        {
             List<XmlNode> run = new List<XmlNode>();
-            foreach (XmlNode child in container.ChildNodes.Cast<XmlNode>().ToList()) {
+            foreach (XmlNode child in container.ChildNodes.Cast<XmlNode>().ToList())
+            {
                 XmlElement element = child as XmlElement;
-                if (element != null && !IsInline(element)) {
+                if (element != null && !IsInline(element))
+                {
                     Flush(container, run);
                     if (element.LocalName != "script" && element.LocalName != "style")
                         Walk(element);
-                } else {
+                }
+                else
+                {
                     run.Add(child);
                 }
             }
             Flush(container, run);
         }
 
-        static bool IsBlank(XmlNode node) {
+        static bool IsBlank(XmlNode node)
+        {
             return node is XmlCharacterData && !(node is XmlComment) && node.Value.Trim().Length == 0;
         }
 
         /// <summary>Turns the run, less white space at its ends, into a unit and a placeholder.</summary>
-        void Flush(XmlElement container, List<XmlNode> run) {
+        void Flush(XmlElement container, List<XmlNode> run)
+        {
             while (run.Count > 0 && IsBlank(run[0]))
                 run.RemoveAt(0);
             while (run.Count > 0 && IsBlank(run[run.Count - 1]))
                 run.RemoveAt(run.Count - 1);
-            if (run.Count == 0 || run.All(n => n.InnerText.Trim().Length == 0 || n is XmlComment)) {
+            if (run.Count == 0 || run.All(n => n.InnerText.Trim().Length == 0 || n is XmlComment))
+            {
                 run.Clear();
                 return;
             }
@@ -99,31 +113,43 @@ namespace TELTATRO.XliffKit {
             run.Clear();
         }
 
-        void AddNodes(IEnumerable<XmlNode> nodes) {
-            foreach (XmlNode node in nodes) {
+        void AddNodes(IEnumerable<XmlNode> nodes)
+        {
+            foreach (XmlNode node in nodes)
+            {
                 XmlElement element = node as XmlElement;
-                if (element != null && element.HasChildNodes) {
+                if (element != null && element.HasChildNodes)
+                {
                     int id = ++mTagId;
                     AppendTag("bpt", id, StartTag(element, false));
                     mDepth++;
                     AddNodes(element.ChildNodes.Cast<XmlNode>());
                     mDepth--;
                     AppendTag("ept", id, "</" + element.Name + ">");
-                } else if (element != null) {
+                }
+                else if (element != null)
+                {
                     AppendTag("ph", ++mTagId, StartTag(element, true));
-                } else if (node is XmlCharacterData && !(node is XmlComment)) {
+                }
+                else if (node is XmlCharacterData && !(node is XmlComment))
+                {
                     AddText(node.Value);
-                } else {
+                }
+                else
+                {
                     AppendTag("ph", ++mTagId, node.OuterXml);
                 }
             }
         }
 
         /// <summary>Adds text, ending a sentence where one ends outside any inline element.</summary>
-        void AddText(string text) {
+        void AddText(string text)
+        {
             int start = 0;
-            if (mDepth == 0) {
-                foreach (Match end in smSentenceEnd.Matches(text)) {
+            if (mDepth == 0)
+            {
+                foreach (Match end in smSentenceEnd.Matches(text))
+                {
                     mSegment.Append(Escape(text.Substring(start, end.Index + end.Length - start)));
                     mUnit.Segments.Add(mSegment.ToString());
                     mSegment.Clear();
@@ -133,7 +159,8 @@ namespace TELTATRO.XliffKit {
             mSegment.Append(Escape(text.Substring(start)));
         }
 
-        void AppendTag(string kind, int id, string native) {
+        void AppendTag(string kind, int id, string native)
+        {
             mSegment.AppendFormat("<{0} id=\"{1}\">{2}</{0}>", kind, id, Escape(native));
         }
 
@@ -141,10 +168,12 @@ namespace TELTATRO.XliffKit {
         /// The element's start tag, declaring the prefixes it uses that are declared further up,
         /// so the tag stands on its own.
         /// </summary>
-        static string StartTag(XmlElement element, bool empty) {
+        static string StartTag(XmlElement element, bool empty)
+        {
             StringBuilder tag = new StringBuilder("<").Append(element.Name);
             List<string> prefixes = new List<string>();
-            foreach (XmlAttribute a in element.Attributes) {
+            foreach (XmlAttribute a in element.Attributes)
+            {
                 tag.AppendFormat(" {0}=\"{1}\"", a.Name, Escape(a.Value).Replace("\"", "&quot;"));
                 if (a.Prefix == "xmlns")
                     prefixes.Add(a.LocalName);
@@ -156,7 +185,8 @@ namespace TELTATRO.XliffKit {
             return tag.Append(empty ? "/>" : ">").ToString();
         }
 
-        static string Escape(string text) {
+        static string Escape(string text)
+        {
             return text.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
         }
     }

@@ -6,7 +6,8 @@ using System.Text;
 using System.Xml;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.XliffKit {
+namespace TELTATRO.XliffKit
+{
     /// <summary>
     /// An XLIFF 1.2 file beside the target file it translates ("topic.htm" has "topic.htm.xlf"):
     /// file/@original names the target file, header/skl/external-file the skeleton
@@ -18,7 +19,8 @@ namespace TELTATRO.XliffKit {
     /// For project generators: XliffFile.Create(sourceTopic, targetTopic, sourceLanguage,
     /// targetLanguage) writes the XLIFF, the skeleton and the (untranslated) target topic.
     /// </summary>
-    public class XliffFile {
+    public class XliffFile
+    {
         public const string Extension = "xlf";
         public const string ExtensionList = "xlf;xliff";
         internal const string Namespace = "urn:oasis:names:tc:xliff:document:1.2";
@@ -29,16 +31,18 @@ namespace TELTATRO.XliffKit {
         readonly XmlDocument mDocument;
         readonly XmlElement mFile;
 
-        XliffFile(IUrl url, XmlDocument document) {
+        XliffFile(IUrl url, XmlDocument document)
+        {
             mUrl = url;
             mDocument = document;
-            mFile = (XmlElement) document.GetElementsByTagName("file", Namespace)[0];
+            mFile = (XmlElement)document.GetElementsByTagName("file", Namespace)[0];
             if (mFile == null)
                 throw new InvalidDataException(url.ToUIString() + " is not an XLIFF 1.2 file.");
         }
 
         /// <summary>The XLIFF of a target file, or null when it has none.</summary>
-        public static XliffFile GetXliff(IUrl target, string sourceLanguage, string targetLanguage) {
+        public static XliffFile GetXliff(IUrl target, string sourceLanguage, string targetLanguage)
+        {
             IUrl url = Companion(target, Extension);
             if (!url.DoesFileExist())
                 return null;
@@ -52,7 +56,8 @@ namespace TELTATRO.XliffKit {
         /// Extracts the text of an XHTML topic into a new XLIFF beside target, with its skeleton,
         /// and writes target as the untranslated topic.
         /// </summary>
-        public static XliffFile Create(IUrl sourceTopic, IUrl target, string sourceLanguage, string targetLanguage) {
+        public static XliffFile Create(IUrl sourceTopic, IUrl target, string sourceLanguage, string targetLanguage)
+        {
             XmlDocument topic = LoadXml(sourceTopic);
             IUrl skeleton = Companion(target, SkeletonExtension);
 
@@ -71,7 +76,8 @@ namespace TELTATRO.XliffKit {
             Append(Append(Append(file, "header"), "skl"), "external-file").SetAttribute("href", skeleton.Name);
             XmlElement body = Append(file, "body");
 
-            foreach (XhtmlExtractor.Unit unit in new XhtmlExtractor(topic).Extract()) {
+            foreach (XhtmlExtractor.Unit unit in new XhtmlExtractor(topic).Extract())
+            {
                 XmlElement tu = Append(body, "trans-unit");
                 tu.SetAttribute("id", unit.Id);
                 tu.SetAttribute("restype", unit.Restype);
@@ -97,7 +103,8 @@ namespace TELTATRO.XliffKit {
         }
 
         /// <summary>file/@datatype ("xhtml" for topics).</summary>
-        public string Datatype {
+        public string Datatype
+        {
             get { return mFile.GetAttribute("datatype"); }
         }
 
@@ -111,26 +118,32 @@ namespace TELTATRO.XliffKit {
         }
 
         /// <summary>The target file this XLIFF translates.</summary>
-        public IUrl Original {
+        public IUrl Original
+        {
             get { return Resolve(mFile.GetAttribute("original")); }
         }
 
         /// <summary>The skeleton file, or null when the XLIFF names none.</summary>
-        public IUrl Skeleton {
-            get {
+        public IUrl Skeleton
+        {
+            get
+            {
                 XmlElement external = mFile.GetElementsByTagName("external-file", Namespace).Cast<XmlElement>().FirstOrDefault();
                 return external == null ? null : Resolve(external.GetAttribute("href"));
             }
         }
 
-        public IEnumerable<TranslationUnit> TranslationUnits {
-            get {
+        public IEnumerable<TranslationUnit> TranslationUnits
+        {
+            get
+            {
                 return mFile.GetElementsByTagName("trans-unit", Namespace).Cast<XmlElement>()
                     .Select(tu => new TranslationUnit(tu)).ToList();
             }
         }
 
-        public void Save() {
+        public void Save()
+        {
             mDocument.Save(mUrl.ToFileSystemPath());
         }
 
@@ -139,10 +152,12 @@ namespace TELTATRO.XliffKit {
         /// (scrambled while GlobalVariables.InTrial, for units translated), its root's xml:lang
         /// the target language.
         /// </summary>
-        public void Restore() {
+        public void Restore()
+        {
             XmlDocument topic = LoadXml(Skeleton);
             Dictionary<string, TranslationUnit> units = TranslationUnits.ToDictionary(tu => tu.Id);
-            foreach (XmlElement placeholder in topic.GetElementsByTagName("tu", SkeletonNamespace).Cast<XmlElement>().ToList()) {
+            foreach (XmlElement placeholder in topic.GetElementsByTagName("tu", SkeletonNamespace).Cast<XmlElement>().ToList())
+            {
                 TranslationUnit unit = units[placeholder.GetAttribute("id")];
                 XmlNode parent = placeholder.ParentNode;
                 // Parsed inside a sibling of the same name, the markup takes the namespaces in scope there.
@@ -181,32 +196,37 @@ namespace TELTATRO.XliffKit {
                 for (int i = 0; i < letters.Length; i++)
                 {
                     if (char.IsLetter(letters[i]) && smScrambler.Next(3) == 0)
-                        letters[i] = (char) ((char.IsUpper(letters[i]) ? 'A' : 'a') + (letters[i] - (char.IsUpper(letters[i]) ? 'A' : 'a') + 1 + smScrambler.Next(25)) % 26);
+                        letters[i] = (char)((char.IsUpper(letters[i]) ? 'A' : 'a') + (letters[i] - (char.IsUpper(letters[i]) ? 'A' : 'a') + 1 + smScrambler.Next(25)) % 26);
                 }
                 text.Value = new string(letters);
             }
         }
 
-        void CheckLanguage(string attribute, string expected) {
+        void CheckLanguage(string attribute, string expected)
+        {
             string actual = mFile.GetAttribute(attribute);
             if (!string.IsNullOrEmpty(expected) && actual.Length > 0 && !string.Equals(actual, expected, StringComparison.OrdinalIgnoreCase))
                 throw new InvalidDataException(string.Format("{0} has {1} {2}, not {3}.", mUrl.ToUIString(), attribute, actual, expected));
         }
 
-        IUrl Resolve(string href) {
+        IUrl Resolve(string href)
+        {
             return new Url(Path.Combine(Path.GetDirectoryName(mUrl.ToFileSystemPath()), href));
         }
 
-        static IUrl Companion(IUrl file, string extension) {
+        static IUrl Companion(IUrl file, string extension)
+        {
             return new Url(file.ToFileSystemPath() + "." + extension);
         }
 
-        static XmlElement Append(XmlElement parent, string name) {
-            return (XmlElement) parent.AppendChild(parent.OwnerDocument.CreateElement(name, Namespace));
+        static XmlElement Append(XmlElement parent, string name)
+        {
+            return (XmlElement)parent.AppendChild(parent.OwnerDocument.CreateElement(name, Namespace));
         }
 
         /// <summary>Loads keeping white space, without fetching any DTD.</summary>
-        internal static XmlDocument LoadXml(IUrl url) {
+        internal static XmlDocument LoadXml(IUrl url)
+        {
             XmlDocument document = new XmlDocument();
             document.PreserveWhitespace = true;
             document.XmlResolver = null;

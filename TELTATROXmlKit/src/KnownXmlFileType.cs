@@ -1,8 +1,10 @@
-namespace TELTATRO.XmlKit {
+namespace TELTATRO.XmlKit
+{
     /// <summary>
     /// What an XML file holds, as XmlDocumentWrapper.GetFileType reads it off the root element.
     /// </summary>
-    public enum KnownXmlFileType {
+    public enum KnownXmlFileType
+    {
         Other,
         Xml,
         Undefined,

@@ -4,14 +4,16 @@ using System.Globalization;
 using System.Text;
 using System.Xml;
 
-namespace TELTATRO.XmlKit {
+namespace TELTATRO.XmlKit
+{
     /// <summary>
     /// Reads and writes the TBX-Basic data categories of termEntry, langSet and tig elements as
     /// extensions on XmlNode. A field is one child element of the node, picked by its type
     /// attribute (e.g. &lt;termNote type="partOfSpeech"&gt;); setting an empty or null value
     /// removes it, and reading a missing one gives an empty string.
     /// </summary>
-    public static class TbxNodeWrapper {
+    public static class TbxNodeWrapper
+    {
         const string DateFormat = "yyyy-MM-dd'T'HH:mm:ss";
 
         #region langSet
@@ -19,14 +21,16 @@ namespace TELTATRO.XmlKit {
         /// <summary>
         /// The language of a langSet (its xml:lang), or null when it is missing or unknown.
         /// </summary>
-        public static XmlLanguage GetTbxLanguage(this XmlNode langSet) {
+        public static XmlLanguage GetTbxLanguage(this XmlNode langSet)
+        {
             return XmlLanguageManager.Shared[langSet.GetAttributeString("xml:lang", null)];
         }
 
         /// <summary>
         /// Sets xml:lang to the language's code; null removes it.
         /// </summary>
-        public static void SetTbxLanguage(this XmlNode langSet, XmlLanguage language) {
+        public static void SetTbxLanguage(this XmlNode langSet, XmlLanguage language)
+        {
             langSet.SetAttributeString("xml:lang", language == null ? null : language.Code);
         }
 
@@ -34,7 +38,8 @@ namespace TELTATRO.XmlKit {
         /// The node's definition (descrip type="definition") under the key "Definition"; empty
         /// when it has none.
         /// </summary>
-        public static IDictionary<string, string> GetTbxDefinition(this XmlNode node) {
+        public static IDictionary<string, string> GetTbxDefinition(this XmlNode node)
+        {
             var result = new Dictionary<string, string>();
             XmlNode descrip = GetField(node, "descrip", "definition");
             if (descrip != null)
@@ -42,7 +47,8 @@ namespace TELTATRO.XmlKit {
             return result;
         }
 
-        public static void SetTbxDefinition(this XmlNode node, string definition) {
+        public static void SetTbxDefinition(this XmlNode node, string definition)
+        {
             SetField(node, "descrip", "definition", definition);
         }
 
@@ -50,9 +56,11 @@ namespace TELTATRO.XmlKit {
         /// The terms of a langSet's tigs, joined by ", "; empty terms and tigs marked for
         /// deletion are left out.
         /// </summary>
-        public static string GetTbxTermList(this XmlNode langSet) {
+        public static string GetTbxTermList(this XmlNode langSet)
+        {
             var terms = new List<string>();
-            foreach (XmlNode tig in langSet.LookupChildren("tig")) {
+            foreach (XmlNode tig in langSet.LookupChildren("tig"))
+            {
                 string term = GetTbxTermText(tig);
                 if (term.Length > 0 && !tig.ShouldDelete())
                     terms.Add(term);
@@ -69,9 +77,11 @@ namespace TELTATRO.XmlKit {
         /// leaving out the excluded languages (null items are ignored) and langSets marked for
         /// deletion.
         /// </summary>
-        public static string ToTbxTermEntrySummary(this XmlNode termEntry, XmlLanguage[] excluded) {
+        public static string ToTbxTermEntrySummary(this XmlNode termEntry, XmlLanguage[] excluded)
+        {
             var summary = new StringBuilder();
-            foreach (XmlNode langSet in termEntry.LookupChildren("langSet")) {
+            foreach (XmlNode langSet in termEntry.LookupChildren("langSet"))
+            {
                 if (langSet.ShouldDelete())
                     continue;
                 string code = langSet.GetAttributeString("xml:lang", string.Empty);
@@ -87,9 +97,12 @@ namespace TELTATRO.XmlKit {
             return summary.ToString();
         }
 
-        static bool IsExcluded(string code, XmlLanguage[] excluded) {
-            if (excluded != null) {
-                foreach (XmlLanguage language in excluded) {
+        static bool IsExcluded(string code, XmlLanguage[] excluded)
+        {
+            if (excluded != null)
+            {
+                foreach (XmlLanguage language in excluded)
+                {
                     if (language != null && string.Equals(language.Code, code, StringComparison.OrdinalIgnoreCase))
                         return true;
                 }
@@ -100,7 +113,8 @@ namespace TELTATRO.XmlKit {
         /// <summary>
         /// The target of the node's cross reference (ref type="crossReference"), or null.
         /// </summary>
-        public static string GetTbxReferenceTarget(this XmlNode node) {
+        public static string GetTbxReferenceTarget(this XmlNode node)
+        {
             XmlNode reference = GetField(node, "ref", "crossReference");
             return reference == null ? null : reference.GetAttributeString("target", null);
         }
@@ -108,9 +122,11 @@ namespace TELTATRO.XmlKit {
         /// <summary>
         /// Points the node's cross reference at target; null removes the reference.
         /// </summary>
-        public static void SetTbxReferenceTarget(this XmlNode node, string target) {
+        public static void SetTbxReferenceTarget(this XmlNode node, string target)
+        {
             XmlNode reference = GetField(node, "ref", "crossReference");
-            if (target == null) {
+            if (target == null)
+            {
                 if (reference != null)
                     reference.RemoveNode();
                 return;
@@ -123,14 +139,16 @@ namespace TELTATRO.XmlKit {
         /// <summary>
         /// Records when the node was last changed (transacGrp with transac "modification").
         /// </summary>
-        public static void SetTbxEditDate(this XmlNode node, DateTime date) {
+        public static void SetTbxEditDate(this XmlNode node, DateTime date)
+        {
             SetTransaction(node, "modification", date);
         }
 
         /// <summary>
         /// Records when the node was made (transacGrp with transac "origination").
         /// </summary>
-        public static void SetTbxCreationDate(this XmlNode node, DateTime date) {
+        public static void SetTbxCreationDate(this XmlNode node, DateTime date)
+        {
             SetTransaction(node, "origination", date);
         }
 
@@ -141,7 +159,8 @@ namespace TELTATRO.XmlKit {
         /// <summary>
         /// The text of the tig's term element.
         /// </summary>
-        public static string GetTbxTermText(this XmlNode tig) {
+        public static string GetTbxTermText(this XmlNode tig)
+        {
             XmlNode term = tig.LookupChild("term");
             return term == null ? string.Empty : term.InnerText;
         }
@@ -149,7 +168,8 @@ namespace TELTATRO.XmlKit {
         /// <summary>
         /// Sets the text of the tig's term element, which is always kept (empty when text is null).
         /// </summary>
-        public static void SetTbxTermText(this XmlNode tig, string text) {
+        public static void SetTbxTermText(this XmlNode tig, string text)
+        {
             XmlNode term = tig.LookupChild("term");
             if (term == null)
                 term = Insert(tig, tig.OwnerDocument.CreateElement("term"));
@@ -193,22 +213,27 @@ namespace TELTATRO.XmlKit {
         /// <summary>
         /// The first child element named element with the given type attribute, or null.
         /// </summary>
-        static XmlNode GetField(XmlNode node, string element, string type) {
-            foreach (XmlNode child in node.ChildNodes) {
+        static XmlNode GetField(XmlNode node, string element, string type)
+        {
+            foreach (XmlNode child in node.ChildNodes)
+            {
                 if (child.Name == element && child.GetAttributeString("type", null) == type)
                     return child;
             }
             return null;
         }
 
-        static string GetFieldText(XmlNode node, string element, string type) {
+        static string GetFieldText(XmlNode node, string element, string type)
+        {
             XmlNode field = GetField(node, element, type);
             return field == null ? string.Empty : field.InnerText;
         }
 
-        static void SetField(XmlNode node, string element, string type, string value) {
+        static void SetField(XmlNode node, string element, string type, string value)
+        {
             XmlNode field = GetField(node, element, type);
-            if (string.IsNullOrEmpty(value)) {
+            if (string.IsNullOrEmpty(value))
+            {
                 if (field != null)
                     field.RemoveNode();
                 return;
@@ -218,22 +243,27 @@ namespace TELTATRO.XmlKit {
             field.InnerText = value;
         }
 
-        static XmlNode AddField(XmlNode node, string element, string type) {
+        static XmlNode AddField(XmlNode node, string element, string type)
+        {
             XmlElement field = node.OwnerDocument.CreateElement(element);
             field.SetAttribute("type", type);
             return Insert(node, field);
         }
 
-        static void SetTransaction(XmlNode node, string transaction, DateTime date) {
+        static void SetTransaction(XmlNode node, string transaction, DateTime date)
+        {
             XmlNode group = null;
-            foreach (XmlNode g in node.LookupChildren("transacGrp")) {
+            foreach (XmlNode g in node.LookupChildren("transacGrp"))
+            {
                 XmlNode transac = GetField(g, "transac", "transactionType");
-                if (transac != null && transac.InnerText == transaction) {
+                if (transac != null && transac.InnerText == transaction)
+                {
                     group = g;
                     break;
                 }
             }
-            if (group == null) {
+            if (group == null)
+            {
                 group = Insert(node, node.OwnerDocument.CreateElement("transacGrp"));
                 XmlNode transac = group.AddChild("transac");
                 transac.SetAttributeString("type", "transactionType");
@@ -246,16 +276,20 @@ namespace TELTATRO.XmlKit {
         /// Adds child where TBX wants it: term first, termNotes after the term, other fields
         /// before the first nested langSet or tig, else at the end.
         /// </summary>
-        static XmlNode Insert(XmlNode node, XmlNode child) {
+        static XmlNode Insert(XmlNode node, XmlNode child)
+        {
             XmlNode after = null;
-            if (child.Name == "term" || child.Name == "termNote") {
-                foreach (XmlNode c in node.ChildNodes) {
+            if (child.Name == "term" || child.Name == "termNote")
+            {
+                foreach (XmlNode c in node.ChildNodes)
+                {
                     if (c.Name == "term" || (child.Name == "termNote" && c.Name == "termNote"))
                         after = c;
                 }
                 return after == null ? node.PrependChild(child) : node.InsertAfter(child, after);
             }
-            foreach (XmlNode c in node.ChildNodes) {
+            foreach (XmlNode c in node.ChildNodes)
+            {
                 if (c.Name == "langSet" || c.Name == "tig" || c.Name == "ntig")
                     return node.InsertBefore(child, c);
             }

@@ -2,23 +2,27 @@ using System.IO;
 using System.Xml;
 using TELTATRO.CoreKit;
 
-namespace TELTATRO.XmlKit {
+namespace TELTATRO.XmlKit
+{
     /// <summary>
     /// Helpers on whole XML documents and files.
     /// </summary>
-    public static class XmlDocumentWrapper {
+    public static class XmlDocumentWrapper
+    {
         const string UrlListElement = "UrlList";
         const string UrlElement = "Url";
 
         /// <summary>
         /// True for an .xml file or a file that starts with an XML declaration.
         /// </summary>
-        public static bool IsXmlFile(IUrl url) {
+        public static bool IsXmlFile(IUrl url)
+        {
             if (url.HasExtensionIn("xml"))
                 return true;
             if (!url.DoesFileExist())
                 return false;
-            using (StreamReader reader = new StreamReader(url.ToFileSystemPath(), true)) {
+            using (StreamReader reader = new StreamReader(url.ToFileSystemPath(), true))
+            {
                 char[] start = new char[5];
                 return reader.ReadBlock(start, 0, start.Length) == start.Length && new string(start) == "<?xml";
             }
@@ -28,7 +32,8 @@ namespace TELTATRO.XmlKit {
         /// Loads url into document without reading its document type declaration; throws
         /// XmlException when url is not well-formed XML.
         /// </summary>
-        public static void LoadWithoutDocType(XmlDocument document, IUrl url) {
+        public static void LoadWithoutDocType(XmlDocument document, IUrl url)
+        {
             XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null };
             using (XmlReader reader = XmlReader.Create(url.ToFileSystemPath(), settings))
                 document.Load(reader);
@@ -37,8 +42,10 @@ namespace TELTATRO.XmlKit {
         /// <summary>
         /// Xml for a well-formed XML document, else Other.
         /// </summary>
-        public static KnownXmlFileType GetFileType(IUrl url) {
-            try {
+        public static KnownXmlFileType GetFileType(IUrl url)
+        {
+            try
+            {
                 XmlDocument document = new XmlDocument();
                 LoadWithoutDocType(document, url);
                 if (document.DocumentElement != null && document.DocumentElement.LocalName == "html")
@@ -47,10 +54,12 @@ namespace TELTATRO.XmlKit {
                     return KnownXmlFileType.OfficeDocumentXml;
                 return KnownXmlFileType.Xml;
             }
-            catch (XmlException) {
+            catch (XmlException)
+            {
                 return KnownXmlFileType.Other;
             }
-            catch (IOException) {
+            catch (IOException)
+            {
                 return KnownXmlFileType.Other;
             }
         }
@@ -59,11 +68,13 @@ namespace TELTATRO.XmlKit {
         /// Reads a list of locations written by SaveUrlList: each Url element below the root
         /// holds one location's full text.
         /// </summary>
-        public static UrlList LoadUrlList(IUrl file) {
+        public static UrlList LoadUrlList(IUrl file)
+        {
             var doc = new XmlDocument();
             doc.Load(file.ToFileSystemPath());
             var list = new UrlList();
-            foreach (XmlNode node in doc.DocumentElement.LookupChildren(UrlElement)) {
+            foreach (XmlNode node in doc.DocumentElement.LookupChildren(UrlElement))
+            {
                 string text = node.InnerText.Trim();
                 if (text.Length > 0)
                     list.Add(new Url(text));
@@ -75,7 +86,8 @@ namespace TELTATRO.XmlKit {
         /// Writes list to file as &lt;UrlList&gt;&lt;Url&gt;location&lt;/Url&gt;...&lt;/UrlList&gt;,
         /// making the folder when needed.
         /// </summary>
-        public static void SaveUrlList(UrlList list, IUrl file) {
+        public static void SaveUrlList(UrlList list, IUrl file)
+        {
             var doc = new XmlDocument();
             doc.AppendChild(doc.CreateXmlDeclaration("1.0", "utf-8", null));
             XmlNode root = doc.AppendChild(doc.CreateElement(UrlListElement));

@@ -1,25 +1,29 @@
 using System.Collections.Generic;
 using System.Globalization;
 
-namespace TELTATRO.XmlKit {
+namespace TELTATRO.XmlKit
+{
     /// <summary>
     /// A language as written in xml:lang: an ISO 639 code with an optional region ("en", "de-DE"),
     /// its English name and its writing direction.
     /// </summary>
-    public class XmlLanguage {
+    public class XmlLanguage
+    {
         readonly string mCode;
         readonly string mLanguage;
         readonly bool mIsRightToLeft;
         IList<XmlLanguageDictionary> mSSCEDictionaries;
 
-        internal XmlLanguage(string code, string language, bool isRightToLeft) {
+        internal XmlLanguage(string code, string language, bool isRightToLeft)
+        {
             mCode = code;
             mLanguage = language;
             mIsRightToLeft = isRightToLeft;
         }
 
         internal XmlLanguage(CultureInfo culture)
-            : this(culture.Name, culture.EnglishName, culture.TextInfo.IsRightToLeft) {
+            : this(culture.Name, culture.EnglishName, culture.TextInfo.IsRightToLeft)
+        {
         }
 
         /// <summary>

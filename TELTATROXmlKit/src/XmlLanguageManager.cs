@@ -3,20 +3,25 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 
-namespace TELTATRO.XmlKit {
+namespace TELTATRO.XmlKit
+{
     /// <summary>
     /// The languages the program knows, made from the cultures of the runtime: a "none" entry
     /// first, then every culture by English name. Codes are looked up ignoring case.
     /// </summary>
-    public class XmlLanguageManager : IEnumerable<XmlLanguage> {
+    public class XmlLanguageManager : IEnumerable<XmlLanguage>
+    {
         readonly List<XmlLanguage> mLanguages = new List<XmlLanguage>();
         readonly Dictionary<string, XmlLanguage> mByCode =
             new Dictionary<string, XmlLanguage>(StringComparer.OrdinalIgnoreCase);
 
-        XmlLanguageManager() {
+        XmlLanguageManager()
+        {
             var cultures = new List<XmlLanguage>();
-            foreach (CultureInfo culture in CultureInfo.GetCultures(CultureTypes.AllCultures)) {
-                if (culture.Name.Length > 0 && !mByCode.ContainsKey(culture.Name)) {
+            foreach (CultureInfo culture in CultureInfo.GetCultures(CultureTypes.AllCultures))
+            {
+                if (culture.Name.Length > 0 && !mByCode.ContainsKey(culture.Name))
+                {
                     var language = new XmlLanguage(culture);
                     mByCode.Add(language.Code, language);
                     cultures.Add(language);
@@ -40,8 +45,10 @@ namespace TELTATRO.XmlKit {
         /// <summary>
         /// The language with this code (any case), or null when the code is null or unknown.
         /// </summary>
-        public XmlLanguage this[string code] {
-            get {
+        public XmlLanguage this[string code]
+        {
+            get
+            {
                 XmlLanguage language;
                 if (code == null || !mByCode.TryGetValue(code.Trim(), out language))
                     return null;
@@ -52,7 +59,8 @@ namespace TELTATRO.XmlKit {
         /// <summary>
         /// The English name of the language with this code; the code itself when it is unknown.
         /// </summary>
-        public string GetFullName(string code) {
+        public string GetFullName(string code)
+        {
             XmlLanguage language = this[code];
             return language == null ? code : language.Language;
         }
@@ -62,11 +70,13 @@ namespace TELTATRO.XmlKit {
             return GetFullName(code);
         }
 
-        public IEnumerator<XmlLanguage> GetEnumerator() {
+        public IEnumerator<XmlLanguage> GetEnumerator()
+        {
             return mLanguages.GetEnumerator();
         }
 
-        IEnumerator IEnumerable.GetEnumerator() {
+        IEnumerator IEnumerable.GetEnumerator()
+        {
             return GetEnumerator();
         }
     }

@@ -1,21 +1,25 @@
 using System.Xml;
 
-namespace TELTATRO.XmlKit {
+namespace TELTATRO.XmlKit
+{
     /// <summary>
     /// Makes a new element in a document of its own (as that document's root), for code that has
     /// no document at hand, and fills it from XML text.
     /// </summary>
-    public class XmlNodeCreator {
+    public class XmlNodeCreator
+    {
         readonly XmlNode mNode;
 
-        XmlNodeCreator(XmlNode node) {
+        XmlNodeCreator(XmlNode node)
+        {
             mNode = node;
         }
 
         /// <summary>
         /// A creator holding a new, empty element named elementName.
         /// </summary>
-        public static XmlNodeCreator SafeCreate(string elementName) {
+        public static XmlNodeCreator SafeCreate(string elementName)
+        {
             var doc = new XmlDocument();
             return new XmlNodeCreator(doc.AppendChild(doc.CreateElement(elementName)));
         }
@@ -28,7 +32,8 @@ namespace TELTATRO.XmlKit {
         /// <summary>
         /// Parses xml (one or more nodes) and appends the result to the element.
         /// </summary>
-        public void AppendInnerXml(string xml) {
+        public void AppendInnerXml(string xml)
+        {
             XmlDocumentFragment fragment = mNode.OwnerDocument.CreateDocumentFragment();
             fragment.InnerXml = xml;
             mNode.AppendChild(fragment);

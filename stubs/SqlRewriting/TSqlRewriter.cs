@@ -4,42 +4,55 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-namespace SqlRewriting {
+namespace SqlRewriting
+{
     /// <summary>
     /// Rewrites T-SQL for SQLite: <c>SELECT [DISTINCT] TOP (n) ...</c> to <c>SELECT ... LIMIT n</c>,
     /// <c>LEN(</c> to <c>length(</c>, <c>CONVERT(type,x)</c> to <c>CAST(x AS type)</c> and
     /// <c>@@IDENTITY</c> to <c>last_insert_rowid()</c>. Quoted text and [names] are left alone;
     /// bracketed names and @name parameters are SQLite's too.
     /// </summary>
-    internal static class TSqlRewriter {
+    internal static class TSqlRewriter
+    {
         /// <summary>
         /// The SQLite form of a T-SQL statement.
         /// </summary>
-        public static string ToSqlite(string sql) {
+        public static string ToSqlite(string sql)
+        {
             if (string.IsNullOrEmpty(sql))
                 return sql;
             return MoveTopToLimit(RewriteFunctions(sql));
         }
 
-        private static string RewriteFunctions(string sql) {
+        private static string RewriteFunctions(string sql)
+        {
             var result = new StringBuilder(sql.Length);
             int i = 0;
-            while (i < sql.Length) {
+            while (i < sql.Length)
+            {
                 int end = SkipQuoted(sql, i);
-                if (end > i) {
+                if (end > i)
+                {
                     result.Append(sql, i, end - i);
                     i = end;
-                } else if (IsWordAt(sql, i, "@@IDENTITY")) {
+                }
+                else if (IsWordAt(sql, i, "@@IDENTITY"))
+                {
                     result.Append("last_insert_rowid()");
                     i += "@@IDENTITY".Length;
-                } else if (IsWordAt(sql, i, "LEN") && NextNonSpace(sql, i + 3) == '(') {
+                }
+                else if (IsWordAt(sql, i, "LEN") && NextNonSpace(sql, i + 3) == '(')
+                {
                     result.Append("length");
                     i += 3;
-                } else if (IsWordAt(sql, i, "CONVERT") && NextNonSpace(sql, i + 7) == '(') {
+                }
+                else if (IsWordAt(sql, i, "CONVERT") && NextNonSpace(sql, i + 7) == '(')
+                {
                     int open = sql.IndexOf('(', i + 7);
                     int close = MatchingParen(sql, open);
                     List<string> args = close < 0 ? null : SplitTopLevel(sql.Substring(open + 1, close - open - 1));
-                    if (args == null || args.Count != 2) {
+                    if (args == null || args.Count != 2)
+                    {
                         result.Append("CONVERT");
                         i += 7;
                         continue;
@@ -48,7 +61,9 @@ namespace SqlRewriting {
                     result.Append("CAST(").Append(RewriteFunctions(args[1]).Trim())
                         .Append(" AS ").Append(args[0].Trim()).Append(')');
                     i = close + 1;
-                } else {
+                }
+                else
+                {
                     result.Append(sql[i]);
                     i++;
                 }
@@ -56,15 +71,19 @@ namespace SqlRewriting {
             return result.ToString();
         }
 
-        private static string MoveTopToLimit(string sql) {
+        private static string MoveTopToLimit(string sql)
+        {
             int i = 0;
-            while (i < sql.Length) {
+            while (i < sql.Length)
+            {
                 int end = SkipQuoted(sql, i);
-                if (end > i) {
+                if (end > i)
+                {
                     i = end;
                     continue;
                 }
-                if (!IsWordAt(sql, i, "SELECT")) {
+                if (!IsWordAt(sql, i, "SELECT"))
+                {
                     i++;
                     continue;
                 }
@@ -77,13 +96,16 @@ namespace SqlRewriting {
                 int argStart = SkipSpace(sql, top + 3);
                 int argEnd;
                 string count;
-                if (argStart < sql.Length && sql[argStart] == '(') {
+                if (argStart < sql.Length && sql[argStart] == '(')
+                {
                     argEnd = MatchingParen(sql, argStart);
                     if (argEnd < 0)
                         continue;
                     count = sql.Substring(argStart + 1, argEnd - argStart - 1).Trim();
                     argEnd++;
-                } else {
+                }
+                else
+                {
                     argEnd = argStart;
                     while (argEnd < sql.Length && !char.IsWhiteSpace(sql[argEnd]))
                         argEnd++;
@@ -99,12 +121,15 @@ namespace SqlRewriting {
         /// <summary>
         /// Where the SELECT running at start ends: at the ')' closing its subquery, at ';' or at the end.
         /// </summary>
-        private static int ScopeEnd(string sql, int start) {
+        private static int ScopeEnd(string sql, int start)
+        {
             int depth = 0;
             int i = start;
-            while (i < sql.Length) {
+            while (i < sql.Length)
+            {
                 int end = SkipQuoted(sql, i);
-                if (end > i) {
+                if (end > i)
+                {
                     i = end;
                     continue;
                 }
@@ -120,14 +145,17 @@ namespace SqlRewriting {
             return sql.Length;
         }
 
-        private static List<string> SplitTopLevel(string text) {
+        private static List<string> SplitTopLevel(string text)
+        {
             var parts = new List<string>();
             int depth = 0;
             int from = 0;
             int i = 0;
-            while (i < text.Length) {
+            while (i < text.Length)
+            {
                 int end = SkipQuoted(text, i);
-                if (end > i) {
+                if (end > i)
+                {
                     i = end;
                     continue;
                 }
@@ -136,7 +164,8 @@ namespace SqlRewriting {
                     depth++;
                 else if (c == ')')
                     depth--;
-                else if (c == ',' && depth == 0) {
+                else if (c == ',' && depth == 0)
+                {
                     parts.Add(text.Substring(from, i - from));
                     from = i + 1;
                 }
@@ -149,7 +178,8 @@ namespace SqlRewriting {
         /// <summary>
         /// The index of the ')' matching the '(' at open, or -1.
         /// </summary>
-        private static int MatchingParen(string sql, int open) {
+        private static int MatchingParen(string sql, int open)
+        {
             int close = ScopeEnd(sql, open + 1);
             return close < sql.Length && sql[close] == ')' ? close : -1;
         }
@@ -157,16 +187,20 @@ namespace SqlRewriting {
         /// <summary>
         /// The index after a 'string', [name] or "name" starting at i; i itself when none starts there.
         /// </summary>
-        private static int SkipQuoted(string sql, int i) {
+        private static int SkipQuoted(string sql, int i)
+        {
             char open = sql[i];
             char close = open == '[' ? ']' : open;
             if (open != '\'' && open != '[' && open != '"')
                 return i;
             int j = i + 1;
-            while (j < sql.Length) {
-                if (sql[j] == close) {
+            while (j < sql.Length)
+            {
+                if (sql[j] == close)
+                {
                     // A doubled closing character stands for itself.
-                    if (j + 1 < sql.Length && sql[j + 1] == close) {
+                    if (j + 1 < sql.Length && sql[j + 1] == close)
+                    {
                         j += 2;
                         continue;
                     }
@@ -177,7 +211,8 @@ namespace SqlRewriting {
             return sql.Length;
         }
 
-        private static bool IsWordAt(string sql, int i, string word) {
+        private static bool IsWordAt(string sql, int i, string word)
+        {
             if (i + word.Length > sql.Length || string.Compare(sql, i, word, 0, word.Length, StringComparison.OrdinalIgnoreCase) != 0)
                 return false;
             if (i > 0 && IsNameChar(sql[i - 1]))
@@ -185,17 +220,20 @@ namespace SqlRewriting {
             return i + word.Length == sql.Length || !IsNameChar(sql[i + word.Length]);
         }
 
-        private static bool IsNameChar(char c) {
+        private static bool IsNameChar(char c)
+        {
             return char.IsLetterOrDigit(c) || c == '_' || c == '@' || c == '$' || c == '#';
         }
 
-        private static int SkipSpace(string sql, int i) {
+        private static int SkipSpace(string sql, int i)
+        {
             while (i < sql.Length && char.IsWhiteSpace(sql[i]))
                 i++;
             return i;
         }
 
-        private static char NextNonSpace(string sql, int i) {
+        private static char NextNonSpace(string sql, int i)
+        {
             i = SkipSpace(sql, i);
             return i < sql.Length ? sql[i] : '\0';
         }

@@ -8,11 +8,13 @@ using System.Data.Common;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
-namespace SqlServerStandIn {
+namespace SqlServerStandIn
+{
     /// <summary>
     /// A command on a StandInConnection.
     /// </summary>
-    public sealed class StandInCommand : DbCommand {
+    public sealed class StandInCommand : DbCommand
+    {
         const string Name = @"(?<name>\[(?:[^\]]|\]\])+\]|[A-Za-z_][\w@$#]*)";
         const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.CultureInvariant;
         static readonly Regex smCreateDatabase = new Regex(@"^\s*CREATE\s+DATABASE\s+" + Name + @"\s*;?\s*$", Options);
@@ -28,86 +30,102 @@ namespace SqlServerStandIn {
         /// <summary>
         /// The T-SQL text as given.
         /// </summary>
-        public override string CommandText {
+        public override string CommandText
+        {
             get { return mCommandText; }
             set { mCommandText = value ?? string.Empty; }
         }
 
-        public override int CommandTimeout {
+        public override int CommandTimeout
+        {
             get { return mInner.CommandTimeout; }
             set { mInner.CommandTimeout = value; }
         }
 
-        public override CommandType CommandType {
+        public override CommandType CommandType
+        {
             get { return mInner.CommandType; }
             set { mInner.CommandType = value; }
         }
 
-        public override bool DesignTimeVisible {
+        public override bool DesignTimeVisible
+        {
             get { return mInner.DesignTimeVisible; }
             set { mInner.DesignTimeVisible = value; }
         }
 
-        public override UpdateRowSource UpdatedRowSource {
+        public override UpdateRowSource UpdatedRowSource
+        {
             get { return mInner.UpdatedRowSource; }
             set { mInner.UpdatedRowSource = value; }
         }
 
-        protected override DbConnection DbConnection {
+        protected override DbConnection DbConnection
+        {
             get { return mConnection; }
             set { mConnection = (StandInConnection)value; }
         }
 
-        protected override DbTransaction DbTransaction {
+        protected override DbTransaction DbTransaction
+        {
             get { return mTransaction; }
             set { mTransaction = (StandInTransaction)value; }
         }
 
-        protected override DbParameterCollection DbParameterCollection {
+        protected override DbParameterCollection DbParameterCollection
+        {
             get { return mInner.Parameters; }
         }
 
-        protected override DbParameter CreateDbParameter() {
+        protected override DbParameter CreateDbParameter()
+        {
             return mInner.CreateParameter();
         }
 
-        public override void Cancel() {
+        public override void Cancel()
+        {
             mInner.Cancel();
         }
 
-        public override void Prepare() {
+        public override void Prepare()
+        {
             Prepared().Prepare();
         }
 
-        public override int ExecuteNonQuery() {
+        public override int ExecuteNonQuery()
+        {
             object result;
             if (RunServerStatement(out result))
                 return -1;
             return Prepared().ExecuteNonQuery();
         }
 
-        public override object ExecuteScalar() {
+        public override object ExecuteScalar()
+        {
             object result;
             if (RunServerStatement(out result))
                 return result;
             return Prepared().ExecuteScalar();
         }
 
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) {
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+        {
             return Prepared().ExecuteReader(behavior);
         }
 
         /// <summary>
         /// The SQLite command for the current database, holding the SQLite form of the text.
         /// </summary>
-        SqliteCommand Prepared() {
+        SqliteCommand Prepared()
+        {
             mInner.Connection = OpenConnection().RequireDatabase();
             mInner.Transaction = mTransaction == null ? null : mTransaction.Inner;
             mInner.CommandText = TSqlScriptRewriter.ToSqlite(mCommandText);
             return mInner;
         }
 
-        StandInConnection OpenConnection() {
+        StandInConnection OpenConnection()
+        {
             if (mConnection == null)
                 throw new InvalidOperationException("The command has no connection.");
             return mConnection;
@@ -116,45 +134,59 @@ namespace SqlServerStandIn {
         /// <summary>
         /// Runs the text when it is a server statement; result is the statement's one value, or null.
         /// </summary>
-        bool RunServerStatement(out object result) {
+        bool RunServerStatement(out object result)
+        {
             result = null;
             Match match;
-            if ((match = smCreateDatabase.Match(mCommandText)).Success) {
+            if ((match = smCreateDatabase.Match(mCommandText)).Success)
+            {
                 StandInDataFolder.CreateDatabase(OpenConnection().InstanceFolder, Unquote(match.Groups["name"].Value));
-            } else if ((match = smDropDatabase.Match(mCommandText)).Success) {
+            }
+            else if ((match = smDropDatabase.Match(mCommandText)).Success)
+            {
                 string database = Unquote(match.Groups["name"].Value);
                 RefuseCurrentDatabase(database, "drop");
                 StandInDataFolder.DropDatabase(OpenConnection().InstanceFolder, database);
-            } else if ((match = smCountDatabases.Match(mCommandText)).Success) {
+            }
+            else if ((match = smCountDatabases.Match(mCommandText)).Success)
+            {
                 string database = Convert.ToString(ParameterValue(match.Groups["param"].Value));
                 result = StandInDataFolder.DatabaseExists(OpenConnection().InstanceFolder, database) ? 1 : 0;
-            } else if ((match = smDetachDatabase.Match(mCommandText)).Success) {
+            }
+            else if ((match = smDetachDatabase.Match(mCommandText)).Success)
+            {
                 string database = Convert.ToString(ParameterValue(match.Groups["param"].Value));
                 RefuseCurrentDatabase(database, "detach");
                 StandInDataFolder.DetachDatabase(OpenConnection().InstanceFolder, database);
-            } else {
+            }
+            else
+            {
                 return false;
             }
             return true;
         }
 
-        void RefuseCurrentDatabase(string database, string action) {
+        void RefuseCurrentDatabase(string database, string action)
+        {
             if (string.Equals(OpenConnection().Database, database, StringComparison.OrdinalIgnoreCase))
                 throw new StandInException(string.Format("Cannot {0} database \"{1}\" because it is currently in use.", action, database));
         }
 
-        object ParameterValue(string name) {
+        object ParameterValue(string name)
+        {
             foreach (DbParameter parameter in mInner.Parameters)
                 if (string.Equals(parameter.ParameterName.TrimStart('@'), name.TrimStart('@'), StringComparison.OrdinalIgnoreCase))
                     return parameter.Value;
             throw new StandInException(string.Format("Must declare the scalar variable \"{0}\".", name));
         }
 
-        static string Unquote(string name) {
+        static string Unquote(string name)
+        {
             return name.StartsWith("[") ? name.Substring(1, name.Length - 2).Replace("]]", "]") : name;
         }
 
-        protected override void Dispose(bool disposing) {
+        protected override void Dispose(bool disposing)
+        {
             if (disposing)
                 mInner.Dispose();
             base.Dispose(disposing);

@@ -6,11 +6,13 @@ using System.Data;
 using System.Data.Common;
 using Mono.Data.Sqlite;
 
-namespace SqlServerStandIn {
+namespace SqlServerStandIn
+{
     /// <summary>
     /// A connection given as "Data Source=HOST\INSTANCE[;Initial Catalog=DB][;Integrated Security=True|User ID=..;Password=..]".
     /// </summary>
-    public sealed class StandInConnection : DbConnection {
+    public sealed class StandInConnection : DbConnection
+    {
         const string MasterDatabase = "master";
 
         string mConnectionString = string.Empty;
@@ -20,9 +22,11 @@ namespace SqlServerStandIn {
         string mDatabase;
         SqliteConnection mInner;
 
-        public override string ConnectionString {
+        public override string ConnectionString
+        {
             get { return mConnectionString; }
-            set {
+            set
+            {
                 if (mInstanceFolder != null)
                     throw new InvalidOperationException("The connection is open.");
                 var builder = new DbConnectionStringBuilder();
@@ -34,54 +38,68 @@ namespace SqlServerStandIn {
             }
         }
 
-        public override string Database {
+        public override string Database
+        {
             get { return mDatabase ?? MasterDatabase; }
         }
 
-        public override string DataSource {
+        public override string DataSource
+        {
             get { return mServer; }
         }
 
-        public override string ServerVersion {
+        public override string ServerVersion
+        {
             get { return "SQLite " + SqliteConnection.SQLiteVersion; }
         }
 
-        public override ConnectionState State {
+        public override ConnectionState State
+        {
             get { return mInstanceFolder == null ? ConnectionState.Closed : ConnectionState.Open; }
         }
 
         /// <summary>
         /// The server's folder while open.
         /// </summary>
-        internal string InstanceFolder {
-            get {
+        internal string InstanceFolder
+        {
+            get
+            {
                 if (mInstanceFolder == null)
                     throw new InvalidOperationException("The connection is not open.");
                 return mInstanceFolder;
             }
         }
 
-        public override void Open() {
+        public override void Open()
+        {
             if (mInstanceFolder != null)
                 throw new InvalidOperationException("The connection is already open.");
             mInstanceFolder = StandInDataFolder.InstanceFolder(mServer);
             if (mInitialCatalog == null)
                 return;
-            try {
+            try
+            {
                 ChangeDatabase(mInitialCatalog);
-            } catch (StandInException) {
+            }
+            catch (StandInException)
+            {
                 Close();
                 throw new StandInException(string.Format("Cannot open database \"{0}\" requested by the login. The login failed.", mInitialCatalog));
-            } catch {
+            }
+            catch
+            {
                 Close();
                 throw;
             }
         }
 
-        public override void ChangeDatabase(string databaseName) {
+        public override void ChangeDatabase(string databaseName)
+        {
             string folder = InstanceFolder;
             string file = null;
-            if (!string.Equals(databaseName, MasterDatabase, StringComparison.OrdinalIgnoreCase)) {
+            if (!string.Equals(databaseName, MasterDatabase, StringComparison.OrdinalIgnoreCase))
+            {
                 if (!StandInDataFolder.DatabaseExists(folder, databaseName))
                     throw new StandInException(string.Format("Database '{0}' does not exist. Make sure that the name is entered correctly.", databaseName));
                 file = StandInDataFolder.DatabaseFile(folder, databaseName);
@@ -95,7 +113,8 @@ namespace SqlServerStandIn {
             var inner = new SqliteConnection(builder.ConnectionString);
             inner.Open();
             // SQL Server enforces foreign keys; SQLite does once asked.
-            using (SqliteCommand pragma = inner.CreateCommand()) {
+            using (SqliteCommand pragma = inner.CreateCommand())
+            {
                 pragma.CommandText = "PRAGMA foreign_keys = ON";
                 pragma.ExecuteNonQuery();
             }
@@ -103,19 +122,22 @@ namespace SqlServerStandIn {
             mDatabase = databaseName;
         }
 
-        public override void Close() {
+        public override void Close()
+        {
             CloseInner();
             mInstanceFolder = null;
         }
 
-        void CloseInner() {
+        void CloseInner()
+        {
             if (mInner != null)
                 mInner.Dispose();
             mInner = null;
             mDatabase = null;
         }
 
-        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) {
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
+        {
             // SQLite knows deferred (ReadCommitted) and immediate (Serializable) transactions only.
             IsolationLevel level = isolationLevel == IsolationLevel.Serializable ? IsolationLevel.Serializable : IsolationLevel.ReadCommitted;
             return new StandInTransaction(this, RequireDatabase().BeginTransaction(level));
@@ -124,7 +146,8 @@ namespace SqlServerStandIn {
         /// <summary>
         /// The SQLite connection on the current database; a StandInException in master.
         /// </summary>
-        internal SqliteConnection RequireDatabase() {
+        internal SqliteConnection RequireDatabase()
+        {
             if (mInner != null)
                 return mInner;
             if (mInstanceFolder == null)
@@ -132,13 +155,15 @@ namespace SqlServerStandIn {
             throw new StandInException("The SQL Server stand-in runs only server statements (CREATE/DROP DATABASE, sys.databases, sp_detach_db) in master: choose a database first.");
         }
 
-        protected override DbCommand CreateDbCommand() {
+        protected override DbCommand CreateDbCommand()
+        {
             var command = new StandInCommand();
             command.Connection = this;
             return command;
         }
 
-        protected override void Dispose(bool disposing) {
+        protected override void Dispose(bool disposing)
+        {
             if (disposing)
                 Close();
             base.Dispose(disposing);

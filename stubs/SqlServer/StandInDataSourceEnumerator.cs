@@ -5,12 +5,15 @@ using System.Data.Common;
 using System.Globalization;
 using System.IO;
 
-namespace SqlServerStandIn {
+namespace SqlServerStandIn
+{
     /// <summary>
     /// Enumerates the HOST/INSTANCE folders of the data folder; none when the setting is not there.
     /// </summary>
-    public sealed class StandInDataSourceEnumerator : DbDataSourceEnumerator {
-        public override DataTable GetDataSources() {
+    public sealed class StandInDataSourceEnumerator : DbDataSourceEnumerator
+    {
+        public override DataTable GetDataSources()
+        {
             var table = new DataTable("SqlDataSources");
             table.Locale = CultureInfo.InvariantCulture;
             table.Columns.Add("ServerName", typeof(string));
@@ -19,7 +22,8 @@ namespace SqlServerStandIn {
             if (root == null || !Directory.Exists(root))
                 return table;
             foreach (string host in Directory.GetDirectories(root))
-                foreach (string instance in Directory.GetDirectories(host)) {
+                foreach (string instance in Directory.GetDirectories(host))
+                {
                     string name = Path.GetFileName(instance);
                     table.Rows.Add(Path.GetFileName(host), name == StandInDataFolder.DefaultInstance ? string.Empty : name);
                 }

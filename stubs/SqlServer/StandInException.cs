@@ -2,12 +2,15 @@
 // one (no such server or database, a database that already exists, a statement it cannot run).
 using System.Data.Common;
 
-namespace SqlServerStandIn {
+namespace SqlServerStandIn
+{
     /// <summary>
     /// An error reported by the stand-in server; SQLite's own errors arrive as Mono.Data.Sqlite.SqliteException.
     /// </summary>
-    public sealed class StandInException : DbException {
-        public StandInException(string message) : base(message) {
+    public sealed class StandInException : DbException
+    {
+        public StandInException(string message) : base(message)
+        {
         }
     }
 }

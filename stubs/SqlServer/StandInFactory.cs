@@ -2,32 +2,39 @@
 // invariant name in <system.data><DbProviderFactories>.
 using System.Data.Common;
 
-namespace SqlServerStandIn {
+namespace SqlServerStandIn
+{
     /// <summary>
     /// Makes stand-in connections, their connection string builders and the local server enumerator.
     /// </summary>
-    public sealed class StandInFactory : DbProviderFactory {
+    public sealed class StandInFactory : DbProviderFactory
+    {
         /// <summary>
         /// The one instance; DbProviderFactories looks for this field.
         /// </summary>
         public static readonly StandInFactory Instance = new StandInFactory();
 
-        StandInFactory() {
+        StandInFactory()
+        {
         }
 
-        public override bool CanCreateDataSourceEnumerator {
+        public override bool CanCreateDataSourceEnumerator
+        {
             get { return true; }
         }
 
-        public override DbConnection CreateConnection() {
+        public override DbConnection CreateConnection()
+        {
             return new StandInConnection();
         }
 
-        public override DbConnectionStringBuilder CreateConnectionStringBuilder() {
+        public override DbConnectionStringBuilder CreateConnectionStringBuilder()
+        {
             return new DbConnectionStringBuilder();
         }
 
-        public override DbDataSourceEnumerator CreateDataSourceEnumerator() {
+        public override DbDataSourceEnumerator CreateDataSourceEnumerator()
+        {
             return new StandInDataSourceEnumerator();
         }
     }

@@ -4,13 +4,15 @@
 using System.Text.RegularExpressions;
 using SqlRewriting;
 
-namespace SqlServerStandIn {
+namespace SqlServerStandIn
+{
     /// <summary>
     /// Rewrites <c>INT IDENTITY(1,1) ... PRIMARY KEY</c> columns to <c>INTEGER ... PRIMARY KEY AUTOINCREMENT</c>,
     /// <c>NVARCHAR(MAX)</c> to the bare type name and <c>SCOPE_IDENTITY()</c> to <c>last_insert_rowid()</c>. Quoted text and [names]
     /// are left alone. NVARCHAR(n), DATETIME, BIT and the like are SQLite type names already.
     /// </summary>
-    internal static class TSqlScriptRewriter {
+    internal static class TSqlScriptRewriter
+    {
         static readonly Regex smForms = new Regex(
             @"(?<quoted>'(?:[^']|'')*'|\[(?:[^\]]|\]\])*\]|""(?:[^""]|"""")*"")" +
             @"|\bINT\s+IDENTITY(?:\s*\(\s*-?\d+\s*,\s*-?\d+\s*\))?(?<constraints>(?:[^,()'\[]|\[(?:[^\]]|\]\])*\])*)" +
@@ -22,13 +24,15 @@ namespace SqlServerStandIn {
         /// <summary>
         /// The SQLite form of a T-SQL statement or batch.
         /// </summary>
-        public static string ToSqlite(string sql) {
+        public static string ToSqlite(string sql)
+        {
             if (string.IsNullOrEmpty(sql))
                 return sql;
             return TSqlRewriter.ToSqlite(smForms.Replace(sql, Rewrite));
         }
 
-        static string Rewrite(Match match) {
+        static string Rewrite(Match match)
+        {
             if (match.Groups["quoted"].Success)
                 return match.Value;
             if (match.Groups["type"].Success)

@@ -5,11 +5,13 @@ using System.Data.Common;
 using Mono.Data.Sqlite;
 using SqlRewriting;
 
-namespace System.Data.SqlServerCe {
+namespace System.Data.SqlServerCe
+{
     /// <summary>
     /// A command on a SqlCeConnection; readers it returns are SqlCeDataReaders.
     /// </summary>
-    public sealed class SqlCeCommand : DbCommand {
+    public sealed class SqlCeCommand : DbCommand
+    {
         private readonly SqliteCommand mInner = new SqliteCommand();
         private string mCommandText = string.Empty;
         private SqlCeConnection mConnection;
@@ -18,79 +20,97 @@ namespace System.Data.SqlServerCe {
         /// <summary>
         /// The T-SQL text as given; SQLite runs its rewritten form.
         /// </summary>
-        public override string CommandText {
+        public override string CommandText
+        {
             get { return mCommandText; }
-            set {
+            set
+            {
                 mCommandText = value ?? string.Empty;
                 mInner.CommandText = TSqlRewriter.ToSqlite(mCommandText);
             }
         }
 
-        public override int CommandTimeout {
+        public override int CommandTimeout
+        {
             get { return mInner.CommandTimeout; }
             set { mInner.CommandTimeout = value; }
         }
 
-        public override CommandType CommandType {
+        public override CommandType CommandType
+        {
             get { return mInner.CommandType; }
             set { mInner.CommandType = value; }
         }
 
-        public override bool DesignTimeVisible {
+        public override bool DesignTimeVisible
+        {
             get { return mInner.DesignTimeVisible; }
             set { mInner.DesignTimeVisible = value; }
         }
 
-        public override UpdateRowSource UpdatedRowSource {
+        public override UpdateRowSource UpdatedRowSource
+        {
             get { return mInner.UpdatedRowSource; }
             set { mInner.UpdatedRowSource = value; }
         }
 
-        protected override DbConnection DbConnection {
+        protected override DbConnection DbConnection
+        {
             get { return mConnection; }
-            set {
+            set
+            {
                 mConnection = (SqlCeConnection)value;
                 mInner.Connection = mConnection == null ? null : mConnection.Inner;
             }
         }
 
-        protected override DbTransaction DbTransaction {
+        protected override DbTransaction DbTransaction
+        {
             get { return mTransaction; }
-            set {
+            set
+            {
                 mTransaction = (SqlCeTransaction)value;
                 mInner.Transaction = mTransaction == null ? null : mTransaction.Inner;
             }
         }
 
-        protected override DbParameterCollection DbParameterCollection {
+        protected override DbParameterCollection DbParameterCollection
+        {
             get { return mInner.Parameters; }
         }
 
-        protected override DbParameter CreateDbParameter() {
+        protected override DbParameter CreateDbParameter()
+        {
             return mInner.CreateParameter();
         }
 
-        public override void Cancel() {
+        public override void Cancel()
+        {
             mInner.Cancel();
         }
 
-        public override void Prepare() {
+        public override void Prepare()
+        {
             mInner.Prepare();
         }
 
-        public override int ExecuteNonQuery() {
+        public override int ExecuteNonQuery()
+        {
             return mInner.ExecuteNonQuery();
         }
 
-        public override object ExecuteScalar() {
+        public override object ExecuteScalar()
+        {
             return mInner.ExecuteScalar();
         }
 
-        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) {
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+        {
             return new SqlCeDataReader(mInner.ExecuteReader(behavior));
         }
 
-        protected override void Dispose(bool disposing) {
+        protected override void Dispose(bool disposing)
+        {
             if (disposing)
                 mInner.Dispose();
             base.Dispose(disposing);

@@ -4,28 +4,34 @@ using System.Data;
 using System.Data.Common;
 using Mono.Data.Sqlite;
 
-namespace System.Data.SqlServerCe {
+namespace System.Data.SqlServerCe
+{
     /// <summary>
     /// A connection to a database file. LINQ to SQL runs in its SQL CE mode on seeing this type name.
     /// </summary>
-    public sealed class SqlCeConnection : DbConnection {
+    public sealed class SqlCeConnection : DbConnection
+    {
         private readonly SqliteConnection mInner = new SqliteConnection();
         private string mConnectionString = string.Empty;
         private string mDataSource = string.Empty;
 
-        public SqlCeConnection() {
+        public SqlCeConnection()
+        {
         }
 
-        public SqlCeConnection(string connectionString) {
+        public SqlCeConnection(string connectionString)
+        {
             ConnectionString = connectionString;
         }
 
         /// <summary>
         /// SQL CE's form, "Data Source=path[;other keys]"; keys other than Data Source are ignored.
         /// </summary>
-        public override string ConnectionString {
+        public override string ConnectionString
+        {
             get { return mConnectionString; }
-            set {
+            set
+            {
                 var builder = new DbConnectionStringBuilder();
                 builder.ConnectionString = value ?? string.Empty;
                 object source;
@@ -39,51 +45,62 @@ namespace System.Data.SqlServerCe {
             }
         }
 
-        public override string Database {
+        public override string Database
+        {
             get { return mInner.Database; }
         }
 
-        public override string DataSource {
+        public override string DataSource
+        {
             get { return mDataSource; }
         }
 
-        public override string ServerVersion {
+        public override string ServerVersion
+        {
             get { return mInner.ServerVersion; }
         }
 
-        public override ConnectionState State {
+        public override ConnectionState State
+        {
             get { return mInner.State; }
         }
 
-        internal SqliteConnection Inner {
+        internal SqliteConnection Inner
+        {
             get { return mInner; }
         }
 
-        public override void ChangeDatabase(string databaseName) {
+        public override void ChangeDatabase(string databaseName)
+        {
             mInner.ChangeDatabase(databaseName);
         }
 
-        public override void Open() {
+        public override void Open()
+        {
             mInner.Open();
         }
 
-        public override void Close() {
+        public override void Close()
+        {
             mInner.Close();
         }
 
-        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel) {
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
+        {
             // SQLite knows deferred (ReadCommitted) and immediate (Serializable) transactions only.
             IsolationLevel level = isolationLevel == IsolationLevel.Serializable ? IsolationLevel.Serializable : IsolationLevel.ReadCommitted;
             return new SqlCeTransaction(this, mInner.BeginTransaction(level));
         }
 
-        protected override DbCommand CreateDbCommand() {
+        protected override DbCommand CreateDbCommand()
+        {
             var command = new SqlCeCommand();
             command.Connection = this;
             return command;
         }
 
-        protected override void Dispose(bool disposing) {
+        protected override void Dispose(bool disposing)
+        {
             if (disposing)
                 mInner.Dispose();
             base.Dispose(disposing);

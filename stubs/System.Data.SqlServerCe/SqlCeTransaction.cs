@@ -4,44 +4,54 @@ using System.Data;
 using System.Data.Common;
 using Mono.Data.Sqlite;
 
-namespace System.Data.SqlServerCe {
+namespace System.Data.SqlServerCe
+{
     /// <summary>
     /// A transaction on a SqlCeConnection.
     /// </summary>
-    public sealed class SqlCeTransaction : DbTransaction {
+    public sealed class SqlCeTransaction : DbTransaction
+    {
         private readonly SqlCeConnection mConnection;
         private readonly SqliteTransaction mInner;
 
-        internal SqlCeTransaction(SqlCeConnection connection, SqliteTransaction inner) {
+        internal SqlCeTransaction(SqlCeConnection connection, SqliteTransaction inner)
+        {
             mConnection = connection;
             mInner = inner;
         }
 
-        public new SqlCeConnection Connection {
+        public new SqlCeConnection Connection
+        {
             get { return mConnection; }
         }
 
-        protected override DbConnection DbConnection {
+        protected override DbConnection DbConnection
+        {
             get { return mConnection; }
         }
 
-        public override IsolationLevel IsolationLevel {
+        public override IsolationLevel IsolationLevel
+        {
             get { return mInner.IsolationLevel; }
         }
 
-        internal SqliteTransaction Inner {
+        internal SqliteTransaction Inner
+        {
             get { return mInner; }
         }
 
-        public override void Commit() {
+        public override void Commit()
+        {
             mInner.Commit();
         }
 
-        public override void Rollback() {
+        public override void Rollback()
+        {
             mInner.Rollback();
         }
 
-        protected override void Dispose(bool disposing) {
+        protected override void Dispose(bool disposing)
+        {
             if (disposing)
                 mInner.Dispose();
             base.Dispose(disposing);

@@ -6,13 +6,15 @@ using System.Linq;
 using System.Xml;
 using TELTATRO.XmlKit;
 
-namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
+namespace TELTATRO.LingoTermbaseKit.DatabaseModel
+{
     /// <summary>
     /// A concept: the terms that name one thing in several languages, with a definition per
     /// language. In TBX it is a termEntry.
     /// </summary>
     [Table(Name = "Concept")]
-    public class Concept {
+    public class Concept
+    {
         [Column(Name = "created_by_id", UpdateCheck = UpdateCheck.Never)]
         int? mCreatedById;
 
@@ -20,7 +22,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         readonly EntitySet<ConceptTerm> mConceptTerms;
         readonly EntitySet<Definition> mDefinitions;
 
-        public Concept() {
+        public Concept()
+        {
             mConceptTerms = new EntitySet<ConceptTerm>(link => link.Concept = this, link => link.Concept = null);
             mDefinitions = new EntitySet<Definition>(definition => definition.Concept = this, definition => definition.Concept = null);
             CreationDate = DateTime.Now;
@@ -41,27 +44,32 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         internal int? CrossReferenceId { get; set; }
 
         [Association(Storage = "mCreatedBy", ThisKey = "mCreatedById", IsForeignKey = true)]
-        internal User CreatedBy {
+        internal User CreatedBy
+        {
             get { return mCreatedBy.Entity; }
-            set {
+            set
+            {
                 mCreatedBy.Entity = value;
                 mCreatedById = value == null ? (int?)null : value.Id;
             }
         }
 
         [Association(Storage = "mConceptTerms", ThisKey = "Id", OtherKey = "mConceptId")]
-        public EntitySet<ConceptTerm> ConceptTerms {
+        public EntitySet<ConceptTerm> ConceptTerms
+        {
             get { return mConceptTerms; }
             set { mConceptTerms.Assign(value); }
         }
 
         [Association(Storage = "mDefinitions", ThisKey = "Id", OtherKey = "mConceptId")]
-        public EntitySet<Definition> Definitions {
+        public EntitySet<Definition> Definitions
+        {
             get { return mDefinitions; }
             set { mDefinitions.Assign(value); }
         }
 
-        public IEnumerable<Term> GetTerms() {
+        public IEnumerable<Term> GetTerms()
+        {
             return ConceptTerms.Select(link => link.Term);
         }
 
@@ -69,7 +77,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// The concept as a TBX termEntry (id "eid" + Id) holding a langSet per language, each
         /// with its definition and a tig per term.
         /// </summary>
-        public XmlNode ToXml() {
+        public XmlNode ToXml()
+        {
             XmlNode entry = XmlNodeCreator.SafeCreate("termEntry").Node;
             entry.SetID(LingoTermbaseDataContext.ConceptIdPrefix + Id);
             LingoTermbaseDataContext.WriteOrigination(entry, CreationDate, CreatedBy);
@@ -86,9 +95,11 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
             return entry;
         }
 
-        static XmlNode LangSet(XmlNode entry, Dictionary<string, XmlNode> langSets, string code) {
+        static XmlNode LangSet(XmlNode entry, Dictionary<string, XmlNode> langSets, string code)
+        {
             XmlNode langSet;
-            if (!langSets.TryGetValue(code, out langSet)) {
+            if (!langSets.TryGetValue(code, out langSet))
+            {
                 langSet = entry.AddChild("langSet");
                 langSet.SetAttributeString("xml:lang", code);
                 langSets.Add(code, langSet);
@@ -96,7 +107,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
             return langSet;
         }
 
-        public override string ToString() {
+        public override string ToString()
+        {
             return string.Join(", ", GetTerms().Select(term => term.Phrase).ToArray());
         }
     }

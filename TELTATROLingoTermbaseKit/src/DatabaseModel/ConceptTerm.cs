@@ -1,12 +1,14 @@
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
 
-namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
+namespace TELTATRO.LingoTermbaseKit.DatabaseModel
+{
     /// <summary>
     /// Links a concept to one of its terms; a term may belong to several concepts.
     /// </summary>
     [Table(Name = "ConceptTerm")]
-    public class ConceptTerm {
+    public class ConceptTerm
+    {
         [Column(Name = "id", IsPrimaryKey = true, IsDbGenerated = true)]
         int mId;
 
@@ -21,18 +23,22 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
 
         /// <summary>Setting it also moves the link between the concepts' ConceptTerms.</summary>
         [Association(Storage = "mConcept", ThisKey = "mConceptId", IsForeignKey = true)]
-        public Concept Concept {
+        public Concept Concept
+        {
             get { return mConcept.Entity; }
-            set {
+            set
+            {
                 Concept previous = mConcept.Entity;
                 if (previous == value && mConcept.HasLoadedOrAssignedValue)
                     return;
-                if (previous != null) {
+                if (previous != null)
+                {
                     mConcept.Entity = null;
                     previous.ConceptTerms.Remove(this);
                 }
                 mConcept.Entity = value;
-                if (value != null) {
+                if (value != null)
+                {
                     value.ConceptTerms.Add(this);
                     mConceptId = value.Id;
                 }
@@ -41,18 +47,22 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
 
         /// <summary>Setting it also moves the link between the terms' ConceptTerms.</summary>
         [Association(Storage = "mTerm", ThisKey = "mTermId", IsForeignKey = true)]
-        public Term Term {
+        public Term Term
+        {
             get { return mTerm.Entity; }
-            set {
+            set
+            {
                 Term previous = mTerm.Entity;
                 if (previous == value && mTerm.HasLoadedOrAssignedValue)
                     return;
-                if (previous != null) {
+                if (previous != null)
+                {
                     mTerm.Entity = null;
                     previous.ConceptTerms.Remove(this);
                 }
                 mTerm.Entity = value;
-                if (value != null) {
+                if (value != null)
+                {
                     value.ConceptTerms.Add(this);
                     mTermId = value.Id;
                 }

@@ -1,12 +1,14 @@
 using System.Data.Linq;
 using System.Data.Linq.Mapping;
 
-namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
+namespace TELTATRO.LingoTermbaseKit.DatabaseModel
+{
     /// <summary>
     /// A concept's definition in one language (TBX descrip type="definition" of a langSet).
     /// </summary>
     [Table(Name = "Definition")]
-    public class Definition {
+    public class Definition
+    {
         [Column(Name = "id", IsPrimaryKey = true, IsDbGenerated = true)]
         int mId;
 
@@ -23,9 +25,11 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         public string Text { get; set; }
 
         [Association(Storage = "mLanguage", ThisKey = "mLanguageId", IsForeignKey = true)]
-        public Language Language {
+        public Language Language
+        {
             get { return mLanguage.Entity; }
-            set {
+            set
+            {
                 mLanguage.Entity = value;
                 mLanguageId = value == null ? 0 : value.Id;
             }
@@ -33,18 +37,22 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
 
         /// <summary>Setting it also moves the definition between the concepts' Definitions.</summary>
         [Association(Storage = "mConcept", ThisKey = "mConceptId", IsForeignKey = true)]
-        internal Concept Concept {
+        internal Concept Concept
+        {
             get { return mConcept.Entity; }
-            set {
+            set
+            {
                 Concept previous = mConcept.Entity;
                 if (previous == value && mConcept.HasLoadedOrAssignedValue)
                     return;
-                if (previous != null) {
+                if (previous != null)
+                {
                     mConcept.Entity = null;
                     previous.Definitions.Remove(this);
                 }
                 mConcept.Entity = value;
-                if (value != null) {
+                if (value != null)
+                {
                     value.Definitions.Add(this);
                     mConceptId = value.Id;
                 }

@@ -1,11 +1,13 @@
 using System.Data.Linq.Mapping;
 
-namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
+namespace TELTATRO.LingoTermbaseKit.DatabaseModel
+{
     /// <summary>
     /// A grammatical gender (TBX-Basic termNote grammaticalGender).
     /// </summary>
     [Table(Name = "Gender")]
-    public class Gender {
+    public class Gender
+    {
         [Column(Name = "id", IsPrimaryKey = true)]
         public int Id { get; set; }
 

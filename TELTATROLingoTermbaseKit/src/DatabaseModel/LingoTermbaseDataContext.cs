@@ -10,14 +10,16 @@ using TELTATRO.CoreKit;
 using TELTATRO.LinqKit;
 using TELTATRO.XmlKit;
 
-namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
+namespace TELTATRO.LingoTermbaseKit.DatabaseModel
+{
     /// <summary>
     /// The tables of a termbase file and the conversions between its rows and TBX: termEntry
     /// (concept, id "eid" + row id), langSet, tig (term, "tid" + row id), refObject (user,
     /// "usr" + row id). Ids that start with "new" name rows still to be inserted. Changes are
     /// queued until SubmitChanges.
     /// </summary>
-    public class LingoTermbaseDataContext : SharedDataContext {
+    public class LingoTermbaseDataContext : SharedDataContext
+    {
         internal const string ConceptIdPrefix = "eid";
         internal const string TermIdPrefix = "tid";
         internal const string UserIdPrefix = "usr";
@@ -30,7 +32,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         readonly List<Action> mReferencesToNewRows = new List<Action>();
 
         public LingoTermbaseDataContext(IDbConnection connection)
-            : base(connection) {
+            : base(connection)
+        {
         }
 
         public Table<Concept> Concepts { get { return GetTable<Concept>(); } }
@@ -56,7 +59,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// <summary>Errors since ResetCounts (entries or terms left out).</summary>
         public int ExceptionCount { get; private set; }
 
-        public void ResetCounts() {
+        public void ResetCounts()
+        {
             WarningCount = 0;
             ExceptionCount = 0;
         }
@@ -64,21 +68,25 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         #region rows found or made by name
 
         /// <summary>The language with this xml:lang code (any case), queued for insertion when new.</summary>
-        public Language AcquireLanguage(string code) {
+        public Language AcquireLanguage(string code)
+        {
             return Acquire(Languages, mNewLanguages, code, l => l.Code == code, l => l.Id, () => new Language { Code = code });
         }
 
         /// <summary>The customer with this name, queued for insertion when new; null for an empty name.</summary>
-        public Customer AcquireCustomer(string name) {
+        public Customer AcquireCustomer(string name)
+        {
             return Acquire(Customers, mNewCustomers, name, c => c.Name == name, c => c.Id, () => new Customer { Name = name });
         }
 
         /// <summary>The project with this name, queued for insertion when new; null for an empty name.</summary>
-        public Project AcquireProject(string name) {
+        public Project AcquireProject(string name)
+        {
             return Acquire(Projects, mNewProjects, name, p => p.Name == name, p => p.Id, () => new Project { Name = name });
         }
 
-        static T Acquire<T>(Table<T> table, Dictionary<string, T> queued, string key, Expression<Func<T, bool>> match, Func<T, int> id, Func<T> create) where T : class {
+        static T Acquire<T>(Table<T> table, Dictionary<string, T> queued, string key, Expression<Func<T, bool>> match, Func<T, int> id, Func<T> create) where T : class
+        {
             if (string.IsNullOrEmpty(key))
                 return null;
             T row;
@@ -86,7 +94,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
             if (queued.TryGetValue(key, out row) && id(row) == 0)
                 return row;
             row = table.FirstOrDefault(match);
-            if (row == null) {
+            if (row == null)
+            {
                 row = create();
                 table.InsertOnSubmit(row);
                 queued[key] = row;
@@ -104,13 +113,15 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// termResolver, which is called with the concept, the entry id and each tig id). Tigs
         /// and langSets marked Deleted are skipped. Gives null for a null node.
         /// </summary>
-        public Concept ConceptFromXml(XmlNode termEntry, Func<string, User> userResolver, Func<object, string, string, Term> termResolver, Func<object, string, string, Concept> conceptResolver) {
+        public Concept ConceptFromXml(XmlNode termEntry, Func<string, User> userResolver, Func<object, string, string, Term> termResolver, Func<object, string, string, Concept> conceptResolver)
+        {
             if (termEntry == null)
                 return null;
             string id = termEntry.GetID();
             int rowId = RowId(id, ConceptIdPrefix);
             Concept concept = rowId < 0 ? null : Concepts.SingleOrDefault(c => c.Id == rowId);
-            if (concept == null) {
+            if (concept == null)
+            {
                 concept = new Concept();
                 Concepts.InsertOnSubmit(concept);
             }
@@ -118,7 +129,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
             // an entry referring back to it finds it instead of building it again.
             string target = termEntry.GetTbxReferenceTarget();
             concept.CrossReferenceId = null;
-            if (!string.IsNullOrEmpty(target)) {
+            if (!string.IsNullOrEmpty(target))
+            {
                 Concept other = conceptResolver(concept, id, target);
                 int targetRow = RowId(target, ConceptIdPrefix);
                 if (other != null)
@@ -135,11 +147,13 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
                 concept.CreatedBy = creator;
 
             var codes = new List<string>();
-            foreach (XmlNode langSet in termEntry.LookupChildren("langSet")) {
+            foreach (XmlNode langSet in termEntry.LookupChildren("langSet"))
+            {
                 if (langSet.ShouldDelete())
                     continue;
                 string code = langSet.GetAttributeString("xml:lang", null);
-                if (string.IsNullOrEmpty(code)) {
+                if (string.IsNullOrEmpty(code))
+                {
                     Error("Entry {0}: a langSet without xml:lang is left out", id);
                     continue;
                 }
@@ -148,7 +162,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
                 string text;
                 langSet.GetTbxDefinition().TryGetValue("Definition", out text);
                 SetDefinition(concept, language, text);
-                foreach (XmlNode tig in langSet.LookupChildren("tig")) {
+                foreach (XmlNode tig in langSet.LookupChildren("tig"))
+                {
                     if (tig.ShouldDelete())
                         continue;
                     string tigId = tig.GetID();
@@ -159,7 +174,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
                         ConceptTerms.InsertOnSubmit(new ConceptTerm { Concept = concept, Term = term });
                 }
             }
-            foreach (Definition definition in concept.Definitions.ToList()) {
+            foreach (Definition definition in concept.Definitions.ToList())
+            {
                 if (!codes.Contains(definition.Language.Code, StringComparer.OrdinalIgnoreCase))
                     RemoveDefinition(definition);
             }
@@ -172,18 +188,21 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// built through termResolver. Gives null, counting an error, for a tig without language
         /// or term text.
         /// </summary>
-        public Term TermFromXml(XmlNode tig, Language language, Func<string, User> userResolver, Func<object, string, string, Term> termResolver, Func<object, string, string, Concept> conceptResolver) {
+        public Term TermFromXml(XmlNode tig, Language language, Func<string, User> userResolver, Func<object, string, string, Term> termResolver, Func<object, string, string, Concept> conceptResolver)
+        {
             if (tig == null)
                 return null;
             string id = tig.GetID();
             string phrase = tig.GetTbxTermText().Trim();
-            if (language == null || phrase.Length == 0) {
+            if (language == null || phrase.Length == 0)
+            {
                 Error("Term {0} \"{1}\" is left out: it has no {2}", id, phrase, language == null ? "language" : "text");
                 return null;
             }
             int rowId = RowId(id, TermIdPrefix);
             Term term = rowId < 0 ? null : Terms.SingleOrDefault(t => t.Id == rowId);
-            if (term == null) {
+            if (term == null)
+            {
                 term = new Term();
                 Terms.InsertOnSubmit(term);
             }
@@ -206,7 +225,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
 
             string target = tig.GetTbxReferenceTarget();
             term.CrossReferenceId = null;
-            if (!string.IsNullOrEmpty(target)) {
+            if (!string.IsNullOrEmpty(target))
+            {
                 Term other = termResolver(term, id, target);
                 int targetRow = RowId(target, TermIdPrefix);
                 if (other != null)
@@ -223,12 +243,14 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// Updates the user a refObject names (or queues a new one); the name is its item of type
         /// "fn".
         /// </summary>
-        public User UserFromXml(XmlNode refObject) {
+        public User UserFromXml(XmlNode refObject)
+        {
             if (refObject == null)
                 return null;
             int rowId = RowId(refObject.GetID(), UserIdPrefix);
             User user = rowId < 0 ? null : Users.SingleOrDefault(u => u.Id == rowId);
-            if (user == null) {
+            if (user == null)
+            {
                 user = new User();
                 Users.InsertOnSubmit(user);
             }
@@ -240,8 +262,10 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// <summary>
         /// The language of the langSet holding a tig (the nearest xml:lang), or null.
         /// </summary>
-        public Language LanguageFromXml(XmlNode tig) {
-            for (XmlNode node = tig; node != null && node.NodeType == XmlNodeType.Element; node = node.ParentNode) {
+        public Language LanguageFromXml(XmlNode tig)
+        {
+            for (XmlNode node = tig; node != null && node.NodeType == XmlNodeType.Element; node = node.ParentNode)
+            {
                 string code = node.GetAttributeString("xml:lang", null);
                 if (!string.IsNullOrEmpty(code))
                     return AcquireLanguage(code);
@@ -257,14 +281,16 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// Takes the term a tig names out of the concept of the enclosing termEntry, and deletes
         /// it when no other concept holds it. Does nothing for a tig that names no row.
         /// </summary>
-        public void DeleteTermFromNode(XmlNode tig) {
+        public void DeleteTermFromNode(XmlNode tig)
+        {
             int rowId = RowId(tig.GetID(), TermIdPrefix);
             Term term = rowId < 0 ? null : Terms.SingleOrDefault(t => t.Id == rowId);
             if (term == null)
                 return;
             XmlNode entry = tig.ParentNode == null ? null : tig.ParentNode.ParentNode;
             int conceptId = entry == null ? -1 : RowId(entry.GetID(), ConceptIdPrefix);
-            foreach (ConceptTerm link in term.ConceptTerms.ToList()) {
+            foreach (ConceptTerm link in term.ConceptTerms.ToList())
+            {
                 if (conceptId < 0 || link.Concept.Id == conceptId)
                     Unlink(link);
             }
@@ -276,12 +302,14 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// Deletes the concept a termEntry names, with its definitions and the terms no other
         /// concept holds. Does nothing for an entry that names no row.
         /// </summary>
-        public void DeleteConceptFromNode(XmlNode termEntry) {
+        public void DeleteConceptFromNode(XmlNode termEntry)
+        {
             int rowId = RowId(termEntry.GetID(), ConceptIdPrefix);
             Concept concept = rowId < 0 ? null : Concepts.SingleOrDefault(c => c.Id == rowId);
             if (concept == null)
                 return;
-            foreach (ConceptTerm link in concept.ConceptTerms.ToList()) {
+            foreach (ConceptTerm link in concept.ConceptTerms.ToList())
+            {
                 Term term = link.Term;
                 Unlink(link);
                 if (term.ConceptTerms.Count == 0)
@@ -298,7 +326,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// Deletes the user a refObject names; concepts and terms made by the user lose their
         /// creator. Does nothing for a refObject that names no row.
         /// </summary>
-        public void DeleteUserFromNode(XmlNode refObject) {
+        public void DeleteUserFromNode(XmlNode refObject)
+        {
             int rowId = RowId(refObject.GetID(), UserIdPrefix);
             User user = rowId < 0 ? null : Users.SingleOrDefault(u => u.Id == rowId);
             if (user == null)
@@ -310,7 +339,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
             Users.DeleteOnSubmit(user);
         }
 
-        void Unlink(ConceptTerm link) {
+        void Unlink(ConceptTerm link)
+        {
             link.Concept = null;
             link.Term = null;
             ConceptTerms.DeleteOnSubmit(link);
@@ -318,27 +348,35 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
 
         // Not named DeleteTerm: LINQ to SQL would take a context method Delete<Entity>(entity) for
         // the entity's delete command.
-        void DropTerm(Term term) {
+        void DropTerm(Term term)
+        {
             int rowId = term.Id;
             foreach (Term referring in Terms.Where(t => t.CrossReferenceId == rowId))
                 referring.CrossReferenceId = null;
             Terms.DeleteOnSubmit(term);
         }
 
-        void SetDefinition(Concept concept, Language language, string text) {
+        void SetDefinition(Concept concept, Language language, string text)
+        {
             Definition definition = concept.Definitions.FirstOrDefault(d => string.Equals(d.Language.Code, language.Code, StringComparison.OrdinalIgnoreCase));
-            if (string.IsNullOrEmpty(text)) {
+            if (string.IsNullOrEmpty(text))
+            {
                 if (definition != null)
                     RemoveDefinition(definition);
-            } else if (definition == null) {
+            }
+            else if (definition == null)
+            {
                 Definitions.InsertOnSubmit(new Definition { Concept = concept, Language = language, Text = text });
-            } else {
+            }
+            else
+            {
                 definition.Language = language;
                 definition.Text = text;
             }
         }
 
-        void RemoveDefinition(Definition definition) {
+        void RemoveDefinition(Definition definition)
+        {
             definition.Concept = null;
             Definitions.DeleteOnSubmit(definition);
         }
@@ -349,7 +387,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// Submits the queued changes; references to rows that were new are filled in once those
         /// rows have their ids, in a second round.
         /// </summary>
-        public override void SubmitChanges(ConflictMode failureMode) {
+        public override void SubmitChanges(ConflictMode failureMode)
+        {
             base.SubmitChanges(failureMode);
             if (mReferencesToNewRows.Count == 0)
                 return;
@@ -363,7 +402,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// Sets a reference now, or after the next submit when the row it names is not inserted
         /// yet (a reference column cannot name a row made in the same round).
         /// </summary>
-        void Refer(int otherId, Action setReference) {
+        void Refer(int otherId, Action setReference)
+        {
             if (otherId != 0)
                 setReference();
             else
@@ -374,15 +414,18 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// The row id an XML id names ("eid12" with prefix "eid" gives 12), or -1 for ids of new
         /// rows and ids of other forms.
         /// </summary>
-        static int RowId(string id, string prefix) {
+        static int RowId(string id, string prefix)
+        {
             return id != null && id.StartsWith(prefix, StringComparison.Ordinal) ? id.ExtractID() : -1;
         }
 
-        T PickListRow<T>(Table<T> table, Func<T, string> code, string value, string id) where T : class {
+        T PickListRow<T>(Table<T> table, Func<T, string> code, string value, string id) where T : class
+        {
             if (string.IsNullOrEmpty(value))
                 return null;
             object rows;
-            if (!mPickLists.TryGetValue(typeof(T), out rows)) {
+            if (!mPickLists.TryGetValue(typeof(T), out rows))
+            {
                 rows = table.ToList();
                 mPickLists.Add(typeof(T), rows);
             }
@@ -392,14 +435,17 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
             return row;
         }
 
-        static string NullIfEmpty(string text) {
+        static string NullIfEmpty(string text)
+        {
             return string.IsNullOrEmpty(text) ? null : text;
         }
 
         #region TBX transactions (transacGrp)
 
-        static XmlNode FindTransaction(XmlNode node, string transaction) {
-            foreach (XmlNode group in node.LookupChildren("transacGrp")) {
+        static XmlNode FindTransaction(XmlNode node, string transaction)
+        {
+            foreach (XmlNode group in node.LookupChildren("transacGrp"))
+            {
                 XmlNode transac = group.LookupChild("transac");
                 if (transac != null && transac.InnerText.Trim() == transaction)
                     return group;
@@ -407,7 +453,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
             return null;
         }
 
-        static DateTime? ReadDate(XmlNode node, string transaction) {
+        static DateTime? ReadDate(XmlNode node, string transaction)
+        {
             XmlNode group = FindTransaction(node, transaction);
             XmlNode date = group == null ? null : group.LookupChild("date");
             DateTime value;
@@ -419,7 +466,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// <summary>
         /// The user named by the responsibility note of the origination transaction, or null.
         /// </summary>
-        static User ReadCreator(XmlNode node, Func<string, User> userResolver) {
+        static User ReadCreator(XmlNode node, Func<string, User> userResolver)
+        {
             XmlNode group = FindTransaction(node, OriginationTransaction);
             XmlNode note = group == null ? null : group.LookupDescendantsWithAttribute("transacNote", "type", "responsibility").Cast<XmlNode>().FirstOrDefault();
             string target = note.GetAttributeString("target", null);
@@ -429,7 +477,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         /// <summary>
         /// Writes the origination transaction: its date and, when known, the user responsible.
         /// </summary>
-        internal static void WriteOrigination(XmlNode node, DateTime date, User creator) {
+        internal static void WriteOrigination(XmlNode node, DateTime date, User creator)
+        {
             node.SetTbxCreationDate(date);
             if (creator == null)
                 return;
@@ -443,13 +492,15 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
 
         #endregion
 
-        void Warn(string format, params object[] args) {
+        void Warn(string format, params object[] args)
+        {
             WarningCount++;
             if (ExecContext != null)
                 ExecContext.LogLine("Output", "Warning: " + string.Format(format, args));
         }
 
-        void Error(string format, params object[] args) {
+        void Error(string format, params object[] args)
+        {
             ExceptionCount++;
             if (ExecContext != null)
                 ExecContext.LogException(string.Format(format, args));

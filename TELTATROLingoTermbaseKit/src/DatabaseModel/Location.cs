@@ -1,11 +1,13 @@
 using System.Data.Linq.Mapping;
 
-namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
+namespace TELTATRO.LingoTermbaseKit.DatabaseModel
+{
     /// <summary>
     /// Where a term appears in a user interface (TBX-Basic termNote termLocation).
     /// </summary>
     [Table(Name = "Location")]
-    public class Location {
+    public class Location
+    {
         [Column(Name = "id", IsPrimaryKey = true)]
         public int Id { get; set; }
 

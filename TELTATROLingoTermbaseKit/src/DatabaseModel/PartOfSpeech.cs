@@ -1,11 +1,13 @@
 using System.Data.Linq.Mapping;
 
-namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
+namespace TELTATRO.LingoTermbaseKit.DatabaseModel
+{
     /// <summary>
     /// A part of speech (TBX-Basic termNote partOfSpeech); the Id is the TermbasePartOfSpeech value.
     /// </summary>
     [Table(Name = "PartOfSpeech")]
-    public class PartOfSpeech {
+    public class PartOfSpeech
+    {
         [Column(Name = "id", IsPrimaryKey = true)]
         public int Id { get; set; }
 

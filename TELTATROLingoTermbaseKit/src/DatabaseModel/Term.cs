@@ -6,12 +6,14 @@ using System.Linq;
 using System.Xml;
 using TELTATRO.XmlKit;
 
-namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
+namespace TELTATRO.LingoTermbaseKit.DatabaseModel
+{
     /// <summary>
     /// A term in one language with its TBX-Basic data categories. In TBX it is a tig.
     /// </summary>
     [Table(Name = "Term")]
-    public class Term {
+    public class Term
+    {
         [Column(Name = "language_id", UpdateCheck = UpdateCheck.Never)]
         int mLanguageId;
         [Column(Name = "part_of_speech_id", UpdateCheck = UpdateCheck.Never)]
@@ -42,7 +44,8 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         EntityRef<User> mCreatedBy;
         readonly EntitySet<ConceptTerm> mConceptTerms;
 
-        public Term() {
+        public Term()
+        {
             mConceptTerms = new EntitySet<ConceptTerm>(link => link.Term = this, link => link.Term = null);
             CreationDate = DateTime.Now;
         }
@@ -75,100 +78,121 @@ namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
         internal int? CrossReferenceId { get; set; }
 
         [Association(Storage = "mLanguage", ThisKey = "mLanguageId", IsForeignKey = true)]
-        public Language Language {
+        public Language Language
+        {
             get { return mLanguage.Entity; }
-            set {
+            set
+            {
                 mLanguage.Entity = value;
                 mLanguageId = value == null ? 0 : value.Id;
             }
         }
 
         [Association(Storage = "mPartOfSpeech", ThisKey = "mPartOfSpeechId", IsForeignKey = true)]
-        public PartOfSpeech PartOfSpeech {
+        public PartOfSpeech PartOfSpeech
+        {
             get { return mPartOfSpeech.Entity; }
-            set {
+            set
+            {
                 mPartOfSpeech.Entity = value;
                 mPartOfSpeechId = value == null ? (int?)null : value.Id;
             }
         }
 
         [Association(Storage = "mTermType", ThisKey = "mTermTypeId", IsForeignKey = true)]
-        public TermType TermType {
+        public TermType TermType
+        {
             get { return mTermType.Entity; }
-            set {
+            set
+            {
                 mTermType.Entity = value;
                 mTermTypeId = value == null ? (int?)null : value.Id;
             }
         }
 
         [Association(Storage = "mGender", ThisKey = "mGenderId", IsForeignKey = true)]
-        public Gender Gender {
+        public Gender Gender
+        {
             get { return mGender.Entity; }
-            set {
+            set
+            {
                 mGender.Entity = value;
                 mGenderId = value == null ? (int?)null : value.Id;
             }
         }
 
         [Association(Storage = "mLocation", ThisKey = "mLocationId", IsForeignKey = true)]
-        public Location Location {
+        public Location Location
+        {
             get { return mLocation.Entity; }
-            set {
+            set
+            {
                 mLocation.Entity = value;
                 mLocationId = value == null ? (int?)null : value.Id;
             }
         }
 
         [Association(Storage = "mUsage", ThisKey = "mUsageId", IsForeignKey = true)]
-        public Usage Usage {
+        public Usage Usage
+        {
             get { return mUsage.Entity; }
-            set {
+            set
+            {
                 mUsage.Entity = value;
                 mUsageId = value == null ? (int?)null : value.Id;
             }
         }
 
         [Association(Storage = "mCustomer", ThisKey = "mCustomerId", IsForeignKey = true)]
-        public Customer Customer {
+        public Customer Customer
+        {
             get { return mCustomer.Entity; }
-            set {
+            set
+            {
                 mCustomer.Entity = value;
                 mCustomerId = value == null ? (int?)null : value.Id;
             }
         }
 
         [Association(Storage = "mProject", ThisKey = "mProjectId", IsForeignKey = true)]
-        public Project Project {
+        public Project Project
+        {
             get { return mProject.Entity; }
-            set {
+            set
+            {
                 mProject.Entity = value;
                 mProjectId = value == null ? (int?)null : value.Id;
             }
         }
 
         [Association(Storage = "mCreatedBy", ThisKey = "mCreatedById", IsForeignKey = true)]
-        internal User CreatedBy {
+        internal User CreatedBy
+        {
             get { return mCreatedBy.Entity; }
-            set {
+            set
+            {
                 mCreatedBy.Entity = value;
                 mCreatedById = value == null ? (int?)null : value.Id;
             }
         }
 
         [Association(Storage = "mConceptTerms", ThisKey = "Id", OtherKey = "mTermId")]
-        internal EntitySet<ConceptTerm> ConceptTerms {
+        internal EntitySet<ConceptTerm> ConceptTerms
+        {
             get { return mConceptTerms; }
             set { mConceptTerms.Assign(value); }
         }
 
-        public IEnumerable<Concept> GetConcepts() {
+        public IEnumerable<Concept> GetConcepts()
+        {
             return ConceptTerms.Select(link => link.Concept);
         }
 
         /// <summary>
         /// Adds the term to a langSet as a tig (id "tid" + Id).
         /// </summary>
-        internal void ToXml(XmlNode langSet) {
+        internal void ToXml(XmlNode langSet)
+        {
             XmlNode tig = langSet.AddChild("tig");
             tig.SetID(LingoTermbaseDataContext.TermIdPrefix + Id);
             tig.SetTbxTermText(Phrase);

@@ -1,11 +1,13 @@
 using System.Data.Linq.Mapping;
 
-namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
+namespace TELTATRO.LingoTermbaseKit.DatabaseModel
+{
     /// <summary>
     /// A term type (TBX-Basic termNote termType); the Id is the TermbaseTermType value.
     /// </summary>
     [Table(Name = "TermType")]
-    public class TermType {
+    public class TermType
+    {
         [Column(Name = "id", IsPrimaryKey = true)]
         public int Id { get; set; }
 

@@ -1,11 +1,13 @@
 using System.Data.Linq.Mapping;
 
-namespace TELTATRO.LingoTermbaseKit.DatabaseModel {
+namespace TELTATRO.LingoTermbaseKit.DatabaseModel
+{
     /// <summary>
     /// How a term may be used (TBX-Basic termNote administrativeStatus).
     /// </summary>
     [Table(Name = "Usage")]
-    public class Usage {
+    public class Usage
+    {
         [Column(Name = "id", IsPrimaryKey = true)]
         public int Id { get; set; }
 
