@@ -8,7 +8,9 @@ using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
 using TELTATRO.LingoControlsKit;
+using TELTATRO.LingoMdiEditorKit;
 using TELTATRO.LingoProjectKit;
+using TELTATRO.LingoServerAdminKit;
 using TELTATRO.TextUtilitiesKit;
 using TELTATRO.XliffKit;
 using Xunit;
@@ -325,6 +327,49 @@ namespace Lingo.Tests
                 Assert.Equal("Warm servieren.", Paragraph(Target(project, "second.htm").ToFileSystemPath()));
                 XliffFile xliff = XliffFile.GetXliff(Target(project, "first.htm"), "en", "de");
                 Assert.Equal(TargetState.Exact, xliff.TranslationUnits.Single(u => u.Restype == "x-html-p").Target.State);
+            }
+        }
+
+        /// <summary>
+        /// The Lingo editor over a project and a TM, its upload handler in reach (commands are not
+        /// routed to it under Mono: its command handler names commands with WPF ribbon images).
+        /// </summary>
+        class Shell : LingoMdiEditor
+        {
+            public Shell(LingoProject project, ITranslationMemoryController tm)
+            {
+                LingoAdminController = new LingoAdminController();
+                Project = project;
+                TranslationMemory = tm;
+            }
+
+            public bool UploadProject()
+            {
+                return OnToolsUploadProjectStringsCommand(new CommandContext(new UserCommand(), null, null, false));
+            }
+        }
+
+        [Fact]
+        public void UploadingTheProjectAddsItsTranslationsAndKeepsTheTmsOnesWhenAskedTo()
+        {
+            TranslationMemoryTests.AssureServer();
+            using (ITranslationMemoryController tm = TranslationMemoryTests.NewTm(TranslationMemoryTests.UniqueName("UploadProject")))
+            using (LingoProject project = NewProject("first.htm", "<p>Good morning.</p>", "second.htm", "<p>Good night.</p>"))
+            {
+                TranslationMemoryTests.Upload(tm, "Good night.", "Gute Nacht.");
+                Translate(project, "first.htm", "Guten Morgen.");
+                Translate(project, "second.htm", "Schlaf gut.");
+
+                List<string> messages = Ui.Messages(form => Ui.Later(() =>
+                {
+                    Ui.Find<RadioButton>(form, "mNewOnly").Checked = true;
+                    Ui.Click(form, "mOK");
+                }), () => Assert.True(new Shell(project, tm).UploadProject()));
+
+                Assert.Equal(new[] { "Uploaded the project's translations: 1 new, 0 updated, 0 unchanged, 1 in conflict with the TM's and not uploaded." }, messages);
+                Func<string, string> best = source => tm.FindSuggestions("en", new TokenizedString(source), "de").First().TargetSegment.DisplayString;
+                Assert.Equal("Guten Morgen.", best("Good morning."));
+                Assert.Equal("Gute Nacht.", best("Good night."));
             }
         }
 

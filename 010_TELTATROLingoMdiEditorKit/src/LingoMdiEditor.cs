@@ -197,6 +197,15 @@ namespace TELTATRO.LingoMdiEditorKit {
       if (cc.Command is ProjectChangeLanguagesCommand)
         return OnProjectChangeLanguagesCommand(cc);
 
+      if (cc.Command is FileCreateBundleCommand)
+        return OnFileCreateBundleCommand(cc);
+
+      if (cc.Command is FileMergeBundleCommand)
+        return OnFileMergeBundleCommand(cc);
+
+      if (cc.Command is ToolsUploadProjectStringsCommand)
+        return OnToolsUploadProjectStringsCommand(cc);
+
       return base.OnCommand(cc);      
     }
 
@@ -1268,6 +1277,72 @@ namespace TELTATRO.LingoMdiEditorKit {
       }
 
       using (var dlg = new ChangeProjectLanguagesDialog(Project)) cc.Aborted = dlg.Run(this) != DialogResult.OK;
+      return true;
+    }
+
+    protected virtual bool OnFileCreateBundleCommand(CommandContext cc) {
+      if (cc.InUpdate) {
+        cc.Enabled = Project != null;
+        return true;
+      }
+      if (!SaveDirtyContainedEditors()) {
+        cc.Aborted = true;
+        return true;
+      }
+      using (var dlg = new BundleCreatorProgressDialog(Project, TranslationMemory))
+        cc.Aborted = dlg.Run(this) != DialogResult.OK;
+      return true;
+    }
+
+    /// <summary>
+    /// Brings the translations of a returned bundle (a zip BundleCreatorController wrote) back
+    /// into the project; the open editors are closed first and show the merged files after.
+    /// </summary>
+    protected virtual bool OnFileMergeBundleCommand(CommandContext cc) {
+      if (cc.InUpdate) {
+        cc.Enabled = Project != null;
+        return true;
+      }
+      if (!SaveDirtyContainedEditors()) {
+        cc.Aborted = true;
+        return true;
+      }
+      using (var open = new OpenFileDialog { Title = "Merge a bundle", Filter = "Lingo bundles (*.zip)|*.zip" }) {
+        if (open.ShowDialog(this) != DialogResult.OK) {
+          cc.Aborted = true;
+          return true;
+        }
+        CloseAllContainedEditors(this);
+        using (var dlg = new BundleMergeProgressDialog(Project, new Url(open.FileName)))
+          cc.Aborted = dlg.Run(this) != DialogResult.OK;
+      }
+      return true;
+    }
+
+    /// <summary>
+    /// Uploads every translated segment of the project to the translation memory, conflicts
+    /// handled as the user chooses in ConfirmUploadProjectDialog.
+    /// </summary>
+    protected virtual bool OnToolsUploadProjectStringsCommand(CommandContext cc) {
+      if (cc.InUpdate) {
+        cc.Enabled = Project != null && TranslationMemory != null;
+        return true;
+      }
+      if (!SaveDirtyContainedEditors()) {
+        cc.Aborted = true;
+        return true;
+      }
+      using (var confirm = new ConfirmUploadProjectDialog()) {
+        if (confirm.Run(this) != DialogResult.OK) {
+          cc.Aborted = true;
+          return true;
+        }
+        var upload = new BatchUploadController(Project.SourceLanguage, Project.Language, TranslationMemory, confirm.OverwriteMode);
+        upload.TranslationsToUpload = Project.CollectTranslations();
+        upload.Upload();
+        UA.ConfirmOK(string.Format("Uploaded the project's translations: {0} new, {1} updated, {2} unchanged, {3} in conflict with the TM's and not uploaded.",
+          upload.NewCount, upload.UpdatedCount, upload.UnchangedCount, upload.CorrectedCount));
+      }
       return true;
     }
 

@@ -1671,17 +1671,7 @@ namespace TELTATRO.AppKit
         /// </summary>
         protected virtual bool OnViewOpenSelectionCommand(CommandContext cc)
         {
-            IUrl url = cc.Argument as IUrl;
-            if (cc.InUpdate)
-            {
-                cc.Enabled = url != null;
-                return true;
-            }
-            if (!OpenContainedEditor(url))
-            {
-                cc.Failed = true;
-            }
-            return true;
+            return OnFileOpenThisFileCommand(cc);
         }
 
         bool OnEditUndoRedoCommand(CommandContext cc, bool undo)

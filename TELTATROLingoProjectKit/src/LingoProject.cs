@@ -6,6 +6,7 @@ using System.Linq;
 using System.Xml;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
+using TELTATRO.LingoTranslationMemoryInterfaceKit;
 using TELTATRO.XliffKit;
 
 namespace TELTATRO.LingoProjectKit
@@ -397,6 +398,29 @@ namespace TELTATRO.LingoProjectKit
             }
             Root.SetAttribute("version", FormatVersion.ToString());
             Save();
+        }
+
+        /// <summary>
+        /// The translated segments of the project's files, each with its source, as pairs to
+        /// upload to a translation memory.
+        /// </summary>
+        public IEnumerable<ITranslationSuggestion> CollectTranslations()
+        {
+            foreach (IUrl target in TargetProjectFiles)
+            {
+                XliffFile xliff = XliffFile.GetXliff(target, SourceLanguage, Language);
+                if (xliff == null)
+                    continue;
+                foreach (TranslationUnit unit in xliff.TranslationUnits)
+                {
+                    if (unit.Target.State == TargetState.InitialTranslation || unit.Target.State == TargetState.NeedsTranslation)
+                        continue;
+                    List<Segment> sources = unit.Source.AtSegmentElements().ToList();
+                    List<Segment> targets = unit.Target.AtSegmentElements().ToList();
+                    for (int i = 0; i < Math.Min(sources.Count, targets.Count); i++)
+                        yield return new TranslationSuggestion(sources[i].TokenizedString, targets[i].TokenizedString, 100);
+                }
+            }
         }
 
         /// <summary>
