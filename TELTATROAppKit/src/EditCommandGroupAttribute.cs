@@ -1,10 +1,12 @@
+using System;
+
 namespace TELTATRO.AppKit
 {
-    public class EditCommandGroupAttribute : CommandGroupAttribute
+    /// <summary>
+    /// Files a command class under the Edit menu group.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    public class EditCommandGroupAttribute : Attribute
     {
-        public EditCommandGroupAttribute()
-            : base("Edit")
-        {
-        }
     }
 }

@@ -1,10 +1,12 @@
+using System;
+
 namespace TELTATRO.AppKit
 {
-    public class FileCommandGroupAttribute : CommandGroupAttribute
+    /// <summary>
+    /// Files a command class under the File menu group.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    public class FileCommandGroupAttribute : Attribute
     {
-        public FileCommandGroupAttribute()
-            : base("File")
-        {
-        }
     }
 }

@@ -1,10 +1,12 @@
+using System;
+
 namespace TELTATRO.AppKit
 {
-    public class MenuCommandGroupAttribute : CommandGroupAttribute
+    /// <summary>
+    /// Files a command class under the Menu menu group.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    public class MenuCommandGroupAttribute : Attribute
     {
-        public MenuCommandGroupAttribute()
-            : base("Menu")
-        {
-        }
     }
 }

@@ -1,10 +1,12 @@
+using System;
+
 namespace TELTATRO.AppKit
 {
-    public class ToolsCommandGroupAttribute : CommandGroupAttribute
+    /// <summary>
+    /// Files a command class under the Tools menu group.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    public class ToolsCommandGroupAttribute : Attribute
     {
-        public ToolsCommandGroupAttribute()
-            : base("Tools")
-        {
-        }
     }
 }

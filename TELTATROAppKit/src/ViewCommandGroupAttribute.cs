@@ -1,10 +1,12 @@
+using System;
+
 namespace TELTATRO.AppKit
 {
-    public class ViewCommandGroupAttribute : CommandGroupAttribute
+    /// <summary>
+    /// Files a command class under the View menu group.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    public class ViewCommandGroupAttribute : Attribute
     {
-        public ViewCommandGroupAttribute()
-            : base("View")
-        {
-        }
     }
 }
