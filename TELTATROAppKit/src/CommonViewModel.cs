@@ -18,7 +18,7 @@ namespace TELTATRO.AppKit
         /// </summary>
         public static ControlData GetControlData(string caption)
         {
-            return GetData(caption, () => new ControlData { Label = caption, ShortLabel = caption });
+            return GetData(caption, () => new ControlData { Label = caption });
         }
 
         public static ControlData GetControlData<TCommand>(string caption) where TCommand : Command, new()
@@ -43,7 +43,6 @@ namespace TELTATRO.AppKit
                 return new TData
                 {
                     Label = caption,
-                    ShortLabel = shortCaption,
                     ToolTipTitle = Command.PlainTitle(command.MenuTitle),
                     ToolTipDescription = command.ToolTipText,
                     KeyTip = command.KeyTip,

@@ -10,11 +10,6 @@ namespace TELTATRO.RibbonKit
     {
         public string Label { get; set; }
 
-        /// <summary>
-        /// The shorter label shown where the ribbon has little room.
-        /// </summary>
-        public string ShortLabel { get; set; }
-
         public string ToolTipTitle { get; set; }
 
         public string ToolTipDescription { get; set; }
