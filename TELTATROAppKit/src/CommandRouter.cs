@@ -19,11 +19,8 @@ namespace TELTATRO.AppKit
 
         public static bool TryInvoke(object target, object sender, Command cmd, object value)
         {
-            CommandContext update = new CommandContext(cmd, sender, value, true);
-            if (!Route(target, update) || !update.Enabled)
-                return false;
-            CommandContext cc = new CommandContext(cmd, sender, value, false);
-            return Route(target, cc) && !cc.Aborted;
+            CommandContext cc = Invoke(target, sender, cmd, value);
+            return cc != null && !cc.Aborted;
         }
 
         /// <summary>
@@ -32,19 +29,24 @@ namespace TELTATRO.AppKit
         /// </summary>
         public static bool TryInvoke(object target, object sender, Command cmd, object value, out bool ok)
         {
-            ok = false;
+            CommandContext cc = Invoke(target, sender, cmd, value);
+            ok = cc != null && !cc.Aborted && !cc.Failed;
+            return cc != null;
+        }
+
+        /// <summary>
+        /// Runs cmd at target when a responder there reports it enabled; the context it ran in, or
+        /// null when it was not enabled or no responder ran it.
+        /// </summary>
+        static CommandContext Invoke(object target, object sender, Command cmd, object value)
+        {
             CommandContext update = new CommandContext(cmd, sender, value, true);
             if (!Route(target, update) || !update.Enabled)
             {
-                return false;
+                return null;
             }
             CommandContext cc = new CommandContext(cmd, sender, value, false);
-            if (!Route(target, cc))
-            {
-                return false;
-            }
-            ok = !cc.Aborted && !cc.Failed;
-            return true;
+            return Route(target, cc) ? cc : null;
         }
 
         /// <summary>
