@@ -40,7 +40,7 @@ namespace TELTATRO.GridViewEditorKit
         public int SearchResultFullCount { get; set; }
 
         /// <summary>
-        /// Raised while the rows are being rebuilt.
+        /// Above zero while the rows are being rebuilt.
         /// </summary>
         public int Loading { get; set; }
 
@@ -92,7 +92,6 @@ namespace TELTATRO.GridViewEditorKit
         {
             base.Init();
             GridView = CreateGridView();
-            GridView.Editor = this;
             GridView.Dock = DockStyle.Fill;
             Controls.Add(GridView);
             GridView.BringToFront();
@@ -357,7 +356,7 @@ namespace TELTATRO.GridViewEditorKit
         /// </summary>
         public object GetRowColumn(int index, string attribute)
         {
-            return GetRowValue(index, attribute);
+            return GetRowColumn(index, attribute, new PropertyPath("row", index));
         }
 
         /// <summary>
@@ -366,11 +365,6 @@ namespace TELTATRO.GridViewEditorKit
         public object SetRowColumn(int index, string attribute, object value)
         {
             return SetRowColumn(index, attribute, new PropertyPath("row", index), value);
-        }
-
-        internal object GetRowValue(int index, string attribute)
-        {
-            return GetRowColumn(index, attribute, new PropertyPath("row", index));
         }
 
         /// <summary>

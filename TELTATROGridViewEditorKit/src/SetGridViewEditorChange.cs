@@ -23,7 +23,7 @@ namespace TELTATRO.GridViewEditorKit
 
         public override void Do()
         {
-            mOldValue = mEditor.GetRowValue(mIndex, mAttribute);
+            mOldValue = mEditor.GetRowColumn(mIndex, mAttribute);
             mEditor.SetRowValue(mIndex, mAttribute, mValue);
         }
 
