@@ -665,7 +665,7 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// Raised while UpdateUI must leave the bars as they are.
+        /// Above zero while UpdateUI must leave the bars as they are.
         /// </summary>
         public int DisableUIUpdates { get; set; }
 

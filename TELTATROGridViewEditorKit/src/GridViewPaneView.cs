@@ -86,17 +86,17 @@ namespace TELTATRO.GridViewEditorKit
         }
 
         /// <summary>
-        /// Raised while the grid's values are set directly, without undoable operations.
+        /// Above zero while the grid's values are set directly, without undoable operations.
         /// </summary>
         public int DisableOperations { get; set; }
 
         /// <summary>
-        /// Raised while an operation of the grid runs.
+        /// Above zero while an operation of the grid runs.
         /// </summary>
         public int InOperation { get; set; }
 
         /// <summary>
-        /// Raised while code, not the user, changes the selection.
+        /// Above zero while code, not the user, changes the selection.
         /// </summary>
         public int InSetSelection { get; set; }
 
@@ -456,7 +456,11 @@ namespace TELTATRO.GridViewEditorKit
             {
                 string text = Convert.ToString(cell.Key.Value);
                 count += cell.Count();
-                string replaced = fc.Matches(text).Count == 0 ? text : new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(fc.Phrase), fc.MatchCase ? System.Text.RegularExpressions.RegexOptions.None : System.Text.RegularExpressions.RegexOptions.IgnoreCase).Replace(text, fc.ReplaceWith ?? string.Empty);
+                string replaced = text;
+                foreach (System.Text.RegularExpressions.Match match in fc.Matches(text).Cast<System.Text.RegularExpressions.Match>().Reverse())
+                {
+                    replaced = replaced.Remove(match.Index, match.Length).Insert(match.Index, fc.ReplaceWith ?? string.Empty);
+                }
                 op.AddChange(new SetGridViewEditorChange(Editor, DisplayIndex2SrcIndex(cell.Key.RowIndex), cell.Key.OwningColumn.Name, replaced));
             }
             op.Run();
