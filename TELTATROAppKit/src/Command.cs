@@ -25,9 +25,9 @@ namespace TELTATRO.AppKit
         public virtual string MenuTitle { get { return GetType().Name; } }
 
         /// <summary>
-        /// The menu text while the command is checked.
+        /// The menu text while the command is checked; the caption unless overridden.
         /// </summary>
-        public virtual string CheckedMenuTitle { get { return MenuTitle; } }
+        public virtual string CheckedMenuTitle { get { return Caption; } }
 
         /// <summary>
         /// The text shown for this instance; the menu title unless set.
@@ -72,9 +72,10 @@ namespace TELTATRO.AppKit
         public virtual bool AutoWaitCursor { get { return false; } }
 
         /// <summary>
-        /// Shows the checked state by highlighting the tool strip button.
+        /// Shows the checked state by a check mark on the menu item and a highlighted tool strip
+        /// button; false leaves the state to CheckedMenuTitle.
         /// </summary>
-        public virtual bool HighlightCheckedState { get { return false; } }
+        public virtual bool HighlightCheckedState { get { return true; } }
 
         /// <summary>
         /// The small image of menus and tool strips.
@@ -246,8 +247,8 @@ namespace TELTATRO.AppKit
                 cc.LoadNewItems = true;
                 bool handled = CommandRouter.Route(editor, cc);
                 item.Enabled = handled && cc.Enabled;
-                item.Checked = handled && cc.Checked;
-                item.Text = cc.Caption ?? command.Caption;
+                item.Checked = handled && cc.Checked && command.HighlightCheckedState;
+                item.Text = cc.Caption ?? (handled && cc.Checked ? command.CheckedMenuTitle : command.Caption);
                 if (cc.ToolTipText != null)
                 {
                     item.ToolTipText = cc.ToolTipText;

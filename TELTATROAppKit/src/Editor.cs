@@ -517,7 +517,7 @@ namespace TELTATRO.AppKit
                 bool handled = CommandRouter.Route(this, cc);
                 ToolStripButton button = item as ToolStripButton;
                 if (button != null)
-                    button.Checked = cc.Checked;
+                    button.Checked = cc.Checked && command.HighlightCheckedState;
                 if (cc.Caption != null)
                     item.Text = cc.Caption;
                 ToolStripComboBox box = item as ToolStripComboBox;
