@@ -35,8 +35,9 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// Runs cmd at target when a responder there reports it enabled; the context it ran in, or
-        /// null when it was not enabled or no responder ran it.
+        /// Runs cmd at target when a responder there reports it enabled (under the wait cursor
+        /// when cmd.AutoWaitCursor); the context it ran in, or null when it was not enabled or no
+        /// responder ran it.
         /// </summary>
         static CommandContext Invoke(object target, object sender, Command cmd, object value)
         {
@@ -46,7 +47,19 @@ namespace TELTATRO.AppKit
                 return null;
             }
             CommandContext cc = new CommandContext(cmd, sender, value, false);
-            return Route(target, cc) ? cc : null;
+            Cursor cursor = Cursor.Current;
+            if (cmd.AutoWaitCursor)
+            {
+                Cursor.Current = Cursors.WaitCursor;
+            }
+            try
+            {
+                return Route(target, cc) ? cc : null;
+            }
+            finally
+            {
+                Cursor.Current = cursor;
+            }
         }
 
         /// <summary>
