@@ -1,7 +1,6 @@
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Text.RegularExpressions;
 using TELTATRO.CommonInterfacesKit;
 using TELTATRO.CoreKit;
 
@@ -38,13 +37,6 @@ namespace TELTATRO.AppKit
 
         public string ProjectPattern { get; set; }
 
-        static Regex Wildcards(string patterns)
-        {
-            string[] alternatives = (patterns ?? string.Empty).Split(';').Select(p => p.Trim()).Where(p => p.Length > 0)
-                .Select(p => Regex.Escape(p).Replace(@"\*", ".*").Replace(@"\?", ".")).ToArray();
-            return new Regex(alternatives.Length == 0 ? "(?!)" : "^(?:" + string.Join("|", alternatives) + ")$", RegexOptions.IgnoreCase);
-        }
-
         /// <summary>
         /// Writes the package: the document, then every file of RootFolders that
         /// ExcludeFilesPattern does not name.
@@ -52,7 +44,6 @@ namespace TELTATRO.AppKit
         public void Pack(IUrl package)
         {
             string baseFolder = Path.GetDirectoryName(Source.ToFileSystemPath());
-            Regex excluded = Wildcards(ExcludeFilesPattern);
             string path = package.ToFileSystemPath();
             File.Delete(path);
             using (ZipArchive zip = ZipFile.Open(path, ZipArchiveMode.Create))
@@ -65,7 +56,7 @@ namespace TELTATRO.AppKit
                     {
                         continue;
                     }
-                    foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Where(f => !excluded.IsMatch(Path.GetFileName(f))))
+                    foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Where(f => string.IsNullOrEmpty(ExcludeFilesPattern) || !new Url(f).DoesFileNameMatchWildCardPatterns(ExcludeFilesPattern)))
                     {
                         zip.CreateEntryFromFile(file, file.Substring(baseFolder.Length + 1).Replace('\\', '/'));
                     }
@@ -81,8 +72,7 @@ namespace TELTATRO.AppKit
         {
             string target = folder.ToFileSystemPath();
             ZipFile.ExtractToDirectory(package.ToFileSystemPath(), target);
-            Regex project = Wildcards(ProjectPattern);
-            string found = Directory.GetFiles(target).FirstOrDefault(f => project.IsMatch(Path.GetFileName(f)));
+            string found = string.IsNullOrEmpty(ProjectPattern) ? null : Directory.GetFiles(target).FirstOrDefault(f => new Url(f).DoesFileNameMatchWildCardPatterns(ProjectPattern));
             return found == null ? null : new Url(found);
         }
     }
