@@ -308,11 +308,10 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// Adds the pages of the options dialog: "General" (the status bar).
+        /// Adds the pages of the options dialog; the program's own editor adds them, this one has none.
         /// </summary>
         protected virtual void LoadOptionsDialog(PropertiesDialog dialog)
         {
-            dialog.AddPage(new GeneralOptionsDialogPage(), "General");
         }
 
         #endregion
