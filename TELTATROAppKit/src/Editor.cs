@@ -565,7 +565,7 @@ namespace TELTATRO.AppKit
                 else
                 {
                     InfoBar.Visible = !InfoBar.Visible;
-                    Registry.Set("ShowInfoBar", InfoBar.Visible.ToString());
+                    Registry.Set("ShowInfoBar", InfoBar.Visible);
                 }
                 return true;
             }
