@@ -61,14 +61,6 @@ namespace TELTATRO.AlignFileEditorKit
         }
 
         /// <summary>
-        /// The file type the file map offers ("htm", "txt" ...), or AllFileTypes.
-        /// </summary>
-        public string FileType
-        {
-            get { return mFileType; }
-        }
-
-        /// <summary>
         /// The file types of the project's pairs, AllFileTypes first.
         /// </summary>
         public IEnumerable<string> FileTypes

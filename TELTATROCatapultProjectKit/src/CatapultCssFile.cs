@@ -17,12 +17,12 @@ namespace TELTATRO.CatapultProjectKit
         IUrl mUrl;
         string mStyles;
 
+        /// <summary>
+        /// The project is not needed: the style sheet's settings are all in the file.
+        /// </summary>
         public CatapultCssFile(CatapultProject project)
         {
-            Project = project;
         }
-
-        public CatapultProject Project { get; private set; }
 
         public XmlElement XmlRoot { get; private set; }
 

@@ -11,13 +11,10 @@ namespace TELTATRO.HelpViewerKit
     {
         internal HelpTopic(XmlElement element)
         {
-            Id = element.GetAttribute("id");
             Title = element.GetAttribute("title");
             Text = string.Concat(element.ChildNodes.OfType<XmlText>().Select(t => t.Value)).Trim();
             Subtopics = element.ChildNodes.OfType<XmlElement>().Where(e => e.Name == "Topic").Select(e => new HelpTopic(e)).ToList();
         }
-
-        public string Id { get; private set; }
 
         public string Title { get; private set; }
 

@@ -36,14 +36,6 @@ namespace TELTATRO.ImageViewerKit
             get { return "Image"; }
         }
 
-        /// <summary>
-        /// The image shown.
-        /// </summary>
-        public Image Image
-        {
-            get { return mPicture.Image; }
-        }
-
         protected override void Open1(IUrl url)
         {
             using (Stream stream = File.OpenRead(url.ToFileSystemPath()))

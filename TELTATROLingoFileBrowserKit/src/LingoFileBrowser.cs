@@ -25,22 +25,6 @@ namespace TELTATRO.LingoFileBrowserKit
             Open(project);
         }
 
-        /// <summary>
-        /// The project shown; null for none.
-        /// </summary>
-        public LingoProject Project
-        {
-            get { return mProject; }
-        }
-
-        /// <summary>
-        /// The tree shown: a node per folder and per file (its Tag the file).
-        /// </summary>
-        public TreeView Tree
-        {
-            get { return mTree; }
-        }
-
         public void Open(LingoProject project)
         {
             mProject = project;

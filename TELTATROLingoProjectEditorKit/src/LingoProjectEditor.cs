@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Windows.Forms;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
@@ -42,19 +41,6 @@ namespace TELTATRO.LingoProjectEditorKit
         public override string TypeLabel
         {
             get { return "Project Properties"; }
-        }
-
-        public LingoProject Project
-        {
-            get { return mProject; }
-        }
-
-        /// <summary>
-        /// The properties shown, "name: value" each.
-        /// </summary>
-        public string[] PropertyLines
-        {
-            get { return mProperties.Items.Cast<ListViewItem>().Select(i => i.Text + ": " + i.SubItems[1].Text).ToArray(); }
         }
 
         protected override void Open1(IUrl url)

@@ -43,16 +43,10 @@ namespace TELTATRO.LogFileViewerKit
             get { return "Log"; }
         }
 
-        /// <summary>
-        /// The entries shown, in file order.
-        /// </summary>
-        public LogEntry[] Entries { get; private set; }
-
         protected override void Open1(IUrl url)
         {
-            Entries = File.ReadAllLines(url.ToFileSystemPath()).Where(l => l.Length > 0).Select(LogEntry.Parse).ToArray();
             mList.Items.Clear();
-            foreach (LogEntry entry in Entries)
+            foreach (LogEntry entry in File.ReadAllLines(url.ToFileSystemPath()).Where(l => l.Length > 0).Select(LogEntry.Parse))
             {
                 ListViewItem item = mList.Items.Add(entry.Subsystem ?? string.Empty);
                 item.SubItems.Add(entry.File ?? string.Empty);

@@ -4,7 +4,7 @@ using TELTATRO.AppKit;
 namespace TELTATRO.StartPageKit
 {
     /// <summary>
-    /// The cells of a RoundCornerCellControl; adding or removing one shows or takes it out there.
+    /// The cells of a RoundCornerCellControl; adding one shows it there, clearing takes them all out.
     /// </summary>
     public class ControlCellCollection : Collection<ControlCell>
     {
@@ -19,14 +19,6 @@ namespace TELTATRO.StartPageKit
         {
             base.InsertItem(index, item);
             mOwner.Controls.Add(item);
-            mOwner.PerformLayout();
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            ControlCell cell = this[index];
-            base.RemoveItem(index);
-            mOwner.Controls.Remove(cell);
             mOwner.PerformLayout();
         }
 

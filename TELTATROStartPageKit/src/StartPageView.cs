@@ -32,19 +32,9 @@ namespace TELTATRO.StartPageKit
             Controls.Add(mNews);
         }
 
-        public RoundCornerCellControl TaskListControl
-        {
-            get { return mTasks; }
-        }
-
         public RoundCornerCellControl RecentListControl
         {
             get { return mRecentList; }
-        }
-
-        public RoundCornerCellControl NewsControl
-        {
-            get { return mNews; }
         }
 
         /// <summary>
