@@ -147,7 +147,7 @@ namespace Lingo.Tests
                     wizard.ShowCheckBox.Checked = false;
                     list.Cells[0].PerformCellClick();
                 });
-                Assert.Equal("text 7", ((CodeEditor)editor.ContainedEditors.Single()).TextContent);
+                Assert.Equal("text 7", ((CodeEditor)editor.ContainedEditors.Single()).Controls.OfType<TextBox>().Single().Text);
                 editor.Close();
             }
             Assert.Equal(new[] { "p7", "p6", "p5", "p4", "p3", "p2" }, cells.Select(Path.GetFileNameWithoutExtension));
@@ -179,9 +179,9 @@ namespace Lingo.Tests
                 editor.Init();
                 Assert.True(editor.OpenContainedEditor(new Url(file)));
                 var text = (CodeEditor)editor.ContainedEditors.Single();
-                Assert.Equal("first line", text.TextContent);
+                Assert.Equal("first line", text.Controls.OfType<TextBox>().Single().Text);
 
-                text.TextContent = "changed";
+                text.Controls.OfType<TextBox>().Single().Text = "changed";
                 Assert.True(text.HasChangesToSave());
                 List<string> messages = Ui.Messages(box => { }, () => Assert.True(CommandRouter.TryInvoke(editor, null, new FileSaveCommand())));
                 Assert.Empty(messages);
@@ -194,7 +194,7 @@ namespace Lingo.Tests
                 DialogItem recent = update.Items.First();
                 Assert.Equal(file, ((IUrl)recent.Value).ToFileSystemPath());
                 Assert.True(CommandRouter.TryInvoke(editor, null, new FileOpenRecentFileCommand(), recent.Value));
-                Assert.Equal("changed", ((CodeEditor)editor.ContainedEditors.Single()).TextContent);
+                Assert.Equal("changed", ((CodeEditor)editor.ContainedEditors.Single()).Controls.OfType<TextBox>().Single().Text);
                 editor.Close();
             }
         }

@@ -38,15 +38,6 @@ namespace TELTATRO.CodeEditorKit
             get { return "Text"; }
         }
 
-        /// <summary>
-        /// The text shown.
-        /// </summary>
-        public string TextContent
-        {
-            get { return mText.Text; }
-            set { mText.Text = value; }
-        }
-
         protected override void Open1(IUrl url)
         {
             mLoading = true;
