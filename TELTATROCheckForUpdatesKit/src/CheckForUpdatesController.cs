@@ -60,7 +60,6 @@ namespace TELTATRO.CheckForUpdatesKit
                 System.Diagnostics.Trace.WriteLine("Update check at " + address + " failed: " + e.Message);
                 return;
             }
-            mRegistry.Set("LastCheck", DateTime.Now.ToString("s", CultureInfo.InvariantCulture));
             DateTime offered = ReadDate(mRegistry.GetString("LastOffered", null));
             DateTime since = offered > GlobalVariables.ApplicationReleaseDate ? offered : GlobalVariables.ApplicationReleaseDate;
             XElement newest = updates.Root.Elements("Update")

@@ -10,10 +10,6 @@ namespace TELTATRO.CustomInstallerKit
     /// </summary>
     public abstract class CustomInstaller : Installer
     {
-        protected CustomInstaller()
-        {
-        }
-
         /// <summary>
         /// The registry root of the product being installed.
         /// </summary>
