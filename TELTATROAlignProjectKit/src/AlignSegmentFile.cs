@@ -36,8 +36,6 @@ namespace TELTATRO.AlignProjectKit
             Enum.TryParse(root.GetAttribute("category"), out category);
             Category = category;
             Language = root.GetAttribute("language");
-            string original = root.GetAttribute("original");
-            Original = original.Length == 0 ? null : new Url(original);
             foreach (XmlElement segment in root.GetElementsByTagName("segment"))
                 mSegments.Add(TokenizedString.CreateFromXliff(segment.InnerXml));
         }
@@ -47,11 +45,6 @@ namespace TELTATRO.AlignProjectKit
         public SegmentFileCategory Category { get; set; }
 
         public string Language { get; set; }
-
-        /// <summary>
-        /// The document the segments were taken from.
-        /// </summary>
-        public IUrl Original { get; set; }
 
         public int Count
         {
@@ -79,7 +72,6 @@ namespace TELTATRO.AlignProjectKit
             document.AppendChild(root);
             root.SetAttribute("category", Category.ToString());
             root.SetAttribute("language", Language ?? string.Empty);
-            root.SetAttribute("original", Original == null ? string.Empty : Original.ToFileSystemPath());
             foreach (ITokenizedString segment in mSegments)
                 root.AppendChild(document.CreateElement("segment")).InnerXml = segment.XliffString;
             Directory.CreateDirectory(Path.GetDirectoryName(Url.ToFileSystemPath()));
@@ -95,7 +87,6 @@ namespace TELTATRO.AlignProjectKit
             AlignSegmentFile file = new AlignSegmentFile(url);
             file.Category = category;
             file.Language = language;
-            file.Original = document;
             string path = document.ToFileSystemPath();
             if (document.HasExtensionIn("txt"))
             {

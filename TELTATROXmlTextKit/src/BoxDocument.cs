@@ -20,11 +20,11 @@ namespace TELTATRO.XmlTextKit
             Web
         }
 
-        readonly Mode mMode;
-
+        /// <summary>
+        /// The stand-in reads every document as XML, whatever mode.
+        /// </summary>
         public BoxDocument(Mode mode)
         {
-            mMode = mode;
         }
 
         /// <summary>

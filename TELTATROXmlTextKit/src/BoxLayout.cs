@@ -15,12 +15,9 @@ namespace TELTATRO.XmlTextKit
         public BoxLayout(BoxDocument document, BoxLayoutSettings settings)
         {
             BoxDocument = document;
-            Settings = settings;
         }
 
         public BoxDocument BoxDocument { get; private set; }
-
-        public BoxLayoutSettings Settings { get; private set; }
 
         public List<BoxView> BoxViews
         {
