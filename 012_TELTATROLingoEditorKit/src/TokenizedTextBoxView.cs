@@ -6,13 +6,12 @@ namespace TELTATRO.LingoEditorKit
 {
     /// <summary>
     /// The view of a segment edit box, the child of an ElementHost in a segment editor's pane:
-    /// the TokenizedTextBox filling it, for a language, owned by the pane view it edits for.
+    /// the TokenizedTextBox filling it, for a language, its spelling commands going to the pane view it edits for.
     /// </summary>
     public class TokenizedTextBoxView : UserControl
     {
         public TokenizedTextBoxView(string language, BaseLingoEditorPaneView owner)
         {
-            Owner = owner;
             TextBox = new TokenizedTextBox { LanguageCode = language, Responder = owner };
             if (!string.IsNullOrEmpty(language))
             {
@@ -20,8 +19,6 @@ namespace TELTATRO.LingoEditorKit
             }
             Content = TextBox;
         }
-
-        public BaseLingoEditorPaneView Owner { get; private set; }
 
         public TokenizedTextBox TextBox { get; private set; }
 
