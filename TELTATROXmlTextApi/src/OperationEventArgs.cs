@@ -7,11 +7,6 @@ namespace TELTATRO.XmlTextApi
     /// </summary>
     public class OperationEventArgs : EventArgs
     {
-        public OperationEventArgs(string operationName)
-        {
-            OperationName = operationName;
-        }
-
         public string OperationName { get; private set; }
     }
 }
