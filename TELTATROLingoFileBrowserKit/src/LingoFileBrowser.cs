@@ -11,7 +11,7 @@ namespace TELTATRO.LingoFileBrowserKit
     /// translation status. Double-clicking a file opens it (FileOpenThisFileCommand); the list
     /// follows the project the main editor has open and is read again on FileReloadCommand.
     /// </summary>
-    public class LingoFileBrowser : UserControl, IPaneView, ILingoProjectTool, IResponder
+    public class LingoFileBrowser : PaneView, ILingoProjectTool
     {
         readonly TreeView mTree = new TreeView();
         LingoProject mProject;
@@ -76,7 +76,7 @@ namespace TELTATRO.LingoFileBrowserKit
             }
         }
 
-        public bool OnCommand(CommandContext cc)
+        public override bool OnCommand(CommandContext cc)
         {
             if (!(cc.Command is FileReloadCommand))
             {
@@ -91,16 +91,6 @@ namespace TELTATRO.LingoFileBrowserKit
                 LoadFiles();
             }
             return true;
-        }
-
-        public IResponder GetFirstResponder()
-        {
-            return this;
-        }
-
-        public IResponder GetNextResponder()
-        {
-            return CommandRouter.FindResponder(Parent);
         }
 
         protected override void Dispose(bool disposing)
