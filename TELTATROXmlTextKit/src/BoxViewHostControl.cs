@@ -9,9 +9,10 @@ using TELTATRO.CoreKit;
 namespace TELTATRO.XmlTextKit
 {
     /// <summary>
-    /// Hosts the view of one box document; LoadDocument puts another document in.
+    /// Hosts the view of one box document; LoadDocument puts another document in. A subclass makes
+    /// the document of a web page or an XML document.
     /// </summary>
-    public class BoxViewHostControl : UserControl, IResponder
+    public abstract class BoxViewHostControl : UserControl, IResponder
     {
         public BoxDocument BoxDocument { get; set; }
 
@@ -64,26 +65,12 @@ namespace TELTATRO.XmlTextKit
         /// <summary>
         /// Shows the web page at url.
         /// </summary>
-        public virtual void LoadDocument(IUrl url)
-        {
-            ReferenceUrl = url;
-            var document = new BoxDocument(BoxDocument.Mode.Web);
-            document.ExecContext = ExecContext;
-            document.Load(url);
-            LoadDocument(document);
-        }
+        public abstract void LoadDocument(IUrl url);
 
         /// <summary>
         /// Shows xmlDocument, its references resolved against ReferenceUrl.
         /// </summary>
-        public virtual void LoadDocument(XmlDocument xmlDocument)
-        {
-            var document = new BoxDocument(BoxDocument.Mode.Web);
-            document.ExecContext = ExecContext;
-            document.SourceUrl = ReferenceUrl;
-            document.Load(xmlDocument);
-            LoadDocument(document);
-        }
+        public abstract void LoadDocument(XmlDocument xmlDocument);
 
         /// <summary>
         /// Puts the focus in the view.
