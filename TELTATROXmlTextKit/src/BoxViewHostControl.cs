@@ -12,7 +12,7 @@ namespace TELTATRO.XmlTextKit
     /// Hosts the view of one box document; LoadDocument puts another document in. A subclass makes
     /// the document of a web page or an XML document.
     /// </summary>
-    public abstract class BoxViewHostControl : UserControl, IResponder
+    public abstract class BoxViewHostControl : PaneView
     {
         public BoxDocument BoxDocument { get; set; }
 
@@ -30,8 +30,6 @@ namespace TELTATRO.XmlTextKit
         /// The archive the document's files come from; null for files on disk.
         /// </summary>
         public ZipArchive FileArchive { get; set; }
-
-        public Pane Pane { get; set; }
 
         public Registry Registry { get; set; }
 
@@ -85,24 +83,6 @@ namespace TELTATRO.XmlTextKit
             {
                 Focus();
             }
-        }
-
-        /// <summary>
-        /// The view shows only: it handles no command itself.
-        /// </summary>
-        public bool OnCommand(CommandContext cc)
-        {
-            return false;
-        }
-
-        public IResponder GetFirstResponder()
-        {
-            return this;
-        }
-
-        public IResponder GetNextResponder()
-        {
-            return Parent == null ? null : CommandRouter.FindResponder(Parent);
         }
     }
 }
