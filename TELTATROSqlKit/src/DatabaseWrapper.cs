@@ -71,17 +71,8 @@ namespace TELTATRO.SqlKit
         public void Connect()
         {
             Close();
-            DbConnection connection = SqlConnections.Create(mServerName, mDatabaseName, mIntegratedSecurity, mUsername, mPassword);
-            try
-            {
-                connection.Open();
-            }
-            catch (DbException e)
-            {
-                connection.Dispose();
-                throw new SqlKitException(string.Format("Could not open database {0} on {1}: {2}", mDatabaseName, mServerName, e.Message), e);
-            }
-            mConnection = connection;
+            mConnection = SqlConnections.Open(mServerName, mDatabaseName, mIntegratedSecurity, mUsername, mPassword,
+                string.Format("open database {0} on {1}", mDatabaseName, mServerName));
         }
 
         public void ConnectIfNeeded()

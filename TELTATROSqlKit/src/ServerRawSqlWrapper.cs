@@ -39,17 +39,7 @@ namespace TELTATRO.SqlKit
         public void Connect()
         {
             Close();
-            DbConnection connection = SqlConnections.Create(mServerName, null, IntegratedSecurity, Username, Password);
-            try
-            {
-                connection.Open();
-            }
-            catch (DbException e)
-            {
-                connection.Dispose();
-                throw Failure(e, "connect to SQL Server {0}", mServerName);
-            }
-            mConnection = connection;
+            mConnection = SqlConnections.Open(mServerName, null, IntegratedSecurity, Username, Password, "connect to SQL Server " + mServerName);
         }
 
         public bool CheckDatabaseExists(string databaseName)

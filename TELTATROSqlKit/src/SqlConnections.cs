@@ -23,9 +23,10 @@ namespace TELTATRO.SqlKit
         }
 
         /// <summary>
-        /// A closed connection to server "HOST\INSTANCE" and database (null: the login's default database).
+        /// An open connection to server "HOST\INSTANCE" and database (null: the login's default database).
+        /// When it cannot be opened: SqlKitException "Could not " + action + ": " + the provider's message.
         /// </summary>
-        public static DbConnection Create(string server, string database, bool integratedSecurity, string username, string password)
+        public static DbConnection Open(string server, string database, bool integratedSecurity, string username, string password, string action)
         {
             DbProviderFactory factory = Factory;
             DbConnectionStringBuilder builder = factory.CreateConnectionStringBuilder() ?? new DbConnectionStringBuilder();
@@ -43,6 +44,15 @@ namespace TELTATRO.SqlKit
             }
             DbConnection connection = factory.CreateConnection();
             connection.ConnectionString = builder.ConnectionString;
+            try
+            {
+                connection.Open();
+            }
+            catch (DbException e)
+            {
+                connection.Dispose();
+                throw new SqlKitException("Could not " + action + ": " + e.Message, e);
+            }
             return connection;
         }
     }
