@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Xml;
+using TELTATRO.TextUtilitiesKit;
 
 namespace TELTATRO.XliffKit
 {
@@ -63,7 +64,7 @@ namespace TELTATRO.XliffKit
             {
                 if (child is XmlCharacterData && !(child is XmlComment))
                 {
-                    output.Append(child.Value.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;"));
+                    output.Append(TagHelpers.Escape(child.Value));
                 }
                 else if (child.NodeType == XmlNodeType.Element)
                 {

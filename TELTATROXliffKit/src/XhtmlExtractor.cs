@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Xml;
+using TELTATRO.TextUtilitiesKit;
 
 namespace TELTATRO.XliffKit
 {
@@ -150,18 +151,18 @@ namespace TELTATRO.XliffKit
             {
                 foreach (Match end in smSentenceEnd.Matches(text))
                 {
-                    mSegment.Append(Escape(text.Substring(start, end.Index + end.Length - start)));
+                    mSegment.Append(TagHelpers.Escape(text.Substring(start, end.Index + end.Length - start)));
                     mUnit.Segments.Add(mSegment.ToString());
                     mSegment.Clear();
                     start = end.Index + end.Length;
                 }
             }
-            mSegment.Append(Escape(text.Substring(start)));
+            mSegment.Append(TagHelpers.Escape(text.Substring(start)));
         }
 
         void AppendTag(string kind, int id, string native)
         {
-            mSegment.AppendFormat("<{0} id=\"{1}\">{2}</{0}>", kind, id, Escape(native));
+            mSegment.AppendFormat("<{0} id=\"{1}\">{2}</{0}>", kind, id, TagHelpers.Escape(native));
         }
 
         /// <summary>
@@ -174,7 +175,7 @@ namespace TELTATRO.XliffKit
             List<string> prefixes = new List<string>();
             foreach (XmlAttribute a in element.Attributes)
             {
-                tag.AppendFormat(" {0}=\"{1}\"", a.Name, Escape(a.Value).Replace("\"", "&quot;"));
+                TagHelpers.AppendAttribute(tag, a.Name, a.Value);
                 if (a.Prefix == "xmlns")
                     prefixes.Add(a.LocalName);
             }
@@ -183,11 +184,6 @@ namespace TELTATRO.XliffKit
                 if (prefix.Length > 0 && prefix != "xml" && prefix != "xmlns" && !prefixes.Contains(prefix))
                     tag.AppendFormat(" xmlns:{0}=\"{1}\"", prefix, element.GetNamespaceOfPrefix(prefix));
             return tag.Append(empty ? "/>" : ">").ToString();
-        }
-
-        static string Escape(string text)
-        {
-            return text.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;");
         }
     }
 }
