@@ -87,7 +87,7 @@ namespace TELTATRO.CoreKit
         /// </summary>
         public IUrl GetFilePropertyFile(IUrl file)
         {
-            return new Url(file.ToFileSystemPath() + ".props");
+            return file.AddExtension("props");
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace TELTATRO.LingoProjectKit
                     XliffFile xliff = XliffFile.GetXliff(target, mProject.SourceLanguage, mProject.Language);
                     if (xliff == null)
                         continue;
-                    Add(zip, new Url(target.ToFileSystemPath() + "." + XliffFile.Extension));
+                    Add(zip, target.AddExtension(XliffFile.Extension));
                     if (xliff.Skeleton != null)
                         Add(zip, xliff.Skeleton);
                 }

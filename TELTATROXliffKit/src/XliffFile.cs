@@ -43,7 +43,7 @@ namespace TELTATRO.XliffKit
         /// <summary>The XLIFF of a target file, or null when it has none.</summary>
         public static XliffFile GetXliff(IUrl target, string sourceLanguage, string targetLanguage)
         {
-            IUrl url = Companion(target, Extension);
+            IUrl url = target.AddExtension(Extension);
             if (!url.DoesFileExist())
                 return null;
             XliffFile xliff = new XliffFile(url, LoadXml(url));
@@ -59,7 +59,7 @@ namespace TELTATRO.XliffKit
         public static XliffFile Create(IUrl sourceTopic, IUrl target, string sourceLanguage, string targetLanguage)
         {
             XmlDocument topic = LoadXml(sourceTopic);
-            IUrl skeleton = Companion(target, SkeletonExtension);
+            IUrl skeleton = target.AddExtension(SkeletonExtension);
 
             XmlDocument document = new XmlDocument();
             document.PreserveWhitespace = true;
@@ -96,7 +96,7 @@ namespace TELTATRO.XliffKit
 
             Directory.CreateDirectory(Path.GetDirectoryName(target.ToFileSystemPath()));
             topic.Save(skeleton.ToFileSystemPath());
-            XliffFile xliff = new XliffFile(Companion(target, Extension), document);
+            XliffFile xliff = new XliffFile(target.AddExtension(Extension), document);
             xliff.Save();
             xliff.Restore();
             return xliff;
@@ -212,11 +212,6 @@ namespace TELTATRO.XliffKit
         IUrl Resolve(string href)
         {
             return new Url(Path.Combine(Path.GetDirectoryName(mUrl.ToFileSystemPath()), href));
-        }
-
-        static IUrl Companion(IUrl file, string extension)
-        {
-            return new Url(file.ToFileSystemPath() + "." + extension);
         }
 
         static XmlElement Append(XmlElement parent, string name)
