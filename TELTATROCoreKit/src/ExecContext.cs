@@ -41,7 +41,8 @@ namespace TELTATRO.CoreKit
         public Exception LastException { get; set; }
 
         /// <summary>
-        /// A console that shows the lines logged; null for none.
+        /// Only kept for the designer code that sets it (to null); nothing reads it: lines logged
+        /// go out through LineLogged.
         /// </summary>
         public object IConsole { get; set; }
 
