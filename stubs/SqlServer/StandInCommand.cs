@@ -19,8 +19,8 @@ namespace SqlServerStandIn
         const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.CultureInvariant;
         static readonly Regex smCreateDatabase = new Regex(@"^\s*CREATE\s+DATABASE\s+" + Name + @"\s*;?\s*$", Options);
         static readonly Regex smDropDatabase = new Regex(@"^\s*DROP\s+DATABASE\s+" + Name + @"\s*;?\s*$", Options);
-        static readonly Regex smCountDatabases = new Regex(@"^\s*SELECT\s+COUNT\s*\(\s*\*\s*\)\s+FROM\s+(?:master\.)?sys\.databases\s+WHERE\s+name\s*=\s*(?<param>@\w+)\s*;?\s*$", Options);
-        static readonly Regex smDetachDatabase = new Regex(@"^\s*EXEC(?:UTE)?\s+(?:master\.dbo\.)?sp_detach_db\s+(?:@dbname\s*=\s*)?(?<param>@\w+)\s*;?\s*$", Options);
+        static readonly Regex smCountDatabases = new Regex(@"^\s*SELECT\s+COUNT\s*\(\s*\*\s*\)\s+FROM\s+sys\.databases\s+WHERE\s+name\s*=\s*(?<param>@\w+)\s*;?\s*$", Options);
+        static readonly Regex smDetachDatabase = new Regex(@"^\s*EXEC\s+sp_detach_db\s+@dbname\s*=\s*(?<param>@\w+)\s*;?\s*$", Options);
 
         readonly SqliteCommand mInner = new SqliteCommand();
         string mCommandText = string.Empty;
