@@ -15,7 +15,7 @@ namespace SqlServerStandIn
     /// </summary>
     public sealed class StandInCommand : DbCommand
     {
-        const string Name = @"(?<name>\[(?:[^\]]|\]\])+\]|[A-Za-z_][\w@$#]*)";
+        const string Name = @"\[(?<name>(?:[^\]]|\]\])+)\]";
         const RegexOptions Options = RegexOptions.IgnoreCase | RegexOptions.Singleline | RegexOptions.CultureInvariant;
         static readonly Regex smCreateDatabase = new Regex(@"^\s*CREATE\s+DATABASE\s+" + Name + @"\s*;?\s*$", Options);
         static readonly Regex smDropDatabase = new Regex(@"^\s*DROP\s+DATABASE\s+" + Name + @"\s*;?\s*$", Options);
@@ -140,11 +140,11 @@ namespace SqlServerStandIn
             Match match;
             if ((match = smCreateDatabase.Match(mCommandText)).Success)
             {
-                StandInDataFolder.CreateDatabase(OpenConnection().InstanceFolder, Unquote(match.Groups["name"].Value));
+                StandInDataFolder.CreateDatabase(OpenConnection().InstanceFolder, match.Groups["name"].Value.Replace("]]", "]"));
             }
             else if ((match = smDropDatabase.Match(mCommandText)).Success)
             {
-                string database = Unquote(match.Groups["name"].Value);
+                string database = match.Groups["name"].Value.Replace("]]", "]");
                 RefuseCurrentDatabase(database, "drop");
                 StandInDataFolder.DropDatabase(OpenConnection().InstanceFolder, database);
             }
@@ -178,11 +178,6 @@ namespace SqlServerStandIn
                 if (string.Equals(parameter.ParameterName.TrimStart('@'), name.TrimStart('@'), StringComparison.OrdinalIgnoreCase))
                     return parameter.Value;
             throw new StandInException(string.Format("Must declare the scalar variable \"{0}\".", name));
-        }
-
-        static string Unquote(string name)
-        {
-            return name.StartsWith("[") ? name.Substring(1, name.Length - 2).Replace("]]", "]") : name;
         }
 
         protected override void Dispose(bool disposing)
