@@ -7,7 +7,7 @@ using SqlRewriting;
 namespace SqlServerStandIn
 {
     /// <summary>
-    /// Rewrites <c>INT IDENTITY(1,1) ... PRIMARY KEY</c> columns to <c>INTEGER ... PRIMARY KEY AUTOINCREMENT</c>,
+    /// Rewrites <c>INT IDENTITY(1,1) PRIMARY KEY</c> columns to <c>INTEGER PRIMARY KEY AUTOINCREMENT</c>,
     /// <c>NVARCHAR(MAX)</c> to the bare type name and <c>SCOPE_IDENTITY()</c> to <c>last_insert_rowid()</c>. Quoted text and [names]
     /// are left alone. NVARCHAR(n), DATETIME, BIT and the like are SQLite type names already.
     /// </summary>
@@ -15,11 +15,10 @@ namespace SqlServerStandIn
     {
         static readonly Regex smForms = new Regex(
             @"(?<quoted>'(?:[^']|'')*'|\[(?:[^\]]|\]\])*\]|""(?:[^""]|"""")*"")" +
-            @"|\bINT\s+IDENTITY(?:\s*\(\s*-?\d+\s*,\s*-?\d+\s*\))?(?<constraints>(?:[^,()'\[]|\[(?:[^\]]|\]\])*\])*)" +
+            @"|\bINT\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)\s+PRIMARY\s+KEY\b" +
             @"|\b(?<type>NVARCHAR)\s*\(\s*MAX\s*\)" +
             @"|\b(?<scope>SCOPE_IDENTITY)\s*\(\s*\)",
             RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
-        static readonly Regex smPrimaryKey = new Regex(@"\bPRIMARY\s+KEY\b", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
 
         /// <summary>
         /// The SQLite form of a T-SQL statement or batch.
@@ -40,10 +39,7 @@ namespace SqlServerStandIn
             if (match.Groups["scope"].Success)
                 return "last_insert_rowid()";
             // An identity column: SQLite numbers an INTEGER PRIMARY KEY AUTOINCREMENT column the same way.
-            string constraints = match.Groups["constraints"].Value;
-            if (smPrimaryKey.IsMatch(constraints))
-                return "INTEGER" + smPrimaryKey.Replace(constraints, "PRIMARY KEY AUTOINCREMENT", 1);
-            return "INTEGER PRIMARY KEY AUTOINCREMENT" + constraints;
+            return "INTEGER PRIMARY KEY AUTOINCREMENT";
         }
     }
 }
