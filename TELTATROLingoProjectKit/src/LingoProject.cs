@@ -257,7 +257,7 @@ namespace TELTATRO.LingoProjectKit
         /// <summary>Tells whether a file is one of the project's (source or target).</summary>
         public Func<IUrl, bool> Evaluator
         {
-            get { return url => FindFile(url) != null; }
+            get { return CanTranslate; }
         }
 
         public bool CanTranslate(IUrl url)
