@@ -23,7 +23,7 @@ namespace TELTATRO.LingoControlsKit
         /// <summary>Files that get an XLIFF; the rest are copied to the target folder as they are.</summary>
         const string TopicExtensions = LingoProject.TranslationCandidateExtensions + ";" + DitaLingoProject.TranslationCandidateExtensions;
 
-        readonly Job mJob;
+        readonly ProjectJob mJob;
         readonly string mSourceLanguage;
         readonly string mTargetLanguage;
         readonly UrlList mSourceFiles;
@@ -32,7 +32,11 @@ namespace TELTATRO.LingoControlsKit
 
         public GenerateDialog()
         {
-            mJob = new Job(this);
+            mJob = new ProjectJob(job =>
+            {
+                Do();
+                ExecContext.LogStandard(LogDescription);
+            });
             Controller = mJob;
         }
 
@@ -48,29 +52,6 @@ namespace TELTATRO.LingoControlsKit
             mSourceFiles = sourceFiles;
             mFolder = folder;
             mName = name;
-        }
-
-        class Job : Controller
-        {
-            readonly GenerateDialog mDialog;
-
-            public Job(GenerateDialog dialog)
-            {
-                mDialog = dialog;
-            }
-
-            public override object DoThreadedJob(object arg)
-            {
-                mDialog.Do();
-                mDialog.ExecContext.LogStandard(mDialog.LogDescription);
-                return null;
-            }
-
-            public void Report(int done, int count)
-            {
-                SetProgress(done, count);
-                ThrowOnAborted();
-            }
         }
 
         public LingoProject Project { get; set; }
@@ -133,8 +114,7 @@ namespace TELTATRO.LingoControlsKit
                 List<KeyValuePair<IUrl, string>> files = CollectSourceFiles().ToList();
                 for (int i = 0; i < files.Count; i++)
                 {
-                    mJob.Report(i, files.Count);
-                    ExecContext.SetStatus("Adding " + files[i].Value);
+                    mJob.Step(i, files.Count, "Adding " + files[i].Value);
                     AddSourceFile(files[i].Key, new Url(Path.Combine(Project.SourceFolder.ToFileSystemPath(), files[i].Value)));
                 }
                 Project.Save();
