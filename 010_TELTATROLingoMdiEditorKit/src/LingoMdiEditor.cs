@@ -1296,7 +1296,7 @@ namespace TELTATRO.LingoMdiEditorKit {
 
     /// <summary>
     /// Brings the translations of a returned bundle (a zip BundleCreatorController wrote) back
-    /// into the project; the open editors are closed first and show the merged files after.
+    /// into the project; the open editors are closed first, so none holds a file the merge rewrites.
     /// </summary>
     protected virtual bool OnFileMergeBundleCommand(CommandContext cc) {
       if (cc.InUpdate) {
