@@ -95,11 +95,20 @@ namespace TELTATRO.GridViewEditorKit
             GridView.Dock = DockStyle.Fill;
             Controls.Add(GridView);
             GridView.BringToFront();
-            LoadColumns(GridView);
-            mColumnsLoaded = true;
+            LoadAllColumns();
         }
 
         bool mColumnsLoaded;
+
+        /// <summary>
+        /// The editor's columns, then the hidden SourceNode column that keeps each row's XML.
+        /// </summary>
+        void LoadAllColumns()
+        {
+            LoadColumns(GridView);
+            GridView.Columns.Add(new DataGridViewTextBoxColumn { Name = "SourceNode", Visible = false });
+            mColumnsLoaded = true;
+        }
 
         protected virtual GridViewPaneView CreateGridView()
         {
@@ -125,8 +134,7 @@ namespace TELTATRO.GridViewEditorKit
         {
             if (!mColumnsLoaded && GridView != null)
             {
-                LoadColumns(GridView);
-                mColumnsLoaded = true;
+                LoadAllColumns();
             }
             SearchAndLoad();
             SortOnOpened();
