@@ -21,6 +21,14 @@ namespace TELTATRO.AppKit
         public Editor Owner { get; private set; }
 
         /// <summary>
+        /// An operation was started and has not run yet.
+        /// </summary>
+        public bool IsOperationOpen
+        {
+            get { return mOpen != null; }
+        }
+
+        /// <summary>
         /// A new operation of editor, or the open one when operations nest.
         /// </summary>
         internal Operation StartOperation(Editor editor, string name)

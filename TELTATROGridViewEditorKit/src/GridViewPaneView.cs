@@ -63,11 +63,12 @@ namespace TELTATRO.GridViewEditorKit
 
         /// <summary>
         /// Sets attribute of the row at source index srcIndex to value, as a change of the open
-        /// operation or as an operation of its own.
+        /// operation or as an operation of its own; with DisableOperations above zero and no
+        /// operation open, directly, outside the undo history.
         /// </summary>
         public void RunSetOperation(int srcIndex, string attribute, object value)
         {
-            if (DisableOperations > 0)
+            if (DisableOperations > 0 && !OperationOriginator.OperationManager.IsOperationOpen)
             {
                 Editor.SetRowValue(srcIndex, attribute, value);
                 return;
