@@ -454,6 +454,7 @@ namespace TELTATRO.LingoMdiEditorKit {
       if (SupportsTermbase) {
         new ViewOpenTermbasePaneCommand().AddTo(this, menu);
       }
+      new ViewOpenSuggestionsPaneCommand().AddTo(this, menu);
       Command.AddSeparatorTo(menu);
 
       new ViewTogglePreviewModeCommand().AddTo(this, menu);

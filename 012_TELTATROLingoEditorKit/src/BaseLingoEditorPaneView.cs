@@ -199,9 +199,17 @@ namespace TELTATRO.LingoEditorKit
         protected virtual void BuildContextMenu(ContextMenuStrip ms) { }
         #endregion
 
+        /// <summary>
+        /// Shows the selected segment's suggestions in the suggestions pane, when it is open.
+        /// </summary>
         public virtual void LoadSuggestions()
         {
-
+            IPaneDock dock = this.Editor.RootEditor as IPaneDock;
+            Pane pane = dock == null ? null : dock.FindPane("Suggestions");
+            SuggestionsPaneView view = pane == null ? null : pane.View as SuggestionsPaneView;
+            IList<ITranslationSuggestion> l;
+            if (view != null)
+                view.Load(this.Editor.TranslationCache.TryGetValue(this.Original, out l) ? l : new List<ITranslationSuggestion>());
         }
         /// <summary>
         /// Row status is read back from the background color of the first visible non-integer cell.
@@ -336,7 +344,8 @@ namespace TELTATRO.LingoEditorKit
             if (cc.Command is EditCopySourceCommand) return this.OnEditCopySourceCommand(cc);
             if (cc.Command is EditRetrieveSuggestionCommand) return this.OnEditRetrieveSuggestionCommand(cc);
             if (cc.Command is EditRetrieveTermbaseTermCommand) return this.OnEditRetrieveTermbaseTermCommand(cc);
-            if (cc.Command is EditInsertTranslationMoveDownCommand || cc.Command is EditInsertTranslationMoveNextCommand) return this.OnEditInsertTranslationCommand(cc) && (cc.InUpdate || cc.Aborted || this.OnEditMoveDownCommand(cc));
+            if (cc.Command is EditInsertTranslationMoveDownCommand) return this.OnEditInsertTranslationCommand(cc) && (cc.InUpdate || cc.Aborted || this.OnEditMoveDownCommand(cc));
+            if (cc.Command is EditInsertTranslationMoveNextCommand) return this.OnEditInsertTranslationMoveNextCommand(cc);
             if (cc.Command is EditInsertTranslationMoveUpCommand) return this.OnEditInsertTranslationCommand(cc) && (cc.InUpdate || cc.Aborted || this.OnEditMoveUpCommand(cc));
             if (cc.Command is EditRetrieveTagCommand) return this.OnEditRetrieveTagCommand(cc);
             if (cc.Command is MenuAvailableTagsCommand) return this.OnMenuAvailableTagsCommand(cc);
@@ -993,6 +1002,20 @@ namespace TELTATRO.LingoEditorKit
                 return true;
             }
             this.MoveDown();
+            this.Highlight();
+            return true;
+        }
+        /// <summary>
+        /// Confirms the segment, puts the pair into the translation memory and moves to the next
+        /// row that is not Approved.
+        /// </summary>
+        protected virtual bool OnEditInsertTranslationMoveNextCommand(CommandContext cc)
+        {
+            this.OnEditInsertTranslationCommand(cc);
+            if (cc.InUpdate || cc.Aborted)
+                return true;
+            this.UploadString();
+            this.MoveNext();
             this.Highlight();
             return true;
         }

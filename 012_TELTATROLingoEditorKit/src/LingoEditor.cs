@@ -707,6 +707,12 @@ namespace TELTATRO.LingoEditorKit
                 return PaneView;
             }
 
+            if (pane.Name == "Suggestions")
+            {
+                pane.Title = "Suggestions";
+                return new SuggestionsPaneView();
+            }
+
             return base.NewPaneView(pane);
         }
 
@@ -1224,7 +1230,50 @@ namespace TELTATRO.LingoEditorKit
                 return OnToolsSpellCheckWhileTypingCommand(cc);
             }
 
+            if (cc.Command is ViewOpenSuggestionsPaneCommand)
+            {
+                return OnViewOpenSuggestionsPaneCommand(cc);
+            }
+
+            if (cc.Command is ToolsSuggestStringsCommand)
+            {
+                return OnToolsSuggestStringsCommand(cc);
+            }
+
             return base.OnCommand(cc);
+        }
+
+        /// <summary>
+        /// Opens the suggestions pane where the root editor docks its panes, showing the selected
+        /// segment's suggestions.
+        /// </summary>
+        protected virtual bool OnViewOpenSuggestionsPaneCommand(CommandContext cc)
+        {
+            MdiEditor root = RootEditor as MdiEditor;
+            if (root == null)
+            {
+                return false;
+            }
+            root.OnViewOpenPaneCommand(cc, "Suggestions", DockStyle.Right, true);
+            if (!cc.InUpdate)
+            {
+                PaneView.LoadSuggestions();
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Looks the rows of the page up in the translation memory again; enabled while there is one.
+        /// </summary>
+        protected virtual bool OnToolsSuggestStringsCommand(CommandContext cc)
+        {
+            if (cc.InUpdate)
+            {
+                cc.Enabled = TranslationMemory != null;
+                return true;
+            }
+            CacheSuggestions();
+            return true;
         }
 
         #region OnToolsSpellCheckWhileTypingCommand
