@@ -293,10 +293,12 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// Stores the settings LoadSettings reads.
+        /// Stores the settings LoadSettings and LoadSizeSettings read.
         /// </summary>
         protected virtual void SaveSettings()
         {
+            Registry.Set("Width", Width);
+            Registry.Set("Height", Height);
             if (StatusBar != null)
             {
                 Registry.Set("UI/ShowStatusBar", StatusBar.Visible);
@@ -427,9 +429,16 @@ namespace TELTATRO.AppKit
             new EditCutCommand().AddTo(this, menu);
             new EditCopyCommand().AddTo(this, menu);
             new EditPasteCommand().AddTo(this, menu);
-            if (SupportsFindInFiles)
+            if (SupportsFind || SupportsFindInFiles)
             {
                 Command.AddSeparatorTo(menu);
+            }
+            if (SupportsFind)
+            {
+                new EditFindAndReplaceCommand().AddTo(this, menu);
+            }
+            if (SupportsFindInFiles)
+            {
                 new EditFindInFilesCommand().AddTo(this, menu);
             }
         }
@@ -532,7 +541,7 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// Adds the framework's accelerators: open, save, save all, help.
+        /// Adds the framework's accelerators: open, save, save all, help, find in files, find and replace.
         /// </summary>
         protected override void BuildAcceleratorTable()
         {
@@ -542,6 +551,7 @@ namespace TELTATRO.AppKit
             AddAccelerator(new FileSaveAllCommand());
             AddAccelerator(new HelpContentsCommand());
             AddAccelerator(new EditFindInFilesCommand());
+            AddAccelerator(new EditFindAndReplaceCommand());
         }
 
         void OnStatusChanged(string status)
@@ -589,8 +599,9 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// The view of a pane by its name: the start page, the output, the backups folder, else
-        /// the view a contained editor or a responder controller that loads panes makes.
+        /// The view of a pane by its name: the start page, the output, the backups folder, find
+        /// and replace, else the view a contained editor or a responder controller that loads
+        /// panes makes.
         /// </summary>
         protected override IPaneView NewPaneView(Pane pane)
         {
@@ -604,6 +615,9 @@ namespace TELTATRO.AppKit
                 case "BackupsFolder":
                     pane.Title = "Backups";
                     return new FileListPaneView(this, BackupsFolder);
+                case "FindAndReplace":
+                    pane.Title = "Find and Replace";
+                    return new FindAndReplacePaneView();
             }
             return base.NewPaneView(pane);
         }
@@ -1328,6 +1342,7 @@ namespace TELTATRO.AppKit
             if (c is ViewOpenStartPageCommand) return OnViewOpenPaneCommand(cc, "StartPage", DockStyle.Fill, true);
             if (c is ViewOpenOutputCommand) return OnViewOpenPaneCommand(cc, "Output", DockStyle.Bottom, true);
             if (c is ViewOpenBackupsFolderPaneCommand) return OnViewOpenPaneCommand(cc, "BackupsFolder", DockStyle.Right, SupportsBackupsFolder);
+            if (c is EditFindAndReplaceCommand) return OnViewOpenPaneCommand(cc, "FindAndReplace", DockStyle.Bottom, SupportsFind);
             if (c is ViewToggleShowStatusBarCommand) return OnViewToggleShowStatusBarCommand(cc);
             if (c is ViewOpenToolStripCommand) return OnViewOpenToolStripCommand(cc);
             if (c is ViewOpenSelectionCommand) return OnViewOpenSelectionCommand(cc);
@@ -1623,7 +1638,11 @@ namespace TELTATRO.AppKit
             return true;
         }
 
-        bool OnViewOpenPaneCommand(CommandContext cc, string name, DockStyle dock, bool enabled)
+        /// <summary>
+        /// Enabled as enabled says, checked while the pane called name is there; run, brings it up
+        /// (OpenPane).
+        /// </summary>
+        internal bool OnViewOpenPaneCommand(CommandContext cc, string name, DockStyle dock, bool enabled)
         {
             if (cc.InUpdate)
             {
