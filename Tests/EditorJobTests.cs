@@ -6,8 +6,11 @@ using System.Windows.Forms;
 using System.Xml;
 using TELTATRO.AppKit;
 using TELTATRO.CoreKit;
+using TELTATRO.GridViewEditorKit;
+using TELTATRO.LingoDatabaseEditorKit;
 using TELTATRO.LingoEditorKit;
 using TELTATRO.LingoProjectKit;
+using TELTATRO.LingoTermbaseKit;
 using TELTATRO.LingoTranslationMemoryInterfaceKit;
 using TELTATRO.TextUtilitiesKit;
 using TELTATRO.XliffKit;
@@ -193,6 +196,134 @@ namespace Lingo.Tests
             Ui.Answering(form => Ui.Press(form, "Cancel"), () => editor.OnCommand(back));
             Assert.True(back.Aborted);
             Assert.Equal(1, editor.SearchResultCount);
+        }
+        /// <summary>
+        /// Runs job over the entries' grid of a termbase open in its editor (the grids' find,
+        /// replace and operations are the segment editors' framework), in a window that shows.
+        /// </summary>
+        static void WithEntries(string termbase, Action<LingoTermbaseDatabaseEditor, GridViewPaneView> job)
+        {
+            using (var manager = new TermbaseManager(null, "en", "de"))
+            using (var form = new Form())
+            {
+                Termbase tb = TermbaseTests.NewTermbase(manager, termbase);
+                tb.Add(new TermbaseTerm("en", "bank", null), new TermbaseTerm("de", "Bank", null));
+                tb.Add(new TermbaseTerm("en", "riverbank", null), new TermbaseTerm("de", "Flussufer", null));
+                tb.Add(new TermbaseTerm("en", "blood bank", null), new TermbaseTerm("de", "Blutbank", null));
+                var editor = new LingoTermbaseDatabaseEditor { TermbaseAdminController = manager, Dock = DockStyle.Fill };
+                form.Controls.Add(editor);
+                editor.Init();
+                editor.Open(tb.SourceUrl);
+                form.Show();
+                job(editor, editor.ContainedEditors.OfType<LingoTermbaseDatabaseGridViewEditor>().Single().GridView);
+            }
+        }
+
+        static string[] Column(GridViewPaneView grid, string name)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[name].Value).ToArray();
+        }
+
+        /// <summary>
+        /// Revert to source sets each selected row with the grid's operations disabled, inside one
+        /// open operation: the changes join it, so the document is modified and one undo takes
+        /// them back. With no operation open, such a write goes in directly, outside the history.
+        /// </summary>
+        [Fact]
+        public void ChangesSetWithOperationsDisabledJoinTheOpenOperation()
+        {
+            WithEntries("Revert", (editor, grid) =>
+            {
+                string[] languages = Column(grid, "Language2");
+                Operation revert = grid.Editor.StartOperation("Revert");
+                grid.DisableOperations++;
+                grid.RunSetOperation(0, "Language2", "fr");
+                grid.RunSetOperation(1, "Language2", "fr");
+                grid.DisableOperations--;
+                revert.Run();
+
+                Assert.Equal(new[] { "French", "French", languages[2] }, Column(grid, "Language2"));
+                Assert.Equal(1, editor.Modified);
+                Assert.True(editor.OperationManager.Undo());
+                Assert.Equal(languages, Column(grid, "Language2"));
+
+                grid.DisableOperations++;
+                grid.RunSetOperation(2, "Language2", "fr");
+                grid.DisableOperations--;
+                Assert.Equal("French", Column(grid, "Language2")[2]);
+                Assert.Equal(0, editor.Modified);
+            });
+        }
+
+        /// <summary>The search a segment editor hands the pane, here over one grid.</summary>
+        class GridSearch : IFindAndReplaceable
+        {
+            readonly GridViewPaneView mGrid;
+
+            public GridSearch(GridViewPaneView grid)
+            {
+                mGrid = grid;
+            }
+
+            public FindSelection Find(FindAndReplaceContext fc)
+            {
+                return mGrid.Find(fc);
+            }
+
+            public void Replace(FindAndReplaceContext fc)
+            {
+                throw new NotSupportedException();
+            }
+
+            public int ReplaceAll(FindAndReplaceContext fc)
+            {
+                return mGrid.ReplaceAll(fc);
+            }
+
+            public bool SupportsReplace
+            {
+                get { return mGrid.SupportsReplace; }
+            }
+        }
+
+        /// <summary>
+        /// The Edit menu's Find and Replace opens the pane where the main editor supports find; it
+        /// searches the editor entered last for whole words in their case, the next hit each time,
+        /// and says when there is none left. Its search becomes the current one, which enables the
+        /// preview's Find Next. Replace is not offered where the editor can't replace.
+        /// </summary>
+        [Fact]
+        public void TheFindAndReplacePaneFindsTheNextWholeWordInTheEditorEnteredLast()
+        {
+            WithEntries("Find", (editor, grid) =>
+            {
+                var shell = new MdiEditor { SupportsFind = true };
+                editor.Parent.Controls.Add(shell);
+                shell.Init();
+                FindAndReplacePaneViews.CurrentContext = null;
+                FindAndReplacePaneViews.CurrentFindAndReplaceable = new GridSearch(grid);
+                Assert.True(CommandRouter.TryInvoke(shell, null, new EditFindAndReplaceCommand()));
+                var pane = (FindAndReplacePaneView)shell.FindPane("FindAndReplace").View;
+                pane.Focus();
+                Ui.Find<TextBox>(pane, "mPhrase").Text = "bank";
+                Ui.Find<CheckBox>(pane, "mMatchCase").Checked = true;
+                Ui.Find<CheckBox>(pane, "mMatchWholeWord").Checked = true;
+
+                var found = new string[2];
+                for (int i = 0; i < 2; i++)
+                {
+                    Ui.Click(pane, "mFindNext");
+                    found[i] = (string)grid.SelectedRows.Cast<DataGridViewRow>().Single().Cells["Terms_1"].Value;
+                }
+                Assert.Equal(new[] { "bank", "blood bank" }, found.OrderBy(t => t));
+                Ui.Click(pane, "mFindNext");
+                Assert.Equal("\"bank\" was not found.", Ui.Find<Label>(pane, "mStatus").Text);
+
+                var findNext = new CommandContext(new ToolsFindNextCommand(), null, null, true);
+                Assert.True(new PreviewPaneView().OnCommand(findNext));
+                Assert.True(findNext.Enabled);
+                Assert.False(Ui.Find<Button>(pane, "mReplaceAll").Enabled);
+            });
         }
     }
 }

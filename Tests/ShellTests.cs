@@ -200,6 +200,18 @@ namespace Lingo.Tests
         }
 
         [Fact]
+        public void TheEditorsSizeIsKeptWhenItCloses()
+        {
+            var editor = new ShellEditor();
+            editor.Init();
+            editor.Size = new System.Drawing.Size(640, 480);
+            editor.Close();
+            var again = new ShellEditor();
+            again.Init();
+            Assert.Equal(new System.Drawing.Size(640, 480), again.Size);
+        }
+
+        [Fact]
         public void RecentProjectsKeepTheTenLastOpenedTheNewestLast()
         {
             var editor = new ShellEditor();
