@@ -330,6 +330,25 @@ namespace Lingo.Tests
             }
         }
 
+        [Fact]
+        public void ApplyTmLeavesAParagraphFilledInPartUntranslated()
+        {
+            TranslationMemoryTests.AssureServer();
+            using (ITranslationMemoryController tm = TranslationMemoryTests.NewTm(TranslationMemoryTests.UniqueName("ApplyTmPart")))
+            using (LingoProject project = NewProject("first.htm", "<p>Water the beds in the early morning. Keep the soil moist but not wet.</p>"))
+            {
+                TranslationMemoryTests.Upload(tm, "Water the beds in the early morning.", "Gießen Sie die Beete am frühen Morgen.");
+                using (var dlg = new SuggestProjectProgressDialog(project))
+                {
+                    dlg.TranslationMemory = tm;
+                    Assert.Equal(DialogResult.OK, dlg.Run(null));
+                }
+
+                Assert.Equal("Gießen Sie die Beete am frühen Morgen. Keep the soil moist but not wet.", Paragraph(Target(project, "first.htm").ToFileSystemPath()));
+                Assert.Equal(TargetState.InitialTranslation, XliffFile.GetXliff(Target(project, "first.htm"), "en", "de").TranslationUnits.Single(u => u.Restype == "x-html-p").Target.State);
+            }
+        }
+
         /// <summary>
         /// The Lingo editor over a project and a TM, its upload handler in reach (commands are not
         /// routed to it under Mono: its command handler names commands with WPF ribbon images).

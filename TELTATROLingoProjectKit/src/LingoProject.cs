@@ -426,8 +426,9 @@ namespace TELTATRO.LingoProjectKit
         /// <summary>
         /// Puts the best suggestion of the memory into each segment of the untranslated units
         /// whose suggestion ranks at least its AcceptFuzzyThreshold (when it accepts segments at
-        /// all): an exact match as Exact, a lesser one as NeedsAdaptation; then rewrites the
-        /// XLIFF and its target. The number of segments filled.
+        /// all); a unit whose every segment was filled is marked Exact when all matched exactly,
+        /// else NeedsAdaptation, one filled in part stays untranslated. Then rewrites the XLIFF
+        /// and its target. The number of segments filled.
         /// </summary>
         internal int ApplyTranslationMemory(XliffFile xliff, ITranslationMemoryController translationMemory)
         {
@@ -439,16 +440,22 @@ namespace TELTATRO.LingoProjectKit
                 TranslatableContent target = unit.Target;
                 if (target.State != TargetState.InitialTranslation)
                     continue;
+                bool partial = false;
                 foreach (Segment segment in target.AtSegmentElements())
                 {
                     ITranslationSuggestion best = translationMemory.FindSuggestions(SourceLanguage, segment.TokenizedString, Language).FirstOrDefault();
                     if (best == null || best.Rank < translationMemory.AcceptFuzzyThreshold)
+                    {
+                        partial = true;
                         continue;
+                    }
                     segment.TokenizedString = best.TargetSegment;
                     filled++;
                     if (target.State != TargetState.NeedsAdaptation)
                         target.State = best.Rank >= 100 ? TargetState.Exact : TargetState.NeedsAdaptation;
                 }
+                if (partial)
+                    target.State = TargetState.InitialTranslation;
             }
             if (filled > 0)
             {
