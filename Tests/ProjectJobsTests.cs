@@ -93,7 +93,7 @@ namespace Lingo.Tests
         }
 
         [Fact]
-        public void ExportWritesTheTranslatedTopicScrambledInTrial()
+        public void ExportWritesTheTranslatedTopicScrambledInTrialAndKeepsTheProjectsPlain()
         {
             using (LingoProject project = NewProject("first.htm", "<p>Good morning, dear friends.</p>"))
             {
@@ -116,6 +116,7 @@ namespace Lingo.Tests
                 Assert.NotEqual("Guten Morgen, liebe Freunde.", scrambled);
                 Assert.Equal(Regex.Replace("Guten Morgen, liebe Freunde.", @"\p{L}", "x"), Regex.Replace(scrambled, @"\p{L}", "x"));
                 Assert.Contains("<title>Title</title>", File.ReadAllText(exported));
+                Assert.Equal("Guten Morgen, liebe Freunde.", Paragraph(Target(project, "first.htm").ToFileSystemPath()));
             }
         }
 

@@ -148,11 +148,11 @@ namespace TELTATRO.XliffKit
         }
 
         /// <summary>
-        /// Writes Original from the skeleton, each placeholder replaced by its unit's target
-        /// (scrambled while GlobalVariables.InTrial, for units translated), its root's xml:lang
-        /// the target language.
+        /// Writes Original (or output, when given) from the skeleton, each placeholder replaced by
+        /// its unit's target (scrambled while GlobalVariables.InTrial, for units translated), its
+        /// root's xml:lang the target language.
         /// </summary>
-        public void Restore()
+        public void Restore(IUrl output = null)
         {
             XmlDocument topic = LoadXml(Skeleton);
             Dictionary<string, TranslationUnit> units = TranslationUnits.ToDictionary(tu => tu.Id);
@@ -179,7 +179,7 @@ namespace TELTATRO.XliffKit
             XmlAttribute language = topic.DocumentElement.GetAttributeNode("xml:lang");
             if (language != null)
                 language.Value = mFile.GetAttribute("target-language");
-            topic.Save(Original.ToFileSystemPath());
+            topic.Save((output ?? Original).ToFileSystemPath());
         }
 
         static readonly Random smScrambler = new Random();
