@@ -264,6 +264,21 @@ namespace Lingo.Tests
                 Assert.Equal(new[] { "Star.|Stern und Himmel.", "Sky.|" }, Rows(editor));
             }
         }
+
+        [Fact]
+        public void AnUploadedTopicSentenceMatchesItselfFully()
+        {
+            Topic("en/roses.htm", "en", "<p>Water the roses every morning. Cut them in May.</p>");
+            Topic("de/roses.htm", "de", "<p>Gießen Sie die Rosen jeden Morgen. Schneiden Sie sie im Mai.</p>");
+            IUrl url = NewProject(Path.Combine(mFolder, "en"), Path.Combine(mFolder, "de"));
+            using (var tm = NewTm())
+            {
+                AlignFileEditor editor = Open(url);
+                editor.TranslationMemory = tm;
+                Messages(() => Assert.True(Run(editor, new ToolsUploadProjectStringsCommand())));
+                Assert.Equal(100, tm.FindSuggestions("en", new TokenizedString("Water the roses every morning."), "de").First().Rank);
+            }
+        }
         class Align : AlignController
         {
             class UserCommand : Command
@@ -346,7 +361,7 @@ namespace Lingo.Tests
             AlignFileEditor editor = align.Opened;
             Assert.Equal(Path.Combine(mFolder, "Greetings", "Greetings.alp"), editor.CurrentUrl.ToFileSystemPath());
             Assert.Equal(new[] { "en", "de" }, new[] { editor.SourceLanguage, editor.TargetLanguage });
-            Assert.Equal(new[] { "T|T", "Good morning. |Guten Morgen. ", "How are you?|Wie geht es?" }, Rows(editor));
+            Assert.Equal(new[] { "T|T", "Good morning.|Guten Morgen.", "How are you?|Wie geht es?" }, Rows(editor));
             editor.FindForm().Close();
         }
 

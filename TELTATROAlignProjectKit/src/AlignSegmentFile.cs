@@ -99,7 +99,7 @@ namespace TELTATRO.AlignProjectKit
                 using (XmlReader reader = XmlReader.Create(path, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
                     topic.Load(reader);
                 file.SetSegments(new XhtmlExtractor(topic).Extract().SelectMany(unit => unit.Segments)
-                    .Select(TokenizedString.CreateFromXliff));
+                    .Select(segment => TokenizedString.CreateFromXliff(segment.TrimEnd())));
             }
             file.Save();
             return file;
