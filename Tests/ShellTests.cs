@@ -54,6 +54,11 @@ namespace Lingo.Tests
                 return OnProjectChangeLanguagesCommand(cc);
             }
 
+            public bool ComputeStatistics(CommandContext cc)
+            {
+                return OnToolsComputeStatisticsCommand(cc);
+            }
+
             public FilePackageController Package()
             {
                 var package = new FilePackageController();
@@ -277,6 +282,29 @@ namespace Lingo.Tests
             }
             Assert.NotNull(XliffFile.GetXliff(target, "en", "fr"));
             Assert.Throws<InvalidDataException>(() => XliffFile.GetXliff(target, "en", "de"));
+        }
+
+        [Fact]
+        public void StatisticsAskForTheTmWhenRunNotInTheirUpdatePass()
+        {
+            Registry.SharedMadCap.Delete(GlobalVariables.TranslationMemoryConnectionKey);
+            var lingo = new Lingo { OpenProject = NewProject() };
+            var update = new CommandContext(new UserCommand(), null, null, true);
+            var run = new CommandContext(new UserCommand(), null, null, false);
+            var asked = new List<string>();
+            Ui.Answering(form => Ui.Later(() =>
+            {
+                asked.Add(form.Text);
+                Ui.Click(form, "mCancel");
+            }), () =>
+            {
+                Assert.True(lingo.ComputeStatistics(update));
+                Assert.Empty(asked);
+                Assert.True(lingo.ComputeStatistics(run));
+            });
+            Assert.True(update.Enabled);
+            Assert.True(run.Aborted);
+            Assert.Equal(new[] { "Select Translation Memory" }, asked);
         }
     }
 }

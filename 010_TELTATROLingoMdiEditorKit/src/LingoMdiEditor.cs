@@ -1348,11 +1348,11 @@ namespace TELTATRO.LingoMdiEditorKit {
 
     protected virtual bool OnToolsComputeStatisticsCommand(CommandContext cc) {
       if (cc.InUpdate) {
-        cc.Enabled = Project != null && LingoAdminController != null && LingoAdminController.SelectTranslationMemoryProvider();
+        cc.Enabled = Project != null && LingoAdminController != null;
         return true;
       }
 
-      if (!SaveDirtyContainedEditors()) {
+      if (!LingoAdminController.SelectTranslationMemoryProvider() || !SaveDirtyContainedEditors()) {
         cc.Aborted = true;
         return true;
       }
@@ -1364,7 +1364,7 @@ namespace TELTATRO.LingoMdiEditorKit {
 
       try {
         XmlDocument report;
-        using (GatherStatisticsProgressDialog dlg = new GatherStatisticsProgressDialog(Project, TranslationMemory)) {
+        using (GatherStatisticsProgressDialog dlg = new GatherStatisticsProgressDialog(Project, LingoAdminController.TranslationMemory)) {
 
           dlg.Text = "Gathering Statistics...";
           DialogResult rslt = dlg.Run(this);
