@@ -10,6 +10,7 @@ using TELTATRO.LingoControlsKit;
 using TELTATRO.LingoMdiEditorKit;
 using TELTATRO.LingoProjectKit;
 using TELTATRO.LingoServerAdminKit;
+using TELTATRO.LogFileViewerKit;
 using TELTATRO.XliffKit;
 using Xunit;
 
@@ -305,6 +306,13 @@ namespace Lingo.Tests
             Assert.True(update.Enabled);
             Assert.True(run.Aborted);
             Assert.Equal(new[] { "Select Translation Memory" }, asked);
+        }
+
+        [Fact]
+        public void ALogEntryNamingNoFileIsSaidNotToExist()
+        {
+            List<string> messages = Ui.Messages(null, () => new Lingo().OpenLogEntry(LogEntry.Parse("Project Copier\t\tCopied the project.")));
+            Assert.Equal(new[] { "The file  of this entry does not exist." }, messages);
         }
     }
 }

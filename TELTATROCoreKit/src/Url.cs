@@ -9,7 +9,8 @@ namespace TELTATRO.CoreKit
     /// <summary>
     /// A location given as text: a file path ("file:" URIs become paths), "resources:X",
     /// "app:X", "lingo:HOST/INSTANCE/DB[?user=..&amp;password=..]" or a web address.
-    /// Schemes other than files and web addresses take query arguments.
+    /// Schemes other than files and web addresses take query arguments. Null text (a log entry
+    /// naming no file) gives the empty path, whose file does not exist.
     /// </summary>
     public class Url : IUrl
     {
@@ -24,7 +25,7 @@ namespace TELTATRO.CoreKit
         public Url(string text)
         {
             if (text == null)
-                throw new ArgumentNullException("text");
+                text = string.Empty;
             Match match = smSchemePattern.Match(text);
             string scheme = match.Success ? match.Groups[1].Value.ToLowerInvariant() : null;
             if (scheme == "file")
