@@ -93,7 +93,7 @@ namespace Lingo.Tests
         }
 
         [Fact]
-        public void ExportWritesTheTranslatedTopicScrambledInTrial()
+        public void ExportWritesTheTranslatedTopicScrambledInTrialAndKeepsTheProjectsPlain()
         {
             using (LingoProject project = NewProject("first.htm", "<p>Good morning, dear friends.</p>"))
             {
@@ -116,6 +116,7 @@ namespace Lingo.Tests
                 Assert.NotEqual("Guten Morgen, liebe Freunde.", scrambled);
                 Assert.Equal(Regex.Replace("Guten Morgen, liebe Freunde.", @"\p{L}", "x"), Regex.Replace(scrambled, @"\p{L}", "x"));
                 Assert.Contains("<title>Title</title>", File.ReadAllText(exported));
+                Assert.Equal("Guten Morgen, liebe Freunde.", Paragraph(Target(project, "first.htm").ToFileSystemPath()));
             }
         }
 
@@ -327,6 +328,25 @@ namespace Lingo.Tests
                 Assert.Equal("Warm servieren.", Paragraph(Target(project, "second.htm").ToFileSystemPath()));
                 XliffFile xliff = XliffFile.GetXliff(Target(project, "first.htm"), "en", "de");
                 Assert.Equal(TargetState.Exact, xliff.TranslationUnits.Single(u => u.Restype == "x-html-p").Target.State);
+            }
+        }
+
+        [Fact]
+        public void ApplyTmLeavesAParagraphFilledInPartUntranslated()
+        {
+            TranslationMemoryTests.AssureServer();
+            using (ITranslationMemoryController tm = TranslationMemoryTests.NewTm(TranslationMemoryTests.UniqueName("ApplyTmPart")))
+            using (LingoProject project = NewProject("first.htm", "<p>Water the beds in the early morning. Keep the soil moist but not wet.</p>"))
+            {
+                TranslationMemoryTests.Upload(tm, "Water the beds in the early morning.", "Gießen Sie die Beete am frühen Morgen.");
+                using (var dlg = new SuggestProjectProgressDialog(project))
+                {
+                    dlg.TranslationMemory = tm;
+                    Assert.Equal(DialogResult.OK, dlg.Run(null));
+                }
+
+                Assert.Equal("Gießen Sie die Beete am frühen Morgen. Keep the soil moist but not wet.", Paragraph(Target(project, "first.htm").ToFileSystemPath()));
+                Assert.Equal(TargetState.InitialTranslation, XliffFile.GetXliff(Target(project, "first.htm"), "en", "de").TranslationUnits.Single(u => u.Restype == "x-html-p").Target.State);
             }
         }
 

@@ -10,6 +10,7 @@ using TELTATRO.LingoControlsKit;
 using TELTATRO.LingoMdiEditorKit;
 using TELTATRO.LingoProjectKit;
 using TELTATRO.LingoServerAdminKit;
+using TELTATRO.LogFileViewerKit;
 using TELTATRO.XliffKit;
 using Xunit;
 
@@ -52,6 +53,11 @@ namespace Lingo.Tests
             public bool ChangeLanguages(CommandContext cc)
             {
                 return OnProjectChangeLanguagesCommand(cc);
+            }
+
+            public bool ComputeStatistics(CommandContext cc)
+            {
+                return OnToolsComputeStatisticsCommand(cc);
             }
 
             public FilePackageController Package()
@@ -289,6 +295,36 @@ namespace Lingo.Tests
             }
             Assert.NotNull(XliffFile.GetXliff(target, "en", "fr"));
             Assert.Throws<InvalidDataException>(() => XliffFile.GetXliff(target, "en", "de"));
+        }
+
+        [Fact]
+        public void StatisticsAskForTheTmWhenRunNotInTheirUpdatePass()
+        {
+            Registry.SharedMadCap.Delete(GlobalVariables.TranslationMemoryConnectionKey);
+            var lingo = new Lingo { OpenProject = NewProject() };
+            var update = new CommandContext(new UserCommand(), null, null, true);
+            var run = new CommandContext(new UserCommand(), null, null, false);
+            var asked = new List<string>();
+            Ui.Answering(form => Ui.Later(() =>
+            {
+                asked.Add(form.Text);
+                Ui.Click(form, "mCancel");
+            }), () =>
+            {
+                Assert.True(lingo.ComputeStatistics(update));
+                Assert.Empty(asked);
+                Assert.True(lingo.ComputeStatistics(run));
+            });
+            Assert.True(update.Enabled);
+            Assert.True(run.Aborted);
+            Assert.Equal(new[] { "Select Translation Memory" }, asked);
+        }
+
+        [Fact]
+        public void ALogEntryNamingNoFileIsSaidNotToExist()
+        {
+            List<string> messages = Ui.Messages(null, () => new Lingo().OpenLogEntry(LogEntry.Parse("Project Copier\t\tCopied the project.")));
+            Assert.Equal(new[] { "The file  of this entry does not exist." }, messages);
         }
     }
 }
