@@ -541,7 +541,8 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// Adds the framework's accelerators: open, save, save all, help, find in files, find and replace.
+        /// Adds the framework's accelerators: open, save, save all, help, find in files, find and
+        /// replace.
         /// </summary>
         protected override void BuildAcceleratorTable()
         {
