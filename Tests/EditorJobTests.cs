@@ -9,6 +9,7 @@ using TELTATRO.CoreKit;
 using TELTATRO.GridViewEditorKit;
 using TELTATRO.LingoDatabaseEditorKit;
 using TELTATRO.LingoEditorKit;
+using TELTATRO.LingoMdiEditorApi;
 using TELTATRO.LingoProjectKit;
 using TELTATRO.LingoTermbaseKit;
 using TELTATRO.LingoTranslationMemoryInterfaceKit;
@@ -161,6 +162,28 @@ namespace Lingo.Tests
 
                 StopsAtThePane("LingoEditor.ReportTagProblem", () => editor.Save());
                 Assert.Equal(1, editor.Modified);
+            }
+        }
+
+        /// <summary>
+        /// Leverage TM (ToolsSuggestStringsCommand) is offered while the editor has a memory, and
+        /// looks the rows of the page up in it again.
+        /// </summary>
+        [Fact]
+        public void LeverageTmLooksThePagesRowsUpWhileThereIsAMemory()
+        {
+            var editor = Initialized(new TagChecker());
+            var offered = new CommandContext(new ToolsSuggestStringsCommand(), null, null, true);
+            Assert.True(editor.OnCommand(offered));
+            Assert.False(offered.Enabled);
+
+            TranslationMemoryTests.AssureServer();
+            using (editor.TranslationMemory = TranslationMemoryTests.NewTm(TranslationMemoryTests.UniqueName("LeverageTm")))
+            {
+                offered = new CommandContext(new ToolsSuggestStringsCommand(), null, null, true);
+                Assert.True(editor.OnCommand(offered));
+                Assert.True(offered.Enabled);
+                StopsAtThePane("LingoXliffEditor.get_SourceSegments", () => editor.OnCommand(new CommandContext(new ToolsSuggestStringsCommand(), null, null, false)));
             }
         }
 
