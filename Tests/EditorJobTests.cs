@@ -321,12 +321,14 @@ namespace Lingo.Tests
             WithEntries("Find", (editor, grid) =>
             {
                 var shell = new MdiEditor { SupportsFind = true };
-                editor.Parent.Controls.Add(shell);
                 shell.Init();
                 FindAndReplacePaneViews.CurrentContext = null;
                 FindAndReplacePaneViews.CurrentFindAndReplaceable = new GridSearch(grid);
                 Assert.True(CommandRouter.TryInvoke(shell, null, new EditFindAndReplaceCommand()));
+                // The pane is used in the window that shows (a main editor there would open the
+                // test runner's arguments once it shows).
                 var pane = (FindAndReplacePaneView)shell.FindPane("FindAndReplace").View;
+                editor.Parent.Controls.Add(pane);
                 pane.Focus();
                 Ui.Find<TextBox>(pane, "mPhrase").Text = "bank";
                 Ui.Find<CheckBox>(pane, "mMatchCase").Checked = true;
