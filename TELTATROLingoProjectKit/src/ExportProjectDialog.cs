@@ -11,10 +11,10 @@ namespace TELTATRO.LingoProjectKit
 {
     /// <summary>
     /// Exports a project: every file of its target folder goes to the chosen output folder, at
-    /// its path there, each topic first written again, plain, from its XLIFF and its copy there
-    /// too (XliffFile.Restore, which scrambles the copy in a trial). The XLIFF and skeleton files
-    /// stay behind. OK closes the dialog once the export has completed; the folder is remembered
-    /// per project.
+    /// its path there, each topic written from its XLIFF into the project, plain, and into the
+    /// folder (XliffFile.Restore, which scrambles the folder's in a trial). The XLIFF and
+    /// skeleton files stay behind. OK closes the dialog once the export has completed; the folder
+    /// is remembered per project.
     /// </summary>
     public class ExportProjectDialog : Dialog
     {
@@ -89,26 +89,26 @@ namespace TELTATRO.LingoProjectKit
                     continue;
                 job.Step(i, files.Count, "Exporting " + Project.GetDisplayName(files[i]));
                 XliffFile xliff = XliffFile.GetXliff(files[i], Project.SourceLanguage, Project.Language);
-                if (xliff != null)
-                {
-                    // The project's own topic is written plain, as the preview writes it; only
-                    // the copy in the export folder is scrambled in a trial.
-                    bool trial = GlobalVariables.InTrial;
-                    try
-                    {
-                        GlobalVariables.InTrial = false;
-                        xliff.Restore();
-                    }
-                    finally
-                    {
-                        GlobalVariables.InTrial = trial;
-                    }
-                }
                 string output = Path.Combine(folder, files[i].ToFileSystemPath().Substring(root.Length + 1));
                 Directory.CreateDirectory(Path.GetDirectoryName(output));
-                File.Copy(files[i].ToFileSystemPath(), output, true);
-                if (xliff != null)
-                    xliff.Restore(new Url(output));
+                if (xliff == null)
+                {
+                    File.Copy(files[i].ToFileSystemPath(), output, true);
+                    continue;
+                }
+                // The project's own topic is written plain, as the preview writes it; only the
+                // one in the export folder is scrambled in a trial.
+                bool trial = GlobalVariables.InTrial;
+                try
+                {
+                    GlobalVariables.InTrial = false;
+                    xliff.Restore();
+                }
+                finally
+                {
+                    GlobalVariables.InTrial = trial;
+                }
+                xliff.Restore(new Url(output));
             }
             job.ExecContext.LogStandard("Exported {0} to {1}", Project.SourceUrl.Name, folder);
         }
