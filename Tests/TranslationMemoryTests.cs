@@ -57,9 +57,9 @@ namespace Lingo.Tests
             return stem + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
-        internal static LingoTranslationMemoryController NewTm(string name, string user = null)
+        internal static LingoTranslationMemoryController NewTm(string name, string user = null, string server = null)
         {
-            using (var installer = new DatabaseInstaller { ServerName = smServer, DatabaseName = name, TrustedAuthentication = user == null, Username = user, Password = user == null ? null : "secret&1" })
+            using (var installer = new DatabaseInstaller { ServerName = server ?? smServer, DatabaseName = name, TrustedAuthentication = user == null, Username = user, Password = user == null ? null : "secret&1" })
             {
                 installer.SetupDatabase();
                 return (LingoTranslationMemoryController)TranslationMemoryController.Create(installer.ConnectionUrl);
@@ -178,6 +178,24 @@ namespace Lingo.Tests
             Assert.Equal(name + "_" + GlobalVariables.ProgramVersion, updated.DatabaseName);
             Assert.Equal("Guten Morgen.", Suggest(updated, "Good morning.").Single().TargetSegment.DisplayString);
             Assert.DoesNotContain(old.ConnectionUrl.ToString(), Registry.SharedMadCap.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey));
+        }
+
+        [Fact]
+        public void AnUpdateOfTheSchemaThatCannotReachTheServerEndsTheCommand()
+        {
+            string instance = UniqueName("GONE");
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", Environment.MachineName, instance);
+            Directory.CreateDirectory(folder);
+            var old = NewTm(UniqueName("Legacy"), server: Environment.MachineName + "\\" + instance);
+            Directory.Delete(folder, true);
+            var admin = new Admin { TranslationMemory = old };
+
+            bool updated = true;
+            List<string> messages = Ui.Messages(null, () => updated = admin.UpdateSchema(old));
+
+            Assert.False(updated);
+            Assert.Equal(2, messages.Count);
+            Assert.Same(old, admin.TranslationMemory);
         }
 
         [Fact]

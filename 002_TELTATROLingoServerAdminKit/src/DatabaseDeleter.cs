@@ -70,15 +70,15 @@ namespace TELTATRO.LingoServerAdminKit
       using (ServerRawSqlWrapper serverWrapper = new ServerRawSqlWrapper(ServerName))
       {
         serverWrapper.IntegratedSecurity = TrustedAuthentication;
-        // The URL is rebuilt with the server and database only, so after deletion it no longer
-        // carries credentials.
-        ConnectionUrl = new Url(String.Format("lingo:{0}/{1}",
-          ServerName.Replace(@"\", "/"), DatabaseName));
         if (!TrustedAuthentication)
         {
           serverWrapper.Username = Username;
           serverWrapper.Password = Password;
         }
+        // The URL is rebuilt with the server and database only, once the credentials are read from
+        // it, so after deletion it no longer carries them.
+        ConnectionUrl = new Url(String.Format("lingo:{0}/{1}",
+          ServerName.Replace(@"\", "/"), DatabaseName));
         serverWrapper.Connect();
         // Dropping only when present lets this run after an install that failed before the
         // database was created.

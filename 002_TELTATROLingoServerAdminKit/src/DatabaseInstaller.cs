@@ -183,10 +183,11 @@ namespace TELTATRO.LingoServerAdminKit
       mServerWrapper.Connect();
       // An existing database is reused rather than recreated, so the steps below must tolerate
       // tables and rows that are already present.
-      if (!mServerWrapper.CheckDatabaseExists(DatabaseName))
+      bool reused = mServerWrapper.CheckDatabaseExists(DatabaseName);
+      if (!reused)
         CreateDatabase();
 
-      CreateTranslationMemoryTables();
+      CreateTranslationMemoryTables(reused);
 
       // A second connection bound to the new database is opened here; the server wrapper above is
       // not tied to one database.
@@ -215,16 +216,16 @@ namespace TELTATRO.LingoServerAdminKit
     /// <summary>
     /// executes the CreateLingoTables.sql script on the server
     /// </summary>
-    private void CreateTranslationMemoryTables()
+    private void CreateTranslationMemoryTables(bool reused)
     {
       IUrl TMTablesUrl = new Url("resources:SqlScripts/CreateLingoTables.sql");
-      // Every failure of the table script is swallowed, including ones unrelated to the tables
-      // already existing; the first sign of trouble then shows up in AddDefaultData or later.
+      // A failure of the table script is swallowed only in a reused database, whose tables may
+      // already exist; in a new one it ends the setup.
       try
       {
         mServerWrapper.ExecuteSqlNonQuery(TMTablesUrl, DatabaseName);
       }
-      catch (System.Exception) { }
+      catch (System.Exception) when (reused) { }
     }
 
     /// <summary>

@@ -219,7 +219,7 @@ namespace TELTATRO.LingoServerAdminKit
         // Unlike RunInstaller, exceptions are reported by the dialog itself and no message is
         // added here.
         dialog.ReportBackgroundThreadExceptions = true;
-        dialog.RethrowExceptions = true;
+        dialog.RethrowExceptions = false;
         dialog.BackgroundJob += (object sender, EventArgs args) =>
         {
           deleter.DeleteDatabase();
@@ -233,33 +233,40 @@ namespace TELTATRO.LingoServerAdminKit
 
     private bool TransferData(Control ctrl, ITranslationMemoryController oldTM, ITranslationMemoryController newTM)
     {
-      // The exchange file is a temporary file that sits between export and import; nothing here
-      // deletes it afterwards.
+      // The exchange file is a temporary file that sits between export and import; it is deleted
+      // once the transfer has ended, however it ended.
       IUrl tmxFilename = Url.GenerateTemporary(TMXFile.Extension);
-      var exportTMX = new TMXExportController(oldTM, tmxFilename);
-      using (var dialog = new TMXThreadProgressDialog())
+      try
       {
-        dialog.Controller = exportTMX;
-        // The import runs only when the export finished with OK and was not aborted, so a partial
-        // export is never imported.
-        var result = dialog.Run(ctrl);
-        if (result != DialogResult.OK)
-          return false;
-        if (dialog.Aborted || dialog.UserAborted)
-          return false;
-      }
+        var exportTMX = new TMXExportController(oldTM, tmxFilename);
+        using (var dialog = new TMXThreadProgressDialog())
+        {
+          dialog.Controller = exportTMX;
+          // The import runs only when the export finished with OK and was not aborted, so a partial
+          // export is never imported.
+          var result = dialog.Run(ctrl);
+          if (result != DialogResult.OK)
+            return false;
+          if (dialog.Aborted || dialog.UserAborted)
+            return false;
+        }
 
-      var importTMX = new TMXImportController(tmxFilename, newTM);
-      using (var dialog = new TMXThreadProgressDialog())
-      {
-        dialog.Controller = importTMX;
-        var result = dialog.Run(ctrl);
-        if (result != DialogResult.OK)
-          return false;
-        if (dialog.Aborted || dialog.UserAborted)
-          return false;
+        var importTMX = new TMXImportController(tmxFilename, newTM);
+        using (var dialog = new TMXThreadProgressDialog())
+        {
+          dialog.Controller = importTMX;
+          var result = dialog.Run(ctrl);
+          if (result != DialogResult.OK)
+            return false;
+          if (dialog.Aborted || dialog.UserAborted)
+            return false;
+        }
+        return true;
       }
-    return true;
+      finally
+      {
+        File.Delete(tmxFilename.ToFileSystemPath());
+      }
     }
 
     #endregion
@@ -357,7 +364,9 @@ namespace TELTATRO.LingoServerAdminKit
           return true;
         }
 
-        // Change to new TM
+        // Change to new TM; the replaced memory is disposed first, as the install does
+        if (TranslationMemory != null)
+          ((IDisposable)TranslationMemory).Dispose();
         TranslationMemory = newTM;
         var tmlist = Registry.SharedMadCap.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey);
         // The old connection leaves the history only after the switch, so a failed upgrade leaves
