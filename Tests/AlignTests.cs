@@ -183,7 +183,10 @@ namespace Lingo.Tests
             editor.OperationManager.Undo();
             grid.EndEdit();
 
-            // Join: the cells below the joined one move up.
+            // Join: the cells below the joined one move up; a cell of another column refuses it.
+            Select(editor, "0S", "1S");
+            grid["Status", 2].Selected = true;
+            Assert.False(Run(editor, new EditJoinSegmentsCommand()));
             Select(editor, "1S", "2S");
             Edit(editor, new EditJoinSegmentsCommand(), "A1. A2.|X.", "B. C.|Y.", "|Z.");
 

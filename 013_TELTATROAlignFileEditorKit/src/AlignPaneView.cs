@@ -84,13 +84,9 @@ namespace TELTATRO.AlignFileEditorKit
 					{
 						case "Source":
 							count1++;
-							if (count1 >= 2)
-								return true;
 							break;
 						case "Target":
 							count2++;
-							if (count2 >= 2)
-								return true;
 							break;
 
 						default:
@@ -98,7 +94,7 @@ namespace TELTATRO.AlignFileEditorKit
 					}
 				}
 
-				return false;
+				return count1 >= 2 || count2 >= 2;
 			}
 		}
 
