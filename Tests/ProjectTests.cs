@@ -43,7 +43,7 @@ namespace Lingo.Tests
         static void AddFile(Form wizard, string file)
         {
             DataGridView grid = Ui.Find<DataGridView>(wizard, "sync_attribute_SourceFiles");
-            ((Dialog)grid.FindForm()).AddRow(grid, new object[] { file }).Tag = new Url(file);
+            grid.Rows[grid.Rows.Add(file)].Tag = new Url(file);
         }
 
         [Fact]

@@ -569,7 +569,8 @@ namespace TELTATRO.LingoControlsKit {
 
 		protected void InsertFile(int index, IUrl url)
 		{
-			DataGridViewRow r = AddRow(sync_attribute_SourceFiles, new object[]{url});
+			sync_attribute_SourceFiles.Rows.Insert(index, new object[]{url});
+			DataGridViewRow r = sync_attribute_SourceFiles.Rows[index];
 			r.Tag = url;
 		}
 
@@ -642,10 +643,11 @@ namespace TELTATRO.LingoControlsKit {
 			MethodInfo create = lazyType.GetMethod ("Create", new Type[] { typeof(IUrl) });
 			ITranslationMemoryController t = null;
 			try {
-				// Any exception thrown by Create is swallowed and leaves the result null. Callers
+				// An exception thrown by Create is reported and leaves the result null. Callers
 				// then see no translation memory at all.
 				t = (ITranslationMemoryController)create.Invoke (null, new object[] { url });
-			} catch (Exception) {
+			} catch (Exception e) {
+				UA.ReportException("Unable to connect to the database:" + Environment.NewLine + (e.InnerException ?? e).Message);
 			}
 
 			return t;
@@ -658,13 +660,16 @@ namespace TELTATRO.LingoControlsKit {
 			ITranslationMemoryController t = null;
 			try {
 				t = (ITranslationMemoryController)create.Invoke (null, new object[] { "lingo" });
-			} catch (Exception) {
+			} catch (Exception e) {
+				UA.ReportException("Unable to connect to the database:" + Environment.NewLine + (e.InnerException ?? e).Message);
+				return null;
 			}
 			DialogResult dr = t.RunConnectionDialog(this);
 			// Abort from the connection dialog means the connection failed, so the last
-			// exception's message is shown and null is returned.
+			// exception's message is shown, the controller disposed and null returned.
 			if (dr == DialogResult.Abort) {
 				UA.ReportException("Unable to connect to the database:" + Environment.NewLine + t.LastException.Message);
+				t.Dispose();
 				return null;
 			}
 			return t;

@@ -784,11 +784,6 @@ namespace TELTATRO.AppKit
                 yield return column == "rowTag" ? row.Tag : column == null ? row.Cells[0].Value : row.Cells[column].Value;
         }
 
-        public DataGridViewRow AddRow(DataGridView grid, object[] values)
-        {
-            return grid.Rows[grid.Rows.Add(values)];
-        }
-
         /// <summary>
         /// Puts the value of c, a sync_attribute_ control, into the root dialog's AcceptPropertyBag.
         /// </summary>
