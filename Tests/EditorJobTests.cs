@@ -221,6 +221,25 @@ namespace Lingo.Tests
             Assert.Equal(1, editor.SearchResultCount);
         }
         /// <summary>
+        /// A memory row whose source language is changed keeps its first variant as the source, so
+        /// editing the Source text afterwards leaves the translation as it was.
+        /// </summary>
+        [Fact]
+        public void AMemoryRowEditsItsSourceAfterItsLanguageChanges()
+        {
+            var doc = new XmlDocument();
+            doc.LoadXml("<tmx><body><tu srclang=\"en\"><tuv xml:lang=\"en\"><seg>Print now.</seg></tuv><tuv xml:lang=\"de\"><seg>Jetzt drucken.</seg></tuv></tu></body></tmx>");
+            using (var grid = new LingoTranslationMemoryDatabaseGridViewEditor { DatabaseDocument = doc })
+            {
+                grid.Init();
+                grid.AddRow(grid.RootDataElement.FirstChild);
+                grid.SetRowColumn(0, "SourceLanguage", "en-GB");
+                grid.SetRowColumn(0, "Source", "Print it now.");
+                Assert.Equal(new[] { "Print it now.", "Jetzt drucken." }, doc.SelectNodes("//seg").Cast<XmlNode>().Select(n => n.InnerText));
+            }
+        }
+
+        /// <summary>
         /// Runs job over the entries' grid of a termbase open in its editor (the grids' find,
         /// replace and operations are the segment editors' framework), in a window that shows.
         /// </summary>

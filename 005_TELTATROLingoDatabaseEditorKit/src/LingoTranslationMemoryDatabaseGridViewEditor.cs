@@ -205,9 +205,12 @@ namespace TELTATRO.LingoDatabaseEditorKit
 			if (attribute.EndsWith("Language"))
 			{
 				// The language cell's Tag holds the tuv node set by LoadNode, so the new language
-				// is written straight onto that variant.
+				// is written straight onto that variant. A new source language also becomes the
+				// tu's srclang, which FetchRelevantNode compares against.
 				XmlNode langNode = GridView[attribute, displayIndex].Tag as XmlNode;
 				langNode.SetAttributeString("xml:lang", value as string);
+				if (attribute == "SourceLanguage")
+					langNode.ParentNode.SetAttributeString("srclang", value as string);
 				return value;
 			}
 
