@@ -164,5 +164,45 @@ namespace Lingo.Tests
                 Assert.Equal("They sat on the river Bank.", tig.GetTbxContext());
             }
         }
+
+        /// <summary>
+        /// Removing the current term shows the details of the term left selected, and they are
+        /// what the details are saved into; a language set without terms is taken as it is.
+        /// </summary>
+        [Fact]
+        public void TheLanguageSetDialogShowsTheTermLeftAfterARemoveAndTakesASetWithoutTerms()
+        {
+            using (var manager = new TermbaseManager(null))
+            {
+                Termbase tb = TermbaseTests.NewTermbase(manager, "LanguageSetRows");
+                tb.Connect();
+                var doc = new XmlDocument();
+                doc.LoadXml("<termEntry><langSet xml:lang=\"en\"><tig id=\"tid1\"><term>bank</term></tig><tig id=\"tid2\"><term>shore</term></tig></langSet><langSet xml:lang=\"de\"/></termEntry>");
+                XmlNode english = doc.DocumentElement.FirstChild, shore = english.LastChild;
+                shore.SetTbxContext("The shore is near.");
+                string shown = null;
+                foreach (XmlNode langSet in doc.DocumentElement.ChildNodes)
+                    using (var dialog = new EditLanguageSetDialog { Termbase = tb, Root = langSet })
+                        Ui.Answering(form =>
+                        {
+                            if (form == dialog)
+                                Ui.Later(() =>
+                                {
+                                    if (langSet == english)
+                                    {
+                                        Ui.Click(dialog, "mRemove");
+                                        shown = Ui.Find<TextBox>(dialog, "mContext").Text;
+                                        Ui.Find<TextBox>(dialog, "mContext").Text = "On the shore.";
+                                    }
+                                    Ui.Click(dialog, "mOK");
+                                });
+                        }, () => Assert.Equal(DialogResult.OK, dialog.Run(null)));
+
+                Assert.Equal("The shore is near.", shown);
+                Assert.Equal("On the shore.", shore.GetTbxContext());
+                Assert.True(english.FirstChild.ShouldDelete());
+                Assert.Equal("", english.FirstChild.GetTbxContext());
+            }
+        }
     }
 }

@@ -35,9 +35,9 @@ namespace TELTATRO.LingoTermbaseKit
 			get
 			{
 				// The index is clamped on every read, so a stale value after rows are removed
-				// still points at a real row. With no rows it becomes -1, and Rows[-1] would
-				// throw.
-				if (mCurrentTermIndex < 0) { mCurrentTermIndex = 0; }
+				// still points at a real row. With no rows it becomes -1, which callers check
+				// before reading Rows.
+				if (mCurrentTermIndex < 0 && TermCount > 0) { mCurrentTermIndex = 0; }
 				else if (mCurrentTermIndex >= TermCount) { mCurrentTermIndex = TermCount - 1; }
 				return mCurrentTermIndex;
 			}
@@ -589,8 +589,12 @@ namespace TELTATRO.LingoTermbaseKit
 				{
 					Loading++;
 					GridView.RemoveSelectedRows();
+					// The row that takes the removed one's place (or the last row) becomes the
+					// current tig, and its details replace the removed tig's.
+					CurrentTermIndex = mCurrentTermIndex;
 				}
 				finally { Loading--; }
+				LoadTig();
 
 				return true;
 			}
