@@ -116,6 +116,20 @@ namespace Lingo.Tests
         }
 
         [Fact]
+        public void ATermbaseWithAnAmpersandInItsNameOpensInTheEditor()
+        {
+            using (var manager = new TermbaseManager(null, "en", "de"))
+            using (var editor = new LingoTermbaseDatabaseEditor { TermbaseAdminController = manager })
+            {
+                Termbase tb = TermbaseTests.NewTermbase(manager, "Q&A");
+                tb.Add(new TermbaseTerm("en", "bank", null), new TermbaseTerm("de", "Bank", null));
+                editor.Init();
+                Assert.Empty(Ui.Messages(null, () => editor.Open(tb.SourceUrl)));
+                Assert.Equal(1, editor.ContainedEditors.OfType<LingoTermbaseDatabaseGridViewEditor>().Single().GridView.RowCount);
+            }
+        }
+
+        [Fact]
         public void SynchronizingTwoTermbasesGivesEachTheOthersPairs()
         {
             using (var manager = new TermbaseManager(null, "en", "de"))

@@ -124,9 +124,9 @@ namespace TELTATRO.LingoDatabaseEditorKit
 		protected override void Open1(IUrl url)
 		{
 			XmlDocument d = new XmlDocument();
-			// The document only records the URL in href; the termbase data itself is reached
-			// through the database wrapper.
-			d.InnerXml = string.Format("<Termbase href=\"{0}\"/>", url);
+			// The document only records the URL (escaped) in href; the termbase data itself is
+			// reached through the database wrapper.
+			d.InnerXml = string.Format("<Termbase href=\"{0}\"/>", System.Security.SecurityElement.Escape(url.ToString()));
 			Document = d;
 		}
 
