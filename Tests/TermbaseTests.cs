@@ -69,7 +69,15 @@ namespace Lingo.Tests
                 Assert.Equal(1, tb.LastFullCount);
                 XmlNode french = doc.DocumentElement.LookupDescendantsWithAttribute("langSet", "xml:lang", "fr").Cast<XmlNode>().Single();
                 french.LookupDecendant("tig").SetTbxTermText("souris d'ordinateur");
+                // A new entry deleted before the upload leaves no reference to it behind.
+                XmlNode entry = doc.DocumentElement.LookupDecendant("termEntry");
+                XmlNode dropped = entry.ParentNode.AppendChild(doc.CreateElement("termEntry"));
+                dropped.SetID("neweid1");
+                dropped.MarkForDeletion();
+                entry.SetTbxReferenceTarget("neweid1");
                 tb.Upload(doc);
+                Assert.Null(dropped.ParentNode);
+                Assert.Null(entry.GetTbxReferenceTarget());
 
                 tb.Search("d'ordinateur");
                 Assert.Equal(1, tb.LastFullCount);

@@ -453,7 +453,7 @@ namespace TELTATRO.LingoTermbaseKit
 			var newTermEntriesToDelete = from n in doc.DocumentElement.SelectNodes("//*[@id]").Cast<XmlNode>()
 						 let c = new { n, id = n.GetID()}
 						 where c.id.StartsWith("new") && n.ShouldDelete()
-						 let refferers = from tbxrefObject in doc.DocumentElement.SelectNodes("descendant/tig | descendant/termEntry").Cast<XmlNode>()
+						 let refferers = from tbxrefObject in doc.DocumentElement.SelectNodes("descendant::tig | descendant::termEntry").Cast<XmlNode>()
 							 where tbxrefObject.GetTbxReferenceTarget() == c.id
 							 select tbxrefObject 
 						 select new {c.id, c.n, refferers};
