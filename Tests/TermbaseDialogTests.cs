@@ -92,6 +92,8 @@ namespace Lingo.Tests
                 Assert.DoesNotContain("Old", names);
                 Assert.False(oldUrl.DoesFileExist());
                 Assert.Equal("Glossary B", ((Termbase)manager.WritableTermbase).Name);
+                manager.RenameTermbase(manager.WritableTermbase, "Glossary C");
+                Assert.Equal("Glossary C", ((Termbase)manager.WritableTermbase).Name);
             }
         }
 

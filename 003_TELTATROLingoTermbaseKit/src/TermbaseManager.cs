@@ -322,6 +322,7 @@ namespace TELTATRO.LingoTermbaseKit
 
             tb = new Termbase(newUrl);
             tb.IsActive = true;
+            tb.IsWritable = termbase.IsWritable;
             mTermbases.Insert(idx, tb);
 
             //This will remove old one

@@ -85,7 +85,8 @@ namespace TELTATRO.LingoTermbaseKit
                 {
                     Change(() =>
                     {
-                        // The renamed copy is a new Termbase, which does not keep Writable by itself.
+                        // RenameTermbase carries Writable over to the renamed copy; setting it through
+                        // the manager keeps that copy the only writable termbase.
                         bool writable = termbase.IsWritable;
                         ITermbase renamed = TermbaseManager.RenameTermbase(termbase, name);
                         if (writable)
