@@ -60,10 +60,9 @@ namespace TELTATRO.LingoTermbaseKit
         /// </summary>
         public void Import()
         {
-            // Either a loaded file or a URL is needed, plus either a data context or a termbase.
-            // Termbase is still dereferenced later without a check, for the length limit and the
-            // transaction.
-            if (TbxFile == null && Url == null || DataContext == null && Termbase == null)
+            // Either a loaded file or a URL is needed, plus the termbase: the import runs in its
+            // transaction, and through its data context unless one is set.
+            if (TbxFile == null && Url == null || Termbase == null)
             {
                 string message = "Set the input file and the destination termbase before starting the import";
                 ExecContext.LogException(message);
