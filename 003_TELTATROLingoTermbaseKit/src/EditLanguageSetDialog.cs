@@ -538,11 +538,10 @@ namespace TELTATRO.LingoTermbaseKit
 				alertMessage.AppendLine();
 			}
 
-			// Now validate all the other ones, both in the grid as well
-			// as the ones which are already complete in the node tree 
-			// but not in the grid.
+			// Now validate all the other ones in the node tree, leaving out
+			// those marked for deletion.
 			var node_pairs = from tig in Root.ChildNodes.Cast<XmlNode>()
-							 where tig != CurrentTermNode && tig.Name == "tig"
+							 where tig != CurrentTermNode && tig.Name == "tig" && !tig.ShouldDelete()
 							 let ctxt = tig.GetTbxContext()
 							 select new { tig, context = ctxt };
 
