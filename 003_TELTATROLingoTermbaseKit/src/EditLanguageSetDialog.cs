@@ -690,14 +690,14 @@ namespace TELTATRO.LingoTermbaseKit
 				if (lang is string)
 				{
 					// A language given as a string is matched first on its exact code, otherwise
-					// on a language name starting with that text. The first match wins, and with
-					// no match null is stored.
+					// on a language name starting with that text, the first such name winning.
+					// With no match null is stored.
 					IEnumerable<XmlLanguage> langs = from XmlLanguage xl in XmlLanguageManager.Shared
 													 select new { xl, sl = lang as string } into c
 													 where c.xl.Code == c.sl ||
 														   c.xl.Language.StartsWith(c.sl)
 													 select c.xl;
-					lang = langs.FirstOrDefault();
+					lang = langs.FirstOrDefault(xl => xl.Code == lang as string) ?? langs.FirstOrDefault();
 				}
 
 				Root.SetTbxLanguage(lang as XmlLanguage);
