@@ -197,9 +197,15 @@ namespace TELTATRO.LingoTermbaseKit
                     ThrowOnAborted();
                     string id = entrynode.GetID();
                     // The concept may already have been built through a cross-reference lookup
-                    // while importing an earlier entry.
+                    // while importing an earlier entry; its new rows are counted here.
                     if (ConceptMap.ContainsKey(id))
                     {
+                        Concept built = ConceptMap[id];
+                        if (built != null)
+                        {
+                            NewConceptCount += built.Id == 0 ? 1 : 0;
+                            NewTermCount += built.GetTerms().Where(t => t.Id == 0).Count();
+                        }
                         continue;
                     }
 
