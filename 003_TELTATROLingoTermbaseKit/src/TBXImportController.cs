@@ -254,12 +254,13 @@ namespace TELTATRO.LingoTermbaseKit
                     node.ParentNode.RemoveChild(node);
                 }
 
+                dataContext.SubmitChanges();
+
+                // The file is saved only once the database has taken the changes.
                 if (!IsFreshImport)
                 {
                     TbxFile.Save();
                 }
-
-                dataContext.SubmitChanges();
             }
             catch (Exception x)
             {
