@@ -92,6 +92,8 @@ namespace Lingo.Tests
                 Assert.DoesNotContain("Old", names);
                 Assert.False(oldUrl.DoesFileExist());
                 Assert.Equal("Glossary B", ((Termbase)manager.WritableTermbase).Name);
+                manager.RenameTermbase(manager.WritableTermbase, "Glossary C");
+                Assert.Equal("Glossary C", ((Termbase)manager.WritableTermbase).Name);
             }
         }
 
@@ -162,6 +164,46 @@ namespace Lingo.Tests
                 XmlNode tig = dialog.Root.LookupDecendant("tig");
                 Assert.Equal("bank", tig.GetTbxTermText());
                 Assert.Equal("They sat on the river Bank.", tig.GetTbxContext());
+            }
+        }
+
+        /// <summary>
+        /// Removing the current term shows the details of the term left selected, and they are
+        /// what the details are saved into; a language set without terms is taken as it is.
+        /// </summary>
+        [Fact]
+        public void TheLanguageSetDialogShowsTheTermLeftAfterARemoveAndTakesASetWithoutTerms()
+        {
+            using (var manager = new TermbaseManager(null))
+            {
+                Termbase tb = TermbaseTests.NewTermbase(manager, "LanguageSetRows");
+                tb.Connect();
+                var doc = new XmlDocument();
+                doc.LoadXml("<termEntry><langSet xml:lang=\"en\"><tig id=\"tid1\"><term>bank</term></tig><tig id=\"tid2\"><term>shore</term></tig></langSet><langSet xml:lang=\"de\"/></termEntry>");
+                XmlNode english = doc.DocumentElement.FirstChild, shore = english.LastChild;
+                shore.SetTbxContext("The shore is near.");
+                string shown = null;
+                foreach (XmlNode langSet in doc.DocumentElement.ChildNodes)
+                    using (var dialog = new EditLanguageSetDialog { Termbase = tb, Root = langSet })
+                        Ui.Answering(form =>
+                        {
+                            if (form == dialog)
+                                Ui.Later(() =>
+                                {
+                                    if (langSet == english)
+                                    {
+                                        Ui.Click(dialog, "mRemove");
+                                        shown = Ui.Find<TextBox>(dialog, "mContext").Text;
+                                        Ui.Find<TextBox>(dialog, "mContext").Text = "On the shore.";
+                                    }
+                                    Ui.Click(dialog, "mOK");
+                                });
+                        }, () => Assert.Equal(DialogResult.OK, dialog.Run(null)));
+
+                Assert.Equal("The shore is near.", shown);
+                Assert.Equal("On the shore.", shore.GetTbxContext());
+                Assert.True(english.FirstChild.ShouldDelete());
+                Assert.Equal("", english.FirstChild.GetTbxContext());
             }
         }
     }

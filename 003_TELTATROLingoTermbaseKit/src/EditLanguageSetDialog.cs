@@ -35,9 +35,9 @@ namespace TELTATRO.LingoTermbaseKit
 			get
 			{
 				// The index is clamped on every read, so a stale value after rows are removed
-				// still points at a real row. With no rows it becomes -1, and Rows[-1] would
-				// throw.
-				if (mCurrentTermIndex < 0) { mCurrentTermIndex = 0; }
+				// still points at a real row. With no rows it becomes -1, which callers check
+				// before reading Rows.
+				if (mCurrentTermIndex < 0 && TermCount > 0) { mCurrentTermIndex = 0; }
 				else if (mCurrentTermIndex >= TermCount) { mCurrentTermIndex = TermCount - 1; }
 				return mCurrentTermIndex;
 			}
@@ -538,11 +538,10 @@ namespace TELTATRO.LingoTermbaseKit
 				alertMessage.AppendLine();
 			}
 
-			// Now validate all the other ones, both in the grid as well
-			// as the ones which are already complete in the node tree 
-			// but not in the grid.
+			// Now validate all the other ones in the node tree, leaving out
+			// those marked for deletion.
 			var node_pairs = from tig in Root.ChildNodes.Cast<XmlNode>()
-							 where tig != CurrentTermNode && tig.Name == "tig"
+							 where tig != CurrentTermNode && tig.Name == "tig" && !tig.ShouldDelete()
 							 let ctxt = tig.GetTbxContext()
 							 select new { tig, context = ctxt };
 
@@ -589,8 +588,12 @@ namespace TELTATRO.LingoTermbaseKit
 				{
 					Loading++;
 					GridView.RemoveSelectedRows();
+					// The row that takes the removed one's place (or the last row) becomes the
+					// current tig, and its details replace the removed tig's.
+					CurrentTermIndex = mCurrentTermIndex;
 				}
 				finally { Loading--; }
+				LoadTig();
 
 				return true;
 			}
@@ -687,14 +690,14 @@ namespace TELTATRO.LingoTermbaseKit
 				if (lang is string)
 				{
 					// A language given as a string is matched first on its exact code, otherwise
-					// on a language name starting with that text. The first match wins, and with
-					// no match null is stored.
+					// on a language name starting with that text, the first such name winning.
+					// With no match null is stored.
 					IEnumerable<XmlLanguage> langs = from XmlLanguage xl in XmlLanguageManager.Shared
 													 select new { xl, sl = lang as string } into c
 													 where c.xl.Code == c.sl ||
 														   c.xl.Language.StartsWith(c.sl)
 													 select c.xl;
-					lang = langs.FirstOrDefault();
+					lang = langs.FirstOrDefault(xl => xl.Code == lang as string) ?? langs.FirstOrDefault();
 				}
 
 				Root.SetTbxLanguage(lang as XmlLanguage);

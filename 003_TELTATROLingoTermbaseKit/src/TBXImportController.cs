@@ -60,10 +60,9 @@ namespace TELTATRO.LingoTermbaseKit
         /// </summary>
         public void Import()
         {
-            // Either a loaded file or a URL is needed, plus either a data context or a termbase.
-            // Termbase is still dereferenced later without a check, for the length limit and the
-            // transaction.
-            if (TbxFile == null && Url == null || DataContext == null && Termbase == null)
+            // Either a loaded file or a URL is needed, plus the termbase: the import runs in its
+            // transaction, and through its data context unless one is set.
+            if (TbxFile == null && Url == null || Termbase == null)
             {
                 string message = "Set the input file and the destination termbase before starting the import";
                 ExecContext.LogException(message);
@@ -198,9 +197,15 @@ namespace TELTATRO.LingoTermbaseKit
                     ThrowOnAborted();
                     string id = entrynode.GetID();
                     // The concept may already have been built through a cross-reference lookup
-                    // while importing an earlier entry.
+                    // while importing an earlier entry; its new rows are counted here.
                     if (ConceptMap.ContainsKey(id))
                     {
+                        Concept built = ConceptMap[id];
+                        if (built != null)
+                        {
+                            NewConceptCount += built.Id == 0 ? 1 : 0;
+                            NewTermCount += built.GetTerms().Where(t => t.Id == 0).Count();
+                        }
                         continue;
                     }
 
@@ -249,12 +254,13 @@ namespace TELTATRO.LingoTermbaseKit
                     node.ParentNode.RemoveChild(node);
                 }
 
+                dataContext.SubmitChanges();
+
+                // The file is saved only once the database has taken the changes.
                 if (!IsFreshImport)
                 {
                     TbxFile.Save();
                 }
-
-                dataContext.SubmitChanges();
             }
             catch (Exception x)
             {
