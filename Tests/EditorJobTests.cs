@@ -166,6 +166,24 @@ namespace Lingo.Tests
         }
 
         /// <summary>
+        /// A segment grid finds the display row of a source index by its SortOrder, also where
+        /// that cell holds the number as text, as SetPath writes it.
+        /// </summary>
+        [Fact]
+        public void TheGridFindsARowWhoseSortOrderWasSetAsText()
+        {
+            using (var grid = new LingoGridViewPaneView { Editor = new TagChecker() })
+            {
+                grid.Columns.Add("SortOrder", "");
+                grid.Rows.Add(2);
+                grid["SortOrder", 0].Value = 1;
+                grid.SetPath(new PropertyPath("row", 1, "attribute", "SortOrder"), "2");
+
+                Assert.Equal(1, grid.SourceIndex2DisplayIndex(1));
+            }
+        }
+
+        /// <summary>
         /// Leverage TM (ToolsSuggestStringsCommand) is offered while the editor has a memory, and
         /// looks the rows of the page up in it again.
         /// </summary>

@@ -703,8 +703,8 @@ namespace TELTATRO.LingoEditorKit
             // Rows of the source grid are compared by their positions in the target grid, and all
             // other rows by their positions in the source grid.
             if (a.DataGridView == SourceSegmentTable) dGrid = TargetSegmentTable;
-            int ai = dGrid.Rows.Cast<DataGridViewRow>().Where(r => (int)r.Cells["SortOrder"].Value == aso).Select(r => r.Index).FirstOrDefault();
-            int bi = dGrid.Rows.Cast<DataGridViewRow>().Where(r => (int)r.Cells["SortOrder"].Value == bso).Select(r => r.Index).FirstOrDefault();
+            int ai = dGrid.Rows.Cast<DataGridViewRow>().Where(r => Value.GetIntValue(r.Cells["SortOrder"].Value, 0) == aso).Select(r => r.Index).FirstOrDefault();
+            int bi = dGrid.Rows.Cast<DataGridViewRow>().Where(r => Value.GetIntValue(r.Cells["SortOrder"].Value, 0) == bso).Select(r => r.Index).FirstOrDefault();
             if (ai < bi) return -1;
             if (ai > bi) return 1;
             return 0;
