@@ -2234,8 +2234,9 @@ namespace TELTATRO.LingoEditorKit
                 return CurrentFindSelection;
             }
 
-            // Otherwise, move to the next page, after checking for changes on the current page
-            CurrentFindPage = (CurrentFindPage.Value + 1) % PageCount;
+            // Otherwise, move to the next page, after checking for changes on the current page. A
+            // file without segments has no pages and counts as one, so the search ends here.
+            CurrentFindPage = (CurrentFindPage.Value + 1) % Math.Max(PageCount, 1);
 
             // Walks the remaining pages in a ring, starting after the page where the search began.
             // For example, with PageCount 4 and a start on page 2, the order is 3, 0, 1, and the
