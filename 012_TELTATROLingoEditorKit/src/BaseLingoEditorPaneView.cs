@@ -1023,7 +1023,7 @@ namespace TELTATRO.LingoEditorKit
         {
             if (cc.InUpdate)
             {
-                cc.Enabled = true;
+                cc.Enabled = this.SourceSegmentTable.RowCount > 0;
                 return true;
             }
             if (this.Editor.ReportTagProblem())
@@ -1056,12 +1056,13 @@ namespace TELTATRO.LingoEditorKit
         }
 
         /// <summary>
-        /// Moves to the previous row, and from the first row wraps to the last.
+        /// Moves to the previous row, and from the first row wraps to the last. With no selection it
+        /// starts at the last row.
         /// </summary>
         protected virtual void MoveUp()
         {
             int currentIndex = this.SourceSegmentTable.SelectedRows.Count;
-            currentIndex = this.SourceSegmentTable.SelectedRows[0].Index;
+            if (currentIndex > 0) currentIndex = this.SourceSegmentTable.SelectedRows[0].Index;
             int rowIndex = currentIndex - 1;
             if (rowIndex == -1)
             {
