@@ -580,10 +580,10 @@ namespace TELTATRO.LingoEditorKit
 
     protected virtual void LoadIgnoredWords()
     {
-      // The ignored words start empty, so a file with no skeleton does not keep words from the
-      // file opened before it.
+      // The ignored words start empty, so a file with no XLIFF or skeleton does not keep words
+      // from the file opened before it.
       IgnoredWords = new IgnoredWordsDictionary();
-      if (!XliffFile.Skeleton.DoesFileExist())
+      if (XliffFile == null || !XliffFile.Skeleton.DoesFileExist())
       {
         return;
       }
