@@ -164,6 +164,9 @@ namespace TELTATRO.LingoEditorKit
                 mTopicView.BoxView.OperationManager.AfterRedo += OperationManager_Reload;
                 
                 mTopicView.IsPreview = true;
+
+                // The scroll handler is added again on every Open.
+                mTopicView.BoxView.Scroll += new ScrollEventHandler(BoxView_Scroll);
             }
 
             // The source view scrolls only through BoxView_Scroll, so all three of its vertical
@@ -176,10 +179,6 @@ namespace TELTATRO.LingoEditorKit
 
                 mSourceTopicView.IsPreview = true;
             }
-
-            // Unlike the block above, this assumes the translated view has a BoxView; it is also
-            // added again on every Open.
-            mTopicView.BoxView.Scroll += new ScrollEventHandler(BoxView_Scroll);
         }
 
         private void BoxView_Scroll(object sender, ScrollEventArgs e)
