@@ -375,7 +375,7 @@ namespace TELTATRO.LingoEditorKit
           return SegmentStatus.TranslationOk;
 
         case TargetState.SignedOff:
-          return SegmentStatus.Untranslated;
+          return SegmentStatus.Approved;
 
         case TargetState.NeedsTranslation:
           return SegmentStatus.MachineTranslated;
