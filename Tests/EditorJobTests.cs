@@ -207,8 +207,8 @@ namespace Lingo.Tests
 
         /// <summary>
         /// The memory editor searches its memory on opening, then again for the language pair the
-        /// user chooses (ToolsChooseLanguagePairCommand), from the first page; its rows are filled
-        /// (LoadData) from the pane's grids. With unsaved edits the user is asked first, and Cancel
+        /// user chooses (ToolsChooseLanguagePairCommand), from the first page, and hands that pair
+        /// to the pane's languages; its rows are filled (LoadData) from the pane's grids. With unsaved edits the user is asked first, and Cancel
         /// keeps the search as it was.
         /// </summary>
         [Fact]
@@ -227,7 +227,7 @@ namespace Lingo.Tests
             Assert.Equal(3, editor.SearchResultCount);
 
             var choose = new CommandContext(new ToolsChooseLanguagePairCommand(), null, new LanguagePair("en", "fr"), false);
-            StopsAtThePane("LingoDatabaseEditor.LoadData", () => editor.OnCommand(choose));
+            StopsAtThePane("LingoDatabaseEditor.Search", () => editor.OnCommand(choose));
             Assert.Equal(1, editor.SearchResultCount);
             Assert.Equal(new[] { "Imprimez maintenant." }, editor.DatabaseDocument.SelectNodes("//tuv[lang('fr')]/seg").Cast<XmlNode>().Select(n => n.InnerText));
             Assert.Empty(editor.DatabaseDocument.SelectNodes("//tuv[lang('de')]"));

@@ -434,11 +434,6 @@ namespace TELTATRO.LingoEditorKit
 					if (this.LanguagePairFilter != null)
 					{
 						this.DatabaseDocument = wrapper.Search(filter, this.LanguagePairFilter.SourceLanguage.Code, this.LanguagePairFilter.TargetLanguage.Code, this.Offset, this.RowsPerPage);
-						// The pane view's languages are set only on this path, where the pair was
-						// picked automatically; SourceLanguage and TargetLanguage on the editor
-						// read them from the pane view.
-						mLingoDatabaseEditorPaneView.SourceLanguage = LanguagePairFilter.SourceLanguage.Code;
-						mLingoDatabaseEditorPaneView.TargetLanguage = LanguagePairFilter.TargetLanguage.Code;
 					}
 					else
 						this.DatabaseDocument = wrapper.Search(filter, null, null, this.Offset, this.RowsPerPage);
@@ -446,6 +441,14 @@ namespace TELTATRO.LingoEditorKit
 				// The full match count, not the page size, drives the page count and the empty
 				// note in LoadData.
 				SearchResultCount = wrapper.LastFullCount;
+				// The pane view's languages follow the pair searched, whether chosen by the user,
+				// taken from the project or picked from the memory; SourceLanguage and
+				// TargetLanguage on the editor read them from the pane view.
+				if (this.LanguagePairFilter != null)
+				{
+					mLingoDatabaseEditorPaneView.SourceLanguage = LanguagePairFilter.SourceLanguage.Code;
+					mLingoDatabaseEditorPaneView.TargetLanguage = LanguagePairFilter.TargetLanguage.Code;
+				}
 			}
 
 
