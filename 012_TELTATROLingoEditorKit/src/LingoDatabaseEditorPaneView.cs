@@ -276,10 +276,10 @@ void ResizeDropDown(ComboBox comboBox) {
 
 /// <summary>
 /// The right-to-left update runs before the Loading check, so it also applies when the picker is
-/// changed by code. It reads the stored SourceLanguage field, not the picker's new value.
+/// changed by code. It reads the picker's new value, not the stored SourceLanguage field.
 /// </summary>
 protected void mSourceLanguagePicker_SelectedValueChanged(object sender, EventArgs e) {
-	var sourceXmlLanguage = XmlLanguageManager.Shared[SourceLanguage];
+	var sourceXmlLanguage = XmlLanguageManager.Shared[(mSourceLanguagePicker.SelectedItem as DialogItem)?.Value as string];
 	if(sourceXmlLanguage != null) {
 		SourceSegmentTable.RightToLeft = sourceXmlLanguage.IsRightToLeft ? RightToLeft.Yes : RightToLeft.No;
 	}
@@ -317,7 +317,7 @@ protected void mSourceLanguagePicker_SelectedValueChanged(object sender, EventAr
 /// the revert when both languages match.
 /// </summary>
 protected void mTargetLanguagePicker_SelectedValueChanged(object sender, EventArgs e) {
-	var targetXmlLanguage = XmlLanguageManager.Shared[TargetLanguage];
+	var targetXmlLanguage = XmlLanguageManager.Shared[(mTargetLanguagePicker.SelectedItem as DialogItem)?.Value as string];
 	if(targetXmlLanguage != null) {
 		TargetSegmentTable.RightToLeft = targetXmlLanguage.IsRightToLeft ? RightToLeft.Yes : RightToLeft.No;
 	}
