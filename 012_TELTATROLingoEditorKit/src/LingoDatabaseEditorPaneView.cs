@@ -309,6 +309,7 @@ protected void mSourceLanguagePicker_SelectedValueChanged(object sender, EventAr
 		SourceSegmentTable.RunSetOperation(SourceSegmentTable.SelectedRows[0].Index, "SourceLanguage", language);
 	}
 	op.TryRunWithUI();
+	mSourceLanguage = language;
 	SourceSegmentEditor.Language = XmlLanguage.GetLanguage(language);
 }
 
@@ -342,6 +343,7 @@ protected void mTargetLanguagePicker_SelectedValueChanged(object sender, EventAr
 		TargetSegmentTable.RunSetOperation(TargetSegmentTable.SelectedRows[0].Index, "TargetLanguage", language);
 	}
 	op.TryRunWithUI();
+	mTargetLanguage = language;
 	TargetSegmentEditor.Language = XmlLanguage.GetLanguage(language);
 }
 
