@@ -1284,9 +1284,9 @@ namespace TELTATRO.LingoEditorKit
                 if (this.Editor.TranslationCache.ContainsKey(item.ExactMatch.SourceSegment))
                 {
                     matches = this.Editor.TranslationCache[item.ExactMatch.SourceSegment];
-                    // Entries with the same source and target text but a different rank are
+                    // Entries with the same source and target text, whatever their rank, are
                     // dropped, so that the new exact match is not listed twice.
-                    var inCache = matches.Where(t => t.Rank != item.ExactMatch.Rank && t.SourceSegment.Equals(item.ExactMatch.SourceSegment) && t.TargetSegment.Equals(item.ExactMatch.TargetSegment)).ToList();
+                    var inCache = matches.Where(t => t.SourceSegment.Equals(item.ExactMatch.SourceSegment) && t.TargetSegment.Equals(item.ExactMatch.TargetSegment)).ToList();
                     // After removing those entries, the rest are ordered best first and the exact
                     // match goes in front.
                     matches = matches.Except(inCache).OrderByDescending(t => t.Rank).ToList();
