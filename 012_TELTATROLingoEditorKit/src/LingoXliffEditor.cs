@@ -259,14 +259,14 @@ namespace TELTATRO.LingoEditorKit
         // during the reload; the finally block brings them back down even if harvesting throws.
         Loading++;
 
-        Rows.Clear();
-        SourceSegmentTable.Rows.Clear();
-        TargetSegmentTable.Rows.Clear();
-
         SourceSegmentTable.DisableOperations++;
         TargetSegmentTable.DisableOperations++;
         SourceSegmentTable.InSetSelection++;
         TargetSegmentTable.InSetSelection++;
+
+        Rows.Clear();
+        SourceSegmentTable.Rows.Clear();
+        TargetSegmentTable.Rows.Clear();
 
         if (XliffFile != null)
         {
