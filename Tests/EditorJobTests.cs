@@ -166,6 +166,24 @@ namespace Lingo.Tests
         }
 
         /// <summary>
+        /// A segment grid finds the display row of a source index by its SortOrder, also where
+        /// that cell holds the number as text, as SetPath writes it.
+        /// </summary>
+        [Fact]
+        public void TheGridFindsARowWhoseSortOrderWasSetAsText()
+        {
+            using (var grid = new LingoGridViewPaneView { Editor = new TagChecker() })
+            {
+                grid.Columns.Add("SortOrder", "");
+                grid.Rows.Add(2);
+                grid["SortOrder", 0].Value = 1;
+                grid.SetPath(new PropertyPath("row", 1, "attribute", "SortOrder"), "2");
+
+                Assert.Equal(1, grid.SourceIndex2DisplayIndex(1));
+            }
+        }
+
+        /// <summary>
         /// Leverage TM (ToolsSuggestStringsCommand) is offered while the editor has a memory, and
         /// looks the rows of the page up in it again.
         /// </summary>
@@ -189,8 +207,8 @@ namespace Lingo.Tests
 
         /// <summary>
         /// The memory editor searches its memory on opening, then again for the language pair the
-        /// user chooses (ToolsChooseLanguagePairCommand), from the first page; its rows are filled
-        /// (LoadData) from the pane's grids. With unsaved edits the user is asked first, and Cancel
+        /// user chooses (ToolsChooseLanguagePairCommand), from the first page, and hands that pair
+        /// to the pane's languages; its rows are filled (LoadData) from the pane's grids. With unsaved edits the user is asked first, and Cancel
         /// keeps the search as it was.
         /// </summary>
         [Fact]
@@ -209,7 +227,7 @@ namespace Lingo.Tests
             Assert.Equal(3, editor.SearchResultCount);
 
             var choose = new CommandContext(new ToolsChooseLanguagePairCommand(), null, new LanguagePair("en", "fr"), false);
-            StopsAtThePane("LingoDatabaseEditor.LoadData", () => editor.OnCommand(choose));
+            StopsAtThePane("LingoDatabaseEditor.Search", () => editor.OnCommand(choose));
             Assert.Equal(1, editor.SearchResultCount);
             Assert.Equal(new[] { "Imprimez maintenant." }, editor.DatabaseDocument.SelectNodes("//tuv[lang('fr')]/seg").Cast<XmlNode>().Select(n => n.InnerText));
             Assert.Empty(editor.DatabaseDocument.SelectNodes("//tuv[lang('de')]"));

@@ -703,8 +703,8 @@ namespace TELTATRO.LingoEditorKit
             // Rows of the source grid are compared by their positions in the target grid, and all
             // other rows by their positions in the source grid.
             if (a.DataGridView == SourceSegmentTable) dGrid = TargetSegmentTable;
-            int ai = dGrid.Rows.Cast<DataGridViewRow>().Where(r => (int)r.Cells["SortOrder"].Value == aso).Select(r => r.Index).FirstOrDefault();
-            int bi = dGrid.Rows.Cast<DataGridViewRow>().Where(r => (int)r.Cells["SortOrder"].Value == bso).Select(r => r.Index).FirstOrDefault();
+            int ai = dGrid.Rows.Cast<DataGridViewRow>().Where(r => Value.GetIntValue(r.Cells["SortOrder"].Value, 0) == aso).Select(r => r.Index).FirstOrDefault();
+            int bi = dGrid.Rows.Cast<DataGridViewRow>().Where(r => Value.GetIntValue(r.Cells["SortOrder"].Value, 0) == bso).Select(r => r.Index).FirstOrDefault();
             if (ai < bi) return -1;
             if (ai > bi) return 1;
             return 0;
@@ -1023,7 +1023,7 @@ namespace TELTATRO.LingoEditorKit
         {
             if (cc.InUpdate)
             {
-                cc.Enabled = true;
+                cc.Enabled = this.SourceSegmentTable.RowCount > 0;
                 return true;
             }
             if (this.Editor.ReportTagProblem())
@@ -1056,12 +1056,13 @@ namespace TELTATRO.LingoEditorKit
         }
 
         /// <summary>
-        /// Moves to the previous row, and from the first row wraps to the last.
+        /// Moves to the previous row, and from the first row wraps to the last. With no selection it
+        /// starts at the last row.
         /// </summary>
         protected virtual void MoveUp()
         {
             int currentIndex = this.SourceSegmentTable.SelectedRows.Count;
-            currentIndex = this.SourceSegmentTable.SelectedRows[0].Index;
+            if (currentIndex > 0) currentIndex = this.SourceSegmentTable.SelectedRows[0].Index;
             int rowIndex = currentIndex - 1;
             if (rowIndex == -1)
             {
@@ -1283,9 +1284,9 @@ namespace TELTATRO.LingoEditorKit
                 if (this.Editor.TranslationCache.ContainsKey(item.ExactMatch.SourceSegment))
                 {
                     matches = this.Editor.TranslationCache[item.ExactMatch.SourceSegment];
-                    // Entries with the same source and target text but a different rank are
+                    // Entries with the same source and target text, whatever their rank, are
                     // dropped, so that the new exact match is not listed twice.
-                    var inCache = matches.Where(t => t.Rank != item.ExactMatch.Rank && t.SourceSegment.Equals(item.ExactMatch.SourceSegment) && t.TargetSegment.Equals(item.ExactMatch.TargetSegment)).ToList();
+                    var inCache = matches.Where(t => t.SourceSegment.Equals(item.ExactMatch.SourceSegment) && t.TargetSegment.Equals(item.ExactMatch.TargetSegment)).ToList();
                     // After removing those entries, the rest are ordered best first and the exact
                     // match goes in front.
                     matches = matches.Except(inCache).OrderByDescending(t => t.Rank).ToList();

@@ -259,14 +259,14 @@ namespace TELTATRO.LingoEditorKit
         // during the reload; the finally block brings them back down even if harvesting throws.
         Loading++;
 
-        Rows.Clear();
-        SourceSegmentTable.Rows.Clear();
-        TargetSegmentTable.Rows.Clear();
-
         SourceSegmentTable.DisableOperations++;
         TargetSegmentTable.DisableOperations++;
         SourceSegmentTable.InSetSelection++;
         TargetSegmentTable.InSetSelection++;
+
+        Rows.Clear();
+        SourceSegmentTable.Rows.Clear();
+        TargetSegmentTable.Rows.Clear();
 
         if (XliffFile != null)
         {
@@ -375,7 +375,7 @@ namespace TELTATRO.LingoEditorKit
           return SegmentStatus.TranslationOk;
 
         case TargetState.SignedOff:
-          return SegmentStatus.Untranslated;
+          return SegmentStatus.Approved;
 
         case TargetState.NeedsTranslation:
           return SegmentStatus.MachineTranslated;
@@ -580,10 +580,10 @@ namespace TELTATRO.LingoEditorKit
 
     protected virtual void LoadIgnoredWords()
     {
-      // The ignored words start empty, so a file with no skeleton does not keep words from the
-      // file opened before it.
+      // The ignored words start empty, so a file with no XLIFF or skeleton does not keep words
+      // from the file opened before it.
       IgnoredWords = new IgnoredWordsDictionary();
-      if (!XliffFile.Skeleton.DoesFileExist())
+      if (XliffFile == null || !XliffFile.Skeleton.DoesFileExist())
       {
         return;
       }
