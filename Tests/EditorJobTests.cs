@@ -208,8 +208,8 @@ namespace Lingo.Tests
         /// <summary>
         /// The memory editor searches its memory on opening, then again for the language pair the
         /// user chooses (ToolsChooseLanguagePairCommand), from the first page, and hands that pair
-        /// to the pane's languages; its rows are filled (LoadData) from the pane's grids. With unsaved edits the user is asked first, and Cancel
-        /// keeps the search as it was.
+        /// to the pane's languages; its rows are filled (LoadData) from the pane's grids. With
+        /// unsaved edits the user is asked first, and Cancel keeps the search as it was.
         /// </summary>
         [Fact]
         public void TheMemoryEditorSearchesTheLanguagePairTheUserChooses()
@@ -238,6 +238,7 @@ namespace Lingo.Tests
             Assert.True(back.Aborted);
             Assert.Equal(1, editor.SearchResultCount);
         }
+
         /// <summary>
         /// A memory row whose source language is changed keeps its first variant as the source, so
         /// editing the Source text afterwards leaves the translation as it was.
