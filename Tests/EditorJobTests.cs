@@ -24,7 +24,7 @@ namespace Lingo.Tests
     /// (BaseLingoEditorPaneView) holds the WPF edit boxes (TokenizedTextBoxView), whose type
     /// doesn't load here: LingoEditor.Init stops where it makes the pane (CreatePaneView), after
     /// setting the page size, and leaves the editor without one. Each job is then driven through
-    /// 012's code up to its first use of the missing pane, and StopsAtThePane checks that it stops
+    /// LingoEditorKit's code up to its first use of the missing pane, and StopsAtThePane checks that it stops
     /// there and nowhere sooner.
     /// </summary>
     public class EditorJobTests

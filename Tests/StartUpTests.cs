@@ -16,7 +16,7 @@ using Win32 = Microsoft.Win32;
 namespace Lingo.Tests
 {
     /// <summary>
-    /// The program's start-up without its WPF window: 009's LingoApplication, as WpfApp starts it.
+    /// The program's start-up without its WPF window: App's LingoApplication, as WpfApp starts it.
     /// </summary>
     public class StartUpTests : IDisposable
     {

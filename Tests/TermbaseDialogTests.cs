@@ -12,7 +12,7 @@ using Xunit;
 namespace Lingo.Tests
 {
     /// <summary>
-    /// Runs the termbase commands through 003's handlers (the commands carry WPF images and
+    /// Runs the termbase commands through LingoTermbaseKit's handlers (the commands carry WPF images and
     /// can't be made under Mono); the shell's root editor is its responder.
     /// </summary>
     class Termbases : TermbaseManager

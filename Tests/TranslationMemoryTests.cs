@@ -15,7 +15,7 @@ using Xunit;
 namespace Lingo.Tests
 {
     /// <summary>
-    /// The administration jobs, run through 002's handlers (the commands that start them carry
+    /// The administration jobs, run through LingoServerAdminKit's handlers (the commands that start them carry
     /// WPF images and can't be made under Mono, so a user's command stands in for them).
     /// </summary>
     class Admin : LingoAdminController
