@@ -23,7 +23,7 @@ namespace TELTATRO.AlignControlsKit
 				// once per page.
 				if (mDefaultTargetLanguage != null) return mDefaultTargetLanguage;
 
-				var target = new Url ((string)RootDialog.PropertyBag.GetString ("attribute_TargetProject"));
+				var target = new Url (RootDialog.PropertyBag.GetString ("attribute_TargetProject"));
 				var defaultCode = Registry.Shared.GetString ("DefaultLanguages/TargetLanguage", null);
 
 				using (var dialog = new ThreadProgressDialog ()) {
