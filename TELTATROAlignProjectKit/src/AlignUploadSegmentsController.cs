@@ -37,7 +37,7 @@ namespace TELTATRO.AlignProjectKit
 
         public Int32 Upload()
         {
-            BatchUploadController luc =
+            BatchUploadController uploadController =
                 new BatchUploadController(
                     this.SourceLanguage,
                     this.TargetLanguage,
@@ -46,8 +46,8 @@ namespace TELTATRO.AlignProjectKit
                 );
             // HarvestSegments is an iterator, so no file is read until the batch upload enumerates
             // it; AddedFilePairs fills only during that enumeration.
-            luc.TranslationsToUpload = HarvestSegments();
-            luc.Upload();
+            uploadController.TranslationsToUpload = HarvestSegments();
+            uploadController.Upload();
             // Removal runs after the upload so that only pairs fully enumerated by the upload are
             // dropped from the project.
             foreach (var p in AddedFilePairs)
@@ -55,7 +55,7 @@ namespace TELTATRO.AlignProjectKit
                 Project.RemovePair(p.Key, p.Value);
             }
             Project.Save();
-            return luc.NewCount;
+            return uploadController.NewCount;
         }
 
         private IEnumerable<ITranslationSuggestion> HarvestSegments()
