@@ -29,7 +29,7 @@ namespace TELTATRO.LingoEditorKit
 			if (path.Tag is LingoBoxDocument)
 			{
                 var lingoBoxDoc = path.Tag as LingoBoxDocument;
-				LoadDocument((BoxDocument)lingoBoxDoc);
+				LoadDocument(lingoBoxDoc);
 			}
 			else
 			{
@@ -37,7 +37,7 @@ namespace TELTATRO.LingoEditorKit
                 lingoBoxDoc.EnableHtmlPatches = true;
                 lingoBoxDoc.ExecContext = ExecContext;
                 lingoBoxDoc.Load(path);
-				LoadDocument((BoxDocument)lingoBoxDoc);
+				LoadDocument(lingoBoxDoc);
 			}
 		}
 
@@ -60,7 +60,7 @@ namespace TELTATRO.LingoEditorKit
 			}
 
 		    lingoBoxDoc.Load(xmldoc);
-			LoadDocument((BoxDocument)lingoBoxDoc);
+			LoadDocument(lingoBoxDoc);
 		}
     }
 }
