@@ -421,7 +421,7 @@ namespace TELTATRO.LingoEditorKit
         {
             get
             {
-                return ((LingoFile) Project).SourceLanguage;
+                return Project.SourceLanguage;
             }
         }
 
@@ -1884,7 +1884,7 @@ namespace TELTATRO.LingoEditorKit
         {
             // The shared find pane targets whichever editor was entered last. Closing clears the
             // pointer, so it does not outlive this editor.
-            FindAndReplacePaneViews.CurrentFindAndReplaceable = ((IFindAndReplaceable)this);
+            FindAndReplacePaneViews.CurrentFindAndReplaceable = this;
             base.OnEnter(e);
         }
 
