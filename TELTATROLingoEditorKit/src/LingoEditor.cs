@@ -602,7 +602,7 @@ namespace TELTATRO.LingoEditorKit
 
             ITokenizedString old = GetRowColumn(idx, "Translation") as ITokenizedString;
 
-            var x = StartOperation("Translation");
+            var operation = StartOperation("Translation");
             // The translation cell is left alone when it is unchanged, so no change is recorded
             // for it.
             if (!NewTranslation.Equals(old))
@@ -647,18 +647,18 @@ namespace TELTATRO.LingoEditorKit
                     }
                 }
             }
-            x.Run();
+            operation.Run();
             return updated;
         }
 
         public virtual void AcceptTranslation(IEnumerable<KeyValuePair<int, SegmentStatus>> updated)
         {
-            Operation x = StartOperation("Accept");
+            Operation operation = StartOperation("Accept");
             foreach (KeyValuePair<int, SegmentStatus> kvp in updated)
             {
                 TargetSegmentTable.RunSetOperation(kvp.Key, "SegmentStatus", kvp.Value);
             }
-            x.Run();
+            operation.Run();
         }
 
         protected virtual void SetSourceRowStatus(int sourceRow, SegmentStatus status)
