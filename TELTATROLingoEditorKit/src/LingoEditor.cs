@@ -632,8 +632,8 @@ namespace TELTATRO.LingoEditorKit
                               let matchTrans = GetRowColumn(mi, "Translation") as ITokenizedString
                               where
                                    original.Equals(matchTrans)
-                              let matsav = (SegmentStatus) GetRowColumn(mi, "SegmentStatus")
-                              select new { Index = mi, Translation = matchTrans, Status = matsav };
+                              let matchStatus = (SegmentStatus) GetRowColumn(mi, "SegmentStatus")
+                              select new { Index = mi, Translation = matchTrans, Status = matchStatus };
 
                 foreach (var a in matched)
                 {
