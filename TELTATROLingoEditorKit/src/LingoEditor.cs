@@ -1335,17 +1335,17 @@ namespace TELTATRO.LingoEditorKit
                 // single undo reverses all four changes.
                 Operation operation = StartOperation(cc.OperationName);
 
-                JoinAlignFileEditorChange ttChange1 = new JoinAlignFileEditorChange(TargetSegmentTable.SelectedCells);
-                operation.AddChange(ttChange1);
+                JoinAlignFileEditorChange targetJoin = new JoinAlignFileEditorChange(TargetSegmentTable.SelectedCells);
+                operation.AddChange(targetJoin);
 
-                RemoveBlankAlignFileEditorChange ttChange2 = new RemoveBlankAlignFileEditorChange(ttChange1.CellsToDelete);
-                operation.AddChange(ttChange2);
+                RemoveBlankAlignFileEditorChange targetRemoveBlank = new RemoveBlankAlignFileEditorChange(targetJoin.CellsToDelete);
+                operation.AddChange(targetRemoveBlank);
 
-                JoinAlignFileEditorChange ttChange3 = new JoinAlignFileEditorChange(SourceSegmentTable.SelectedCells);
-                operation.AddChange(ttChange3);
+                JoinAlignFileEditorChange sourceJoin = new JoinAlignFileEditorChange(SourceSegmentTable.SelectedCells);
+                operation.AddChange(sourceJoin);
 
-                RemoveBlankAlignFileEditorChange ttChange4 = new RemoveBlankAlignFileEditorChange(ttChange3.CellsToDelete);
-                operation.AddChange(ttChange4);
+                RemoveBlankAlignFileEditorChange sourceRemoveBlank = new RemoveBlankAlignFileEditorChange(sourceJoin.CellsToDelete);
+                operation.AddChange(sourceRemoveBlank);
 
                 operation.Run();
             }
