@@ -1585,7 +1585,7 @@ namespace TELTATRO.LingoEditorKit
             LoadSortOrderColumn(TargetSegmentTable);
 
             // One wrapping style shared by all three columns, using the grid's own font.
-            DataGridViewCellStyle sourceStyleWrap = new DataGridViewCellStyle
+            DataGridViewCellStyle wrapStyle = new DataGridViewCellStyle
             {
                 WrapMode = DataGridViewTriState.True,
                 Font = view.DefaultCellStyle.Font
@@ -1595,7 +1595,7 @@ namespace TELTATRO.LingoEditorKit
             {
                 var column = new DataGridViewTextBoxColumn
                                  {
-                                     DefaultCellStyle = sourceStyleWrap,
+                                     DefaultCellStyle = wrapStyle,
                                      HeaderText = XmlLanguageManager.Shared.GetName(SourceLanguage),
                                      Name = "Source",
                                      Resizable = DataGridViewTriState.True,
@@ -1613,7 +1613,7 @@ namespace TELTATRO.LingoEditorKit
             {
                 var column = new DataGridViewTextBoxColumn
                                  {
-                                     DefaultCellStyle = sourceStyleWrap,
+                                     DefaultCellStyle = wrapStyle,
                                      HeaderText = XmlLanguageManager.Shared.GetName(TargetLanguage),
                                      Width = TargetSegmentTable.Width - 100,
                                      Name = "Translation",
@@ -1631,7 +1631,7 @@ namespace TELTATRO.LingoEditorKit
             {
                 var column = new DataGridViewTextBoxColumn
                                  {
-                                     DefaultCellStyle = sourceStyleWrap,
+                                     DefaultCellStyle = wrapStyle,
                                      HeaderText = "Status",
                                      Name = "SegmentStatus",
                                      Width = 100,
