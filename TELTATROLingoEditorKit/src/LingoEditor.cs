@@ -421,7 +421,7 @@ namespace TELTATRO.LingoEditorKit
         {
             get
             {
-                return ((LingoFile) Project).SourceLanguage;
+                return Project.SourceLanguage;
             }
         }
 
@@ -602,7 +602,7 @@ namespace TELTATRO.LingoEditorKit
 
             ITokenizedString old = GetRowColumn(idx, "Translation") as ITokenizedString;
 
-            var x = StartOperation("Translation");
+            var operation = StartOperation("Translation");
             // The translation cell is left alone when it is unchanged, so no change is recorded
             // for it.
             if (!NewTranslation.Equals(old))
@@ -632,8 +632,8 @@ namespace TELTATRO.LingoEditorKit
                               let matchTrans = GetRowColumn(mi, "Translation") as ITokenizedString
                               where
                                    original.Equals(matchTrans)
-                              let matsav = (SegmentStatus) GetRowColumn(mi, "SegmentStatus")
-                              select new { Index = mi, Translation = matchTrans, Status = matsav };
+                              let matchStatus = (SegmentStatus) GetRowColumn(mi, "SegmentStatus")
+                              select new { Index = mi, Translation = matchTrans, Status = matchStatus };
 
                 foreach (var a in matched)
                 {
@@ -647,18 +647,18 @@ namespace TELTATRO.LingoEditorKit
                     }
                 }
             }
-            x.Run();
+            operation.Run();
             return updated;
         }
 
         public virtual void AcceptTranslation(IEnumerable<KeyValuePair<int, SegmentStatus>> updated)
         {
-            Operation x = StartOperation("Accept");
+            Operation operation = StartOperation("Accept");
             foreach (KeyValuePair<int, SegmentStatus> kvp in updated)
             {
                 TargetSegmentTable.RunSetOperation(kvp.Key, "SegmentStatus", kvp.Value);
             }
-            x.Run();
+            operation.Run();
         }
 
         protected virtual void SetSourceRowStatus(int sourceRow, SegmentStatus status)
@@ -1335,17 +1335,17 @@ namespace TELTATRO.LingoEditorKit
                 // single undo reverses all four changes.
                 Operation operation = StartOperation(cc.OperationName);
 
-                JoinAlignFileEditorChange ttChange1 = new JoinAlignFileEditorChange(TargetSegmentTable.SelectedCells);
-                operation.AddChange(ttChange1);
+                JoinAlignFileEditorChange targetJoin = new JoinAlignFileEditorChange(TargetSegmentTable.SelectedCells);
+                operation.AddChange(targetJoin);
 
-                RemoveBlankAlignFileEditorChange ttChange2 = new RemoveBlankAlignFileEditorChange(ttChange1.CellsToDelete);
-                operation.AddChange(ttChange2);
+                RemoveBlankAlignFileEditorChange targetRemoveBlank = new RemoveBlankAlignFileEditorChange(targetJoin.CellsToDelete);
+                operation.AddChange(targetRemoveBlank);
 
-                JoinAlignFileEditorChange ttChange3 = new JoinAlignFileEditorChange(SourceSegmentTable.SelectedCells);
-                operation.AddChange(ttChange3);
+                JoinAlignFileEditorChange sourceJoin = new JoinAlignFileEditorChange(SourceSegmentTable.SelectedCells);
+                operation.AddChange(sourceJoin);
 
-                RemoveBlankAlignFileEditorChange ttChange4 = new RemoveBlankAlignFileEditorChange(ttChange3.CellsToDelete);
-                operation.AddChange(ttChange4);
+                RemoveBlankAlignFileEditorChange sourceRemoveBlank = new RemoveBlankAlignFileEditorChange(sourceJoin.CellsToDelete);
+                operation.AddChange(sourceRemoveBlank);
 
                 operation.Run();
             }
@@ -1585,7 +1585,7 @@ namespace TELTATRO.LingoEditorKit
             LoadSortOrderColumn(TargetSegmentTable);
 
             // One wrapping style shared by all three columns, using the grid's own font.
-            DataGridViewCellStyle sourceStyleWrap = new DataGridViewCellStyle
+            DataGridViewCellStyle wrapStyle = new DataGridViewCellStyle
             {
                 WrapMode = DataGridViewTriState.True,
                 Font = view.DefaultCellStyle.Font
@@ -1595,7 +1595,7 @@ namespace TELTATRO.LingoEditorKit
             {
                 var column = new DataGridViewTextBoxColumn
                                  {
-                                     DefaultCellStyle = sourceStyleWrap,
+                                     DefaultCellStyle = wrapStyle,
                                      HeaderText = XmlLanguageManager.Shared.GetName(SourceLanguage),
                                      Name = "Source",
                                      Resizable = DataGridViewTriState.True,
@@ -1613,7 +1613,7 @@ namespace TELTATRO.LingoEditorKit
             {
                 var column = new DataGridViewTextBoxColumn
                                  {
-                                     DefaultCellStyle = sourceStyleWrap,
+                                     DefaultCellStyle = wrapStyle,
                                      HeaderText = XmlLanguageManager.Shared.GetName(TargetLanguage),
                                      Width = TargetSegmentTable.Width - 100,
                                      Name = "Translation",
@@ -1631,7 +1631,7 @@ namespace TELTATRO.LingoEditorKit
             {
                 var column = new DataGridViewTextBoxColumn
                                  {
-                                     DefaultCellStyle = sourceStyleWrap,
+                                     DefaultCellStyle = wrapStyle,
                                      HeaderText = "Status",
                                      Name = "SegmentStatus",
                                      Width = 100,
@@ -1884,7 +1884,7 @@ namespace TELTATRO.LingoEditorKit
         {
             // The shared find pane targets whichever editor was entered last. Closing clears the
             // pointer, so it does not outlive this editor.
-            FindAndReplacePaneViews.CurrentFindAndReplaceable = ((IFindAndReplaceable)this);
+            FindAndReplacePaneViews.CurrentFindAndReplaceable = this;
             base.OnEnter(e);
         }
 
