@@ -576,10 +576,10 @@ namespace TELTATRO.LingoEditorKit
                 this.TargetSegmentTable.SuspendLayout();
                 // Sizes are captured because turning AutoSize back on can grow the grids.
                 // Restoring these values keeps the pane's layout fixed.
-                int w = this.SourceSegmentTable.Width;
-                int e = this.TargetSegmentTable.Width; ;
-                int h = this.SourceSegmentTable.Height;
-                int k = this.TargetSegmentTable.Height;
+                int sourceWidth = this.SourceSegmentTable.Width;
+                int targetWidth = this.TargetSegmentTable.Width; ;
+                int sourceHeight = this.SourceSegmentTable.Height;
+                int targetHeight = this.TargetSegmentTable.Height;
                 this.SourceSegmentTable.AutoResizeRows(DataGridViewAutoSizeRowsMode.AllCells);
                 this.TargetSegmentTable.AutoResizeRows(DataGridViewAutoSizeRowsMode.AllCells);
                 this.SourceSegmentTable.AutoSize = false;
@@ -594,10 +594,10 @@ namespace TELTATRO.LingoEditorKit
                 }
                 this.TargetSegmentTable.AutoSize = true;
                 this.SourceSegmentTable.AutoSize = true;
-                TargetSegmentTable.Width = e;
-                this.SourceSegmentTable.Width = w;
-                this.SourceSegmentTable.Height = h;
-                this.TargetSegmentTable.Height = k;
+                TargetSegmentTable.Width = targetWidth;
+                this.SourceSegmentTable.Width = sourceWidth;
+                this.SourceSegmentTable.Height = sourceHeight;
+                this.TargetSegmentTable.Height = targetHeight;
                 this.SourceSegmentTable.Refresh();
                 this.TargetSegmentTable.Refresh();
             }
