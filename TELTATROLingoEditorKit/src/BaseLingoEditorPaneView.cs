@@ -586,8 +586,8 @@ namespace TELTATRO.LingoEditorKit
                 this.TargetSegmentTable.AutoSize = false;
                 // For each index present in both grids, the taller of the two auto-sized heights
                 // is taken. Rows beyond the target's row count keep their own height.
-                var er = this.SourceSegmentTable.Rows.Cast<DataGridViewRow>().Select(r => new { r, i = r.Index }).Where(a => a.i >= 0 && a.i < this.TargetSegmentTable.RowCount).Select(a => new { a, h = this.SourceSegmentTable.Rows[a.i].Height }).Select(a => new { a, h = this.TargetSegmentTable.Rows[a.a.i].Height }).Select(a => new { a.a.a, maxHeight = Math.Max(a.a.h, a.h) });
-                foreach (var a in er)
+                var rowHeights = this.SourceSegmentTable.Rows.Cast<DataGridViewRow>().Select(r => new { r, i = r.Index }).Where(a => a.i >= 0 && a.i < this.TargetSegmentTable.RowCount).Select(a => new { a, h = this.SourceSegmentTable.Rows[a.i].Height }).Select(a => new { a, h = this.TargetSegmentTable.Rows[a.a.i].Height }).Select(a => new { a.a.a, maxHeight = Math.Max(a.a.h, a.h) });
+                foreach (var a in rowHeights)
                 {
                     this.TargetSegmentTable.Rows[a.a.i].Height = a.maxHeight;
                     this.SourceSegmentTable.Rows[a.a.i].Height = a.maxHeight;
