@@ -1307,7 +1307,7 @@ namespace TELTATRO.LingoEditorKit
 
                 // The uploaded row itself and rows with an identical source are skipped. Only rows
                 // inside the length window reach the costlier MatchSegment call.
-                var x = from src in SourceSegments
+                var scoredRows = from src in SourceSegments
                         where src.Key.Index != item.RowIndex
                         select new { src = src, sLen = src.Value.Length }
                     into a
@@ -1316,10 +1316,10 @@ namespace TELTATRO.LingoEditorKit
                         select new { a.src, sim = fm.MatchSegment(a.src.Value, item.ExactMatch.SourceSegment) };
 
                 // Similarity must be strictly above the threshold; a score equal to it is ignored.
-                var xx = x.Where(a => a.sim > fuzziness)
+                var fuzzyRows = scoredRows.Where(a => a.sim > fuzziness)
                         .Select(a => new { FuzzyRow = a.src.Key.Index, SourceSegment = a.src.Value, Suggestion = new TranslationSuggestion(item.ExactMatch.SourceSegment, item.ExactMatch.TargetSegment, a.sim) });
 
-                foreach (var a in xx)
+                foreach (var a in fuzzyRows)
                 {
                     IList<ITranslationSuggestion> l;
                     if (this.Editor.TranslationCache.ContainsKey(a.SourceSegment))
