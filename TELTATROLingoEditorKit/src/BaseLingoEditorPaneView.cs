@@ -1186,20 +1186,20 @@ namespace TELTATRO.LingoEditorKit
                 new UserAssistent().ConfirmOK("There is no translation memory selected");
                 return;
             }
-            ITokenizedString translation = this.Original, result = this.NewTranslation;
-            if (result.IsEmpty || translation.IsEmpty)
+            ITokenizedString source = this.Original, target = this.NewTranslation;
+            if (target.IsEmpty || source.IsEmpty)
             {
                 new UserAssistent().ConfirmOK("Empty translations are not allowed into the translation memory");
                 return;
             }
-            if (result.IsWellFormed != translation.IsWellFormed)
+            if (target.IsWellFormed != source.IsWellFormed)
             {
                 return;
             }
             // The row index stands in as the suggestion's rank, so results can be mapped back to
             // the row; with no selection it is 0.
             int currentRow = this.TargetSegmentTable.SelectedRows.Count == 0 ? 0 : this.TargetSegmentTable.SelectedRows[0].Index;
-            ITranslationSuggestion t = new TranslationSuggestion(translation, result, currentRow);
+            ITranslationSuggestion t = new TranslationSuggestion(source, target, currentRow);
             this.UploadStrings(new ITranslationSuggestion[] { t });
         }
         private void UploadStrings(IEnumerable<ITranslationSuggestion> translations)
