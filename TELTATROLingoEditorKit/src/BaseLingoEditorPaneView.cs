@@ -1131,8 +1131,8 @@ namespace TELTATRO.LingoEditorKit
             using (var ctlr = new AddMultipleTermsDialog())
             {
                 ctlr.TermbaseAdminController = tac;
-                ctlr.SourceContext = this.Original.Length > 0 ? (ITokenizedString)new TokenizedString(this.Original.DisplayString) : (ITokenizedString)new TokenizedString(this.SourceLanguage);
-                ctlr.TargetContext = this.NewTranslation.Length > 0 ? (ITokenizedString)new TokenizedString(this.NewTranslation.DisplayString) : (ITokenizedString)new TokenizedString(this.TargetLanguage);
+                ctlr.SourceContext = this.Original.Length > 0 ? new TokenizedString(this.Original.DisplayString) : new TokenizedString(this.SourceLanguage);
+                ctlr.TargetContext = this.NewTranslation.Length > 0 ? new TokenizedString(this.NewTranslation.DisplayString) : new TokenizedString(this.TargetLanguage);
                 ctlr.SourceSelection = null;
                 ctlr.TargetSelection = null;
                 ctlr.SourceTerms = sourceTerms;
