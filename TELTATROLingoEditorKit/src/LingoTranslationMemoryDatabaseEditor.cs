@@ -415,7 +415,7 @@ namespace TELTATRO.LingoEditorKit
 
                 this.SourceSegmentTable[attribute, index].Tag = tokenized;
 
-                XmlNode root = this.GetNodeAt(sourceIndex) as XmlNode;
+                XmlNode root = this.GetNodeAt(sourceIndex);
                 root = this.FetchRelevantNode(root, attribute);
                 // The node stores the TMX form of the text while the cell shows the display form.
                 root.InnerXml = tokenized.TmxString;
@@ -435,7 +435,7 @@ namespace TELTATRO.LingoEditorKit
 
                 this.TargetSegmentTable[attribute, index].Tag = tokenized;
 
-                XmlNode root = this.GetNodeAt(sourceIndex) as XmlNode;
+                XmlNode root = this.GetNodeAt(sourceIndex);
                 root = this.FetchRelevantNode(root, attribute);
 
                 // A missing target seg node is tolerated here, unlike on the source path.
