@@ -398,9 +398,9 @@ namespace TELTATRO.LingoEditorKit
 
             if (attribute == "TargetLanguage")
             {
-                XmlNode srcnode = this.TargetSegmentTable[attribute, index].Tag as XmlNode;
+                XmlNode targetnode = this.TargetSegmentTable[attribute, index].Tag as XmlNode;
                 string language = value as string;
-                srcnode.SetAttributeString("xml:lang", language);
+                targetnode.SetAttributeString("xml:lang", language);
 
                 return XmlLanguageManager.Shared[language].Language;
             }
