@@ -284,39 +284,39 @@ namespace TELTATRO.LingoEditorKit
 			var sourcelangcolumn = this.SourceSegmentTable.Columns["SourceLanguage"];
 			if (sourcelangcolumn == null)
 			{
-				DataGridViewTextBoxColumn column3;
+				DataGridViewTextBoxColumn column;
 
-				column3 = this.SourceSegmentTable.AddStandardTextColumn("SourceLanguage", "Source Language", readonlyFlag: true);
-				column3.DefaultCellStyle = originalTargetTextBoxCellStyle;
-				this.SourceSegmentTable.SetSearchable(column3, searchable: false);
+				column = this.SourceSegmentTable.AddStandardTextColumn("SourceLanguage", "Source Language", readonlyFlag: true);
+				column.DefaultCellStyle = originalTargetTextBoxCellStyle;
+				this.SourceSegmentTable.SetSearchable(column, searchable: false);
 			}
 			var sourcecolumn = this.SourceSegmentTable.Columns["Source"];
 			if (sourcecolumn == null)
 			{
-				DataGridViewTextBoxColumn column2;
+				DataGridViewTextBoxColumn column;
 
-				column2 = this.SourceSegmentTable.AddStandardTextColumn("Source", "Source", readonlyFlag: true);
-				column2.DefaultCellStyle = originalTargetTextBoxCellStyle;
-				column2.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+				column = this.SourceSegmentTable.AddStandardTextColumn("Source", "Source", readonlyFlag: true);
+				column.DefaultCellStyle = originalTargetTextBoxCellStyle;
+				column.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 			}
 			var targetlangcolumn = this.TargetSegmentTable.Columns["TargetLanguage"];
 			if (targetlangcolumn == null)
 			{
-				DataGridViewTextBoxColumn column3;
+				DataGridViewTextBoxColumn column;
 
-				column3 = this.TargetSegmentTable.AddStandardTextColumn("TargetLanguage", "Target Language", readonlyFlag: true);
-				column3.DefaultCellStyle = originalTargetTextBoxCellStyle;
-				this.TargetSegmentTable.SetSearchable(column3, searchable: false);
+				column = this.TargetSegmentTable.AddStandardTextColumn("TargetLanguage", "Target Language", readonlyFlag: true);
+				column.DefaultCellStyle = originalTargetTextBoxCellStyle;
+				this.TargetSegmentTable.SetSearchable(column, searchable: false);
 			}
 
 			var translationcolumn = this.TargetSegmentTable.Columns["Translation"];
 			if (translationcolumn == null)
 			{
-				DataGridViewTextBoxColumn column4;
+				DataGridViewTextBoxColumn column;
 
-				column4 = this.TargetSegmentTable.AddStandardTextColumn("Translation", "Translation", readonlyFlag: true);
-				column4.DefaultCellStyle = originalTargetTextBoxCellStyle;
-				column4.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+				column = this.TargetSegmentTable.AddStandardTextColumn("Translation", "Translation", readonlyFlag: true);
+				column.DefaultCellStyle = originalTargetTextBoxCellStyle;
+				column.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 			}
 
 		}
