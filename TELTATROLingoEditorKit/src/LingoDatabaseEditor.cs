@@ -471,12 +471,12 @@ namespace TELTATRO.LingoEditorKit
 				throw new ApplicationException();
 			Assembly assem = Assembly.LoadFile(url.ToFileSystemPath());
 			Type type = assem.GetType(string.Format("{0}.{1}", assemblyname, classname));
-			PropertyInfo propinfo = type.GetProperty(sourcelangprop);
-			PropertyInfo propinfo1 = type.GetProperty(curlangprop);
-			MethodInfo method = propinfo.GetGetMethod();
-			MethodInfo method1 = propinfo1.GetGetMethod();
-			string sourcelang = (string)method.Invoke(proj, new object[] { });
-			string curlang = (string)method1.Invoke(proj,new object[]{});
+			PropertyInfo sourcelangpropinfo = type.GetProperty(sourcelangprop);
+			PropertyInfo curlangpropinfo = type.GetProperty(curlangprop);
+			MethodInfo sourcelanggetter = sourcelangpropinfo.GetGetMethod();
+			MethodInfo curlanggetter = curlangpropinfo.GetGetMethod();
+			string sourcelang = (string)sourcelanggetter.Invoke(proj, new object[] { });
+			string curlang = (string)curlanggetter.Invoke(proj,new object[]{});
 
 			return new LanguagePair(sourcelang, curlang);
 
