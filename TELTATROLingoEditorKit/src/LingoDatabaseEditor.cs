@@ -462,7 +462,7 @@ namespace TELTATRO.LingoEditorKit
 		private LanguagePair GetLanguagesFromProject(IProject proj)
 		{
 			string classname = "LingoProject";
-			string assemblyname = "TELTATRO.LingoProjectKit";
+			string namespacename = "TELTATRO.LingoProjectKit";
 			string curlangprop = "Language";
 			string sourcelangprop = "SourceLanguage";
 
@@ -470,7 +470,7 @@ namespace TELTATRO.LingoEditorKit
 			if (!url.DoesFileExist())
 				throw new ApplicationException();
 			Assembly assem = Assembly.LoadFile(url.ToFileSystemPath());
-			Type type = assem.GetType(string.Format("{0}.{1}", assemblyname, classname));
+			Type type = assem.GetType(string.Format("{0}.{1}", namespacename, classname));
 			PropertyInfo sourcelangpropinfo = type.GetProperty(sourcelangprop);
 			PropertyInfo curlangpropinfo = type.GetProperty(curlangprop);
 			MethodInfo sourcelanggetter = sourcelangpropinfo.GetGetMethod();
