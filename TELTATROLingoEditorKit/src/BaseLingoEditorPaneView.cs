@@ -576,28 +576,28 @@ namespace TELTATRO.LingoEditorKit
                 this.TargetSegmentTable.SuspendLayout();
                 // Sizes are captured because turning AutoSize back on can grow the grids.
                 // Restoring these values keeps the pane's layout fixed.
-                int w = this.SourceSegmentTable.Width;
-                int e = this.TargetSegmentTable.Width; ;
-                int h = this.SourceSegmentTable.Height;
-                int k = this.TargetSegmentTable.Height;
+                int sourceWidth = this.SourceSegmentTable.Width;
+                int targetWidth = this.TargetSegmentTable.Width; ;
+                int sourceHeight = this.SourceSegmentTable.Height;
+                int targetHeight = this.TargetSegmentTable.Height;
                 this.SourceSegmentTable.AutoResizeRows(DataGridViewAutoSizeRowsMode.AllCells);
                 this.TargetSegmentTable.AutoResizeRows(DataGridViewAutoSizeRowsMode.AllCells);
                 this.SourceSegmentTable.AutoSize = false;
                 this.TargetSegmentTable.AutoSize = false;
                 // For each index present in both grids, the taller of the two auto-sized heights
                 // is taken. Rows beyond the target's row count keep their own height.
-                var er = this.SourceSegmentTable.Rows.Cast<DataGridViewRow>().Select(r => new { r, i = r.Index }).Where(a => a.i >= 0 && a.i < this.TargetSegmentTable.RowCount).Select(a => new { a, h = this.SourceSegmentTable.Rows[a.i].Height }).Select(a => new { a, h = this.TargetSegmentTable.Rows[a.a.i].Height }).Select(a => new { a.a.a, maxHeight = Math.Max(a.a.h, a.h) });
-                foreach (var a in er)
+                var rowHeights = this.SourceSegmentTable.Rows.Cast<DataGridViewRow>().Select(r => new { r, i = r.Index }).Where(a => a.i >= 0 && a.i < this.TargetSegmentTable.RowCount).Select(a => new { a, h = this.SourceSegmentTable.Rows[a.i].Height }).Select(a => new { a, h = this.TargetSegmentTable.Rows[a.a.i].Height }).Select(a => new { a.a.a, maxHeight = Math.Max(a.a.h, a.h) });
+                foreach (var a in rowHeights)
                 {
                     this.TargetSegmentTable.Rows[a.a.i].Height = a.maxHeight;
                     this.SourceSegmentTable.Rows[a.a.i].Height = a.maxHeight;
                 }
                 this.TargetSegmentTable.AutoSize = true;
                 this.SourceSegmentTable.AutoSize = true;
-                TargetSegmentTable.Width = e;
-                this.SourceSegmentTable.Width = w;
-                this.SourceSegmentTable.Height = h;
-                this.TargetSegmentTable.Height = k;
+                TargetSegmentTable.Width = targetWidth;
+                this.SourceSegmentTable.Width = sourceWidth;
+                this.SourceSegmentTable.Height = sourceHeight;
+                this.TargetSegmentTable.Height = targetHeight;
                 this.SourceSegmentTable.Refresh();
                 this.TargetSegmentTable.Refresh();
             }
@@ -1131,8 +1131,8 @@ namespace TELTATRO.LingoEditorKit
             using (var ctlr = new AddMultipleTermsDialog())
             {
                 ctlr.TermbaseAdminController = tac;
-                ctlr.SourceContext = this.Original.Length > 0 ? (ITokenizedString)new TokenizedString(this.Original.DisplayString) : (ITokenizedString)new TokenizedString(this.SourceLanguage);
-                ctlr.TargetContext = this.NewTranslation.Length > 0 ? (ITokenizedString)new TokenizedString(this.NewTranslation.DisplayString) : (ITokenizedString)new TokenizedString(this.TargetLanguage);
+                ctlr.SourceContext = this.Original.Length > 0 ? new TokenizedString(this.Original.DisplayString) : new TokenizedString(this.SourceLanguage);
+                ctlr.TargetContext = this.NewTranslation.Length > 0 ? new TokenizedString(this.NewTranslation.DisplayString) : new TokenizedString(this.TargetLanguage);
                 ctlr.SourceSelection = null;
                 ctlr.TargetSelection = null;
                 ctlr.SourceTerms = sourceTerms;
@@ -1186,20 +1186,20 @@ namespace TELTATRO.LingoEditorKit
                 new UserAssistent().ConfirmOK("There is no translation memory selected");
                 return;
             }
-            ITokenizedString translation = this.Original, result = this.NewTranslation;
-            if (result.IsEmpty || translation.IsEmpty)
+            ITokenizedString source = this.Original, target = this.NewTranslation;
+            if (target.IsEmpty || source.IsEmpty)
             {
                 new UserAssistent().ConfirmOK("Empty translations are not allowed into the translation memory");
                 return;
             }
-            if (result.IsWellFormed != translation.IsWellFormed)
+            if (target.IsWellFormed != source.IsWellFormed)
             {
                 return;
             }
             // The row index stands in as the suggestion's rank, so results can be mapped back to
             // the row; with no selection it is 0.
             int currentRow = this.TargetSegmentTable.SelectedRows.Count == 0 ? 0 : this.TargetSegmentTable.SelectedRows[0].Index;
-            ITranslationSuggestion t = new TranslationSuggestion(translation, result, currentRow);
+            ITranslationSuggestion t = new TranslationSuggestion(source, target, currentRow);
             this.UploadStrings(new ITranslationSuggestion[] { t });
         }
         private void UploadStrings(IEnumerable<ITranslationSuggestion> translations)
@@ -1307,7 +1307,7 @@ namespace TELTATRO.LingoEditorKit
 
                 // The uploaded row itself and rows with an identical source are skipped. Only rows
                 // inside the length window reach the costlier MatchSegment call.
-                var x = from src in SourceSegments
+                var scoredRows = from src in SourceSegments
                         where src.Key.Index != item.RowIndex
                         select new { src = src, sLen = src.Value.Length }
                     into a
@@ -1316,10 +1316,10 @@ namespace TELTATRO.LingoEditorKit
                         select new { a.src, sim = fm.MatchSegment(a.src.Value, item.ExactMatch.SourceSegment) };
 
                 // Similarity must be strictly above the threshold; a score equal to it is ignored.
-                var xx = x.Where(a => a.sim > fuzziness)
+                var fuzzyRows = scoredRows.Where(a => a.sim > fuzziness)
                         .Select(a => new { FuzzyRow = a.src.Key.Index, SourceSegment = a.src.Value, Suggestion = new TranslationSuggestion(item.ExactMatch.SourceSegment, item.ExactMatch.TargetSegment, a.sim) });
 
-                foreach (var a in xx)
+                foreach (var a in fuzzyRows)
                 {
                     IList<ITranslationSuggestion> l;
                     if (this.Editor.TranslationCache.ContainsKey(a.SourceSegment))

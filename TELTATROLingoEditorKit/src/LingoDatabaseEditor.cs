@@ -284,39 +284,39 @@ namespace TELTATRO.LingoEditorKit
 			var sourcelangcolumn = this.SourceSegmentTable.Columns["SourceLanguage"];
 			if (sourcelangcolumn == null)
 			{
-				DataGridViewTextBoxColumn column3;
+				DataGridViewTextBoxColumn column;
 
-				column3 = this.SourceSegmentTable.AddStandardTextColumn("SourceLanguage", "Source Language", readonlyFlag: true);
-				column3.DefaultCellStyle = originalTargetTextBoxCellStyle;
-				this.SourceSegmentTable.SetSearchable(column3, searchable: false);
+				column = this.SourceSegmentTable.AddStandardTextColumn("SourceLanguage", "Source Language", readonlyFlag: true);
+				column.DefaultCellStyle = originalTargetTextBoxCellStyle;
+				this.SourceSegmentTable.SetSearchable(column, searchable: false);
 			}
 			var sourcecolumn = this.SourceSegmentTable.Columns["Source"];
 			if (sourcecolumn == null)
 			{
-				DataGridViewTextBoxColumn column2;
+				DataGridViewTextBoxColumn column;
 
-				column2 = this.SourceSegmentTable.AddStandardTextColumn("Source", "Source", readonlyFlag: true);
-				column2.DefaultCellStyle = originalTargetTextBoxCellStyle;
-				column2.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+				column = this.SourceSegmentTable.AddStandardTextColumn("Source", "Source", readonlyFlag: true);
+				column.DefaultCellStyle = originalTargetTextBoxCellStyle;
+				column.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 			}
 			var targetlangcolumn = this.TargetSegmentTable.Columns["TargetLanguage"];
 			if (targetlangcolumn == null)
 			{
-				DataGridViewTextBoxColumn column3;
+				DataGridViewTextBoxColumn column;
 
-				column3 = this.TargetSegmentTable.AddStandardTextColumn("TargetLanguage", "Target Language", readonlyFlag: true);
-				column3.DefaultCellStyle = originalTargetTextBoxCellStyle;
-				this.TargetSegmentTable.SetSearchable(column3, searchable: false);
+				column = this.TargetSegmentTable.AddStandardTextColumn("TargetLanguage", "Target Language", readonlyFlag: true);
+				column.DefaultCellStyle = originalTargetTextBoxCellStyle;
+				this.TargetSegmentTable.SetSearchable(column, searchable: false);
 			}
 
 			var translationcolumn = this.TargetSegmentTable.Columns["Translation"];
 			if (translationcolumn == null)
 			{
-				DataGridViewTextBoxColumn column4;
+				DataGridViewTextBoxColumn column;
 
-				column4 = this.TargetSegmentTable.AddStandardTextColumn("Translation", "Translation", readonlyFlag: true);
-				column4.DefaultCellStyle = originalTargetTextBoxCellStyle;
-				column4.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+				column = this.TargetSegmentTable.AddStandardTextColumn("Translation", "Translation", readonlyFlag: true);
+				column.DefaultCellStyle = originalTargetTextBoxCellStyle;
+				column.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
 			}
 
 		}
@@ -462,7 +462,7 @@ namespace TELTATRO.LingoEditorKit
 		private LanguagePair GetLanguagesFromProject(IProject proj)
 		{
 			string classname = "LingoProject";
-			string assemblyname = "TELTATRO.LingoProjectKit";
+			string namespacename = "TELTATRO.LingoProjectKit";
 			string curlangprop = "Language";
 			string sourcelangprop = "SourceLanguage";
 
@@ -470,13 +470,13 @@ namespace TELTATRO.LingoEditorKit
 			if (!url.DoesFileExist())
 				throw new ApplicationException();
 			Assembly assem = Assembly.LoadFile(url.ToFileSystemPath());
-			Type type = assem.GetType(string.Format("{0}.{1}", assemblyname, classname));
-			PropertyInfo propinfo = type.GetProperty(sourcelangprop);
-			PropertyInfo propinfo1 = type.GetProperty(curlangprop);
-			MethodInfo method = propinfo.GetGetMethod();
-			MethodInfo method1 = propinfo1.GetGetMethod();
-			string sourcelang = (string)method.Invoke(proj, new object[] { });
-			string curlang = (string)method1.Invoke(proj,new object[]{});
+			Type type = assem.GetType(string.Format("{0}.{1}", namespacename, classname));
+			PropertyInfo sourcelangpropinfo = type.GetProperty(sourcelangprop);
+			PropertyInfo curlangpropinfo = type.GetProperty(curlangprop);
+			MethodInfo sourcelanggetter = sourcelangpropinfo.GetGetMethod();
+			MethodInfo curlanggetter = curlangpropinfo.GetGetMethod();
+			string sourcelang = (string)sourcelanggetter.Invoke(proj, new object[] { });
+			string curlang = (string)curlanggetter.Invoke(proj,new object[]{});
 
 			return new LanguagePair(sourcelang, curlang);
 
