@@ -30,11 +30,11 @@ namespace TELTATRO.AlignFileEditorKit
 			{
 				if (i != GridView.Columns["SortOrder"].Index)
 				{
-					DataGridCell oggy = new DataGridCell(ReferenceRow, i);
+					DataGridCell referenceCell = new DataGridCell(ReferenceRow, i);
 					// A cell's Tag is stored before its Value, so tokenized strings keep their
 					// tags; an empty cell is stored as an empty string.
-					CellData[oggy] = GridView[i, ReferenceRow].Tag ?? GridView[i, ReferenceRow].Value ?? string.Empty;
-					CellsToShift = LowerNeighbors(oggy, 1);
+					CellData[referenceCell] = GridView[i, ReferenceRow].Tag ?? GridView[i, ReferenceRow].Value ?? string.Empty;
+					CellsToShift = LowerNeighbors(referenceCell, 1);
 
 					if ((CellsToShift != null) && (CellsToShift.Count != 0))
 					{
