@@ -34,8 +34,8 @@ namespace TELTATRO.AlignFileEditorKit
         {
 			ITokenizedString t = CellData[mOriginalCell] as ITokenizedString;
 
-			string stringone = t.DisplayString.Substring(0, mSplitIndex);
-			string stringtwo = t.DisplayString.Substring(mSplitIndex, t.DisplayString.Length - mSplitIndex);
+			string firstText = t.DisplayString.Substring(0, mSplitIndex);
+			string secondText = t.DisplayString.Substring(mSplitIndex, t.DisplayString.Length - mSplitIndex);
 
 			var litone = new List<ITagToken>();
 			var littwo = new List<ITagToken>();
@@ -83,8 +83,8 @@ namespace TELTATRO.AlignFileEditorKit
 			}
 			else
 			{
-				first = new TokenizedString(stringone);
-				second = new TokenizedString(stringtwo);
+				first = new TokenizedString(firstText);
+				second = new TokenizedString(secondText);
 			}
 			
 			// The halves replace the saved data so Undo can append them back together.
