@@ -37,8 +37,8 @@ namespace TELTATRO.AlignFileEditorKit
 			string firstText = t.DisplayString.Substring(0, mSplitIndex);
 			string secondText = t.DisplayString.Substring(mSplitIndex, t.DisplayString.Length - mSplitIndex);
 
-			var litone = new List<ITagToken>();
-			var littwo = new List<ITagToken>();
+			var firstTags = new List<ITagToken>();
+			var secondTags = new List<ITagToken>();
 
 			ITokenizedString first;
 			ITokenizedString second;
@@ -71,14 +71,14 @@ namespace TELTATRO.AlignFileEditorKit
 				int count2 = TagHelpers.TokenRegex.Matches(decoded2).Count;
 
 				for (int i = 0; i < count1; i++)
-					litone.Add(((ICloneable)t.Tags[i]).Clone() as ITagToken);
+					firstTags.Add(((ICloneable)t.Tags[i]).Clone() as ITagToken);
 
 				for (int i = count1; i < count1 + count2; i++)
-					littwo.Add(((ICloneable)t.Tags[i]).Clone() as ITagToken);
+					secondTags.Add(((ICloneable)t.Tags[i]).Clone() as ITagToken);
 
-				first = new TokenizedString(decoded1, litone);
+				first = new TokenizedString(decoded1, firstTags);
 				((TokenizedString)first).UpdateLocationsAfterSplit();
-				second = new TokenizedString(decoded2, littwo);
+				second = new TokenizedString(decoded2, secondTags);
 				((TokenizedString)second).UpdateLocationsAfterSplit();
 			}
 			else
