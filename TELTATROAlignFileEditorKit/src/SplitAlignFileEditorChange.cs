@@ -71,10 +71,10 @@ namespace TELTATRO.AlignFileEditorKit
 				int count2 = TagHelpers.TokenRegex.Matches(decoded2).Count;
 
 				for (int i = 0; i < count1; i++)
-					firstTags.Add(((ICloneable)t.Tags[i]).Clone() as ITagToken);
+					firstTags.Add(t.Tags[i].Clone() as ITagToken);
 
 				for (int i = count1; i < count1 + count2; i++)
-					secondTags.Add(((ICloneable)t.Tags[i]).Clone() as ITagToken);
+					secondTags.Add(t.Tags[i].Clone() as ITagToken);
 
 				first = new TokenizedString(decoded1, firstTags);
 				((TokenizedString)first).UpdateLocationsAfterSplit();
