@@ -109,18 +109,18 @@ namespace TELTATRO.AlignFileEditorKit
 				if (GridView.SelectedCells.Count == 0 || !CheckRow(0))
 					return false;
 
-				bool gotone = false;
+				bool hasTextCell = false;
 
 				foreach (DataGridViewCell cell in GridView.SelectedCells)
 				{
 					if (cell.OwningColumn.Name == "Source"
 						|| cell.OwningColumn.Name == "Target")
 					{
-						gotone = true;
+						hasTextCell = true;
 						break;
 					}
 				}
-				return gotone;
+				return hasTextCell;
 			}
 		}
 
@@ -135,19 +135,19 @@ namespace TELTATRO.AlignFileEditorKit
 				if (GridView.SelectedCells.Count == 0 || !CheckRow(GridView.RowCount - 1))
 					return false;
 
-				bool gotone = false;
+				bool hasTextCell = false;
 
 				foreach (DataGridViewCell cell in GridView.SelectedCells)
 				{
 					if (cell.OwningColumn.Name == "Source"
 						|| cell.OwningColumn.Name == "Target")
 					{
-						gotone = true;
+						hasTextCell = true;
 						break;
 					}
 				}
 
-				return gotone;
+				return hasTextCell;
 			}
 		}
 
