@@ -401,20 +401,20 @@ namespace TELTATRO.AlignFileEditorKit
 				return true;
 			}
 
-			Operation onion = OperationOriginator.StartOperation(cc.OperationName);
+			Operation op = OperationOriginator.StartOperation(cc.OperationName);
 
 			// When the cell below is missing or filled, a blank row is inserted first so the
 			// second half has an empty cell to go into.
 			if (next == null || (!String.IsNullOrEmpty(Convert.ToString(next.Value))))
 			{ 
 				AddBlankAlignFileEditorChange blank = new AddBlankAlignFileEditorChange(1, current.OwningRow);
-				onion.AddChange(blank);
+				op.AddChange(blank);
 			}
 
 			SplitAlignFileEditorChange split = new SplitAlignFileEditorChange(current, next, location);
-			onion.AddChange(split);
+			op.AddChange(split);
 
-			onion.Run();
+			op.Run();
 
 			return true;
 		}
@@ -432,16 +432,16 @@ namespace TELTATRO.AlignFileEditorKit
 				return true;
 			}
 
-			Operation onion = OperationOriginator.StartOperation(cc.OperationName);
+			Operation op = OperationOriginator.StartOperation(cc.OperationName);
 
 			// One blank is inserted for each row that has a selected cell.
 			foreach (DataGridViewRow row in GridView.SelectedCellRows)
 			{
 				AddBlankAlignFileEditorChange blank = new AddBlankAlignFileEditorChange(1, row);
-				onion.AddChange(blank);
+				op.AddChange(blank);
 			}
 
-			onion.Run();
+			op.Run();
 
 			return true;
 		}
@@ -459,11 +459,11 @@ namespace TELTATRO.AlignFileEditorKit
 				return true;
 			}
 
-			Operation onion = OperationOriginator.StartOperation(cc.OperationName);
+			Operation op = OperationOriginator.StartOperation(cc.OperationName);
 
 			RemoveBlankAlignFileEditorChange remove = new RemoveBlankAlignFileEditorChange(GridView.SelectedCells);
-			onion.AddChange(remove);
-			onion.Run();
+			op.AddChange(remove);
+			op.Run();
 
 			return true;
 		}
@@ -481,17 +481,17 @@ namespace TELTATRO.AlignFileEditorKit
 				return true;
 			}
 
-			Operation onion = OperationOriginator.StartOperation(cc.OperationName);
+			Operation op = OperationOriginator.StartOperation(cc.OperationName);
 
 			JoinAlignFileEditorChange join = new JoinAlignFileEditorChange(GridView.SelectedCells);
-			onion.AddChange(join);
+			op.AddChange(join);
 
 			// The remove step reads join.CellsToDelete from the join change, so it has to be added
 			// after the join.
 			Change remove = new RemoveBlankAlignFileEditorChange(join.CellsToDelete);
-			onion.AddChange(remove);
+			op.AddChange(remove);
 
-			onion.Run();
+			op.Run();
 
 			return true;
 		}
@@ -509,12 +509,12 @@ namespace TELTATRO.AlignFileEditorKit
 				return true;
 			}
 
-			Operation onion = OperationOriginator.StartOperation(cc.OperationName);
+			Operation op = OperationOriginator.StartOperation(cc.OperationName);
 
 			SwapAlignFileEditorChange swap = new SwapAlignFileEditorChange(GridView.SelectedCells[0], GridView.SelectedCells[1]);
-			onion.AddChange(swap);
+			op.AddChange(swap);
 
-			onion.Run();
+			op.Run();
 
 			return true;
 		}
@@ -532,14 +532,14 @@ namespace TELTATRO.AlignFileEditorKit
 				return true;
 			}
 
-			Operation onion = OperationOriginator.StartOperation(cc.OperationName);
+			Operation op = OperationOriginator.StartOperation(cc.OperationName);
 
 			ShiftAlignFileEditorChange change = 
 				new ShiftAlignFileEditorChange(GridView.SelectedCells, -1, new Displayer(GetDisplayString));
 
-			onion.AddChange(change);
+			op.AddChange(change);
 
-			onion.Run();
+			op.Run();
 			return true;
 		}
 
@@ -556,14 +556,14 @@ namespace TELTATRO.AlignFileEditorKit
 				return true;
 			}
 
-			Operation onion = OperationOriginator.StartOperation(cc.OperationName);
+			Operation op = OperationOriginator.StartOperation(cc.OperationName);
 
 			ShiftAlignFileEditorChange change = 
 				new ShiftAlignFileEditorChange(GridView.SelectedCells, 1, new Displayer(GetDisplayString));
 
-			onion.AddChange(change);
+			op.AddChange(change);
 
-			onion.Run();
+			op.Run();
 			return true;
 		}
 
