@@ -592,7 +592,7 @@ namespace TELTATRO.AlignFileEditorKit
 		{
 			if (cc.InUpdate)
 			{
-				int uploaded = 0;
+				int notuploaded = 0;
 
 				// Counts selected rows whose status is not "Uploaded"; the command stays disabled
 				// when there are none or no editor exists.
@@ -605,11 +605,11 @@ namespace TELTATRO.AlignFileEditorKit
 						string status = row.Cells["Status"].Value as string;
 
 						if (status != "Uploaded")
-							uploaded++;
+							notuploaded++;
 					}
 				}
 
-				cc.Enabled = (uploaded > 0 && Editor != null);
+				cc.Enabled = (notuploaded > 0 && Editor != null);
 
 				return true;
 			}
