@@ -402,7 +402,7 @@ private bool CheckIfLanguagesMatch() {
 		targetLanguageString = targetChoice.Value as string;
 	}
 	if(sourceLanguageString == targetLanguageString && sourceLanguageString != null) {
-		((Editor)Editor).UA.ReportException("Source and target languages cannot match");
+		Editor.UA.ReportException("Source and target languages cannot match");
 		return true;
 	}
 	return false;
