@@ -103,12 +103,12 @@ namespace TELTATRO.LingoEditorKit
             // 
             this.CancelButton = this.mCancel;
             this.ClientSize = new System.Drawing.Size(540, 253);
-            this.Controls.Add((Control)this.mStatusBox2);
-            this.Controls.Add((Control)this.mStatusBox);
-            this.Controls.Add((Control)this.mProgress2);
-            this.Controls.Add((Control)this.mOutputBox);
-            this.Controls.Add((Control)this.mCancel);
-            this.Controls.Add((Control)this.mProgress);
+            this.Controls.Add(this.mStatusBox2);
+            this.Controls.Add(this.mStatusBox);
+            this.Controls.Add(this.mProgress2);
+            this.Controls.Add(this.mOutputBox);
+            this.Controls.Add(this.mCancel);
+            this.Controls.Add(this.mProgress);
             this.MinimizeBox = false;
             this.MinimumSize = new System.Drawing.Size(434, 176);
             this.Name = "SyncProgressDialog";
