@@ -103,7 +103,7 @@ namespace TELTATRO.LingoEditorKit
             // Inverse of DisplayIndex2SrcIndex: it finds the row whose SortOrder equals srcrow +
             // Offset + 1, returns 0 when none matches, and throws if two rows match. A SortOrder
             // held as text is read as its number, an empty one as 0.
-            return (from DataGridViewRow row in this.Rows.Cast<DataGridViewRow>()
+            return (from row in this.Rows.Cast<DataGridViewRow>()
                     where 
                         Value.GetIntValue(row.Cells["SortOrder"].Value, 0) == srcrow + this.LingoEditor.Offset + 1
                     select 
