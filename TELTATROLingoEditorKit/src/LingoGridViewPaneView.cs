@@ -190,7 +190,7 @@ namespace TELTATRO.LingoEditorKit
                 return 0;
             }
 
-            int max = 0;
+            int replaceCount = 0;
             this.ClearCurrentFindSelection();
             this.FindAndReplaceStartSelection = null;
 
@@ -203,7 +203,7 @@ namespace TELTATRO.LingoEditorKit
                 // SelectedSegmentControl; the loop ends only when Find returns null.
                 for (FindSelection fs = this.Find(fc); fs != null; fs = this.Find(fc))
                 {
-                    max += this.SelectedSegmentControl.ReplaceAll(fc);
+                    replaceCount += this.SelectedSegmentControl.ReplaceAll(fc);
                 }
             }
 
@@ -211,7 +211,7 @@ namespace TELTATRO.LingoEditorKit
             op.TryRunWithUI();
 
             this.EndEdit();
-            return max;
+            return replaceCount;
         }
 
         /// <summary>
