@@ -103,7 +103,7 @@ namespace TELTATRO.LingoEditorKit
             // Inverse of DisplayIndex2SrcIndex: it finds the row whose SortOrder equals srcrow +
             // Offset + 1, returns 0 when none matches, and throws if two rows match. A SortOrder
             // held as text is read as its number, an empty one as 0.
-            return (from DataGridViewRow row in this.Rows.Cast<DataGridViewRow>()
+            return (from row in this.Rows.Cast<DataGridViewRow>()
                     where 
                         Value.GetIntValue(row.Cells["SortOrder"].Value, 0) == srcrow + this.LingoEditor.Offset + 1
                     select 
@@ -190,7 +190,7 @@ namespace TELTATRO.LingoEditorKit
                 return 0;
             }
 
-            int max = 0;
+            int replaceCount = 0;
             this.ClearCurrentFindSelection();
             this.FindAndReplaceStartSelection = null;
 
@@ -203,7 +203,7 @@ namespace TELTATRO.LingoEditorKit
                 // SelectedSegmentControl; the loop ends only when Find returns null.
                 for (FindSelection fs = this.Find(fc); fs != null; fs = this.Find(fc))
                 {
-                    max += this.SelectedSegmentControl.ReplaceAll(fc);
+                    replaceCount += this.SelectedSegmentControl.ReplaceAll(fc);
                 }
             }
 
@@ -211,7 +211,7 @@ namespace TELTATRO.LingoEditorKit
             op.TryRunWithUI();
 
             this.EndEdit();
-            return max;
+            return replaceCount;
         }
 
         /// <summary>
