@@ -70,9 +70,8 @@ namespace TELTATRO.LingoMdiEditorApi
         {
             get
             {
-                // Keys.Back (0x08) or'ed with Keys.Space (0x20) gives 0x28, which is Keys.Down, so
-                // the shortcut is Ctrl+Shift+Down Arrow.
-                return Keys.Back | Keys.Space | Keys.Shift | Keys.Control;
+                // The shortcut is Ctrl+Shift+Down Arrow.
+                return Keys.Down | Keys.Shift | Keys.Control;
             }
         }
 
