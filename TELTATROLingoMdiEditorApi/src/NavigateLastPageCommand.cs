@@ -10,14 +10,13 @@ namespace TELTATRO.LingoMdiEditorApi
 	public class NavigateLastPageCommand : Command
 	{
         /// <summary>
-        /// Keys.RButton (0x02) or'ed with Keys.Space (0x20) gives 0x22, which is Keys.Next, so the
-        /// shortcut is Ctrl+Page Down, pairing with Ctrl+Page Up for the first page.
+        /// The shortcut is Ctrl+Page Down, pairing with Ctrl+Page Up for the first page.
         /// </summary>
         public override Keys ShortcutKeys
         {
             get
             {
-                return Keys.RButton | Keys.Space | Keys.Control;
+                return Keys.Next | Keys.Control;
             }
         }
 
