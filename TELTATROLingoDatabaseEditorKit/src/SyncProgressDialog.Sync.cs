@@ -5,7 +5,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
         /// <summary>
         /// Synchronizes DatabaseWrapper with the termbase file named by RemoteDatabase (TermbaseSync).
         /// </summary>
-        private void Syncronize1()
+        private void RunTermbaseSync()
         {
             TermbaseSync.Run(this, DatabaseWrapper, RemoteDatabase, LeftLanguage, RightLanguage);
         }

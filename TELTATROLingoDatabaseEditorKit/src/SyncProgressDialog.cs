@@ -244,12 +244,12 @@ namespace TELTATRO.LingoDatabaseEditorKit
         protected void Syncronize()
         {
             // The wrapper's execution context is swapped for this dialog's for the length of the
-            // run. It is restored in finally, even when Syncronize1 throws.
+            // run. It is restored in finally, even when RunTermbaseSync throws.
             ExecContext oldEc = DatabaseWrapper.ExecContext;
             try
             {
                 DatabaseWrapper.ExecContext = ExecContext;
-                Syncronize1();
+                RunTermbaseSync();
             }
             finally
             {

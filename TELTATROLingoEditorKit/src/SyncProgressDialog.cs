@@ -264,7 +264,7 @@ namespace TELTATRO.LingoEditorKit
             try
             {
                 DatabaseWrapper.ExecContext = ExecContext;
-                this.Syncronize1();
+                this.RunTermbaseSync();
             }
             finally
             {
