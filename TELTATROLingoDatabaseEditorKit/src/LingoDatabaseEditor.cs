@@ -385,8 +385,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
             get
             {
                 TELTATRO.AppKit.Editor editor = CommandRouter.FindEditor(this.Caller);
-                LingoDatabaseEditor e = editor as LingoDatabaseEditor;
-                return e;
+                return editor as LingoDatabaseEditor;
             }
         }
             
@@ -402,8 +401,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
                 if (editor == null)
                     return null;
 
-                object data = editor.DatabaseWrapper;
-                return data;
+                return editor.DatabaseWrapper;
             }
         }
     }
