@@ -191,15 +191,15 @@ namespace TELTATRO.LingoDatabaseEditorKit
 			{
 				// Plain strings get wrapped so the cell Tag always holds an ITokenizedString,
 				// which GetSelectedSourceText and GetSelectedTranslatedText read back.
-				ITokenizedString target = value as ITokenizedString;
-				if (target == null)
-					target = new TokenizedString(value as string);
-				GridView[attribute, displayIndex].Tag = target;
+				ITokenizedString text = value as ITokenizedString;
+				if (text == null)
+					text = new TokenizedString(value as string);
+				GridView[attribute, displayIndex].Tag = text;
 				XmlNode tunode = GetNodeAt(index) as XmlNode;
 				tunode = FetchRelevantNode(tunode, attribute);
 				// The XML stores the TMX form, while the cell returns the display form.
-				tunode.InnerXml = target.TmxString;
-				return target.DisplayString;
+				tunode.InnerXml = text.TmxString;
+				return text.DisplayString;
 			}
 
 			if (attribute.EndsWith("Language"))
