@@ -43,11 +43,11 @@ namespace TELTATRO.LingoTermbaseKit
 
                 if (mParentConcept.Definitions != null)
                 {
-                    foreach (Definition date in mParentConcept.Definitions)
+                    foreach (Definition definition in mParentConcept.Definitions)
                     {
-                        if (date.Language != null && date.Language.Code == Language)
+                        if (definition.Language != null && definition.Language.Code == Language)
                         {
-                            Definition = date;
+                            Definition = definition;
                             break;
                         }
                     }
