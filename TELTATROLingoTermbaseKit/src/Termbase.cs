@@ -182,8 +182,8 @@ namespace TELTATRO.LingoTermbaseKit
                 if (TermbaseDataContext == null) return -1;
                 // Languages are counted from the distinct language ids in use by terms, so a
                 // language with no terms is not counted.
-                IEnumerable<int> terms = TermbaseDataContext.ExecuteQuery<int>("SELECT DISTINCT language_id FROM Term");
-                return terms.Count();
+                IEnumerable<int> languageIds = TermbaseDataContext.ExecuteQuery<int>("SELECT DISTINCT language_id FROM Term");
+                return languageIds.Count();
             }
         }
 
