@@ -400,7 +400,7 @@ namespace TELTATRO.LingoTermbaseKit
                         term.PartOfSpeech = TermbaseDataContext.PartOfSpeeches.Where(pos => pos.Id == (int)tt.PartOfSpeech.Value).SingleOrDefault();
 
                     if (tt.Type != null)
-                        term.TermType = TermbaseDataContext.TermTypes.Where(pos => pos.Id == (int)tt.Type.Value).SingleOrDefault();
+                        term.TermType = TermbaseDataContext.TermTypes.Where(termType => termType.Id == (int)tt.Type.Value).SingleOrDefault();
 
                     term.Context = tt.Context;
 
