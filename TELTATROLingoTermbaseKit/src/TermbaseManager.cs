@@ -175,10 +175,10 @@ namespace TELTATRO.LingoTermbaseKit
                 urlList.Add(smLocalDatabaseFolder.ToUrl());
                 urlList.Add(smSubscribedDatabaseFolder.ToUrl());
 
-                UrlList url = new UrlList();
+                UrlList fileUrls = new UrlList();
                 foreach (IUrl item in urlList)
                 {
-                    FileSystem.Shared.CollectFiles(item, url, Url.ExtensionListToPatternList(Termbase.ExtensionList), FileTreeOperation.FolderOnly);
+                    FileSystem.Shared.CollectFiles(item, fileUrls, Url.ExtensionListToPatternList(Termbase.ExtensionList), FileTreeOperation.FolderOnly);
                 }
 
                 // Skip the termbases that are already loaded
@@ -186,7 +186,7 @@ namespace TELTATRO.LingoTermbaseKit
                 // Except removes every folder file whose Url equals one already loaded from the
                 // saved list, so a termbase is never added twice; this depends on Url equality
                 // matching the SourceUrl form.
-                dictList = url.Except(loadedList);
+                dictList = fileUrls.Except(loadedList);
             }
 
             return LoadTermbases(dictList);
