@@ -334,24 +334,24 @@ namespace TELTATRO.LingoTermbaseKit
                 return UserMap[internalRef];
             }
             XmlNode xmlUser = TbxFile.Root.LookupDecendantWithId(internalRef);
-            User UserValue;
+            User user;
             if (xmlUser == null)
             {
                 int id = internalRef.ExtractID();
-                UserValue =
+                user =
                     (from tableuser in DataContext.Users
                      where tableuser.Id == id
                      select tableuser).SingleOrDefault();
             }
             else
             {
-                UserValue = DataContext.UserFromXml(xmlUser);
+                user = DataContext.UserFromXml(xmlUser);
             }
 
-            UserMap[internalRef] = UserValue;
+            UserMap[internalRef] = user;
             IncProgress(1);
 
-            return UserValue;
+            return user;
         }
 
         internal Term LookupTerm(object me, string myref, string internalRef)
@@ -374,11 +374,11 @@ namespace TELTATRO.LingoTermbaseKit
             }
 
             Language lang = DataContext.LanguageFromXml(xmlTerm);
-            Term TermValue = DataContext.TermFromXml(xmlTerm, lang, LookupUser, LookupTerm, LookupConcept);
+            Term term = DataContext.TermFromXml(xmlTerm, lang, LookupUser, LookupTerm, LookupConcept);
 
-            TermMap[internalRef] = TermValue;
+            TermMap[internalRef] = term;
 
-            return TermValue;
+            return term;
         }
 
         internal Concept LookupConcept(object me, string myref, string internalRef)
@@ -397,12 +397,12 @@ namespace TELTATRO.LingoTermbaseKit
             XmlNode xmlConcept = TbxFile.Root.LookupDecendantWithId(internalRef);
             // There is no null check here, unlike LookupTerm; an unknown id is passed straight to
             // ConceptFromXml.
-            Concept ConceptValue = DataContext.ConceptFromXml(xmlConcept, LookupUser, LookupTerm, LookupConcept);
+            Concept concept = DataContext.ConceptFromXml(xmlConcept, LookupUser, LookupTerm, LookupConcept);
 
-            ConceptMap[internalRef] = ConceptValue;
+            ConceptMap[internalRef] = concept;
             IncProgress(1);
 
-            return ConceptValue;
+            return concept;
         }
     }
 }
