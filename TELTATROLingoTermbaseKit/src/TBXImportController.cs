@@ -74,11 +74,9 @@ namespace TELTATRO.LingoTermbaseKit
             {
                 Termbase.Connect();
             }
-            LingoTermbaseDataContext localDataContext = DataContext ?? Termbase.TermbaseDataContext;
-
             // The resolved context is stored on the property too, because the Lookup callbacks
             // read DataContext directly.
-            var dataContext = DataContext = localDataContext;
+            var dataContext = DataContext = DataContext ?? Termbase.TermbaseDataContext;
 
             dataContext.ExecContext = ExecContext;
             dataContext.ResetCounts();
