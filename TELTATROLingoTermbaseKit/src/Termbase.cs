@@ -182,8 +182,8 @@ namespace TELTATRO.LingoTermbaseKit
                 if (TermbaseDataContext == null) return -1;
                 // Languages are counted from the distinct language ids in use by terms, so a
                 // language with no terms is not counted.
-                IEnumerable<int> terms = TermbaseDataContext.ExecuteQuery<int>("SELECT DISTINCT language_id FROM Term");
-                return terms.Count();
+                IEnumerable<int> languageIds = TermbaseDataContext.ExecuteQuery<int>("SELECT DISTINCT language_id FROM Term");
+                return languageIds.Count();
             }
         }
 
@@ -400,7 +400,7 @@ namespace TELTATRO.LingoTermbaseKit
                         term.PartOfSpeech = TermbaseDataContext.PartOfSpeeches.Where(pos => pos.Id == (int)tt.PartOfSpeech.Value).SingleOrDefault();
 
                     if (tt.Type != null)
-                        term.TermType = TermbaseDataContext.TermTypes.Where(pos => pos.Id == (int)tt.Type.Value).SingleOrDefault();
+                        term.TermType = TermbaseDataContext.TermTypes.Where(termType => termType.Id == (int)tt.Type.Value).SingleOrDefault();
 
                     term.Context = tt.Context;
 
