@@ -323,7 +323,7 @@ namespace TELTATRO.LingoControlsKit {
 				e.Cancel = true;
 				return;
 			}
-			UrlList couldBeOfficeFiles = new UrlList();
+			UrlList imagesWithoutPropertyFile = new UrlList();
 			foreach(DataGridViewRow row in sync_attribute_SourceFiles.Rows)
 			{
 				IUrl url = row.Tag as IUrl;
@@ -389,14 +389,14 @@ namespace TELTATRO.LingoControlsKit {
 
 				// An image counts here only when it has no property file beside it.
 				if(url.HasExtensionIn(LingoProject.ImageExtensionList) && !FileSystem.Shared.GetFilePropertyFile(url).DoesFileExist()) {
-					couldBeOfficeFiles.Add(url);
+					imagesWithoutPropertyFile.Add(url);
 				}
 
 			}
 
 			// This blocks only when every row is such an image. With 3 rows and all 3 being images
 			// without property files, it cancels. If 1 of the 3 is any other file, it passes.
-			if(couldBeOfficeFiles.Count == sync_attribute_SourceFiles.RowCount) {
+			if(imagesWithoutPropertyFile.Count == sync_attribute_SourceFiles.RowCount) {
 				UA.ReportWarning("Lingo only supports translating images created by MadCap Capture.");
 				e.Cancel = true;
 				return;
