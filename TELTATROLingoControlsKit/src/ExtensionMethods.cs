@@ -31,7 +31,7 @@ namespace TELTATRO.LingoControlsKit
 
             // The Aspose branch is taken unless the registry flag is explicitly false, since the
             // default passed is true; both branches are handled through the MsWordWrapper type.
-            MsWordWrapper application = Registry.Shared.GetBool("Office/DontUseWord", true) ? (MsWordWrapper)new AsposeWrapper() : (MsWordWrapper)new MsWordWrapper();
+            MsWordWrapper application = Registry.Shared.GetBool("Office/DontUseWord", true) ? new AsposeWrapper() : new MsWordWrapper();
 			try
 			{
     			// All four checks run before the extension is looked at, so a plain .pptx still
