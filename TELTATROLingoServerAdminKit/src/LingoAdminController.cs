@@ -366,7 +366,7 @@ namespace TELTATRO.LingoServerAdminKit
 
         // Change to new TM; the replaced memory is disposed first, as the install does
         if (TranslationMemory != null)
-          ((IDisposable)TranslationMemory).Dispose();
+          TranslationMemory.Dispose();
         TranslationMemory = newTM;
         var tmlist = Registry.SharedMadCap.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey);
         // The old connection leaves the history only after the switch, so a failed upgrade leaves
@@ -467,7 +467,7 @@ namespace TELTATRO.LingoServerAdminKit
       // The old memory is disposed while the property still references it; the setter then
       // replaces it without disposing it a second time.
       if (TranslationMemory != null)
-        ((IDisposable)TranslationMemory).Dispose();
+        TranslationMemory.Dispose();
       if (connectionUrl != null)
       {
         TranslationMemory = TranslationMemoryController.Create(connectionUrl);
