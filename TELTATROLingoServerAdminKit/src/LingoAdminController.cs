@@ -387,7 +387,7 @@ namespace TELTATRO.LingoServerAdminKit
 
       // attempt to find local sql server instance
       bool isSqlAvailable = true;
-      string databaseName = null;
+      string localServerName = null;
       using (var findSqlDialog = new ThreadProgressDialog())
       {
         findSqlDialog.AssureLocalizedStrings();
@@ -402,7 +402,7 @@ namespace TELTATRO.LingoServerAdminKit
               return;
             }
             // determine the sql instance name to prepopulate
-            databaseName = SqlHelpers.DetermineLocalServerName();
+            localServerName = SqlHelpers.DetermineLocalServerName();
           };
         // With no owner window, any result other than OK, such as cancelling the search, ends the
         // command without marking it aborted.
@@ -422,7 +422,7 @@ namespace TELTATRO.LingoServerAdminKit
       {
         newDbDialog.Text = "New Lingo Translation Memory Database";
         newDbDialog.DatabaseName = "LingoServer";
-        newDbDialog.ServerName = databaseName;
+        newDbDialog.ServerName = localServerName;
 
         Control ctrl;
         var sender = cc.Sender as Control;
