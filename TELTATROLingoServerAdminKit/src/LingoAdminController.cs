@@ -366,7 +366,7 @@ namespace TELTATRO.LingoServerAdminKit
 
         // Change to new TM; the replaced memory is disposed first, as the install does
         if (TranslationMemory != null)
-          ((IDisposable)TranslationMemory).Dispose();
+          TranslationMemory.Dispose();
         TranslationMemory = newTM;
         var tmlist = Registry.SharedMadCap.GetProtectedStringList(GlobalVariables.TranslationMemoryProvidersKey);
         // The old connection leaves the history only after the switch, so a failed upgrade leaves
@@ -387,7 +387,7 @@ namespace TELTATRO.LingoServerAdminKit
 
       // attempt to find local sql server instance
       bool isSqlAvailable = true;
-      string databaseName = null;
+      string localServerName = null;
       using (var findSqlDialog = new ThreadProgressDialog())
       {
         findSqlDialog.AssureLocalizedStrings();
@@ -402,7 +402,7 @@ namespace TELTATRO.LingoServerAdminKit
               return;
             }
             // determine the sql instance name to prepopulate
-            databaseName = SqlHelpers.DetermineLocalServerName();
+            localServerName = SqlHelpers.DetermineLocalServerName();
           };
         // With no owner window, any result other than OK, such as cancelling the search, ends the
         // command without marking it aborted.
@@ -422,7 +422,7 @@ namespace TELTATRO.LingoServerAdminKit
       {
         newDbDialog.Text = "New Lingo Translation Memory Database";
         newDbDialog.DatabaseName = "LingoServer";
-        newDbDialog.ServerName = databaseName;
+        newDbDialog.ServerName = localServerName;
 
         Control ctrl;
         var sender = cc.Sender as Control;
@@ -467,7 +467,7 @@ namespace TELTATRO.LingoServerAdminKit
       // The old memory is disposed while the property still references it; the setter then
       // replaces it without disposing it a second time.
       if (TranslationMemory != null)
-        ((IDisposable)TranslationMemory).Dispose();
+        TranslationMemory.Dispose();
       if (connectionUrl != null)
       {
         TranslationMemory = TranslationMemoryController.Create(connectionUrl);
