@@ -101,7 +101,7 @@ namespace TELTATRO.AlignFileEditorKit
 
         #region Open and save
 
-        protected override void Open1(IUrl url)
+        protected override void OpenDocument(IUrl url)
         {
             Project = new AlignProject(url);
             Document = null;

@@ -332,13 +332,13 @@ namespace TELTATRO.AppKit
         }
 
         /// <summary>
-        /// Opens url (again): Open1 reads it, OnOpened follows; the undo history starts anew.
+        /// Opens url (again): OpenDocument reads it, OnOpened follows; the undo history starts anew.
         /// </summary>
         public void Open(IUrl url)
         {
             CurrentUrl = url;
             mOperationManager = new OperationManager(this);
-            Open1(url);
+            OpenDocument(url);
             OnOpened();
             Modified = 0;
         }
@@ -346,7 +346,7 @@ namespace TELTATRO.AppKit
         /// <summary>
         /// Reads the document at url into Document.
         /// </summary>
-        protected virtual void Open1(IUrl url)
+        protected virtual void OpenDocument(IUrl url)
         {
             XmlDocument document = new XmlDocument();
             document.Load(url.ToFileSystemPath());

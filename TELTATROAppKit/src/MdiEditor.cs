@@ -719,7 +719,7 @@ namespace TELTATRO.AppKit
             OpenContainedEditor(url);
         }
 
-        protected override void Open1(IUrl url)
+        protected override void OpenDocument(IUrl url)
         {
             CurrentUrl = null;
             OpenContainedEditor(url);

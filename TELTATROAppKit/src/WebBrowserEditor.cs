@@ -36,7 +36,7 @@ namespace TELTATRO.AppKit
         /// <summary>
         /// Shows the page at url.
         /// </summary>
-        protected override void Open1(IUrl url)
+        protected override void OpenDocument(IUrl url)
         {
             StartUpUrl = url;
             mBrowser.Navigate(url.ToFileSystemPath());

@@ -38,7 +38,7 @@ namespace TELTATRO.CodeEditorKit
             get { return "Text"; }
         }
 
-        protected override void Open1(IUrl url)
+        protected override void OpenDocument(IUrl url)
         {
             mLoading = true;
             try

@@ -36,7 +36,7 @@ namespace TELTATRO.ImageViewerKit
             get { return "Image"; }
         }
 
-        protected override void Open1(IUrl url)
+        protected override void OpenDocument(IUrl url)
         {
             using (Stream stream = File.OpenRead(url.ToFileSystemPath()))
             {

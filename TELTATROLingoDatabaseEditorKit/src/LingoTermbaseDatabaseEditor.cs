@@ -121,7 +121,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
 		}
 
 
-		protected override void Open1(IUrl url)
+		protected override void OpenDocument(IUrl url)
 		{
 			XmlDocument d = new XmlDocument();
 			// The document only records the URL (escaped) in href; the termbase data itself is

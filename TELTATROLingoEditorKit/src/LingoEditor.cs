@@ -1898,7 +1898,7 @@ namespace TELTATRO.LingoEditorKit
         /// A database wrapper passed in through the URL's Tag is used without this editor taking
         /// ownership of it. Any other URL is loaded from the file as an XML document.
         /// </summary>
-        protected override void Open1(IUrl url)
+        protected override void OpenDocument(IUrl url)
         {
             if (url.Tag is IDatabaseWrapper)
             {

@@ -132,7 +132,7 @@ namespace TELTATRO.LingoEditorKit
         /// Current URL setup with TM stub so that the correct hostcommand can decide to act on proper command.
         /// </summary>
         /// <param name="url">The URL for the current file.</param>
-        protected override void Open1(IUrl url)
+        protected override void OpenDocument(IUrl url)
         {
             this.Document = new XmlDocument();
 

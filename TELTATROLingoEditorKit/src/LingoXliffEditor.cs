@@ -524,7 +524,7 @@ namespace TELTATRO.LingoEditorKit
       return base.GetRowColumn(index, attribute, rootpath);
     }
 
-    protected override void Open1(IUrl url)
+    protected override void OpenDocument(IUrl url)
     {
       try
       {
@@ -544,7 +544,7 @@ namespace TELTATRO.LingoEditorKit
       IUrl xlfSkeletonFile = FileSystem.Shared.GetFilePropertyFile(url);
       if (xlfSkeletonFile.DoesFileExist())
       {
-        base.Open1(xlfSkeletonFile);
+        base.OpenDocument(xlfSkeletonFile);
         return;
       }
 
@@ -567,14 +567,14 @@ namespace TELTATRO.LingoEditorKit
           original = original.AddExtension("xml");
         }
 
-        base.Open1(original);
+        base.OpenDocument(original);
         return;
       }
 
       // Normal xml, non word or powerpoint
       if (XmlDocumentWrapper.IsXmlFile(url))
       {
-        base.Open1(url);
+        base.OpenDocument(url);
       }
     }
 

@@ -43,7 +43,7 @@ namespace TELTATRO.LingoProjectEditorKit
             get { return "Project Properties"; }
         }
 
-        protected override void Open1(IUrl url)
+        protected override void OpenDocument(IUrl url)
         {
             mProperties.Items.Clear();
             AddProperty("Project", mProject.SourceUrl.ToUIString());

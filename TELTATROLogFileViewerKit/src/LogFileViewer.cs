@@ -43,7 +43,7 @@ namespace TELTATRO.LogFileViewerKit
             get { return "Log"; }
         }
 
-        protected override void Open1(IUrl url)
+        protected override void OpenDocument(IUrl url)
         {
             mList.Items.Clear();
             foreach (LogEntry entry in File.ReadAllLines(url.ToFileSystemPath()).Where(l => l.Length > 0).Select(LogEntry.Parse))
