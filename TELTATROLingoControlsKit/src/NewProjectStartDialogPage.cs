@@ -444,8 +444,8 @@ namespace TELTATRO.LingoControlsKit {
 
 		protected void InitTranslationMemory()
 		{
-			// This needs a caller editor whose root editor has an admin controller. The shown code
-			// has no null check here.
+			// This needs a caller editor whose root editor has an admin controller; neither is
+			// checked for null here.
 			Editor ed = FindCallerEditor();
 			TranslationMemory = ed.RootEditor.LingoAdminController.TranslationMemory;
 		}
