@@ -353,8 +353,8 @@ namespace TELTATRO.LingoMdiEditorKit {
 			AddAccelerator(new EditInsertTranslationMoveDownCommand());
 			AddAccelerator(new EditInsertTranslationMoveUpCommand());
 			AddAccelerator(new EditInsertTranslationMoveNextCommand());
-			AddAccelerator(new EditMoveUpCommand(), Keys.RButton | Keys.MButton | Keys.Space | Keys.Control);
-			AddAccelerator(new EditMoveDownCommand(), Keys.Back | Keys.Space | Keys.Control);
+			AddAccelerator(new EditMoveUpCommand(), Keys.Up | Keys.Control);
+			AddAccelerator(new EditMoveDownCommand(), Keys.Down | Keys.Control);
 			AddAccelerator(new ViewTogglePreviewModeCommand());
 			AddAccelerator(new ToolsUploadAllStringsCommand());
 			AddAccelerator(new ToolsUploadStringsCommand());
