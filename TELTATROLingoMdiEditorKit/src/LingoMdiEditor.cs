@@ -1214,7 +1214,7 @@ namespace TELTATRO.LingoMdiEditorKit {
       string name;
       string officeMLFile;
       IUrl flareTargetFile = null;
-      bool acceptName = false;
+      bool replaceVariables = false;
       bool useTM = false;
 
       using (NewProjectWizardDialog dlg = new NewProjectWizardDialog()) {
@@ -1232,14 +1232,14 @@ namespace TELTATRO.LingoMdiEditorKit {
         name = dlg.Name;
         officeMLFile = dlg.OfficeMLFile;
         useTM = dlg.UseTranslationMemory;
-        acceptName = dlg.ReplaceVariables;
+        replaceVariables = dlg.ReplaceVariables;
         // The target file from the wizard is used only when variable replacement was chosen.
-        if (acceptName) flareTargetFile = dlg.FlareTargetFile;
+        if (replaceVariables) flareTargetFile = dlg.FlareTargetFile;
       }
 
       using (GenerateDialog nwdlg = new GenerateDialog(sourceLanguage, targetLanguage,
                                                      sourceFiles, folder, name, officeMLFile)) {
-        nwdlg.ReplaceVariables = acceptName;
+        nwdlg.ReplaceVariables = replaceVariables;
         if (flareTargetFile != null)
           nwdlg.FlareTargetFile = flareTargetFile;
         if (!useTM) nwdlg.TranslationMemory = null;
