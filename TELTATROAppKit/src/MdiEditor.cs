@@ -1137,7 +1137,7 @@ namespace TELTATRO.AppKit
         /// <summary>
         /// Files were added to or taken from the project's folders: the panes read their lists again.
         /// </summary>
-        protected virtual void OnFileSetEvent1(FileSystemEventArgs e)
+        protected virtual void OnFileSetEvent(FileSystemEventArgs e)
         {
             if (DisableFileSystemEvents > 0 || IsDisposed)
             {
@@ -1145,7 +1145,7 @@ namespace TELTATRO.AppKit
             }
             if (InvokeRequired)
             {
-                BeginInvoke(new Action<FileSystemEventArgs>(OnFileSetEvent1), e);
+                BeginInvoke(new Action<FileSystemEventArgs>(OnFileSetEvent), e);
                 return;
             }
             foreach (Pane pane in mPaneDock.Panes)

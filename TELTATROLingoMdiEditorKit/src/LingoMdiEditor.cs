@@ -1026,7 +1026,7 @@ namespace TELTATRO.LingoMdiEditorKit {
     
     protected void AttachToRfs() {
       Project.RootRfs.FileSystemChangedOutside += OnFileSystemChangedOutside;
-      Project.RootRfs.FileSetEvent += OnFileSetEvent1;
+      Project.RootRfs.FileSetEvent += OnFileSetEvent;
       Project.RootRfs.StartWatchingRoot(Project.BaseUrl, true);
       // Starting to watch is paired with the decrements below, which undo the increments made in
       // DetachFromRfs; each counter is lowered only while it is above zero, so a first attach with
@@ -1042,7 +1042,7 @@ namespace TELTATRO.LingoMdiEditorKit {
       Project.RootRfs.DisableFileSetEvents++;
       Project.RootRfs.DisableWatching++;
       Project.RootRfs.FileSystemChangedOutside -= OnFileSystemChangedOutside;
-      Project.RootRfs.FileSetEvent -= OnFileSetEvent1;
+      Project.RootRfs.FileSetEvent -= OnFileSetEvent;
       Project.RootRfs.StopWatchingRoot(Project.BaseUrl);
     }
 
