@@ -37,15 +37,15 @@ namespace TELTATRO.LingoMdiEditorKit
             // dialog opens.
             Registry.SharedTorbeTra.SetAttribute(ShowOnceRegistryKey, this.ShowCheckBox.Checked.ToString());
 
-            string firstKey = null;
-            string secondKey = null;
+            string key = null;
+            string value = null;
             foreach (PropertyPath propertypath in this.PropertyBag)
             {
                 // Only the second segment of each path is used as the registry key. Paths that
                 // share that segment overwrite one another, and the last one wins.
-                firstKey = propertypath.TryGetAt(1);
-                secondKey = this.PropertyBag.GetString(propertypath);
-                base.Registry.Set(firstKey, secondKey);
+                key = propertypath.TryGetAt(1);
+                value = this.PropertyBag.GetString(propertypath);
+                base.Registry.Set(key, value);
             }
             base.OnClosed(e);
         }
