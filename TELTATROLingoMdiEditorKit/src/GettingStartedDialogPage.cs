@@ -60,17 +60,17 @@ namespace TELTATRO.LingoMdiEditorKit
                     innerWidth = ClientRectangle.Width - ( _LeftMargin + _RightMargin + _InnerMargin );
 
                     {
-                        int InterButtonMargin;
+                        int InterButtonGapCount;
                         // Number of gaps between buttons, 3 for four buttons; a one-button list
                         // would divide by zero below.
-                        InterButtonMargin = _ButtonList.Count - 1;
+                        InterButtonGapCount = _ButtonList.Count - 1;
 
                         {
                             {
                                 int ButtonSpacing;
                                 // With the designer width 572: innerWidth is 572 - 30 = 542, and
                                 // (542 - 4 * 130) / 3 gives a spacing of 7.
-                                ButtonSpacing = ( innerWidth - ( _ButtonList.Count * _ButtonSideLength ) ) / ( InterButtonMargin );
+                                ButtonSpacing = ( innerWidth - ( _ButtonList.Count * _ButtonSideLength ) ) / ( InterButtonGapCount );
                                 {
                                     // Only X is recomputed in the loop, so every button keeps Y =
                                     // 10.
