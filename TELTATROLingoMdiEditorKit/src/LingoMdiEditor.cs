@@ -353,8 +353,8 @@ namespace TELTATRO.LingoMdiEditorKit {
 			AddAccelerator(new EditInsertTranslationMoveDownCommand());
 			AddAccelerator(new EditInsertTranslationMoveUpCommand());
 			AddAccelerator(new EditInsertTranslationMoveNextCommand());
-			AddAccelerator(new EditMoveUpCommand(), Keys.RButton | Keys.MButton | Keys.Space | Keys.Control);
-			AddAccelerator(new EditMoveDownCommand(), Keys.Back | Keys.Space | Keys.Control);
+			AddAccelerator(new EditMoveUpCommand(), Keys.Up | Keys.Control);
+			AddAccelerator(new EditMoveDownCommand(), Keys.Down | Keys.Control);
 			AddAccelerator(new ViewTogglePreviewModeCommand());
 			AddAccelerator(new ToolsUploadAllStringsCommand());
 			AddAccelerator(new ToolsUploadStringsCommand());
@@ -1026,7 +1026,7 @@ namespace TELTATRO.LingoMdiEditorKit {
     
     protected void AttachToRfs() {
       Project.RootRfs.FileSystemChangedOutside += OnFileSystemChangedOutside;
-      Project.RootRfs.FileSetEvent += OnFileSetEvent1;
+      Project.RootRfs.FileSetEvent += OnFileSetEvent;
       Project.RootRfs.StartWatchingRoot(Project.BaseUrl, true);
       // Starting to watch is paired with the decrements below, which undo the increments made in
       // DetachFromRfs; each counter is lowered only while it is above zero, so a first attach with
@@ -1042,7 +1042,7 @@ namespace TELTATRO.LingoMdiEditorKit {
       Project.RootRfs.DisableFileSetEvents++;
       Project.RootRfs.DisableWatching++;
       Project.RootRfs.FileSystemChangedOutside -= OnFileSystemChangedOutside;
-      Project.RootRfs.FileSetEvent -= OnFileSetEvent1;
+      Project.RootRfs.FileSetEvent -= OnFileSetEvent;
       Project.RootRfs.StopWatchingRoot(Project.BaseUrl);
     }
 
@@ -1214,7 +1214,7 @@ namespace TELTATRO.LingoMdiEditorKit {
       string name;
       string officeMLFile;
       IUrl flareTargetFile = null;
-      bool acceptName = false;
+      bool replaceVariables = false;
       bool useTM = false;
 
       using (NewProjectWizardDialog dlg = new NewProjectWizardDialog()) {
@@ -1232,14 +1232,14 @@ namespace TELTATRO.LingoMdiEditorKit {
         name = dlg.Name;
         officeMLFile = dlg.OfficeMLFile;
         useTM = dlg.UseTranslationMemory;
-        acceptName = dlg.ReplaceVariables;
+        replaceVariables = dlg.ReplaceVariables;
         // The target file from the wizard is used only when variable replacement was chosen.
-        if (acceptName) flareTargetFile = dlg.FlareTargetFile;
+        if (replaceVariables) flareTargetFile = dlg.FlareTargetFile;
       }
 
       using (GenerateDialog nwdlg = new GenerateDialog(sourceLanguage, targetLanguage,
                                                      sourceFiles, folder, name, officeMLFile)) {
-        nwdlg.ReplaceVariables = acceptName;
+        nwdlg.ReplaceVariables = replaceVariables;
         if (flareTargetFile != null)
           nwdlg.FlareTargetFile = flareTargetFile;
         if (!useTM) nwdlg.TranslationMemory = null;
