@@ -520,19 +520,6 @@ namespace TELTATRO.AppKit
             menu.DropDownItems.Add(tests);
         }
 
-        protected override void BuildToolStrips()
-        {
-            BuildToolStrips1();
-        }
-
-        /// <summary>
-        /// Builds the tool strips: the standard one (BuildStandardToolStripItems).
-        /// </summary>
-        protected virtual void BuildToolStrips1()
-        {
-            base.BuildToolStrips();
-        }
-
         protected override void BuildStandardToolStripItems(ToolStrip strip)
         {
             new FileOpenCommand().AddTo(this, strip);

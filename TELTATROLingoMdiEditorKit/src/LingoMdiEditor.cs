@@ -699,8 +699,8 @@ namespace TELTATRO.LingoMdiEditorKit {
       new EditRedoCommand().AddTo(this, strip);
     }
 
-    protected override void BuildToolStrips1() {
-      base.BuildToolStrips1();      
+    protected override void BuildToolStrips() {
+      base.BuildToolStrips();      
     }
 
     public Registry GetProjectRegistry() {
