@@ -36,7 +36,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
             // cc.Value is a display index. Without it, the first selected row is used.
             int idx = cc.Value == null ? this.GridView.SelectedRows[0].Index : (int)cc.Value;
             idx = this.GridView.DisplayIndex2SrcIndex(idx);
-            var entry = this.GetNodeAt(idx) as XmlNode;
+            var entry = this.GetNodeAt(idx);
             // open properties dialog...
             using (AddTermDialog dlg = new AddTermDialog())
             {
@@ -291,7 +291,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
                     // With no langSet yet, one is acquired in the entry for the code in the
                     // matching column. For example, "Terms_2" reads "Language2".
                     var languageCode = this.GridView[attribute.Replace("Terms_", "Language"), rowidx].Tag as string;
-                    this.GridView[attribute, rowidx].Tag = node = XmlNodeWrapper.AquireChildWithAttribute(GetNodeAt(index) as XmlNode, "langSet", "xml:lang", languageCode);
+                    this.GridView[attribute, rowidx].Tag = node = XmlNodeWrapper.AquireChildWithAttribute(GetNodeAt(index), "langSet", "xml:lang", languageCode);
                 }
                 node.InnerXml = value as string;
                 // The stored XML changes, but the cell shows the term list derived from it.
@@ -318,7 +318,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
             }
             if (attribute == "EntryContents")
             {
-                var node = (this.GetNodeAt(index) as XmlNode);
+                var node = this.GetNodeAt(index);
                 node.InnerXml = value as string;
                 String lang1 = this.GridView["Language1", rowidx].Tag as string;
                 String lang2 = this.GridView["Language2", rowidx].Tag as string;

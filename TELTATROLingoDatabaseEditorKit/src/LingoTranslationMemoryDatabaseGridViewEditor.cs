@@ -195,7 +195,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
 				if (text == null)
 					text = new TokenizedString(value as string);
 				GridView[attribute, displayIndex].Tag = text;
-				XmlNode tunode = GetNodeAt(index) as XmlNode;
+				XmlNode tunode = GetNodeAt(index);
 				tunode = FetchRelevantNode(tunode, attribute);
 				// The XML stores the TMX form, while the cell returns the display form.
 				tunode.InnerXml = text.TmxString;
