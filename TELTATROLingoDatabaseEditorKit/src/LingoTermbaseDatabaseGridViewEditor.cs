@@ -300,7 +300,7 @@ namespace TELTATRO.LingoDatabaseEditorKit
             if (attribute.StartsWith("Language"))
             {
                 String langcode = value as string;
-                XmlLanguage lang = XmlLanguageManager.Shared[langcode] as XmlLanguage;
+                XmlLanguage lang = XmlLanguageManager.Shared[langcode];
                 // An unknown language code is kept as given in both the Tag and the Value. A null
                 // code becomes "".
                 if (lang == null)
