@@ -1122,7 +1122,7 @@ namespace TELTATRO.LingoMdiEditorKit {
             cc.Failed = true;
             return true;
           } else if (rslt == DialogResult.OK) {
-            FileTagUpdaterController cntrl = new FileTagUpdaterController(Project as IFileTagProvider,
+            FileTagUpdaterController cntrl = new FileTagUpdaterController(Project,
                                                             dialog.NewTagSettings);
             ThreadProgressDialog progressDlg = new ThreadProgressDialog();
             try {
